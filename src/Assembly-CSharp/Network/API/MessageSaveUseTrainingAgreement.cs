@@ -1,0 +1,54 @@
+using System.Collections;
+
+namespace Network
+{
+	/// <summary>特訓プログラム利用規約同意</summary>
+	public class MessageSaveUseAgreement : Message
+	{
+		/// <summary>
+		/// コンストラクタ
+		/// </summary>
+		public MessageSaveUseAgreement(Callback callback, bool needRetry = false)
+			:base(Command.SaveUseAgreement, callback)
+		{
+			if (needRetry)
+			{
+				OnErrorDialog = OnCallbackErrorDialog;
+			}
+		}
+
+		/// <summary>
+		/// 送信するContentを作成する
+		/// </summary>
+		protected override bool SendContent(ref string url, ref IDictionary data)
+		{
+			url = GetUrlWithBaseParam(Command);
+			return true;
+		}
+
+		/// <summary>
+		/// レスポンスのContentから必要なデータを取り出す　※ダミーの時は呼ばれない
+		/// </summary>
+		protected override bool CallbackNetworkContent(bool success, IDictionary data, StatusCode statusCode)
+		{
+			if (!success) return false;
+
+			return true;
+		}
+
+		// 接続失敗時のリトライ
+		private bool OnCallbackErrorDialog(Message message, ErrorType error, StatusCode status)
+		{
+			if (error == ErrorType.Connect)
+			{
+				message.Send();
+				return true;
+			}
+			else
+			{
+				return false;
+			}
+		}
+
+	}
+}

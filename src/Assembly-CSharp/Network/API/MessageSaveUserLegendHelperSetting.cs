@@ -1,0 +1,67 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Network
+{
+	/// <summary>
+	/// 助っ人の協会の設定を送信
+	/// </summary>
+	public class MessageSaveLegendHelperSetting : Message
+	{
+		/// <summary>
+		/// Http Status Code
+		/// </summary>
+		public StatusCode status_Code { get; private set; }
+
+		public SaveHelperSettingData saveHelperSettingData { get; private set; }
+
+		/// <summary>
+		/// コンストラクタ
+		/// </summary>
+		public MessageSaveLegendHelperSetting( SaveHelperSettingData _data, Callback callback ) : base( Command.SaveUserLegendHelperSetting, callback )
+		{
+			this.saveHelperSettingData = _data;
+		}
+
+		/// <summary>
+		/// 送信するContentを作成する
+		/// </summary>
+		protected override bool SendContent( ref string url, ref IDictionary data )
+		{
+			url = GetUrlWithStandardParam( Command );
+
+			data = JsonHelper.ToJson( saveHelperSettingData );
+			return true;
+		}
+
+		/// <summary>
+		/// レスポンスのContentから必要なデータを取り出す　※ダミーの時は呼ばれない
+		/// </summary>
+		protected override bool CallbackNetworkContent( bool success, IDictionary data, StatusCode statusCode )
+		{
+			status_Code = statusCode;
+
+			if (!success)
+			{
+				return false;
+			}
+
+			return true;
+		}
+
+		/// <summary>
+		/// 送信するパラメータ
+		/// </summary>
+		[JsonSerializable]
+		public class SaveHelperSettingData
+		{
+			public int manual_mode = 0;
+			public int legend_helper_user_id_1;
+			public int legend_helper_user_id_2;
+			public int legend_helper_user_id_3;
+			public int legend_helper_user_id_4;
+			public int legend_helper_user_id_5;
+		}
+
+	}
+}

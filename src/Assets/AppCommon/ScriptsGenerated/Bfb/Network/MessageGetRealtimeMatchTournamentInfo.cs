@@ -1,0 +1,86 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using Cassia;
+using Miladex.Bfb.Util;
+using Miladex.Bfb.Logging;
+using Network;
+using Network.Message;
+using Miladex;
+
+namespace Miladex.Bfb.Network {
+
+	public class MessageGetRealtimeMatchTournamentInfo:SwaggerBasedMessage {
+
+		// Result
+		public enum Result {
+			Non					= 0,
+			Success				= 1,
+			ErrorNetwork		= 2,
+			ErrorServer			= 3,
+			ErrorCupNotOpen		= 4,
+			ErrorTournamentNotFound= 5,
+		}
+		public Result ResultCode { get; protected set; }
+
+		// Response
+		public ResponseGetRealtimeMatchTournamentInfo Response { get; protected set; }
+
+		// RequestData
+		public string room_session_id { get; protected set; }
+
+		public MessageGetRealtimeMatchTournamentInfo(Callback callback, string room_session_id):
+			this(callback, null, room_session_id) {}
+		public MessageGetRealtimeMatchTournamentInfo(Callback callback, CallbackErrorDialog callbackErrorDialog, string room_session_id):
+			base(Command.GetRealtimeMatchTournamentInfo, callback, callbackErrorDialog) {
+			this.room_session_id = room_session_id;
+			this.ResultCode = Result.Non;
+		}
+
+		protected override bool SendContent(ref string url, ref IDictionary postParams) {
+			bool result = true;
+
+			StringBuilder urlBuilder = new StringBuilder();
+			urlBuilder.Append(GetUrlWithBaseParam(this.Command));
+			url = urlBuilder.ToString();
+			// for POST
+			postParams = new Dictionary<string, object>();
+			postParams.Add("room_session_id", room_session_id.AsBfbJsonizable());
+			return result;
+		}
+
+		protected override bool CallbackNetworkContent(bool succeeded, IDictionary responseDict, global::Network.StatusCode statusCode) {
+			//--- ネットワークエラー
+			if(!succeeded) {
+				switch(statusCode) {
+					case global::Network.StatusCode.Non:
+						this.ResultCode = Result.ErrorNetwork;
+						break;
+					case global::Network.StatusCode.CUP_NOT_OPEN:
+						this.ResultCode = Result.ErrorCupNotOpen;
+						Response = this.ReceiveResponse<ResponseGetRealtimeMatchTournamentInfo>(responseDict);
+						if(Response == null){
+							this.ResultCode = Result.ErrorServer;
+						}
+						break;
+					case global::Network.StatusCode.TOURNAMENT_NOT_FOUND:
+						this.ResultCode = Result.ErrorTournamentNotFound;
+						break;
+					default:
+						this.ResultCode = Result.ErrorServer;
+						break;
+				}
+				return succeeded = false;
+			}
+
+			//--- スワッガーベースの共通処理
+			this.Response = this.ReceiveResponse<ResponseGetRealtimeMatchTournamentInfo>(responseDict);
+			succeeded = (this.Response != null);
+			{
+				this.ResultCode = ((!succeeded) ? Result.ErrorServer: Result.Success);
+			}
+			return succeeded;
+		}
+	}
+}

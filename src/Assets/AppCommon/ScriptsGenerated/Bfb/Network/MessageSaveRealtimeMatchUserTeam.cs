@@ -1,0 +1,76 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using Cassia;
+using Miladex.Bfb.Util;
+using Miladex.Bfb.Logging;
+using Network;
+using Network.Message;
+using Miladex;
+
+namespace Miladex.Bfb.Network {
+
+	public class MessageSaveRealtimeMatchUserTeam:SwaggerBasedMessage {
+
+		// Result
+		public enum Result {
+			Non				= 0,
+			Success			= 1,
+			ErrorNetwork	= 2,
+			ErrorServer		= 3,
+			ErrorCupNotOpen	= 4,
+		}
+		public Result ResultCode { get; protected set; }
+
+		// RequestData
+		public string room_session_id { get; protected set; }
+		public TeamData user_team { get; protected set; }
+
+		public MessageSaveRealtimeMatchUserTeam(Callback callback, string room_session_id, TeamData user_team):
+			this(callback, null, room_session_id, user_team) {}
+		public MessageSaveRealtimeMatchUserTeam(Callback callback, CallbackErrorDialog callbackErrorDialog, string room_session_id, TeamData user_team):
+			base(Command.SaveRealtimeMatchUserTeam, callback, callbackErrorDialog) {
+			this.room_session_id = room_session_id;
+			this.user_team = user_team;
+			this.ResultCode = Result.Non;
+		}
+
+		protected override bool SendContent(ref string url, ref IDictionary postParams) {
+			bool result = true;
+
+			StringBuilder urlBuilder = new StringBuilder();
+			urlBuilder.Append(GetUrlWithBaseParam(this.Command));
+			url = urlBuilder.ToString();
+			// for POST
+			postParams = new Dictionary<string, object>();
+			postParams.Add("room_session_id", room_session_id.AsBfbJsonizable());
+			postParams.Add("user_team", user_team.AsBfbJsonizable());
+			return result;
+		}
+
+		protected override bool CallbackNetworkContent(bool succeeded, IDictionary responseDict, global::Network.StatusCode statusCode) {
+			//--- ネットワークエラー
+			if(!succeeded) {
+				switch(statusCode) {
+					case global::Network.StatusCode.Non:
+						this.ResultCode = Result.ErrorNetwork;
+						break;
+					case global::Network.StatusCode.CUP_NOT_OPEN:
+						this.ResultCode = Result.ErrorCupNotOpen;
+						break;
+					default:
+						this.ResultCode = Result.ErrorServer;
+						break;
+				}
+				return succeeded = false;
+			}
+
+			//--- 共通処理
+			{
+				this.ResultCode = ((!succeeded) ? Result.ErrorServer: Result.Success);
+			}
+			return succeeded;
+		}
+	}
+}

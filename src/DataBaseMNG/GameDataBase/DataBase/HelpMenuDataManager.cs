@@ -1,0 +1,10 @@
+using UnityEngine;
+using DataBase;
+using isddb;
+
+public class HelpMenuDataManager : ManagerBase<HelpMenuDataManager, HelpMenuData>
+{
+    public HelpMenuDataManager() : base("help_menus") {
+    }
+    
+}

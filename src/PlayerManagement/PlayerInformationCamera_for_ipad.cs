@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class PlayerInformationCamera_for_ipad : MonoBehaviour
+{
+	void Awake()
+	{
+	}
+
+	void Start()
+	{
+	}
+	void Update()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using PlayerAvatar;
+
+public class PlayerAvatarController : AvatarController
+{
+
+}

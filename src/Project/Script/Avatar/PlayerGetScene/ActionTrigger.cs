@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class ActionTrigger : MonoBehaviour {
+
+	private PlayerGetScene scene;
+	
+	public void Awake()
+	{
+	}
+
+	// Use this for initialization
+	public void Start () {
+		this.scene =  (PlayerGetScene)FindObjectOfType(typeof(PlayerGetScene));
+	}
+	
+	// Update is called once per frame
+	public void Update () {
+	}
+
+	private void OnTriggerEnter(Collider _target)
+	{
+		if ( this.scene != null )
+		{
+			this.scene.GoNextStep( this.name );
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>マスタデータ管理</summary>
+public class CupRegulationDataManager : DataBase.ManagerBase<CupRegulationDataManager,CupRegulationData>
+{
+	public CupRegulationDataManager() : base( "master_cup_regulations" )
+	{
+	}
+}

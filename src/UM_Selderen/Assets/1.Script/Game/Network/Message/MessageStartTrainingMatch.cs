@@ -1,0 +1,83 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Network
+{
+	/// <summary>
+	/// タクティカルトレーニングのマッチ開始要求
+	/// </summary>
+	public class MessageStartTrainingMatch : Message 
+	{
+		/// 送信するパラメータを保有する構造体です
+		[JsonSerializable]
+		public struct SendParameter
+		{
+			/// <summary>
+			/// トランザクションID
+			/// </summary>
+			public string transaction_id;
+			
+			/// <summary>タクティカルトレーニングのID</summary>
+			public int tactical_training_id;
+
+			/// <summary>トレーニングポイント消費数</summary>
+			public int training_point;
+		}
+
+        /// <summary>
+        /// タクティカルトレーニングのマッチ開始要求を行います
+        /// </summary>
+		public MessageStartTrainingMatch( Callback callback , SendParameter parameter ) : base( Command.StartTrainingMatch , callback ) 
+		{
+			this.Parameter = parameter;
+		}
+
+
+		/// <summary>
+		/// パラメータを取得します
+		/// </summary>
+		public SendParameter Parameter { get; private set; }
+		
+
+		/// <summary>
+		/// トランザクションIDが異常であるか判定
+		/// </summary>
+		public bool IsInvalidTransaction { get; private set; }
+		
+		/// <summary>
+		/// 送信
+		/// </summary>
+		protected override bool SendContent( ref string url , ref IDictionary data )
+		{
+			url = this.GetUrlWithStandardParam( this.Command );
+            data = JsonHelper.ToJson(this.Parameter);
+
+			return true;
+		}
+
+		/// <summary>
+		/// ネットワーク戻り値からこのメッセージに渡された情報の回収
+		/// </summary>
+		protected override bool CallbackNetworkContent( bool success , IDictionary data , StatusCode statusCode )
+		{
+			switch(statusCode)
+			{
+				case StatusCode.TRANSACTION_ALREADY_COMMITTED:	// マッチ開始済みの時
+					success = true;
+					IsSuccess = success;
+					break;
+				default:
+                	break;
+			}
+			
+			IsInvalidTransaction = (statusCode == StatusCode.TRANSACTION_NOT_FOUND);
+			
+			if ( success == false )
+			{
+				return false;
+			}
+			
+			return true;
+		}
+	}
+}
