@@ -19,7 +19,7 @@ public class FormationListItem : MonoBehaviour
         index = _index;
         //SelectFormationに情報を送るためのコンポーネントを登録
         button.scriptWithMethodToInvoke = this;
-		label.Text = DataTable.FormationDataManager.Get(index + 1).name;
+		label.Text = FormationDataManager.Get(index + 1).name;
     }
 
     //ボタン上で押したときのコールバック

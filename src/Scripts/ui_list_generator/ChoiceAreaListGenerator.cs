@@ -34,7 +34,7 @@ public class ChoiceAreaListGenerator : ListGenerator
 
 	public void SetArea()
 	{
-		dataList = DataTable.NationalityGroupNamesDataManager.MakeList();
+		dataList = NationalityGroupNamesDataManager.MakeList();
 		SetupList();
 	}
 

@@ -10,6 +10,8 @@ namespace DataBase {
 
     void Clear();
 
+    void Reset();
+
     void LocalSetup();
 
     bool Setup(string text, int version);

@@ -8,14 +8,6 @@ using UnityEngine;
 
 namespace DataBase
 {
-    public interface IManagerBase
-    {
-        string DatabaseName { get; }
-
-        void Reset();
-        void LocalSetup();
-    }
-
 public abstract class ManagerBase<TManager, TData> : MonoBehaviour, IManagerBase
     , IDataAfterSetup
     where TData : DataBasis
@@ -119,6 +111,10 @@ protected Dictionary<string, TData> Dictionary { get; set; }
     }
     public ManagerBase(string databaseName, int managerVersion, string autoIdnt) : this(databaseName, managerVersion, autoIdnt, true) { }
     public ManagerBase(string databaseName, int managerVersion) : this(databaseName, managerVersion, DEFAULT_IDNT_FIELD) { }
+    public ManagerBase(string databaseName) : this(databaseName, 1) { }
+    public ManagerBase(string databaseName, string uniqueKeys) : this(databaseName, 1, uniqueKeys) { }
+    public ManagerBase(string databaseName, bool isLightweight) : this(databaseName, 1) { }
+    public ManagerBase(string databaseName, bool isLightweight, string autoIdnt) : this(databaseName, 1, autoIdnt) { }
 
     /// <summary>
     /// 端末にセーブ

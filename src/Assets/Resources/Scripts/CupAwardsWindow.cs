@@ -267,7 +267,7 @@ public class CupAwardsWindow : MonoBehaviour
 				
 				if(scheduleData != null){
 					
-					CupRegulationData regulationData = DataBase.CupRegulationDataManager.Get(scheduleData.cup_regulation_id);
+					CupRegulationData regulationData = CupRegulationDataManager.Get(scheduleData.cup_regulation_id);
 					japan_cup_flag = regulationData.JapanCupFlag;
 					
 					if(japan_cup_flag == 1){

@@ -158,11 +158,11 @@ public class CupFriendPanel : MonoBehaviour
 					string yearMonthDay = string.Format("{0}-{1:D2}-{2:D2}", played_at.Year, played_at.Month, played_at.Day);
 					labelTime.Text = yearMonthDay;
 				}
-				int friend_max = DataBase.ClubLevelDataManager.Get(userData.level).max_friend_cnt;
+				int friend_max = ClubLevelDataManager.Get(userData.level).max_friend_cnt;
 				int friend_cnt = userData.friend_count+userData.friend_invited_count+userData.friend_inviting_count;
 				labelFriendNumber.Text = string.Format(TextDataManager.Change("C_FRIEND_LABEL_FRIEND_NUM"), friend_cnt, friend_max);
 				if(userData.emblem_id > 0){
-					EmblemData emblemData = DataBase.EmblemDataManager.Get(userData.emblem_id);
+					EmblemData emblemData = EmblemDataManager.Get(userData.emblem_id);
 					imageEmblem.renderer.material.mainTexture = emblemData.LoadIcon();
 				}
 				domainIcon.SetIcon(userData.domain_id);

@@ -40,7 +40,7 @@ public class RtmWinnerDialog : MonoBehaviour
 	{
 		this.mTeamName.Text = teamName;
 		this.mEmblemRenderer.material = Instantiate(this.mEmblemMaterial) as Material;
-		EmblemData emblem = DataBase.EmblemDataManager.Get(emblemId);
+		EmblemData emblem = EmblemDataManager.Get(emblemId);
 		this.mEmblemRenderer.material.mainTexture = emblem.LoadIcon();
 		AssetBundleLoader.UnLoadCurrentAssetBundle();
 		this.mOnClickOkCallback = callback;

@@ -54,15 +54,15 @@ public class TrainingScene : MonoBehaviour
 		if (DataBase.TrainingNpcMatchDataManager.Count == 0) {
 			DataBase.TrainingNpcMatchDataManager.Instance.Load();
 		}
-		if (DataBase.TacticalTrainingRankDataManager.Count == 0) {
-			DataBase.TacticalTrainingRankDataManager.Instance.Load();
+		if (TacticalTrainingRankDataManager.Count == 0) {
+			TacticalTrainingRankDataManager.Instance.Load();
 		}
 	}
 
 	void OnDestroy()
 	{
 		if( DataBase.TrainingNpcMatchDataManager.IsExistInstance ) DataBase.TrainingNpcMatchDataManager.Instance.Reset();
-		if( DataBase.TacticalTrainingRankDataManager.IsExistInstance ) DataBase.TacticalTrainingRankDataManager.Instance.Reset();
+		if( TacticalTrainingRankDataManager.IsExistInstance ) TacticalTrainingRankDataManager.Instance.Reset();
 		TrainingScene.Instance = null;
 	}
 
@@ -135,7 +135,7 @@ public class TrainingScene : MonoBehaviour
 	public void UpdateView()
 	{
 		int index = teamSelectTrainingMenu;
-		TacticalTrainingData training = DataBase.TacticalTrainingDataManager.Get(index);
+		TacticalTrainingData training = TacticalTrainingDataManager.Get(index);
 		TrainingTeamState trainingState = teamStates[index];
 		TrainingTeamState.Status status = trainingState.status;
 		int supporters = trainingState.supporter_cnt;
@@ -180,7 +180,7 @@ public class TrainingScene : MonoBehaviour
 		teamLabelSystemValue.Text = training.description;
 
 		if (training.rankData.unlockCriteria != 0) {
-			var rankData = DataBase.TacticalTrainingRankDataManager.Get(training.rankData.unlockCriteria);
+			var rankData = TacticalTrainingRankDataManager.Get(training.rankData.unlockCriteria);
 			teamLabelLocked.Text = string.Format(TextDataManager.Change("C_TRAINING_TEAM_LABEL_LOCKED"), rankData.name);
 		} else {
 			teamLabelLocked.Text = null;
@@ -189,7 +189,7 @@ public class TrainingScene : MonoBehaviour
 		teamLabelParamGamePoint.Text = Utility.MakeValueRangeLabel( training.game_point, training.max_game_point );
 		teamLabelParamSuppoerter.Text = Utility.MakeValueRangeLabel( training.supporter_cnt, training.max_supporter_cnt );
 		
-		teamLabelFormation.Text = DataBase.TacticalTrainingDataManager.Get(teamSelectTrainingMenu).name;
+		teamLabelFormation.Text = TacticalTrainingDataManager.Get(teamSelectTrainingMenu).name;
 		int formationIndex = training.formation_id - 1;
 		teamPositionIconGK.Position = FootballerPositionType.GK;		// GKはGK
 		Vector3 origin = teamPositionIconGK.transform.localPosition;
@@ -278,7 +278,7 @@ public class TrainingScene : MonoBehaviour
 		if (waitLeftTime <= 0.0f) {
 			// マスターデータから待ち時間を取得
 			try {
-				trainingWaitTime = DataBase.GameConstantDataManager.Get("TRAINING_WAIT_TIME").intValue;
+				trainingWaitTime = GameConstantDataManager.Get("TRAINING_WAIT_TIME").intValue;
 			}
 			catch(Exception)
 			{
@@ -313,7 +313,7 @@ public class TrainingScene : MonoBehaviour
 	private void CalcTraining(bool match)
 	{
 		int training = teamSelectTrainingMenu;
-		TacticalTrainingData tacticalTraining = DataBase.TacticalTrainingDataManager.Get(training);
+		TacticalTrainingData tacticalTraining = TacticalTrainingDataManager.Get(training);
 		int needCost = tacticalTraining.training_point;
 		int supporter = UnityEngine.Random.Range(tacticalTraining.supporter_cnt, tacticalTraining.max_supporter_cnt + 1);
 		int exp = UnityEngine.Random.Range(tacticalTraining.experience, tacticalTraining.max_experience + 1);
@@ -409,12 +409,12 @@ public class TrainingScene : MonoBehaviour
 		theGame.isHomeGame = true;
 
 		TrainingNpcMatchData trainingNpcData = DataBase.TrainingNpcMatchDataManager.Instance.GetRandom(training);
-		NpcClubData npcData = DataBase.NpcClubDataManager.Get(trainingNpcData.npc_club_id);
+		NpcClubData npcData = NpcClubDataManager.Get(trainingNpcData.npc_club_id);
 
 		GameResult.opponentEmblemID = npcData.emblem_id;
 		GameResult.opponentDomainID = 0;
 
-		TacticalTrainingData tacticalTrandingData = DataBase.TacticalTrainingDataManager.Get(training);
+		TacticalTrainingData tacticalTrandingData = TacticalTrainingDataManager.Get(training);
 		int formationIndex = tacticalTrandingData.formation_id;
 		formationIndex--;
 		GameObject opposingTeamObject = OpposingTeamManager.InstantiateNPCTeam(npcData, formationIndex);
@@ -474,7 +474,7 @@ public class TrainingScene : MonoBehaviour
 				InitialSetup();
 				LevelUpReportList report = new LevelUpReportList();
 				if (sendParameterMatchSave.result == Network.MessageSaveTrainingMatch.Result.Win) {
-					TacticalTrainingData tactical = DataBase.TacticalTrainingDataManager.Get(sendParameterMatchSave.tactical_training_id);
+					TacticalTrainingData tactical = TacticalTrainingDataManager.Get(sendParameterMatchSave.tactical_training_id);
 					int formationID = tactical.formation_id;
 					if (GameStateManager.FomationData.Value.IndexOf(formationID) < 0) {
 						GameStateManager.FomationData.Value.Add(formationID);

@@ -53,14 +53,14 @@ public class InBoxScene : MonoBehaviour
 		CameraUtility.setupCamera();
 
 		// データベース読み込み
-		if( DataBase.InboxNotDeleteItemDataManager.Count == 0 ){
-			DataBase.InboxNotDeleteItemDataManager.Instance.Load();
+		if( InboxNotDeleteItemDataManager.Count == 0 ){
+			InboxNotDeleteItemDataManager.Instance.Load();
 		}
 		getUserData();
 
 		// データベースから1リクエストあたりの取得数を取得
 		try{
-			mItemCountPerRequest = DataBase.GameConstantDataManager.Get("IN_BOX_ITEM_COUNT_PER_REQUEST").intValue;
+			mItemCountPerRequest = GameConstantDataManager.Get("IN_BOX_ITEM_COUNT_PER_REQUEST").intValue;
 		}catch( System.Exception ){}
 
 		// 引受リスト、引受履歴リスト初期化
@@ -88,8 +88,8 @@ public class InBoxScene : MonoBehaviour
 	private void OnDestroy()
 	{
 		// データベースのキャッシュを削除
-		if( DataBase.InboxNotDeleteItemDataManager.IsExistInstance ){
-			DataBase.InboxNotDeleteItemDataManager.Instance.Reset();
+		if( InboxNotDeleteItemDataManager.IsExistInstance ){
+			InboxNotDeleteItemDataManager.Instance.Reset();
 		}
 		if (avaterObjct != null)
 		{
@@ -101,7 +101,7 @@ public class InBoxScene : MonoBehaviour
 	public IEnumerator Start() {
 		// プレイヤーリストから受け取る時のポイントを設定
 		PlayerInformationText.SetTextData();
-		barcodePlayerSalePrie = 	DataBase.GameConstantDataManager.Get("BAR_CODE_PLAYER_SELL_GAME_POINT").intValue;
+		barcodePlayerSalePrie = 	GameConstantDataManager.Get("BAR_CODE_PLAYER_SELL_GAME_POINT").intValue;
 
 		// リスト情報取得待ち
 		while( mInBoxMessenger.getInBoxItemList() == null ){
@@ -218,16 +218,16 @@ public class InBoxScene : MonoBehaviour
 			// 引受所で受け取る際にかかる代金
 			int price = 0;
 			if( itemData.target_type == Network.MessageSellItem.ItemType.PC_FOOTBALLER ){
-				PcFootballerData pcFootballerData = DataBase.PcFootballerDataManager.Get( itemData.target_id );
+				PcFootballerData pcFootballerData = PcFootballerDataManager.Get( itemData.target_id );
 				if( pcFootballerData != null ){
-					FootballersPresentCostData presentCostData = DataBase.FootballersPresentCostDataManager.Get( (int)Network.MessageSellItem.ItemType.PC_FOOTBALLER, pcFootballerData.rarity_id );
+					FootballersPresentCostData presentCostData = FootballersPresentCostDataManager.Get( (int)Network.MessageSellItem.ItemType.PC_FOOTBALLER, pcFootballerData.rarity_id );
 					if( presentCostData != null ){
 						price = presentCostData.receive_cost;
 					}
 				}
 			}
 			else if( itemData.target_type == Network.MessageSellItem.ItemType.BC_FOOTBALLER ){
-				FootballersPresentCostData presentCostData = DataBase.FootballersPresentCostDataManager.Get( (int)Network.MessageSellItem.ItemType.BC_FOOTBALLER, 1 );
+				FootballersPresentCostData presentCostData = FootballersPresentCostDataManager.Get( (int)Network.MessageSellItem.ItemType.BC_FOOTBALLER, 1 );
 				if( presentCostData != null ){
 					price = presentCostData.receive_cost;
 				}
@@ -263,7 +263,7 @@ public class InBoxScene : MonoBehaviour
 		}
 		else{
 			name = itemData.name;
-			ItemData wkItemData = DataBase.ItemDataManager.Get( itemData.target_id );
+			ItemData wkItemData = ItemDataManager.Get( itemData.target_id );
 
 			if( itemData.cnt > 0 ){
 				if( wkItemData.category_id == ItemCategoryId.FRIEND_POINT ){
@@ -274,7 +274,7 @@ public class InBoxScene : MonoBehaviour
 				}
 			}
 			if( wkItemData.category_id == ItemCategoryId.FRIEND_POINT ){
-				int maxFriendPoint = DataBase.GameConstantDataManager.Get("MAX_FRIEND_POINT").intValue;
+				int maxFriendPoint = GameConstantDataManager.Get("MAX_FRIEND_POINT").intValue;
 				int wkItemStack = (int)GameStateManager.HaveItemStack( wkItemData.id ) + itemData.cnt;
 				if( wkItemStack > maxFriendPoint ){
 					var dm = DialogManager.Instance;
@@ -285,7 +285,7 @@ public class InBoxScene : MonoBehaviour
 			}
 			else if( wkItemData.category_id == ItemCategoryId.BFB_POINT ){
 				UserData userData		= GameStateManager.UserData.Value;
-				long maxBfbsPoint		= DataBase.GameConstantDataManager.Get("MAX_BFB_POINT").intValue;
+				long maxBfbsPoint		= GameConstantDataManager.Get("MAX_BFB_POINT").intValue;
 				long wkItemStack	= userData.money + itemData.cnt;
 				if( wkItemStack > maxBfbsPoint ){
 					var dm = DialogManager.Instance;
@@ -296,7 +296,7 @@ public class InBoxScene : MonoBehaviour
 			}
 			else if( wkItemData.category_id == ItemCategoryId.CLUB_MONEY ){
 				UserData userData		= GameStateManager.UserData.Value;
-				long maxClubPoint		= DataBase.GameConstantDataManager.Get("MAX_GAME_POINT").intValue;
+				long maxClubPoint		= GameConstantDataManager.Get("MAX_GAME_POINT").intValue;
 				long wkItemStack	= userData.game_point + itemData.cnt;
 				if( wkItemStack > maxClubPoint ){
 					var dm = DialogManager.Instance;
@@ -307,7 +307,7 @@ public class InBoxScene : MonoBehaviour
 			}
 			else if( wkItemData.category_id == ItemCategoryId.RT_COIN ){
 				UserData userData		= GameStateManager.UserData.Value;
-				long maxRtCoin		= DataBase.GameConstantDataManager.Get("REALTIME_MATCH_COIN_POSSESSION_LIMIT_CNT").intValue;
+				long maxRtCoin		= GameConstantDataManager.Get("REALTIME_MATCH_COIN_POSSESSION_LIMIT_CNT").intValue;
 				long wkItemStack	= GameStateManager.HaveItemStack( wkItemData.id ) + itemData.cnt;
 				if( wkItemStack > maxRtCoin ){
 					var dm = DialogManager.Instance;
@@ -319,7 +319,7 @@ public class InBoxScene : MonoBehaviour
 			else if( wkItemData.category_id == ItemCategoryId.GACHA_LOW || wkItemData.category_id == ItemCategoryId.GACHA_MID || wkItemData.category_id == ItemCategoryId.GACHA_HIG || wkItemData.category_id == ItemCategoryId.GACHA_CAMPAIGN ){
 			}
 			else{
-				int userMaxBoxRecord 	= DataBase.GameConstantDataManager.Get("MAX_ITEM_STACK").intValue;
+				int userMaxBoxRecord 	= GameConstantDataManager.Get("MAX_ITEM_STACK").intValue;
 				int haveBoxRecord		= (int)GameStateManager.HaveItemStack( wkItemData.id ) + itemData.cnt;
 				if( haveBoxRecord > userMaxBoxRecord ){
 					var dm = DialogManager.Instance;
@@ -338,7 +338,7 @@ public class InBoxScene : MonoBehaviour
 	/// </summary>
 	public void receiveStartInBox( Network.MessageGetUserBoxItems.InBoxItemData itemData, string name ) {
 		if( itemData.target_type == Network.MessageSellItem.ItemType.ITEM ){
-			ItemData wkItemData = DataBase.ItemDataManager.Get( itemData.target_id );
+			ItemData wkItemData = ItemDataManager.Get( itemData.target_id );
 			long haveNum	 = 0;
 			long acquiredNum = itemData.cnt;
 			if( wkItemData.category_id == ItemCategoryId.FRIEND_POINT ){
@@ -401,7 +401,7 @@ public class InBoxScene : MonoBehaviour
 		string tkl = string.Format(TextDataManager.Change("C_INBOX__MESSAGE_CONFIRM_SELL"), itemData.name, sale_maney);
 
 
-		long maxClubPoint = DataBase.GameConstantDataManager.Get("MAX_GAME_POINT").longValue;
+		long maxClubPoint = GameConstantDataManager.Get("MAX_GAME_POINT").longValue;
 		UserData userData = GameStateManager.UserData.Value;
 		if( userData != null ){
 			long userClubPoint = userData.game_point + sale_maney;
@@ -559,7 +559,7 @@ public class InBoxScene : MonoBehaviour
 
 				// 問題がなかったら売却開始
 				int sale_maney = getPresentSaleManey( itemData );
-				long maxClubPoint = DataBase.GameConstantDataManager.Get("MAX_GAME_POINT").longValue;
+				long maxClubPoint = GameConstantDataManager.Get("MAX_GAME_POINT").longValue;
 				UserData userData = GameStateManager.UserData.Value;
 				if( userData != null ){
 					long userClubPoint = userData.game_point + sale_maney;
@@ -655,15 +655,15 @@ public class InBoxScene : MonoBehaviour
 		int sale_maney		= barcodePlayerSalePrie;
 		int present_maney	= 0;
 		if( itemData.target_type == Network.MessageSellItem.ItemType.PC_FOOTBALLER ){
-			PcFootballerData pcFootballerData = DataBase.PcFootballerDataManager.Get( itemData.target_id );
+			PcFootballerData pcFootballerData = PcFootballerDataManager.Get( itemData.target_id );
 			sale_maney = pcFootballerData.sell_price;
-			FootballersPresentCostData presentCostData = DataBase.FootballersPresentCostDataManager.Get( (int)Network.MessageSellItem.ItemType.PC_FOOTBALLER, pcFootballerData.rarity_id );
+			FootballersPresentCostData presentCostData = FootballersPresentCostDataManager.Get( (int)Network.MessageSellItem.ItemType.PC_FOOTBALLER, pcFootballerData.rarity_id );
 			if( presentCostData != null ){
 				present_maney = presentCostData.present_sale_price;
 			}
 		}
 		else{
-			FootballersPresentCostData presentCostData = DataBase.FootballersPresentCostDataManager.Get( (int)Network.MessageSellItem.ItemType.BC_FOOTBALLER, 1 );
+			FootballersPresentCostData presentCostData = FootballersPresentCostDataManager.Get( (int)Network.MessageSellItem.ItemType.BC_FOOTBALLER, 1 );
 			if( presentCostData != null ){
 				present_maney = presentCostData.present_sale_price;
 			}
@@ -680,7 +680,7 @@ public class InBoxScene : MonoBehaviour
 	/// </summary>
 	public void exchangeClubMoney( Network.MessageGetUserBoxItems.InBoxItemData itemData, int gotClubMoney ) {
 		int saleMoney	= getPresentSaleManey( itemData );
-		long maxMoney	= DataBase.GameConstantDataManager.Get("MAX_GAME_POINT").longValue;
+		long maxMoney	= GameConstantDataManager.Get("MAX_GAME_POINT").longValue;
 		if( ( mClubMoney += saleMoney ) > maxMoney ){
 			mClubMoney	= maxMoney;
 		}
@@ -1025,7 +1025,7 @@ public class InBoxScene : MonoBehaviour
 		skillID = playerData.skill_id3;
 		if (skillID > 0) CopySkillData(2, player, skillID);	// スキル3
 		
-		RarityData rarity = DataBase.RarityDataManager.Get(playerData.commonData.rarity_id);	//レアリティ
+		RarityData rarity = RarityDataManager.Get(playerData.commonData.rarity_id);	//レアリティ
 		player.rarityCount = rarity.id;													// レアリティ（数字）
 		player.nationalityID = playerData.commonData.nationality_id;					// 国籍
 		
@@ -1069,7 +1069,7 @@ public class InBoxScene : MonoBehaviour
 		if (skillID > 0) CopySkillData(2, goalKeeper, skillID);	// スキル3
 
 
-		RarityData rarity = DataBase.RarityDataManager.Get(keeperData.commonData.rarity_id);	//レアリティ
+		RarityData rarity = RarityDataManager.Get(keeperData.commonData.rarity_id);	//レアリティ
 		goalKeeper.rarityCount = rarity.id;													// レアリティ（数字）
 		goalKeeper.nationalityID = keeperData.commonData.nationality_id;						// 国籍
 		yield return true;
@@ -1084,7 +1084,7 @@ public class InBoxScene : MonoBehaviour
 	private void CopySkillData(int i, Player player, int skillID)
 	{
 		SkillData skill;
-		skill = DataBase.SkillDataManager.Get(skillID);
+		skill = SkillDataManager.Get(skillID);
 		player.ownedSkill[i, (int)Player.OWNED_SKILL.ID] = skill.skill_id;
 		player.ownedSkill[i, (int)Player.OWNED_SKILL.LEVEL] = skill.level;
 		player.ownedSkill[i, (int)Player.OWNED_SKILL.LOGIC] = skill.logic_skill_id;

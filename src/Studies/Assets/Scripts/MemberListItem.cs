@@ -42,7 +42,7 @@ public class MemberListItem : MonoBehaviour
 
 		Vector3 _pos = transform.position;
 		
-		RarityData rd = DataBase.RarityDataManager.Get(_data.commonData.rarity_id);
+		RarityData rd = RarityDataManager.Get(_data.commonData.rarity_id);
 		
 		rarityCount = rd.id;
 		

@@ -1602,7 +1602,7 @@ public class LegendMissionScene : MonoBehaviour
 		//c) 選手画像情報をセット 
 		if(pcFootballerData != null)	//2011/10/03_1452　対応：デモ用人物にユニフォーム設定
 		{
-			PlayerInfomation info = pcFootballerData.person;
+			PersonAvatarInfomation info = pcFootballerData.person;
 			
 			legend.Infomation.SetInfomation(info);
 			legend2.Infomation.SetInfomation(info);

@@ -443,7 +443,7 @@ public class RepresentationGameScene : MonoBehaviour
 		case State.RECORD:
 			UnityEngine.Resources.UnloadUnusedAssets();
 			System.GC.Collect();
-			if (DataBase.GameConstantDataManager.Get("CUP_REGULATION_INBOX_CHECK").intValue == (int)Network.MessageGetUserInfo.UserBoxCheck.DISABLE) {
+			if (GameConstantDataManager.Get("CUP_REGULATION_INBOX_CHECK").intValue == (int)Network.MessageGetUserInfo.UserBoxCheck.DISABLE) {
 				// インボックス確認無効
 				initializeUserBoxCheckItems();
 				GetCurrentCupRanking();
@@ -472,8 +472,8 @@ public class RepresentationGameScene : MonoBehaviour
 
 	private int getHealItem()
 	{
-		int nRet = DataBase.GameConstantDataManager.Get("HEAL_ITEM_MATCH_POINT").intValue;
-		int nCategoryID = DataBase.GameConstantDataManager.Get("HEAL_ITEM_CATEGORY_MATCH_POINT").intValue;
+		int nRet = GameConstantDataManager.Get("HEAL_ITEM_MATCH_POINT").intValue;
+		int nCategoryID = GameConstantDataManager.Get("HEAL_ITEM_CATEGORY_MATCH_POINT").intValue;
 		int nHaveCount = 0;	//所持数
 		int nLoopCount = ItemDataManager.GetItemCountFromCategoryID((ItemCategoryId)nCategoryID);
 

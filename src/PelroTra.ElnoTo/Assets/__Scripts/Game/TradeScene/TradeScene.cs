@@ -148,7 +148,7 @@ public class TradeScene : MonoBehaviour
 		 */
 		public int[] GetTradeRateArray()
 		{
-			int[] rateArray = new int[DataBase.GameConstantDataManager.Get("MAX_TRADE_RATE").intValue + 1];
+			int[] rateArray = new int[GameConstantDataManager.Get("MAX_TRADE_RATE").intValue + 1];
 			if(this.footBallerDatas != null)
 			{
 				for(int i = 0; i < this.footBallerDatas.Count; i++)
@@ -157,7 +157,7 @@ public class TradeScene : MonoBehaviour
 					if(footBaller == null) continue;
 					if(footBaller.footballer_type == OwnedFootballerType.Pc)
 					{
-						PcFootballerData pcData = DataBase.PcFootballerDataManager.Get(footBaller.footballer_id);
+						PcFootballerData pcData = PcFootballerDataManager.Get(footBaller.footballer_id);
 						if(pcData != null)
 						{
 							rateArray[pcData.trade_rate]++;
@@ -177,7 +177,7 @@ public class TradeScene : MonoBehaviour
 					if(inboxPlayer == null) continue;
 					if(inboxPlayer.footballer_type == OwnedFootballerType.Pc)
 					{
-						PcFootballerData pcData = DataBase.PcFootballerDataManager.Get(inboxPlayer.footballer_id);
+						PcFootballerData pcData = PcFootballerDataManager.Get(inboxPlayer.footballer_id);
 						if(pcData != null)
 						{
 							rateArray[pcData.trade_rate]++;
@@ -343,9 +343,9 @@ public class TradeScene : MonoBehaviour
 		CameraUtility.setupCamera();
 
         // 課金の情報をとっておく
-        if (DataBase.FriendMatchDataManager.Count == 0)
+        if (FriendMatchDataManager.Count == 0)
         {
-            DataBase.FriendMatchDataManager.Instance.Load();
+            FriendMatchDataManager.Instance.Load();
         }
         if (DataBase.TradeItemContentDataManager.Count == 0)
         {
@@ -355,9 +355,9 @@ public class TradeScene : MonoBehaviour
         SetUpUrl();
 
 		mPresentMessenger = new PresentMessenger();
-		PLAYER_SELECT_MAX = DataBase.GameConstantDataManager.Get("MAX_TRADE_FOOTBALLER").intValue;
+		PLAYER_SELECT_MAX = GameConstantDataManager.Get("MAX_TRADE_FOOTBALLER").intValue;
 		// トレードで獲得できるランク
-		int maxLank = DataBase.GameConstantDataManager.Get("MAX_TRADE_RATE").intValue;
+		int maxLank = GameConstantDataManager.Get("MAX_TRADE_RATE").intValue;
 		leftTradeRateArray = new int[maxLank + 1];
 		rightTradeRateArray = new int[maxLank + 1];
 	}
@@ -365,9 +365,9 @@ public class TradeScene : MonoBehaviour
 	public void OnDestroy()
 	{
 		// ここにアンロード処理を書く
-		if (DataBase.FriendMatchDataManager.IsExistInstance)
+		if (FriendMatchDataManager.IsExistInstance)
         {
-            DataBase.FriendMatchDataManager.Instance.Reset();
+            FriendMatchDataManager.Instance.Reset();
         }
         if (DataBase.TradeItemContentDataManager.IsExistInstance)
         {
@@ -383,8 +383,8 @@ public class TradeScene : MonoBehaviour
 
 		UserData userData = GameStateManager.UserData.Value;
 		int dayNum = GameStateManager.TotalLoginData.Value[0];
-		int limitDay = DataBase.GameConstantDataManager.Get ("PRESENT_LIMIT_LOGIN_DAY").intValue;
-		int limitLevel = DataBase.GameConstantDataManager.Get ("PRESENT_LIMIT_CLUB_LEVEL").intValue;
+		int limitDay = GameConstantDataManager.Get ("PRESENT_LIMIT_LOGIN_DAY").intValue;
+		int limitLevel = GameConstantDataManager.Get ("PRESENT_LIMIT_CLUB_LEVEL").intValue;
 		int nowLevel = userData.level;
 
 		labelNotTrade.Text = "";
@@ -540,7 +540,7 @@ public class TradeScene : MonoBehaviour
     private void CallbackPressedInboxPlayerInformationButton(int footballerId)
     {
         bool ungiftable = false;
-        PcFootballerData data = DataBase.PcFootballerDataManager.Get(footballerId);
+        PcFootballerData data = PcFootballerDataManager.Get(footballerId);
         if (data != null)
         {
             ungiftable = (data.can_gift == 0);
@@ -754,7 +754,7 @@ public class TradeScene : MonoBehaviour
 	private void GotoPlayerSelectList(int toUserId)
 	{
 
-		int limitCnt = DataBase.GameConstantDataManager.Get("PRESENT_LIMIT_COUNT").intValue;
+		int limitCnt = GameConstantDataManager.Get("PRESENT_LIMIT_COUNT").intValue;
 
 		mPresentMessenger.sendGetTrades(toUserId , limitCnt,
 		 delegate(Dictionary<int,MessageGetGifts.ItemGift> itemGifts) {
@@ -1113,7 +1113,7 @@ public class TradeScene : MonoBehaviour
 				leftTradeRateArray = tempTradeData.GetTradeRateArray();
 				
 				// もしランクの少ないトレードのとき返信の表示を変える
-				int maxTradeRank = DataBase.GameConstantDataManager.Get("MAX_TRADE_RATE").intValue;
+				int maxTradeRank = GameConstantDataManager.Get("MAX_TRADE_RATE").intValue;
 				for (int i = maxTradeRank; i > DEFAULT_TRADE_RATE; i--)
 				{
 					if (leftTradeRateArray[i] > 0)
@@ -1239,7 +1239,7 @@ public class TradeScene : MonoBehaviour
 		{
 			int tradeRank = 0;
 
-			for (int i = DataBase.GameConstantDataManager.Get("MAX_TRADE_RATE").intValue; i > DEFAULT_TRADE_RATE; i--)
+			for (int i = GameConstantDataManager.Get("MAX_TRADE_RATE").intValue; i > DEFAULT_TRADE_RATE; i--)
 			{
 				if (leftTradeRateArray[i] > 0){ tradeRank = i; break; }
 			}
@@ -1513,7 +1513,7 @@ public class TradeScene : MonoBehaviour
 		CopySkillData(1, player, playerData.skill_id2);
 		CopySkillData(2, player, playerData.skill_id3);
 		
-		RarityData rarity = DataBase.RarityDataManager.Get(playerData.commonData.rarity_id);
+		RarityData rarity = RarityDataManager.Get(playerData.commonData.rarity_id);
 		player.rarityCount = rarity.id;
 		
 		player.nationalityID = playerData.commonData.nationality_id;
@@ -1566,7 +1566,7 @@ public class TradeScene : MonoBehaviour
 		CopySkillData(1, goalKeeper, keeperData.skill_id2);
 		CopySkillData(2, goalKeeper, keeperData.skill_id3);
 		
-		RarityData rarity = DataBase.RarityDataManager.Get(keeperData.commonData.rarity_id);
+		RarityData rarity = RarityDataManager.Get(keeperData.commonData.rarity_id);
 		goalKeeper.rarityCount = rarity.id;
 		
 		goalKeeper.nationalityID = keeperData.commonData.nationality_id;
@@ -1581,7 +1581,7 @@ public class TradeScene : MonoBehaviour
 	{
 		if(skillID <= 0) return;
 
-		SkillData skillData = DataBase.SkillDataManager.Get(skillID);
+		SkillData skillData = SkillDataManager.Get(skillID);
 		player.ownedSkill[i, 0] = skillData.skill_id;
 		player.ownedSkill[i, 1] = skillData.level;
 	}
@@ -1642,7 +1642,7 @@ public class TradeScene : MonoBehaviour
 				int rarityId = 1;  // インボックスにいるのがマスコットの時はレアリティはゴールドでOKなのだ
 				if (inboxPlayer.footballer_type == OwnedFootballerType.Pc)
 				{
-					PcFootballerData pcdata = DataBase.PcFootballerDataManager.Get(inboxPlayer.footballer_id);
+					PcFootballerData pcdata = PcFootballerDataManager.Get(inboxPlayer.footballer_id);
 					rarityId = pcdata.rarity_id;
 				}
 				// 移籍金データ取得
@@ -2033,7 +2033,7 @@ public class TradeScene : MonoBehaviour
 	{
 		if (footballerId == 0) return null;
 
-		PcFootballerData pcData = DataBase.PcFootballerDataManager.Get(footballerId);
+		PcFootballerData pcData = PcFootballerDataManager.Get(footballerId);
 		if (pcData == null) return null;
 
 		UserData pUserData = GameStateManager.UserData.Value;
@@ -2101,7 +2101,7 @@ public class TradeScene : MonoBehaviour
         goalKeeper.Name = pcData.name;
 		goalKeeper.PlayingYear = pcData.playing_year;
 		goalKeeper.positionCategory = 4;
-		goalKeeper.MaxLevel =  DataBase.FootballerLevelDataManager.Instance.LevelMax[pcData.rarity_id];
+		goalKeeper.MaxLevel =  FootballerLevelDataManager.Instance.LevelMax[pcData.rarity_id];
 		goalKeeper.Jump = pcData.jump;
 		goalKeeper.Defense = pcData.defense;
 		goalKeeper.Saving = pcData.saving;
@@ -2117,7 +2117,7 @@ public class TradeScene : MonoBehaviour
 		CopySkillData(1, goalKeeper, pcData.skill_id2);
 		CopySkillData(2, goalKeeper, pcData.skill_id3);
 		
-		RarityData rarity = DataBase.RarityDataManager.Get(pcData.rarity_id);
+		RarityData rarity = RarityDataManager.Get(pcData.rarity_id);
 		goalKeeper.rarityCount = rarity.id;
 		
 		goalKeeper.nationalityID = pcData.nationality_id;
@@ -2131,7 +2131,7 @@ public class TradeScene : MonoBehaviour
         player.Name = pcData.name;
 		player.PlayingYear = pcData.playing_year;
 		player.positionCategory = (int)pcData.position_id;
-		player.MaxLevel =  DataBase.FootballerLevelDataManager.Instance.LevelMax[pcData.rarity_id];
+		player.MaxLevel =  FootballerLevelDataManager.Instance.LevelMax[pcData.rarity_id];
 		
 		player.ShotPower = pcData.kick;
 		player.Header = pcData.heading;
@@ -2153,7 +2153,7 @@ public class TradeScene : MonoBehaviour
 		CopySkillData(1, player, pcData.skill_id2);
 		CopySkillData(2, player, pcData.skill_id3);
 		
-		RarityData rarity = DataBase.RarityDataManager.Get(pcData.rarity_id);
+		RarityData rarity = RarityDataManager.Get(pcData.rarity_id);
 		player.rarityCount = rarity.id;
 		
 		player.nationalityID = pcData.nationality_id;

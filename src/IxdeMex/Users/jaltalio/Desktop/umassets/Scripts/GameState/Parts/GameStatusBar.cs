@@ -250,7 +250,7 @@ public class GameStatusBar : MonoBehaviour
 		{
 			DomainData	domainData;
 
-			domainData = DataBase.DomainDataManager.Get( userData.domain_id );
+			domainData = DomainDataManager.Get( userData.domain_id );
 			if( domainData != null )
 			{
 				image_id = domainData.image_id;

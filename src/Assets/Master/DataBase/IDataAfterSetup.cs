@@ -1,0 +1,7 @@
+/// <summary>
+/// データを入れ終えた後の処理
+/// </summary>
+public interface IDataAfterSetup
+{
+    void AfterSetup();
+}

@@ -1,0 +1,89 @@
+// Game server stand-in: the user's standing at game start (tactical training, league, night cup, cup, legend, trade notices), as a new club has it.
+using System.Text.Json.Nodes;
+
+namespace GameServer.Commands
+{
+	static class Progress
+	{
+		/// <summary>MessageGetTacticalTrainingStates: user_tactical_training_states {id: TrainingTeamState}; the game fills in the ids it lacks.</summary>
+		[Command("get_tactical_training_states")]
+		static JsonObject GetTacticalTrainingStates(Call call)
+		{
+			return new JsonObject { ["user_tactical_training_states"] = new JsonObject() };
+		}
+
+		/// <summary>MessageGetLeagueMatchStats: league_match_stats [LeagueMatchState], league_match_histories [LeagueMatchHistory]; the game fills in the leagues it lacks.</summary>
+		[Command("get_league_match_stats")]
+		static JsonObject GetLeagueMatchStats(Call call)
+		{
+			return new JsonObject
+			{
+				["league_match_stats"] = new JsonArray(),
+				["league_match_histories"] = new JsonArray(),
+			};
+		}
+
+		/// <summary>MessageGetNightCupInfo: no night cup held (schedule ids 0, results null), and user.</summary>
+		[Command("get_night_cup_info")]
+		static JsonObject GetNightCupInfo(Call call)
+		{
+			return new JsonObject
+			{
+				["current_night_cup_schedule_id"] = 0,
+				["current_night_cup_result"] = null,
+				["previous_night_cup_result"] = null,
+				["next_night_cup_schedule_id"] = 0,
+				["league_ranking_in_hometown"] = 0,
+				["league_ranking"] = 0,
+				["user"] = Json.From(call.Player.User),
+			};
+		}
+
+		/// <summary>MessageGetCupInfo: no cup held (schedule ids and phases 0, results null, not registered), and user.</summary>
+		[Command("get_cup_info")]
+		static JsonObject GetCupInfo(Call call)
+		{
+			return new JsonObject
+			{
+				["current_cup_schedule_id"] = 0,
+				["current_cup_phase_number"] = 0,
+				["current_cup_result"] = null,
+				["previous_cup_result"] = null,
+				["next_cup_schedule_id"] = 0,
+				["next_cup_phase_number"] = 0,
+				["league_ranking_in_hometown"] = 0,
+				["league_ranking"] = 0,
+				["current_cup_schedule_registration_state"] = 0,
+				["next_cup_schedule_registration_state"] = 0,
+				["user"] = Json.From(call.Player.User),
+			};
+		}
+
+		/// <summary>MessageGetLegendInfo: no legend schedule (ids 0; the result lists, read only for a non-zero id, empty).</summary>
+		[Command("get_legend_info")]
+		static JsonObject GetLegendInfo(Call call)
+		{
+			return new JsonObject
+			{
+				["current_legend_schedule_id"] = 0,
+				["previous_legend_schedule_id"] = 0,
+				["next_legend_schedule_id"] = 0,
+				["current_legend_circle_result"] = new JsonArray(),
+				["current_legend_mission_result"] = new JsonArray(),
+				["previous_legend_circle_result"] = new JsonArray(),
+				["previous_legend_mission_result"] = new JsonArray(),
+			};
+		}
+
+		/// <summary>MessageTradeNotify (&amp;trade_id=): notifies [NotifyData], alive_cnt; no trades yet.</summary>
+		[Command("notify_trade")]
+		static JsonObject NotifyTrade(Call call)
+		{
+			return new JsonObject
+			{
+				["notifies"] = new JsonArray(),
+				["alive_cnt"] = 0,
+			};
+		}
+	}
+}

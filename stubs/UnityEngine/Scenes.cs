@@ -1,0 +1,227 @@
+// Builds scenes and prefabs from two tables under data/ (scenes are not written: the tables name only the scripts they hold).
+//
+//   data/scenes.csv   one row per object of a scene:        scene,path,components,active,prefab
+//   data/prefabs.csv  one row per object of a prefab:       resourcePath,path,components,active,prefab
+//
+//   - Lines starting with '#' and blank lines are skipped; fields are split on commas (no quoting); trailing fields may be left out.
+//   - path: the object's name, or Parent/Child for an object below an earlier row of the same scene/prefab. A prefab's first row is its root.
+//   - components: script or component type names, separated by spaces, found by name in the loaded assemblies (Assembly-CSharp first).
+//   - active: empty, true or 1 = active; false or 0 = inactive (as the object was saved in the scene).
+//   - prefab: when set, the row is not an object but says that the field named by the last path segment, on the scripts of the
+//     parent object, holds the prefab at that Resources path (or the component of the field's type on that prefab's root).
+//   The order of the distinct scene names is the build index (Application.loadedLevel, LoadLevel(int)).
+//
+// After the objects exist, each field Unity would fill from the scene (public or [SerializeField], not [HideInInspector] or
+// [NonSerialized], of GameObject, a concrete Component type, or an asset type) that is still null gets: the prefab the table names;
+// else the child object named after the field (gaining the component if it lacks it); else a fresh child GameObject named after the
+// field (holding a new component of the field's type, whose own fields are filled the same way, three levels deep); else, for assets,
+// a blank asset. Arrays and lists stay empty (not null); null strings become "" and [Serializable] objects are made, as Unity's loading does. Then the scene's roots are activated: Awake and OnEnable run.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Scenes
+    {
+        internal class Row { public string key, path, prefab; public string[] components; public bool active = true; }
+
+        static List<Row> s_SceneRows, s_PrefabRows;
+        static readonly Dictionary<string, GameObject> s_PrefabCache = new Dictionary<string, GameObject>();
+        const int MaxFillDepth = 3;
+
+        internal static void Reload() { s_SceneRows = null; s_PrefabRows = null; s_PrefabCache.Clear(); }
+
+        static List<Row> Read(string file)
+        {
+            List<Row> rows = new List<Row>();
+            string root = EngineLoop.DataPath;
+            string path = root != null ? Path.Combine(root, file) : null;
+            if (path == null || !File.Exists(path)) { EngineLoop.Diagnostic("no table " + (path ?? "data/" + file)); return rows; }
+            foreach (string raw in File.ReadAllLines(path))
+            {
+                string line = raw.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                string[] f = line.Split(',').Select(s => s.Trim()).ToArray();
+                if (f.Length < 2 || f[0].Length == 0) continue;
+                Row r = new Row { key = f[0], path = f[1].Trim('/') };
+                r.components = f.Length > 2 ? f[2].Split(new[] { ' ', ';', '|' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
+                if (f.Length > 3 && f[3].Length > 0) r.active = !(f[3] == "0" || f[3].Equals("false", StringComparison.OrdinalIgnoreCase));
+                if (f.Length > 4 && f[4].Length > 0) r.prefab = f[4];
+                rows.Add(r);
+            }
+            return rows;
+        }
+        static List<Row> SceneRows { get { return s_SceneRows ?? (s_SceneRows = Read("scenes.csv")); } }
+        static List<Row> PrefabRows { get { return s_PrefabRows ?? (s_PrefabRows = Read("prefabs.csv")); } }
+
+        internal static List<string> SceneNames { get { return SceneRows.Select(r => r.key).Distinct().ToList(); } }
+        internal static bool HasScene(string name) { return name != null && SceneRows.Any(r => r.key == name); }
+        internal static string NameOf(int index) { List<string> n = SceneNames; return index >= 0 && index < n.Count ? n[index] : null; }
+        internal static bool HasPrefab(string path) { return PrefabRows.Any(r => r.key == path); }
+
+        // Loads (once) the prefab at a Resources path as an asset: its scripts do not run until it is instantiated.
+        internal static GameObject LoadPrefab(string path)
+        {
+            if (s_PrefabCache.TryGetValue(path, out GameObject cached) && !Object.IsNull(cached)) return cached;
+            List<Row> rows = PrefabRows.Where(r => r.key == path).ToList();
+            if (rows.Count == 0) return null;
+            s_PrefabCache[path] = null;
+            GameObject root = Build(rows, true).FirstOrDefault();
+            s_PrefabCache[path] = root;
+            return root;
+        }
+
+        internal static void BuildScene(string name) { Build(SceneRows.Where(r => r.key == name).ToList(), false); }
+
+        static List<GameObject> Build(List<Row> rows, bool asAsset)
+        {
+            int savedMode = EngineLoop.s_AssetMode;
+            EngineLoop.s_AssetMode = asAsset ? savedMode + 1 : 0;
+            try
+            {
+                Dictionary<string, GameObject> byPath = new Dictionary<string, GameObject>();
+                List<GameObject> created = new List<GameObject>();
+                List<(GameObject go, bool active)> roots = new List<(GameObject, bool)>();
+                Dictionary<(GameObject, string), string> refs = new Dictionary<(GameObject, string), string>();
+                foreach (Row r in rows)
+                {
+                    int slash = r.path.LastIndexOf('/');
+                    string leaf = slash >= 0 ? r.path.Substring(slash + 1) : r.path;
+                    GameObject parent = slash >= 0 ? Ensure(r.path.Substring(0, slash), byPath, created, roots) : null;
+                    if (r.prefab != null) { if (parent != null) refs[(parent, leaf)] = r.prefab; continue; }
+                    GameObject go = byPath.TryGetValue(r.path, out GameObject known) ? known : Make(r.path, leaf, parent, byPath, created, roots);
+                    if (parent == null) { int i = roots.FindIndex(x => x.go == go); roots[i] = (go, r.active); }
+                    else go.m_ActiveSelf = r.active;
+                    foreach (string cn in r.components)
+                    {
+                        Type t = EngineLoop.FindType(cn);
+                        if (t == null || !typeof(Component).IsAssignableFrom(t)) { EngineLoop.Diagnostic("no script type '" + cn + "' for " + r.key + ":" + r.path); continue; }
+                        if (t == typeof(Transform)) continue;
+                        go.AddComponent(t);
+                    }
+                }
+                foreach (GameObject go in created)
+                    foreach (Component c in go.m_Components.ToArray()) FillFields(c, 0, refs);
+                foreach ((GameObject go, bool active) in roots)
+                {
+                    if (asAsset) go.m_ActiveSelf = active;
+                    else if (active) go.SetActive(true);
+                }
+                return roots.Select(x => x.go).ToList();
+            }
+            finally { EngineLoop.s_AssetMode = savedMode; }
+        }
+
+        static GameObject Ensure(string path, Dictionary<string, GameObject> byPath, List<GameObject> created, List<(GameObject, bool)> roots)
+        {
+            if (byPath.TryGetValue(path, out GameObject go)) return go;
+            int slash = path.LastIndexOf('/');
+            GameObject parent = slash >= 0 ? Ensure(path.Substring(0, slash), byPath, created, roots) : null;
+            return Make(path, slash >= 0 ? path.Substring(slash + 1) : path, parent, byPath, created, roots);
+        }
+        static GameObject Make(string path, string leaf, GameObject parent, Dictionary<string, GameObject> byPath, List<GameObject> created, List<(GameObject, bool)> roots)
+        {
+            GameObject go = new GameObject(leaf);
+            if (parent != null) go.transform.SetParent(parent.transform, false);
+            else { go.m_ActiveSelf = false; roots.Add((go, true)); }
+            byPath[path] = go;
+            created.Add(go);
+            return go;
+        }
+
+        static readonly Dictionary<Type, FieldInfo[]> s_Fillable = new Dictionary<Type, FieldInfo[]>();
+        static FieldInfo[] Fillable(Type type)
+        {
+            lock (s_Fillable)
+            {
+                if (!s_Fillable.TryGetValue(type, out FieldInfo[] fs))
+                    s_Fillable[type] = fs = Cloner.SerializedFields(type)
+                        .Where(f => typeof(Object).IsAssignableFrom(f.FieldType) && !f.IsDefined(typeof(HideInInspector), true)
+                            && f.FieldType != typeof(Object) && f.FieldType != typeof(Component) && f.FieldType != typeof(Behaviour) && f.FieldType != typeof(MonoBehaviour))
+                        .ToArray();
+                return fs;
+            }
+        }
+
+        static void FillFields(Component c, int depth, Dictionary<(GameObject, string), string> refs)
+        {
+            if (c.GetType().Assembly == typeof(Object).Assembly) return;
+            foreach (FieldInfo f in Cloner.SerializedFields(c.GetType()))
+            {
+                // As Unity deserializes them: strings, arrays, lists and [Serializable] objects are never null.
+                if (!ReferenceEquals(f.GetValue(c), null)) continue;
+                Type t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(c, "");
+                else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+                else if (!typeof(Object).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
+                    && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                    try { f.SetValue(c, Activator.CreateInstance(t, true)); } catch (Exception) { }
+            }
+            foreach (FieldInfo f in Fillable(c.GetType()))
+            {
+                if (!ReferenceEquals(f.GetValue(c), null)) continue;
+                Object v = MakeValue(c.gameObject, f.Name, f.FieldType, depth, refs);
+                if (!ReferenceEquals(v, null)) f.SetValue(c, v);
+            }
+        }
+
+        static Object MakeValue(GameObject owner, string field, Type type, int depth, Dictionary<(GameObject, string), string> refs)
+        {
+            if (refs.TryGetValue((owner, field), out string prefabPath))
+            {
+                GameObject prefab = LoadPrefab(prefabPath);
+                if (prefab == null) { EngineLoop.Diagnostic("no prefab '" + prefabPath + "' for field " + field); return null; }
+                return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
+            }
+            bool isGo = type == typeof(GameObject);
+            if (isGo || typeof(Component).IsAssignableFrom(type))
+            {
+                if (!isGo && (type.IsAbstract || type.IsGenericTypeDefinition)) return null;
+                GameObject go = owner.transform.Find(field)?.gameObject;
+                if (go == null)
+                {
+                    if (depth >= MaxFillDepth) return null;
+                    go = new GameObject(field);
+                    go.transform.SetParent(owner.transform, false);
+                }
+                if (isGo) return go;
+                if (type == typeof(Transform)) return go.transform;
+                Component comp = go.GetComponent(type);
+                if (comp == null)
+                {
+                    comp = go.AddComponent(type);
+                    FillFields(comp, depth + 1, refs);
+                }
+                return comp;
+            }
+            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) return null;
+            Object asset = (Object)Activator.CreateInstance(type);
+            asset.name = field;
+            return asset;
+        }
+    }
+
+    // A LoadLevel waiting for the end of the frame.
+    internal sealed class PendingLoad
+    {
+        readonly string m_Name;
+        readonly bool m_Additive;
+        internal readonly AsyncOperation Operation = new AsyncOperation();
+        internal PendingLoad(string name, bool additive) { m_Name = name; m_Additive = additive; }
+        internal void Complete()
+        {
+            if (!m_Additive) EngineLoop.DestroySceneObjects();
+            Application.loadedLevelName = m_Name;
+            Application.loadedLevel = Scenes.SceneNames.IndexOf(m_Name);
+            Time.LevelLoaded();
+            if (!Scenes.HasScene(m_Name)) EngineLoop.Diagnostic("scene '" + m_Name + "' is not in data/scenes.csv");
+            Scenes.BuildScene(m_Name);
+            Operation.Finish();
+            EngineLoop.RaiseSceneLoaded(m_Name);
+        }
+    }
+}
