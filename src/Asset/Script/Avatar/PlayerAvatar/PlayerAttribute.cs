@@ -7,7 +7,7 @@ namespace PlayerAvatar
   public class PlayerNameFormatAttribute : LabelArrayAttributeBase
   {
     
-    public PlayerNameFormatAttribute( string[] values )
+    public PlayerNameFormatAttribute( params string[] values )
       :base(values)
     {
     }
@@ -17,7 +17,7 @@ namespace PlayerAvatar
   public class PlayerMaterialIndexAttribute : IntArrayAttributeBase
   {
     
-    public PlayerMaterialIndexAttribute( int[] values )
+    public PlayerMaterialIndexAttribute( params int[] values )
       :base(values)
     {
     }
@@ -27,7 +27,7 @@ namespace PlayerAvatar
   public class PlayerMaterialNameAttribute : LabelArrayAttributeBase
   {
     
-    public PlayerMaterialNameAttribute( string[] values )
+    public PlayerMaterialNameAttribute( params string[] values )
       :base(values)
     {
     }
