@@ -1,7 +1,7 @@
 // Stand-in for the EZ GUI toolkit's control base: data, enabled state, text, input and value-changed delegates.
 // Test and player hooks: Tap() delivers a finger tap (PRESS, then TAP) to the control as the toolkit would;
-// Drag(delta) delivers PRESS, DRAG and RELEASE. Both do nothing and return false when the control is disabled,
-// its script is disabled or its GameObject is not active.
+// Drag(delta) delivers PRESS, DRAG and TAP (or RELEASE_OFF past UIManager's drag threshold). Both do nothing and
+// return false unless IsTappable: the control is enabled and not hidden, its script enabled and its GameObject active.
 using UnityEngine;
 
 public abstract class ControlBase : SpriteRoot, IUIObject
@@ -34,8 +34,8 @@ public abstract class ControlBase : SpriteRoot, IUIObject
     public void RemoveValueChangedDelegate(EZValueChangedDelegate del) { changeDelegate -= del; }
     protected void CallValueChanged() { if (changeDelegate != null) changeDelegate(this); }
 
-    // True when a finger on the control would reach it.
-    public bool IsTappable { get { return this != null && enabled && gameObject.activeInHierarchy && controlIsEnabled; } }
+    // True when a finger on the control would reach it: enabled, shown, its script enabled and its GameObject active.
+    public bool IsTappable { get { return this != null && enabled && gameObject.activeInHierarchy && controlIsEnabled && !m_hidden; } }
 
     public virtual bool Tap()
     {

@@ -8,7 +8,6 @@ public abstract class SpriteRoot : MonoBehaviour
     public Color color = Color.white;
     public Vector3 offset;
     public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
-    public Camera renderCamera;
     protected bool m_hidden;
 
     public virtual Color Color { get { return color; } set { SetColor(value); } }
@@ -19,5 +18,4 @@ public abstract class SpriteRoot : MonoBehaviour
     public virtual void SetOffset(Vector3 o) { offset = o; }
     public virtual void Hide(bool tf) { m_hidden = tf; }
     public bool IsHidden() { return m_hidden; }
-    public virtual void SetCamera(Camera c) { renderCamera = c; }
 }

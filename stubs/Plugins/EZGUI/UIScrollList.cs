@@ -17,7 +17,6 @@ public class UIScrollList : MonoBehaviour, IUIObject
     public Vector2 viewableArea;
     public float itemSpacing;
     public bool touchScroll = true;
-    public Camera renderCamera;
     public MonoBehaviour scriptWithMethodToInvoke;
     public string methodToInvokeOnSelect = "";
 
@@ -35,6 +34,8 @@ public class UIScrollList : MonoBehaviour, IUIObject
     protected bool m_isDraggable;
     protected bool m_controlIsEnabled = true;
 
+    // The camera that draws the list; a property, so that making the list from a scene table does not add a camera.
+    public Camera renderCamera { get; set; }
     public int Count { get { return items.Count; } }
     public float ContentExtents { get { return contentExtents; } }
     public IUIObject LastClickedControl { get { return lastClickedControl; } }

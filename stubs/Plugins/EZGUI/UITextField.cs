@@ -40,6 +40,12 @@ public class UITextField : ControlBase
         return Text;
     }
 
+    // Brings the field in line with its text after a change from code (here: cuts it to maxLength).
+    public virtual void Update()
+    {
+        if (maxLength > 0 && Text.Length > maxLength) Text = Text.Substring(0, maxLength);
+    }
+
     public virtual void Commit()
     {
         if (commitDelegate != null) commitDelegate(this);
