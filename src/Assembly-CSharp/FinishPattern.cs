@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using DataBase;
-using Formation;
 using System.Collections.Generic;
 
 public partial class FinishPattern : MonoBehaviour

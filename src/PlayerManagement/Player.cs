@@ -71,6 +71,22 @@ public class Player : MonoBehaviour
 		Sprint				= 41,		//スプリントドリブル
 		CounterAttack		= 46,		//カウンターアタック
 		TechnicalPass		= 47,		//テクニカルパス
+		Snipe				= 48,
+		Mark				= 49,
+		TechnicalCross		= 50,
+		FloatingShot		= 51,
+		TechnicalShot		= 52,
+		Steal				= 53,
+		INTUITION			= 54,
+		LongSpan			= 55,
+		CounterPassing		= 56,
+		CutInCross			= 57,
+		AerialPass			= 58,
+		HighBall			= 59,
+		HighBallReceiving	= 60,
+		AwarenessInFrontOfGoal	= 61,
+		HandlingShots		= 62,
+		Clearance			= 63,
 
 
 		Sp_Top				= 100000,	//爆裂弾
@@ -79,6 +95,14 @@ public class Player : MonoBehaviour
 	}
 
 	public int[,] ownedSkill = new int[3,3];
+
+	// ownedSkill の2番目の添字
+	public enum OWNED_SKILL
+	{
+		ID		= 0,
+		LEVEL	= 1,
+		LOGIC	= 2,
+	}
 
 	public enum category{
 		FW = 1,

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Formation;
 
 using Asyncoroutine;
 using System.Xml.XPath;

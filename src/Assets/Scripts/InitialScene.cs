@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.IO;
 using DataBase;
+using Network;
 
 public class InitialScene : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using FootballerPositionType = PlayerAvatar.AvatarDefines.FootballerPositionType;
+//using FootballerPositionType = PlayerAvatar.AvatarDefines.FootballerPositionType; // グローバルのFootballerPositionTypeを使う(同名の別名は衝突する)
 using FootballerGender = PlayerAvatar.AvatarDefines.FootballerGender;
 
 /// <summary>

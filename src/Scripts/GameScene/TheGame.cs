@@ -136,21 +136,21 @@ public class TheGame : MonoBehaviour
             switch (matchType)
             {
                 case MatchType.OfficialLeague:
-                    if (CostProcess.StartProcess(CostProcess.CostType.Match, gameCost))
+                    if (CostProcess.StartProcess(CostProcess.CostType.Match, gameCost, true))
                     {
                         var message = new Network.MessageBeginLeagueMatchTransaction(GetTransactionCallback);
                         message.Send();
                     }
                     break;
                 case MatchType.TrainingMatch:
-                    if (CostProcess.StartProcess(CostProcess.CostType.Training, gameCost))
+                    if (CostProcess.StartProcess(CostProcess.CostType.Training, gameCost, true))
                     {
                         var message = new Network.MessageBeginTrainingMatchTransaction(GetTransactionCallback);
                         message.Send();
                     }
                     break;
                 case MatchType.RepresentationGame:
-                    if (CostProcess.StartProcess(CostProcess.CostType.Cup, gameCost))
+                    if (CostProcess.StartProcess(CostProcess.CostType.Cup, gameCost, true))
                     {
                         var message = new Network.MessageBeginCupMatchTransaction(GetTransactionCallback);
                         message.Send();
@@ -158,7 +158,7 @@ public class TheGame : MonoBehaviour
                     break;
 
                 case MatchType.NightRepresentationGame:
-                    if (CostProcess.StartProcess(CostProcess.CostType.Cup, gameCost))
+                    if (CostProcess.StartProcess(CostProcess.CostType.Cup, gameCost, true))
                     {
                         var message = new Network.MessageBeginNightCupMatchTransaction(GetTransactionCallback);
                         message.Send();
@@ -166,7 +166,7 @@ public class TheGame : MonoBehaviour
                     break;
 
                 case MatchType.FriendlyMatch:
-                    if (CostProcess.StartProcess(CostProcess.CostType.Match, gameCost))
+                    if (CostProcess.StartProcess(CostProcess.CostType.Match, gameCost, true))
                     {
                         var message = new Network.MessageBeginFriendMatchTransaction(GetTransactionCallback);
                         message.Send();
@@ -174,7 +174,7 @@ public class TheGame : MonoBehaviour
                     break;
 
                 case MatchType.LegendMission:
-                    if (CostProcess.StartProcess(CostProcess.CostType.Legend, gameCost))
+                    if (CostProcess.StartProcess(CostProcess.CostType.Legend, gameCost, true))
                     {
                         var message = new Network.MessageBeginLegendMatchTransaction(GetTransactionCallback);
                         message.Send();
@@ -183,7 +183,7 @@ public class TheGame : MonoBehaviour
                     break;
 
                 case MatchType.RealtimeMatch:
-                    if (GameStateManager.IsRealtimeMatchRematch || CostProcess.StartProcess(CostProcess.CostType.Match, gameCost))
+                    if (GameStateManager.IsRealtimeMatchRematch || CostProcess.StartProcess(CostProcess.CostType.Match, gameCost, true))
                     {
                         opposingTeam = GameObject.Find("Opposing Team").GetComponent<Team>();
                         int opponentId = 0;

@@ -113,6 +113,16 @@ public class Formation : MonoBehaviour
         LtoC_CutInDribble   = 29,       // 内側に切れ込むドリブル（左→中）
         RtoC_CutInDribble   = 30,       // 内側に切れ込むドリブル（右→中）
 		ShortRangeFK		= 31,
+        LtoC_TripleAttack = 32,
+        RtoC_TripleAttack = 33,
+        LtoC_WallPass = 34,
+        RtoC_WallPass = 35,
+        RtoC_ThruPass = 36,
+        LtoC_BackPass = 37,
+        RtoC_Backpass = 38,
+        CutInShot_Left = 39,
+        CutInShot_Right = 40,
+        BehindLtoC_Cross = 41,
     }
 	
     //フォーメーション別右左、センターバック、センターフォワードの位置

@@ -53,6 +53,7 @@ public class FieldPlayer : Player
 		Defense,
 		Tactics,
 		Stamina,
+		Talent = Tactics,
 	}
 
 	public int Total = 0; //総合力

@@ -21,7 +21,7 @@ public partial class FinishPattern : MonoBehaviour{
 						, SkillID logic_lastPasserSkill
 						, SkillID logic_shooterSkill
 						, SkillID logic_defenderSkill
-						, bool addKeeper
+						, bool addKeeper = false
 						, PlayerParamSetter paramSetCallback = null
 						, PlayerParamReferer paramRefCallback = null) {
 
@@ -382,25 +382,25 @@ public partial class FinishPattern : MonoBehaviour{
 		switch(shotType) {
 
 		case ShotType.Counter:
-			shooter_params	= (int) (this.GetParameter(shooterPlayer, 4) * MatchConstantDataManager.Get("COUNTER_SHOT_SPEED_FACTOR").floatValue)
-								+ (int) (this.GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("COUNTER_SHOT_AGILITY_FACTOR").floatValue)
+			shooter_params	= (int) (GetParameter(shooterPlayer, 4) * MatchConstantDataManager.Get("COUNTER_SHOT_SPEED_FACTOR").floatValue)
+								+ (int) (GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("COUNTER_SHOT_AGILITY_FACTOR").floatValue)
 								+ this.lastPassBonus;
-			defender_params	= (int) (this.GetParameter(defenderPlayer, 4) * MatchConstantDataManager.Get("COUNTER_SHOT_SPEED_FACTOR_D").floatValue)
-								+ (int) (this.GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("COUNTER_SHOT_DEFENSE_FACTOR_D").floatValue);
+			defender_params	= (int) (GetParameter(defenderPlayer, 4) * MatchConstantDataManager.Get("COUNTER_SHOT_SPEED_FACTOR_D").floatValue)
+								+ (int) (GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("COUNTER_SHOT_DEFENSE_FACTOR_D").floatValue);
 			this.whichTypeOfShot	= ShotType.OneOnOne;
 			break;
 		case ShotType.Kick:
-			shooter_params	= this.GetParameter(shooterPlayer, 6)
+			shooter_params	= GetParameter(shooterPlayer, 6)
 								+ this.lastPassBonus;
-			defender_params	= this.GetParameter(defenderPlayer, 9);
+			defender_params	= GetParameter(defenderPlayer, 9);
 			this.whichTypeOfShot	= ShotType.Kick;
 			break;
 		case ShotType.Head:
-			shooter_params	= (int) (this.GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("HEADER_SHOT_AGILITY_FACTOR").floatValue)
-								+ (int) (this.GetParameter(shooterPlayer, 5) * MatchConstantDataManager.Get("HEADER_SHOT_TOUGHNESS_FACTOR").floatValue)
+			shooter_params	= (int) (GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("HEADER_SHOT_AGILITY_FACTOR").floatValue)
+								+ (int) (GetParameter(shooterPlayer, 5) * MatchConstantDataManager.Get("HEADER_SHOT_TOUGHNESS_FACTOR").floatValue)
 								+ this.lastPassBonus;
-			defender_params	= (int) (this.GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("HEADER_SHOT_DEFENSE_FACTOR_D").floatValue)
-								+ (int) (this.GetParameter(defenderPlayer, 5) * MatchConstantDataManager.Get("HEADER_SHOT_TOUGHNESS_FACTOR_D").floatValue);
+			defender_params	= (int) (GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("HEADER_SHOT_DEFENSE_FACTOR_D").floatValue)
+								+ (int) (GetParameter(defenderPlayer, 5) * MatchConstantDataManager.Get("HEADER_SHOT_TOUGHNESS_FACTOR_D").floatValue);
 			this.whichTypeOfShot	= ShotType.Head;
 			break;
 		case ShotType.DiveToCross:
@@ -408,39 +408,39 @@ public partial class FinishPattern : MonoBehaviour{
 			this.whichTypeOfShot = this.SelectShotType(shotType, shooterPlayer);
 			if(this.whichTypeOfShot == ShotType.DivingHead) {
 				// 飛び出しヘッド
-				shooter_params	= (int) (this.GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("DIVING_HEADER_AGILITY_FACTOR").floatValue)
-									+ (int) (this.GetParameter(shooterPlayer, 3) * MatchConstantDataManager.Get("DIVING_HEADER_HEADER_FACTOR").floatValue)
+				shooter_params	= (int) (GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("DIVING_HEADER_AGILITY_FACTOR").floatValue)
+									+ (int) (GetParameter(shooterPlayer, 3) * MatchConstantDataManager.Get("DIVING_HEADER_HEADER_FACTOR").floatValue)
 									+ this.lastPassBonus;
-				defender_params	= (int) (this.GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("DIVING_HEADER_DEFENSE_FACTOR_D").floatValue)
-									+ (int) (this.GetParameter(defenderPlayer, 4) * MatchConstantDataManager.Get("DIVING_HEADER_SPEED_FACTOR_D").floatValue);
+				defender_params	= (int) (GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("DIVING_HEADER_DEFENSE_FACTOR_D").floatValue)
+									+ (int) (GetParameter(defenderPlayer, 4) * MatchConstantDataManager.Get("DIVING_HEADER_SPEED_FACTOR_D").floatValue);
 			} else {
 				// 飛び出しボレー
-				shooter_params	= (int) (this.GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("DIVING_VOLLEY_AGILITY_FACTOR").floatValue)
-									+ (int) (this.GetParameter(shooterPlayer, 4) * MatchConstantDataManager.Get("DIVING_VOLLEY_SPEED_FACTOR").floatValue)
+				shooter_params	= (int) (GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("DIVING_VOLLEY_AGILITY_FACTOR").floatValue)
+									+ (int) (GetParameter(shooterPlayer, 4) * MatchConstantDataManager.Get("DIVING_VOLLEY_SPEED_FACTOR").floatValue)
 									+ this.lastPassBonus;
-				defender_params	= (int) (this.GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("DIVING_VOLLEY_DEFENSE_FACTOR_D").floatValue)
-									+ (int) (this.GetParameter(defenderPlayer, 4) * MatchConstantDataManager.Get("DIVING_VOLLEY_SPEED_FACTOR_D").floatValue);
+				defender_params	= (int) (GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("DIVING_VOLLEY_DEFENSE_FACTOR_D").floatValue)
+									+ (int) (GetParameter(defenderPlayer, 4) * MatchConstantDataManager.Get("DIVING_VOLLEY_SPEED_FACTOR_D").floatValue);
 			}
 			break;
 		case ShotType.ControlShot:
-			shooter_params	= (int) (this.GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("CONTROL_SHOT_AGILITY_FACTOR").floatValue)
+			shooter_params	= (int) (GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("CONTROL_SHOT_AGILITY_FACTOR").floatValue)
 								+ this.lastPassBonus;
-			defender_params	= (int) (this.GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("CONTROL_SHOT_DEFENSE_FACTOR_D").floatValue);
+			defender_params	= (int) (GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("CONTROL_SHOT_DEFENSE_FACTOR_D").floatValue);
 			this.whichTypeOfShot	= ShotType.Kick;
 			break;
 		case ShotType.KickOrHead:
 			// スリーサポセンターに出したパスを足蹴かヘッドどちらで合わせるか
 			this.whichTypeOfShot	= this.SelectShotType(shotType, shooterPlayer);
 			if(this.whichTypeOfShot == ShotType.DirectShot) {
-				shooter_params	= (int) (this.GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("CONTROL_SHOT_AGILITY_FACTOR").floatValue)
+				shooter_params	= (int) (GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("CONTROL_SHOT_AGILITY_FACTOR").floatValue)
 									+ this.lastPassBonus;
-				defender_params	= (int) (this.GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("CONTROL_SHOT_DEFENSE_FACTOR_D").floatValue);
+				defender_params	= (int) (GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("CONTROL_SHOT_DEFENSE_FACTOR_D").floatValue);
 			} else {
-				shooter_params	= (int) (this.GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("HEADER_SHOT_AGILITY_FACTOR").floatValue)
-									+ (int) (this.GetParameter(shooterPlayer, 5) * MatchConstantDataManager.Get("HEADER_SHOT_TOUGHNESS_FACTOR").floatValue)
+				shooter_params	= (int) (GetParameter(shooterPlayer, 6) * MatchConstantDataManager.Get("HEADER_SHOT_AGILITY_FACTOR").floatValue)
+									+ (int) (GetParameter(shooterPlayer, 5) * MatchConstantDataManager.Get("HEADER_SHOT_TOUGHNESS_FACTOR").floatValue)
 									+ this.lastPassBonus;
-				defender_params	= (int) (this.GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("HEADER_SHOT_DEFENSE_FACTOR_D").floatValue)
-									+ (int) (this.GetParameter(defenderPlayer, 5) * MatchConstantDataManager.Get("HEADER_SHOT_TOUGHNESS_FACTOR_D").floatValue);
+				defender_params	= (int) (GetParameter(defenderPlayer, 9) * MatchConstantDataManager.Get("HEADER_SHOT_DEFENSE_FACTOR_D").floatValue)
+									+ (int) (GetParameter(defenderPlayer, 5) * MatchConstantDataManager.Get("HEADER_SHOT_TOUGHNESS_FACTOR_D").floatValue);
 			}
 			break;
 		default:

@@ -787,7 +787,7 @@ public class GameStateManager : MonoBehaviour
         return stacks[itemId].cnt;
     }
 
-	public static void StartGame(string sessionId, int domainId, int userId, DateTime serverTime, LoginBonus bonusData, int blackListType)
+	public static void StartGame(string sessionId, int domainId, int userId, DateTime serverTime, LoginBonus bonusData = null, int blackListType = 0)
 	{
 		GameStateManager gsm = GameStateManager.GetInstance();
 		if (execute) return;
@@ -1165,7 +1165,7 @@ public class GameStateManager : MonoBehaviour
 		if (message == null) {
 			flag2 = true;
 		} else if (!EnabledProperPaymentTransaction) {
-			Network.MessagePurchaseShopBFBPointStateAndroid messageAndroid = (Network.MessagePurchaseShopBFBPointStateAndroid) message;
+			MessagePurchaseShopBFBPointStateAndroid messageAndroid = (MessagePurchaseShopBFBPointStateAndroid) message;
 			if (message.IsSuccess) {
 				flag2	= true;
 				
@@ -1200,9 +1200,9 @@ public class GameStateManager : MonoBehaviour
 		if (flag2) {
 			if (SaveDataManager.Data.shop_signature != null) {
 				if (!EnabledProperPaymentTransaction) {
-					Network.MessagePurchaseShopBFBPointStateAndroid message2 = new Network.MessagePurchaseShopBFBPointStateAndroid(
+					MessagePurchaseShopBFBPointStateAndroid message2 = new MessagePurchaseShopBFBPointStateAndroid(
 						StartGameSendReceiptCallback,
-						new Network.MessagePurchaseShopBFBPointStateAndroid.SendParameter() {
+						new MessagePurchaseShopBFBPointStateAndroid.SendParameter() {
 							user_id = SaveDataManager.Data.purchase_user_id,
 							signature = SaveDataManager.Data.shop_signature,
 							package_name = SaveDataManager.Data.shop_package_name,
@@ -2061,12 +2061,12 @@ public class GameStateManager : MonoBehaviour
 		return SystemInfo.deviceModel;
 	}
 
-	public static void DeactivateChildren(GameObject g, bool a)
+	public static void DeactivateChildren(GameObject g, bool already = false)
 	{
-		g.SetActive(a);
+		g.SetActive(already);
 		foreach (Transform t in g.transform)
 		{
-			DeactivateChildren(t.gameObject, a);
+			DeactivateChildren(t.gameObject, already);
 		}
 	}
 
@@ -2079,7 +2079,7 @@ public class GameStateManager : MonoBehaviour
         DataBase.ManagerBase<FriendMatchDataManager, FriendMatchData>.Instance.Reset();
 		DataBase.ManagerBase<GachaDataManager, GachaData>.Instance.Reset();
 		DataBase.ManagerBase<GachaGroupDataManager, GachaGroupData>.Instance.Reset();
-		DataBase.ManagerBase<TrainingNpcMatchDataManager, TrainingNpcMatchData>.Instance.Reset();
+		DataBase.ManagerBase<DataBase.TrainingNpcMatchDataManager, TrainingNpcMatchData>.Instance.Reset();
         DataBase.ManagerBase<TacticalTrainingRankDataManager, TacticalTrainingRankData>.Instance.Reset();
         DataBase.ManagerBase<IndividualTrainingDataManager, IndividualTrainingData>.Instance.Reset();
         DataBase.ManagerBase<LeagueNpcMatchDataManager, LeagueNpcMatchData>.Instance.Reset();

@@ -29,7 +29,12 @@ public partial class FinishPattern : MonoBehaviour
         ShotSaved,
         Goaled,
         Fauled,
-        Offside
+        Offside,
+        AirBallShoot,
+        ShotPassingWide,
+        ShotOffTheTarget,
+        ShotblockedByDefenders,
+        PK
     }
 
     public enum Side
@@ -51,6 +56,17 @@ public partial class FinishPattern : MonoBehaviour
         PK,
         OneOnOne,
         ShortRangeFK,
+        TechnicalKick,
+        TrickShot,
+        Tricky,
+        CrossKick,
+        Spurt,
+        Sp_Top,
+        Cross,
+        CutInEnd,
+        CutInCounter,
+        Cutback,
+        Through,
         None = -1,
     }
 

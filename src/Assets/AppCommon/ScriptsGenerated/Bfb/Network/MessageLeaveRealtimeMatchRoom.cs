@@ -6,7 +6,7 @@ using Cassia;
 using Miladex.Bfb.Util;
 using Miladex.Bfb.Logging;
 using Network;
-using Network.Message;
+using static Network.Message;
 using Miladex;
 
 namespace Miladex.Bfb.Network {

@@ -509,7 +509,7 @@ public class LoginScene : MonoBehaviour
 								SystemDialog.ButtonType.YesNo,
 								delegate( Dialog dialog , int result)
 								{
-									if(result == SystemDialog.Result.Yes)
+									if(result == (int)SystemDialog.Result.Yes)
 									{
 										UiidUtility.Reset();
 										NetworkManager.Instance.UpdateUiid();
@@ -574,7 +574,7 @@ public class LoginScene : MonoBehaviour
 				SystemDialog.AppearanceType.Confirm,
 				SystemDialog.ButtonType.YesNo,
 				delegate (Dialog dialog, int result) {
-					if (result == SystemDialog.Result.Yes)
+					if (result == (int)SystemDialog.Result.Yes)
 					{
 						GameStateManager.isLinkedKrkGuide = true;
 						LinkStartKrkGuide();
@@ -839,7 +839,7 @@ public class LoginScene : MonoBehaviour
 							SystemDialog.AppearanceType.Confirm,
 							SystemDialog.ButtonType.YesNo,
 							(debris, dialogResult) => {
-								if(dialogResult == SystemDialog.Result.Yes)
+								if(dialogResult == (int)SystemDialog.Result.Yes)
 								{
 									OnButtonClickDeviceChange();
 								}
@@ -1506,7 +1506,7 @@ public class LoginScene : MonoBehaviour
 			SystemDialog.AppearanceType.Confirm,
 			SystemDialog.ButtonType.YesNo,
 			(dialog, result) => {
-				if(result == SystemDialog.Result.Yes)
+				if(result == (int)SystemDialog.Result.Yes)
 				{
 					DLDataClear();
 					DialogManager.Instance.CallAppliDialog(

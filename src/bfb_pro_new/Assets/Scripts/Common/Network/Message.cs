@@ -518,6 +518,22 @@ namespace Network
 			string url = this.GetUrlWithBaseParam( command );
 			return string.Format( "{0}", url );
 		}
+
+		/// <summary>
+		/// Urlを取得(Message.GetUrlWithBaseParamの形で呼ぶ版)
+		/// </summary>
+		public static string GetUrlWithBaseParam( Command command, bool _ = true )
+		{
+			return string.Format( "{0}?client_type={1}&client_version={2}", NetworkDefine.URL_API_BASE + command.GetUrl(), NetworkDefine.CLIENT_TYPE, NetworkDefine.CLIENT_VERSION );
+		}
+
+		/// <summary>
+		/// セッションついてるURL取得(Message.GetUrlWithStandardParamの形で呼ぶ版)
+		/// </summary>
+		public static string GetUrlWithStandardParam( Command command, bool _ = true )
+		{
+			return GetUrlWithBaseParam( command, true );
+		}
 		#endregion URL取得
 		
 		#region ネットワークレスポンス取得を簡潔化
@@ -549,6 +565,11 @@ namespace Network
 		public static bool GetData( IDictionary data, object key, out bool ret )
 		{
 			return JsonUtility.GetData( data, key, out ret );
+		}
+
+		public static bool GetData<T>( IDictionary data, object key, out T ret )
+		{
+			return JsonUtility.GetData<T>( data, key, out ret );
 		}
 
 		public static void DumpLog( System.Collections.ICollection data)

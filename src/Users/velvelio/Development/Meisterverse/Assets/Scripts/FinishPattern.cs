@@ -65,39 +65,8 @@ public partial class FinishPattern : MonoBehaviour
     public int lastPassBonus;
 
     public ShotType whichTypeOfShot;
-	public enum ShotType{
-		DirectShot,
-		ControlShot,
-	    TechnicalKick,
-		TrickShot,
-		Kick,
-		Tricky,
-		CrossKick,
-		Counter,
-		Spurt,
-		OneOnOne,
-        Sp_Top,
-		FreeKick,
-        ShortRangeFK,
-        Cross,
-		PK,
-	}
-	
 	public Result LevelOfSuccess; //対：GK戦 or ゴール直接
     public Result result_PK; // 乱数的に PK判定用
-	public enum Result{
-		Goaled, 
-		ShotSaved,
-		AirBallShoot,
-		ShotPassingWide,
-		ShotOffTheTarget,
-		ShotblockedByDefenders,
-        ShotFailed,
-		InitiateFailed,
-		AssistFailed,
-		PK	
-	}
-	
     public Player.SkillID initiaterUsedSkill;
     public Player.SkillID initiaterOpponentSkill;
     public Player.SkillID lastPasserUsedSkill;
@@ -871,7 +840,7 @@ public partial class FinishPattern : MonoBehaviour
 
 		yield return StartCoroutine(SelectLastPasser(3, 8));
 		yield return StartCoroutine(SelectLastPasserOpponent(13, 9));  //こっちは、MIDに対するディフェンダー
-		yield return StartCoroutine(SelectShooter(3, 8));
+		yield return StartCoroutine(SelectShooter(3, 8, false, false));
 		yield return StartCoroutine(SelectShooterOpponent(13, 9));
 		
         //カウンター時はディフェンダーが居なくなるので、ここで戻しておく

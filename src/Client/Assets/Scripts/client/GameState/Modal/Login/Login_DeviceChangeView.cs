@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using FootballerDataExtensions;
 using UnityEngine;
+using Network;
 
 public class Login_DeviceChangeView : MonoBehaviour {
 	

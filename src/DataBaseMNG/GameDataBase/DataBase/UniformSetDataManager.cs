@@ -1,0 +1,7 @@
+using System.Collections. Generic;
+using DataBase;
+
+public class UniformSetDataManager : ManagerBase<UniformSetDataManager, UniformSetData> {
+    public UniformSetDataManager() : base("uniform_sets") {
+    }
+}
