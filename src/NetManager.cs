@@ -32,6 +32,12 @@ public class NetManager
 			strValue = _strValue;
 			nValueType = _nValueType;
 		}
+
+		// エディション情報(client_edition)は数値のまま通信する
+		public KeyValue(string _strKey, string _strValue, bool isEditionInfo = false)
+			: this(_strKey, _strValue, isEditionInfo ? VALUE_TYPE_INT : VALUE_TYPE_STRING)
+		{
+		}
 	}
 
 	public class WWWParam

@@ -50,6 +50,20 @@ public class Formation : MonoBehaviour
 		PlaceKicker = 12, // キッカー戦力ボーナス
     }
 
+    //戦力ボーナスID（positionBonusの値）
+    public const int POS_BONUS_CB = (int)BonusType.CenterBack;
+    public const int POS_BONUS_SB = (int)BonusType.SideBack;
+    public const int POS_BONUS_DH = (int)BonusType.DeffensiveHalf;
+    public const int POS_BONUS_CH = (int)BonusType.CenterHalf;
+    public const int POS_BONUS_SH = (int)BonusType.SideHalf;
+    public const int POS_BONUS_SAM = (int)BonusType.SideAttackingMidfielder;
+    public const int POS_BONUS_CAM = (int)BonusType.CenterAttackingMidfielder;
+    public const int POS_BONUS_FW = (int)BonusType.Forward;
+    public const int POS_BONUS_WG = (int)BonusType.Wing;
+    public const int POS_BONUS_OT = (int)BonusType.OneTop;
+    public const int POS_BONUS_ST = (int)BonusType.SecondTop;
+    public const int POS_BONUS_PK = (int)BonusType.PlaceKicker;
+
 	public enum FormationType {
 		_4_4_2F, // 原作ID: 0
 		_4_4_2D, // '  : 1

@@ -40,7 +40,7 @@ public class CupScheduleData : DataBase.DataBasis
 		return cup_name;
 	}
 
-	public string GetAwardName( int _phase_number, bool _hide_number ){
+	public string GetAwardName( int _phase_number, bool _hide_number = false ){
 		string cup_name = string.Empty;
 		switch( _phase_number ){
 		case 1: cup_name = phase1_name; break;
