@@ -31,6 +31,7 @@ public class FD_FriendDataManager : MonoBehaviour
 		INVALID_STATE,    // そんなステートはありえない
 		MY_SELF,          // 送信先が自分自身
 		ERROR,            // 以上
+		SUCCEED = SUCCESS, // SUCCESSの別名
 	}
 
 	// Delegate.

@@ -100,8 +100,8 @@ public class GachaHistoryPanel : MonoBehaviour
 		if (listGen != null)
 		{
 			listGen.SetList(
-				list:this.ownedList.ToArray(),
-				callback:new GachaPlayerListGenerator.Callback(CallbackGachasPlayerListShortCut)
+				_list:this.ownedList.ToArray(),
+				_callback:new GachaPlayerListGenerator.Callback(CallbackGachasPlayerListShortCut)
 			);
 		}
 		this.isPushButton = false;

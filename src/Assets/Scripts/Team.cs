@@ -47,6 +47,19 @@ public class Team : MonoBehaviour
 		RightControl,
 		All
 	}
+	// 試合の攻防フェーズで使うグループ(Rolesの別名)
+	public enum RoleGroupIndex{
+		LeftWing = Roles.LeftSide,
+		RightWing = Roles.RightSide,
+		CenterSideAttack = Roles.FW,
+		CenterForward = Roles.CenterFW,
+		LastLine = Roles.LastLine,
+		Front = Roles.ForeCheck,
+		CenterAttack = Roles.MidControl,
+		CenterPress = Roles.MidPressure,
+		Left = Roles.LeftControl,
+		Right = Roles.RightControl,
+	}
 	// ポジションのインデックス
 	public int[][] roleIndex;
 

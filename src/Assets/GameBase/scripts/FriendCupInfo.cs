@@ -26,6 +26,7 @@ public class FriendCupInfo
 	public int? win;				//勝ち数
 	public int? lose;				//負け数
 	public int? draw;				//引き分け数
+	public string updated_at;		//更新日時
 
 	public FriendCupInfo() {}
 

@@ -40,7 +40,7 @@ public class GachaItemListItem : MonoBehaviour
             return content.ItemData.LoadIcon();
         }
         if (content.playerData != null) {
-            return Resources.Load (PlayerPositionIcon.GetIconPath2 (content.playerData.position_id), typeof(Texture)) as Texture;
+            return Resources.Load (PlayerPositionIcon.GetIconPath2 ((int)content.playerData.position_id), typeof(Texture)) as Texture;
         }
         return null;
     }

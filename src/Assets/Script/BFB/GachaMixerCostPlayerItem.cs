@@ -71,7 +71,7 @@ public class GachaMixerCostPlayerItem : MonoBehaviour
 
     public static Texture2D LoadPositionIcon (OwnedFootballerData playerData)
     {
-        string path = PlayerPositionIcon.GetIconPath2 (playerData.commonData.position_id);
+        string path = PlayerPositionIcon.GetIconPath2 ((int)playerData.commonData.position_id);
         if (playerData.user_id == 0 && playerData.footballer_type == OwnedFootballerType.Barcode)
         {
             path = "Inbox/barcode_icon";

@@ -264,9 +264,9 @@ namespace PlayerAvatar
         public void Generate()
         {
             // 前のモデルは非アクティブにしておく。
-            if (avatar != null)
+            if (this.avatar != null)
             {
-                avatar.SetActive(false);
+                this.avatar.SetActive(false);
             }
             
             CleanAvatar();

@@ -25,6 +25,8 @@ namespace PlayerAvatar
         public int number = 1;
         /// <summary>選手の種類。</summary>
         public PlayerType playerType = PlayerType.FieldPlayer;
+        /// <summary>選手ID。</summary>
+        public long footballer_id;
         /// <summary>体のテクスチャ（nullなら既定）。</summary>
         public Texture[] bodyTextures = null;
 
@@ -81,7 +83,7 @@ namespace PlayerAvatar
         /// <summary>
         /// ユニフォームと体のテクスチャを設定する。選手の種類はユニフォームに合わせる。
         /// </summary>
-        public void SetInfomation(UniformAvatarInfomation src, Texture[] textures)
+        public void SetInfomation(UniformAvatarInfomation src, Texture[] textures = null)
         {
             if (src != null)
             {

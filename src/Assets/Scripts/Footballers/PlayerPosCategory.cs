@@ -3,5 +3,5 @@
 /// </summary>
 public enum PlayerPosCategory
 {
-	Defence = 0,		// 最終ライン
+	Defence = Team.Roles.LastLine,		// 最終ライン
 }

@@ -498,6 +498,12 @@ public class AssetBundleLoader : MonoBehaviour
 		}
 	}
 	
+	// DownloadCallback として渡す形
+	public void CallbackCheckAssetBundles( int _result, string _error )
+	{
+		CallbackCheckAssetBundles( _result, _error, true );
+	}
+	
 	public void CallbackCheckAssetBundles( int _result, string _error, bool _save = true )
 	{
 		if( _result != 0 )

@@ -1,35 +1,46 @@
 using UnityEngine;
 
 /// <summary>
-/// GameObjectの表示・当たり判定を子を含めて切り替える拡張
+/// GameObjectの拡張(子を含めた表示切り替え)
 /// </summary>
 public static class GameObjectExtensions
 {
 	/// <summary>
-	/// 子を含めてレンダラとコライダの有効・無効を設定する(非表示のものは押せない)
+	/// 子を含めて表示・非表示を切り替える
+	/// ラベル・ボタン・メーターは SetVisible、それ以外は Renderer の有効無効
 	/// </summary>
-	public static void SetRendererAndColliderRecursively(this GameObject target, bool enable)
+	public static void SetVisibleRecursively(this GameObject g, bool visible)
 	{
-		foreach (Renderer r in target.GetComponentsInChildren<Renderer>(true))
+		foreach (Renderer r in g.GetComponentsInChildren<Renderer>(true))
 		{
-			r.enabled = enable;
+			r.enabled = visible;
 		}
-		foreach (Collider c in target.GetComponentsInChildren<Collider>(true))
+		foreach (Label label in g.GetComponentsInChildren<Label>(true))
 		{
-			c.enabled = enable;
+			label.SetVisible(visible);
+		}
+		foreach (LabelButton button in g.GetComponentsInChildren<LabelButton>(true))
+		{
+			button.SetVisible(visible);
+		}
+		foreach (ProgressMeter meter in g.GetComponentsInChildren<ProgressMeter>(true))
+		{
+			meter.SetVisible(visible);
 		}
 	}
 
 	/// <summary>
-	/// 子を含めて表示・非表示を設定する
-	/// 表示状態を持つ部品(SetVisible)にはその状態も合わせる
+	/// 子を含めて Renderer と Collider の有効無効を切り替える(見えないものは押せない)
 	/// </summary>
-	public static void SetVisibleRecursively(this GameObject target, bool visible)
+	public static void SetRendererAndColliderRecursively(this GameObject g, bool enable)
 	{
-		foreach (Renderer r in target.GetComponentsInChildren<Renderer>(true))
+		foreach (Renderer r in g.GetComponentsInChildren<Renderer>(true))
 		{
-			r.enabled = visible;
+			r.enabled = enable;
 		}
-		target.BroadcastMessage("SetVisible", visible, SendMessageOptions.DontRequireReceiver);
+		foreach (Collider c in g.GetComponentsInChildren<Collider>(true))
+		{
+			c.enabled = enable;
+		}
 	}
 }

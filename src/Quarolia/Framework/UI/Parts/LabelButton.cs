@@ -52,6 +52,15 @@ public class LabelButton : UIButton
 		}
 	}
 
+	/// <summary>
+	/// ボタン自身が持つ文字列(表示ラベルには反映しない)
+	/// </summary>
+	public string textBuf
+	{
+		get { return base.Text; }
+		set { base.Text = value; }
+	}
+
 	public bool IsVisible { get { return isVisible; } }
 
 	/// <summary>

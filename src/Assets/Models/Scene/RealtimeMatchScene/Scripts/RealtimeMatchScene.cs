@@ -79,7 +79,7 @@ public class RealtimeMatchScene : MonoBehaviour
                 int count = 0;
                 for (int n = 0; n < 8; n++)
                 {
-                    if ((tournamentInfos[n] != null) && (tournamentInfos[n].opponent_type == OpponentType.UserTeam))
+                    if ((tournamentInfos[n] != null) && ((OpponentType)tournamentInfos[n].opponent_type == OpponentType.UserTeam))
                     {
                         count++;
                     }

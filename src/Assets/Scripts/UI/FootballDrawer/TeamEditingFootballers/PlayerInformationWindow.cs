@@ -137,7 +137,7 @@ public class PlayerInformationWindow : MonoBehaviour
 		if( fp ){
 			fp.Selected();
 			if ( isOpponent == false && fp.IsHelper == false && fp.IsLegendHelper == false ){
-				int		index = fp.NumberInTheClub;
+				long		index = fp.NumberInTheClub;
 				playerData = GameStateManager.OwnedFootballerData.Value[index];
 				if ( playerData != null ){
 					skill_slot_number = playerData.skill_slot_number;
@@ -186,7 +186,7 @@ public class PlayerInformationWindow : MonoBehaviour
 			if( gk ){
 				gk.Selected();
 				if ( isOpponent == false && gk.IsHelper == false && gk.IsLegendHelper == false ){
-					int		index = gk.NumberInTheClub;
+					long		index = gk.NumberInTheClub;
 					playerData = GameStateManager.OwnedFootballerData.Value[index];
 					if ( playerData != null ){
 						skill_slot_number = playerData.skill_slot_number;

@@ -113,6 +113,10 @@ namespace Network
             /// 受取ボックス内選手
             /// </summary>
             INBOX_FOOTBALLER = 2,
+
+            // 別名
+            OWNED = OWNED_FOOTBALLER,
+            IN_BOX = INBOX_FOOTBALLER,
         }
         #endregion
 

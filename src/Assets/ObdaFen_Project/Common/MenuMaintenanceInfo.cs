@@ -1,0 +1,13 @@
+/// <summary>
+/// メニューのメンテナンス情報
+/// </summary>
+public class MenuMaintenanceInfo
+{
+	/// <summary>
+	/// 対象のメニュー
+	/// </summary>
+	public enum Kind
+	{
+		ALL = 0,	// すべてのメニュー
+	}
+}
