@@ -74,6 +74,7 @@ public class Tutorial2Scene : MonoBehaviour
 	public enum LEVEL {
 		ROOKIE = 0 ,
 		YOUNG ,
+		BEGINNER = ROOKIE ,
 	}
 	public void Awake()
 	{

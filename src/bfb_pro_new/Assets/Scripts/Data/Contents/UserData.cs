@@ -3,6 +3,9 @@ using MiniJSON;
 [JsonSerializable]
 public class UserData : System.ICloneable, IDataAfterSetup {
 
+	// 対戦チュートリアル2の進行状況(tutorial2.progress)
+	public enum TROIAL2_PROGRESS { FIRST_INFOMATION = 0, COMPLETED = 2 }
+
 	public int id;
 	public string application_username;
 	public string invitation_id;
