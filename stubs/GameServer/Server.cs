@@ -20,6 +20,8 @@ namespace GameServer
 	{
 		public const int DefaultPort = 8780;
 		public const string ApiPath = "/api/v1/";
+		public const string AssetBundlePath = "/assetbundles/";
+		static readonly byte[] BlankAssetBundle = Encoding.ASCII.GetBytes("UnityFS");
 		public const string SessionHeader = "X-BFB-SessionId";
 
 		readonly object gate = new object();
@@ -169,6 +171,17 @@ namespace GameServer
 			{
 				HttpListenerRequest request = context.Request;
 				string path = request.Url.AbsolutePath;
+				if (path.StartsWith(AssetBundlePath, StringComparison.Ordinal))
+				{
+					// the content server's asset bundles: art, served as blank placeholders
+					Log?.Invoke(request.HttpMethod + " " + request.RawUrl + " -> blank asset bundle");
+					context.Response.StatusCode = 200;
+					context.Response.ContentType = "application/octet-stream";
+					context.Response.ContentLength64 = BlankAssetBundle.Length;
+					context.Response.OutputStream.Write(BlankAssetBundle, 0, BlankAssetBundle.Length);
+					context.Response.Close();
+					return;
+				}
 				string command = path.StartsWith(ApiPath, StringComparison.Ordinal) ? path.Substring(ApiPath.Length) : null;
 
 				var query = new Dictionary<string, string>();

@@ -76,7 +76,15 @@ namespace UnityEngine
         // Finders see active scene objects only, in creation order.
         public static Object FindObjectOfType(Type type) { return FindAll(type).FirstOrDefault(); }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object[] FindObjectsOfType(Type type) { return FindAll(type).ToArray(); }
+        // As in Unity, the array's element type is the type asked for, so `as Camera[]` works.
+        public static Object[] FindObjectsOfType(Type type) { return ToTyped(FindAll(type).ToArray(), type); }
+        internal static Object[] ToTyped(Object[] found, Type type)
+        {
+            if (!typeof(Object).IsAssignableFrom(type)) return found;
+            Object[] typed = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return typed;
+        }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindAll(typeof(T)).Cast<T>().ToArray(); }
         public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
         public static Object[] FindObjectsOfTypeAll(Type type) { return FindAll(type, true).ToArray(); }

@@ -6,6 +6,7 @@ public class FriendData
 	public enum STATE
 	{
 		NONE				= 0,
+		STATUS_NONE			= NONE,
 		STATUS_INITIAL,
 		STATUS_INVITING,
 		STATUS_INVITED,
@@ -15,7 +16,7 @@ public class FriendData
 	}
 
 	// コンストラクタ
-	public FriendData(UserData _user, STATE _state, string _login, bool _isGreeting)
+	public FriendData(UserData _user, STATE _state, string _login = null, bool _isGreeting = false)
 	{
 		userData = _user;
 		this.friendState = _state;
@@ -24,7 +25,7 @@ public class FriendData
 	}
 
 	// コンストラクタ
-	public FriendData(NpcClubData _npc, STATE _state, string _login, bool _isGreeting)
+	public FriendData(NpcClubData _npc, STATE _state, string _login = null, bool _isGreeting = false)
 	{
 		userData = new UserData();
 		userData.club_name	= _npc.name;

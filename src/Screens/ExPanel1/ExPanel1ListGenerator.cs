@@ -41,7 +41,7 @@ public class ExPanel1ListGenerator : ListGenerator
 		this.SetupList();
 	}
 
-	private void callbackMessageExchangeItem(Miladex.Bfb.Network.Message message, bool isSuccess)
+	private void callbackMessageExchangeItem(Network.Message message, bool isSuccess)
 	{
 		MessageExchangeItem res = (MessageExchangeItem)message;
 
@@ -81,7 +81,7 @@ public class ExPanel1ListGenerator : ListGenerator
 		}
 	}
 
-	private void callbackMessageGetExchangeStatus(Miladex.Bfb.Network.Message message, bool isSuccess)
+	private void callbackMessageGetExchangeStatus(Network.Message message, bool isSuccess)
 	{
 		MessageGetExchangeStatus res = (MessageGetExchangeStatus)message;
 

@@ -41,7 +41,7 @@ public class ExPanel2ListGenerator : ListGenerator
 		this.SetupList();
 	}
 
-	private void callbackMessageExchangeItem(Miladex.Bfb.Network.Message message, bool isSuccess)
+	private void callbackMessageExchangeItem(Network.Message message, bool isSuccess)
 	{
 		MessageExchangeItem res = (MessageExchangeItem)message;
 
@@ -88,7 +88,7 @@ public class ExPanel2ListGenerator : ListGenerator
 		}
 	}
 
-	private void callbackMessageGetExchangeStatus(Miladex.Bfb.Network.Message message, bool isSuccess)
+	private void callbackMessageGetExchangeStatus(Network.Message message, bool isSuccess)
 	{
 		MessageGetExchangeStatus res = (MessageGetExchangeStatus)message;
 

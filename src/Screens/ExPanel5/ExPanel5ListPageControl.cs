@@ -28,7 +28,7 @@ public class ExPanel5ListPageControl : MonoBehaviour {
 
 	}
 
-	private void callbackMsgGetExchangeHistories(Miladex.Bfb.Network.Message message, bool isSuccess)
+	private void callbackMsgGetExchangeHistories(Network.Message message, bool isSuccess)
 	{
 		if (isSuccess)
 		{

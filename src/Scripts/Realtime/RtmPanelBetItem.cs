@@ -182,7 +182,7 @@ public class RtmPanelBetItem : MonoBehaviour
 	{
 		if (this.mRealtimeMatchScene.InfoDesc.isOwnerEntry)
 		{
-			Miladex.Bfb.Network.UserData userData = GameStateManager.UserData.Value;
+			UserData userData = GameStateManager.UserData.Value;
 			if (this.mRealtimeMatchScene.InfoDesc.regulationType == RegulationType.Under20)
 			{
 				int? max_level = GameStateManager.RealtimeMatchRegulationInfo.max_level;
@@ -344,7 +344,7 @@ public class RtmPanelBetItem : MonoBehaviour
 			return;
 		}
 		this.isPushButton = true;
-		Miladex.Bfb.Network.UserData userData = GameStateManager.UserData.Value;
+		UserData userData = GameStateManager.UserData.Value;
 		int num = RealtimeMatchScene.CalcMatchCostByBetItemCount(this.mRealtimeMatchScene.InfoDesc.regulationType, this.mRealtimeMatchScene.InfoDesc.betItemCount);
 		if (userData.max_match_point < num)
 		{

@@ -305,7 +305,7 @@ public class Formation : MonoBehaviour
         GetFormationData();
     }
 
-    public static void GetFormationData()
+    public static int[][] GetFormationData()
     {
         for (int i = 0; i < (int)FormationType.Count; i++)
         {
@@ -313,6 +313,7 @@ public class Formation : MonoBehaviour
             positionBonus[i] = f_d.position_bonus;
             finishPattarnPriority[i] = f_d.finish_priority;
         }
+        return positionBonus;
     }
 
 	// フォーメーションの一番後ろにいるプレイヤーがいる線は何番目にあるかを返す.

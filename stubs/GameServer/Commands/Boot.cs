@@ -55,6 +55,13 @@ namespace GameServer.Commands
 			return null;
 		}
 
+		/// <summary>NetManager's log_assets_download_completed (a dummy field): notes that the first asset download finished.</summary>
+		[Command("log_assets_download_completed", Session = false)]
+		static JsonObject LogAssetsDownloadCompleted(Call call)
+		{
+			return null;
+		}
+
 		static JsonObject Versions(Masters masters)
 		{
 			var versions = new JsonObject();

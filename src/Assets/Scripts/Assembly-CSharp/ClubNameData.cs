@@ -16,6 +16,7 @@ public class ClubNameData : DataBasis
 		BOTH		= 0,
 		HEAD		= 1,
 		BACK		= 2,
+		TAIL		= BACK,
 	}
 	public readonly int id = 0;
 	public readonly ClubNameData.TYPE type_id = 0;

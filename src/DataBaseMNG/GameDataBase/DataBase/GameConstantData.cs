@@ -7,6 +7,13 @@ using isddb;
 [Serializable]
 public class GameConstantData : DataBasis
 {
+	// イベント有効フラグの値
+	public enum EventFlagValue
+	{
+		Disable = 0,
+		Enable = 1,
+	}
+
 	public readonly string name;
 	public readonly string value;
 	[NonSerialized] public string stringValue;

@@ -8,7 +8,8 @@ public class TradePanel : MonoBehaviour
 		public enum BUTTON_TYPE
 		{
 				REQUEST = 0,
-				CONFIRM
+				CONFIRM,
+				DETAIL = REQUEST	// 選手選択(依頼)
 		}
 
 		public enum ICON_TYPE

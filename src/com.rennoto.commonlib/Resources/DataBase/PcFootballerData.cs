@@ -8,6 +8,11 @@ using Bfb.Proto;
 [Serializable]
 public class PcFootballerData: CommonFootballerData
 {
+    /// <summary> legend の値 </summary>
+    public enum LEGEND_FLAG
+    {
+        Valid = 1, // レジェンド
+    }
 
     private PcFootballerData()
     {

@@ -48,6 +48,7 @@ namespace Network
 			GACHA = 5,  // ガチャ
 			PRESENT = 6,    // プレゼント
 			INVITATION = 7, // 招待
+			MISSON_CLEAR_BONUS = 8, // ミッションクリアボーナス
 		}
 
 		public MessageGetUserBoxItems(Message.Callback callback, int inBoxLimit, int inBoxOffset, Filter filter = Filter.ALL) : base(Command.GetUserBoxItems, callback) {

@@ -165,6 +165,12 @@ namespace Miladex.Bfb.Network
 	{
 		Spectator = 0,
 		Player = 1,
+		OwnerOnlyBroadcast = Spectator,
+		Owner = Player,
+		Create = Spectator,
+		TeamManager = Player,
+		Audience = Spectator,
+		Competitor = Player,
 	}
 	public enum RoomState : int
 	{
@@ -172,6 +178,8 @@ namespace Miladex.Bfb.Network
 		NonExistent = 1,
 		Full = 2,
 		Fixed = 3,
+		Normal = Ready,
+		Waiting = Ready,
 	}
 	public enum RoomType : int
 	{
@@ -234,9 +242,12 @@ namespace Miladex.Bfb.Network
 		InProgress = 2,
 		Ended = 3,
 		Cancelled = 9,
+		BrokenDown = Cancelled,
 	}
 	public enum TournamentType : int
 	{
+		None = 0,
+		NONE = None,
 		Dual = 1,
 		Quad = 2,
 		Octal = 3,

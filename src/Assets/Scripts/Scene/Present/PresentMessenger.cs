@@ -13,7 +13,7 @@ public class PresentMessenger
     private OnMessageFailedCallback mMessageOnFailedCallback;
 
 
-    public PresentMessenger(PresentScene presentScene)
+    public PresentMessenger(PresentScene presentScene = null)
     {
     }
     public Dictionary<int, Network.MessageGetGifts.ItemGift> getItemGifts()

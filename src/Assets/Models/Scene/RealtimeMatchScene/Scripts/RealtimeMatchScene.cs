@@ -18,6 +18,13 @@ public class RealtimeMatchScene : MonoBehaviour
         Panel_Match,
     }
 
+    // トーナメントの進捗フェーズ(current_phase)
+    public enum PhaseType
+    {
+        FirstPhase = 1,
+        SecondPhase = 2,
+    }
+
     public static readonly string SW_ID_REALTIME_MATCH = "RealtimeMatch";
 
     public static string WinTeamName;
@@ -511,6 +518,10 @@ public class RealtimeMatchScene : MonoBehaviour
             overlay.AddComponent<iTweenAutoDestroy>();
         }
         return overlay;
+    }
+    public GameObject CreateColorOverlay(Component component, float depthOffset = -20.0f, bool isFlushAnim = true, float animTime = 0.3f)
+    {
+        return CreateColorOverlay(component.gameObject, depthOffset, isFlushAnim, animTime);
     }
 
     private void MsgGetRoomInfo(System.Action<bool, bool> callback)

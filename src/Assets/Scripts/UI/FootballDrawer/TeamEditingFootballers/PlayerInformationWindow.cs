@@ -47,6 +47,11 @@ public class PlayerInformationWindow : MonoBehaviour
 	public Light		playerLight;		//選手の照明のライトコンポーネント
 
 	int				positonID;
+	public enum CallbackResult
+	{
+		NONE,	// 閉じた
+		USE,	// 使用した
+	}
 	public delegate void Callback(int _result);
 	Callback		callback;
 	bool			isPushButton;	// 表示中のウインドウから別のウインドウを表示する場合はtrueになっている（二重処理防止で）

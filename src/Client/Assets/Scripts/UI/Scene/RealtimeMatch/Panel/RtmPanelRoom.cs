@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Network = Miladex.Bfb.Network;
+using BfbNetwork = Miladex.Bfb.Network;
 
 public class RtmPanelRoom : MonoBehaviour
 {
@@ -15,8 +15,8 @@ public class RtmPanelRoom : MonoBehaviour
 	private float mRefreshPastTime;
 	private float mRefreshFrequency;
 
-	private Network.RoomType mRoomType = Network.RoomType.Standard;
-	private List<Network.RoomEntry> mRoomEntries = new List<Network.RoomEntry>();
+	private BfbNetwork.RoomType mRoomType = BfbNetwork.RoomType.Standard;
+	private List<BfbNetwork.RoomEntry> mRoomEntries = new List<BfbNetwork.RoomEntry>();
 	private RtmLeftTime mRtmLeftTime;
 
 	// リフレッシュで部屋有効時間を監視し、タイムアップのフラグを立てる。
@@ -25,7 +25,7 @@ public class RtmPanelRoom : MonoBehaviour
 	private bool mIsLessTeamCount;
 
 	private int isPrivate;
-	private Network.RegulationType regulationType;
+	private BfbNetwork.RegulationType regulationType;
 
 	private enum Step
 	{
@@ -37,14 +37,14 @@ public class RtmPanelRoom : MonoBehaviour
 	}
 	private Step mStep;
 
-	private Dictionary<Network.RegulationState, KeyValuePair<string, Color>> mRegulationStateAssign = new Dictionary<Network.RegulationState, KeyValuePair<string, Color>>()
+	private Dictionary<BfbNetwork.RegulationState, KeyValuePair<string, Color>> mRegulationStateAssign = new Dictionary<BfbNetwork.RegulationState, KeyValuePair<string, Color>>()
 	{
-		{ Network.RegulationState.Untouched, new KeyValuePair<string, Color>("C_REALTIME_MATCH_ROOM_REGULATION_NG"	, Color.red		) },
-		{ Network.RegulationState.TeamingUp, new KeyValuePair<string, Color>("C_REALTIME_MATCH_ROOM_REGULATION_DO"	, Color.yellow	) },
-		{ Network.RegulationState.Ready,	 new KeyValuePair<string, Color>("C_REALTIME_MATCH_ROOM_REGULATION_OK"	, Color.green	) },
+		{ BfbNetwork.RegulationState.Untouched, new KeyValuePair<string, Color>("C_REALTIME_MATCH_ROOM_REGULATION_NG"	, Color.red		) },
+		{ BfbNetwork.RegulationState.TeamingUp, new KeyValuePair<string, Color>("C_REALTIME_MATCH_ROOM_REGULATION_DO"	, Color.yellow	) },
+		{ BfbNetwork.RegulationState.Ready,	 new KeyValuePair<string, Color>("C_REALTIME_MATCH_ROOM_REGULATION_OK"	, Color.green	) },
 	};
 
-	private Network.TournamentState mTournamentState;
+	private BfbNetwork.TournamentState mTournamentState;
 
 	// 部屋の有効時間
 	private TimeSpan mRoomLifeTime;
@@ -64,7 +64,7 @@ public class RtmPanelRoom : MonoBehaviour
 
 		mRtmLeftTime = RtmLeftTime.Create(mLabelAlias.RtmLeftTimePrefab, mLabelAlias.LeftTimeAnchor, Color.magenta, Label.Align.Right, () =>
 		{
-			if (mRealtimeMatchScene.InfoDesc.regulationType == Network.RegulationType.QuickMatch || 
+			if (mRealtimeMatchScene.InfoDesc.regulationType == BfbNetwork.RegulationType.QuickMatch || 
 				mRealtimeMatchScene.InfoDesc.isPrivate == 0)
 			{
 				mIsTimeOut = true;	// タイムアップ時に行いたい処理もここにかく
@@ -124,10 +124,10 @@ public class RtmPanelRoom : MonoBehaviour
 						mStep = Step.REFRESH;
 
 						RealtimeMatchScene.InfoDescription info = mRealtimeMatchScene.InfoDesc;
-						mLabelAlias.SetSwitchableObj(info.regulationType == Network.RegulationType.QuickMatch, info.isPrivate);
+						mLabelAlias.SetSwitchableObj(info.regulationType == BfbNetwork.RegulationType.QuickMatch, info.isPrivate);
 
 						// 解散・終了していないルームの情報を保持しておく。
-						if (mTournamentState != Network.TournamentState.BrokenDown && mTournamentState != Network.TournamentState.Ended)
+						if (mTournamentState != BfbNetwork.TournamentState.BrokenDown && mTournamentState != BfbNetwork.TournamentState.Ended)
 						{
 							isPrivate		= info.isPrivate;
 							regulationType	= info.regulationType;
@@ -153,7 +153,7 @@ public class RtmPanelRoom : MonoBehaviour
 				RefreshTeam();
 
 				bool isAutoStart = CheckAutoStart();
-				if (isAutoStart || (!mButtonAlias.IsActiveSelf && mTournamentState == Network.TournamentState.InProgress))
+				if (isAutoStart || (!mButtonAlias.IsActiveSelf && mTournamentState == BfbNetwork.TournamentState.InProgress))
 				{
 					SetButtonEnabledAtMessage(false);
 					mStep = Step.SLEEP;
@@ -172,14 +172,14 @@ public class RtmPanelRoom : MonoBehaviour
 							StartTournament(false);
 						});
 				}
-				else if (mTournamentState == Network.TournamentState.BrokenDown || mTournamentState == Network.TournamentState.Ended)
+				else if (mTournamentState == BfbNetwork.TournamentState.BrokenDown || mTournamentState == BfbNetwork.TournamentState.Ended)
 				{
 					SetButtonEnabledAtMessage(false);
 					mStep = Step.SLEEP;
 
 					// ルームが解散されるか、トーナメントが終了していたらこの処理に入る
 					string message;
-					if (mTournamentState == Network.TournamentState.BrokenDown)
+					if (mTournamentState == BfbNetwork.TournamentState.BrokenDown)
 					{
 						message = TextDataManager.Change("C_REALTIME_MATCH_ROOM_BROKEN_MESSAGE");
 					}
@@ -196,7 +196,7 @@ public class RtmPanelRoom : MonoBehaviour
 						{
 							SetButtonEnabledAtMessage(true);
 
-							if (regulationType != Network.RegulationType.QuickMatch && isPrivate == 0)
+							if (regulationType != BfbNetwork.RegulationType.QuickMatch && isPrivate == 0)
 							{
 								//解散かつ抜けている場合はルームブラウザに戻る。
 								ClearToRoomBrowser();
@@ -223,7 +223,7 @@ public class RtmPanelRoom : MonoBehaviour
 			//アイテム対戦で、ベットできるアイテムが足りていなかったら解散する。
 			if (mIsInvalidRegulation)
 			{
-				if (regulationType != Network.RegulationType.QuickMatch && isPrivate == 0)
+				if (regulationType != BfbNetwork.RegulationType.QuickMatch && isPrivate == 0)
 				{
 					//解散かつ抜けている場合はルームブラウザに戻る。
 					ClearToRoomBrowser();
@@ -250,7 +250,7 @@ public class RtmPanelRoom : MonoBehaviour
 							(dialog, result) =>
 							{
 								// トップ画面に戻る
-								if (regulationType != Network.RegulationType.QuickMatch && isPrivate == 0)
+								if (regulationType != BfbNetwork.RegulationType.QuickMatch && isPrivate == 0)
 								{
 									//解散かつ抜けている場合はルームブラウザに戻る。
 									ClearToRoomBrowser();
@@ -304,7 +304,7 @@ public class RtmPanelRoom : MonoBehaviour
 		mLabelAlias.RoomKey = info.roomKey;
 		mLabelAlias.SetRoomAndRegulationName(info.roomName, info.regulationName);
 		mLabelAlias.SetMatchCostAndBetItemCount(info.matchCost, info.betItemCount);
-		mLabelAlias.SetQuickMatchAwardCoin(info.regulationType == Network.RegulationType.QuickMatch);
+		mLabelAlias.SetQuickMatchAwardCoin(info.regulationType == BfbNetwork.RegulationType.QuickMatch);
 
 		// アイテム対戦の可否を見て
 		// アイテムベット数の表示/非表示を制御する。
@@ -320,7 +320,7 @@ public class RtmPanelRoom : MonoBehaviour
 			mButtonAlias.mBetItemIconRenderer.gameObject.SetActiveRecursively(false);
 		}
 
-		mLabelAlias.SetSwitchableObj(info.regulationType == Network.RegulationType.QuickMatch, info.isPrivate);
+		mLabelAlias.SetSwitchableObj(info.regulationType == BfbNetwork.RegulationType.QuickMatch, info.isPrivate);
 
 		// ここでラベルを初期化しておかないと、他の対戦に移行して一瞬だけ表示されてしまう。
 		mRtmLeftTime.gameObject.SetActive(false);
@@ -427,8 +427,8 @@ public class RtmPanelRoom : MonoBehaviour
 	{
 		// クイックマッチルームにおいて、ルーム主、かつ全体設定においてトーナメント開始ボタンが押されている場合
 		// 対戦シーンに自動で移行する。
-		if (mRoomType == Network.RoomType.QuickMatch && mButtonAlias.IsActiveSelf
-			&& mTournamentState == Network.TournamentState.InProgress)
+		if (mRoomType == BfbNetwork.RoomType.QuickMatch && mButtonAlias.IsActiveSelf
+			&& mTournamentState == BfbNetwork.TournamentState.InProgress)
 		{
 			return true;
 		}
@@ -461,7 +461,7 @@ public class RtmPanelRoom : MonoBehaviour
 		{
 			if ((entry != null) && (entry.user.id == user.id))
 			{
-				if (entry.regulation_state == Network.RegulationState.Ready)
+				if (entry.regulation_state == BfbNetwork.RegulationState.Ready)
 				{
 					return true;
 				}
@@ -509,7 +509,7 @@ public class RtmPanelRoom : MonoBehaviour
 	private void OnSelectTeam(RtmTemaPlate selectedTeam)
 	{
 		// SAL-2069 このルームがマッチルームの場合は処理を実行しない
-		if (mRoomType == Network.RoomType.QuickMatch)
+		if (mRoomType == BfbNetwork.RoomType.QuickMatch)
 		{
 			return;
 		}
@@ -573,10 +573,10 @@ public class RtmPanelRoom : MonoBehaviour
 
 		SetButtonEnabledAtMessage(false);
 
-		var message = new Network.MessageGetRealtimeMatchRoomInfo(
+		var message = new BfbNetwork.MessageGetRealtimeMatchRoomInfo(
 			(msg) =>
 			{
-				var response = (Network.MessageGetRealtimeMatchRoomInfo)msg;
+				var response = (BfbNetwork.MessageGetRealtimeMatchRoomInfo)msg;
 				bool result = response.IsSuccess;
 
 				SetButtonEnabledAtMessage(true);
@@ -587,7 +587,7 @@ public class RtmPanelRoom : MonoBehaviour
 					mRoomType = response.Response.room_type;
 
 					// エントリー参加者一覧
-					Network.RoomEntries entries = response.Response.room_entries;
+					BfbNetwork.RoomEntries entries = response.Response.room_entries;
 					mRoomEntries.Clear();
 					mRoomEntries.Add(entries.position_1);
 					mRoomEntries.Add(entries.position_2);
@@ -611,10 +611,10 @@ public class RtmPanelRoom : MonoBehaviour
 					mRealtimeMatchScene.InfoDesc.matchCost = matchCost;
 					mRealtimeMatchScene.InfoDesc.betItemCount = betItemCount;
 					mLabelAlias.SetMatchCostAndBetItemCount(matchCost, betItemCount);
-					mLabelAlias.SetQuickMatchAwardCoin(mRealtimeMatchScene.InfoDesc.regulationType == Network.RegulationType.QuickMatch);
+					mLabelAlias.SetQuickMatchAwardCoin(mRealtimeMatchScene.InfoDesc.regulationType == BfbNetwork.RegulationType.QuickMatch);
 
 					mRealtimeMatchScene.InfoDesc.isPrivate = response.Response.is_private_room;
-					mLabelAlias.mLabelRoomHash.Text = Network.ResponseGetRealtimeMatchRoomInfoExtensions.TruncatedRoomHashValue(response.Response);
+					mLabelAlias.mLabelRoomHash.Text = BfbNetwork.ResponseGetRealtimeMatchRoomInfoExtensions.TruncatedRoomHashValue(response.Response);
 
 					// サーバー時刻から部屋の有効時間を計算
 					mRoomLifeTime = TimeSpan.Zero;
@@ -651,10 +651,10 @@ public class RtmPanelRoom : MonoBehaviour
 	/// </summary>
 	private void MsgLeaveRoom(Action<bool, bool> callback)
 	{
-		var message = new Network.MessageLeaveRealtimeMatchRoom(
+		var message = new BfbNetwork.MessageLeaveRealtimeMatchRoom(
 			(msg) =>
 			{
-				var response = (Network.MessageLeaveRealtimeMatchRoom)msg;
+				var response = (BfbNetwork.MessageLeaveRealtimeMatchRoom)msg;
 				callback(response.IsSuccess, false);
 
 				return response.IsSuccess;
@@ -673,10 +673,10 @@ public class RtmPanelRoom : MonoBehaviour
 	/// </summary>
 	private void MsgKickUser(Action<bool, bool> callback, int targetUserId)
 	{
-		var message = new Network.MessageKickUserFromRealtimeMatchRoom(
+		var message = new BfbNetwork.MessageKickUserFromRealtimeMatchRoom(
 			(msg) =>
 			{
-				var response = (Network.MessageKickUserFromRealtimeMatchRoom)msg;
+				var response = (BfbNetwork.MessageKickUserFromRealtimeMatchRoom)msg;
 				callback(response.IsSuccess, false);
 
 				return response.IsSuccess;
@@ -706,10 +706,10 @@ public class RtmPanelRoom : MonoBehaviour
 
 		SetButtonEnabledAtMessage(false);
 
-		var message = new Network.MessageStartRealtimeMatchTournament(
+		var message = new BfbNetwork.MessageStartRealtimeMatchTournament(
 			(msg) =>
 			{
-				var response = (Network.MessageStartRealtimeMatchTournament)msg;
+				var response = (BfbNetwork.MessageStartRealtimeMatchTournament)msg;
 				bool result = response.IsSuccess;
 
 				SetButtonEnabledAtMessage(true);
@@ -720,17 +720,17 @@ public class RtmPanelRoom : MonoBehaviour
 				}
 				else
 				{
-					if (response.ResultCode == Network.MessageStartRealtimeMatchTournament.Result.ErrorIrregularRealtimeMatchTeam)
+					if (response.ResultCode == BfbNetwork.MessageStartRealtimeMatchTournament.Result.ErrorIrregularRealtimeMatchTeam)
 					{
 						mIsInvalidRegulation = true;
 						result = true;
 					}
-					else if (response.ResultCode == Network.MessageStartRealtimeMatchTournament.Result.ErrorNotEnoughNumToStartTournament)
+					else if (response.ResultCode == BfbNetwork.MessageStartRealtimeMatchTournament.Result.ErrorNotEnoughNumToStartTournament)
 					{
 						mIsLessTeamCount = true;
 						result = true;
 					}
-					else if (response.ResultCode == Network.MessageStartRealtimeMatchTournament.Result.ErrorRealtimeMatchServiceUnavailable)
+					else if (response.ResultCode == BfbNetwork.MessageStartRealtimeMatchTournament.Result.ErrorRealtimeMatchServiceUnavailable)
 					{
 						if (isRoomOwner)
 						{

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Network;
+using CommonItemData = ItemData;
 
 public class ItemTabPanelChildEmblemDetail : ItemTabPanelChild {
     public Renderer mPreviewRenderer;
@@ -47,7 +48,7 @@ public class ItemTabPanelChildEmblemDetail : ItemTabPanelChild {
 	
 	public void onCLickOk()
 	{
-		EmblemData emblem = getEmblemData(mCurrentItemData);
+		EmblemData emblem = getEmblemData((ItemData)mCurrentItemData);
 		UserData userData = GameStateManager.UserData.Value;
 
 		// エンブレム変更、tut2 bit変更時送信
