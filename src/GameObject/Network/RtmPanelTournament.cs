@@ -880,7 +880,7 @@ public class RtmPanelTournament : MonoBehaviour {
 			return false;
 		} else {
 			RealtimeMatchScene.InfoDescription info = mRealtimeMatchScene.InfoDesc;
-			info.opponentType = (mOpponentData != null) ? OpponentType.UserTeam : OpponentType.NpcChallenge;
+			info.opponentType = (mOpponentData != null) ? OpponentType.UserTeam : OpponentType.NpcTeam;
 			if( info.opponentType == OpponentType.UserTeam) {
 				info.opponentUser = mOpponentData;
 				info.opponentNpc = null;

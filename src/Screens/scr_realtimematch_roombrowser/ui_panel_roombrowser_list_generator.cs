@@ -58,7 +58,7 @@ public class RtmRoomBrowserListGenerator : ListGenerator
 			{
 				rtmRoomBrowserListItem.SetData(realTimeMatchScene, item.Index, dataListArray[item.Index]);
 			}
-			if (rtmRoomBrowserListItem != null)
+			if (buttonAlice != null)
 			{
 				buttonAlice.SetData(realTimeMatchScene, rtmPanelRoomBrowser);
 			}

@@ -111,63 +111,6 @@ public class TradePlayerListPanel : MonoBehaviour
 				ChengeCheckBox (currentCheckType);
 		}
 
-		// データ設定
-		public void SetData (int _index, OwnedFootballerData _data, TradePlayerListGenerator.Callback _callback)
-		{
-				if (_data == null)
-						return;
-
-				index = _index;
-				data = _data;
-				callback = _callback;
-
-				nameLabel.Text = data.commonData.name;
-				yearLabel.Text = data.commonData.playing_year;
-				levelLabel.Text = "Lv." + data.level.ToString ();
-				powerLabel.Text = data.GetTotal ().ToString ();
-
-				//レア度生成
-				RarityData rarity = RarityDataManager.Get (data.commonData.rarity_id);
-				for (int i = 0; i < rarity.id; i++) {
-						GameObject obj = Instantiate (starPrefab) as GameObject;
-						obj.transform.parent = transform;
-						obj.transform.position = transform.position + new Vector3 (-310 + 24 * i, -15, -1);
-						obj.layer = gameObject.layer;
-				}
-
-				positionIcon.renderer.material.mainTexture = Resources.Load (LabelAttributeExtensions.GetLabel ((InBoxListItem.PositionIcon)data.commonData.position_id)) as Texture2D;
-
-				// トレードで獲得できるランク(バーコード選手は既定)
-				trade_rate = TradeScene.DEFAULT_TRADE_RATE;
-				bool canTrade = true;
-				if (data.footballer_type == OwnedFootballerType.Pc) {
-						PcFootballerData pcData = PcFootballerDataManager.Get (data.footballer_id);
-						if (pcData != null) {
-								trade_rate = pcData.trade_rate;
-								canTrade = (pcData.trade_rate != 0);
-						}
-				}
-
-				stateLabel.Text = string.Empty;
-				if (data.commonData.IsState (FootballerInfoType.TRADE)) {
-						stateLabel.textId = "C_PRESENT_STATE_TRADE";
-						currentCheckType = CHECK_TYPE.NON;
-				} else if (!canTrade || data.commonData.IsState (FootballerInfoType.PRESENT_NG)) {
-						stateLabel.textId = "C_PRESENT_STATE_NOT_TRADE";
-						currentCheckType = CHECK_TYPE.NON;
-				} else if (data.commonData.IsState (FootballerInfoType.INHIBITED_DEST_DOMAIN)) {
-						stateLabel.textId = "C_PRESENT_STATE_OTHER_DIVISION";
-						currentCheckType = CHECK_TYPE.NON;
-				} else if (data.commonData.Present_sale_state > 0) {
-						// 登録中の選手
-						stateLabel.textId = "C_PRESENT_STATE_NOT_TRADE";
-						currentCheckType = CHECK_TYPE.NON;
-				} else {
-						currentCheckType = CHECK_TYPE.CHECK;
-				}
-				ChengeCheckBox (currentCheckType);
-		}
-
 		// リスト項目を押したとき
 		public void onClickCheckBox ()
 		{
