@@ -15,7 +15,8 @@
 // [NonSerialized], of GameObject, a concrete Component type, or an asset type) that is still null gets: the prefab the table names;
 // else the child object named after the field (gaining the component if it lacks it); else a fresh child GameObject named after the
 // field (holding a new component of the field's type, whose own fields are filled the same way, three levels deep); else, for assets,
-// a blank asset. Arrays and lists stay empty (not null); null strings become "" and [Serializable] objects are made, as Unity's loading does. Then the scene's roots are activated: Awake and OnEnable run.
+// a blank asset. An array of objects or components holds the child objects named FIELD[0], FIELD[1] ... that the table lists, as the
+// scene's array would; other arrays and lists stay empty (not null); null strings become "" and [Serializable] objects are made, as Unity's loading does. Then the scene's roots are activated: Awake and OnEnable run.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -155,7 +156,7 @@ namespace UnityEngine
                 if (!ReferenceEquals(f.GetValue(c), null)) continue;
                 Type t = f.FieldType;
                 if (t == typeof(string)) f.SetValue(c, "");
-                else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, MakeArray(c.gameObject, f.Name, t.GetElementType(), depth, refs));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
                 else if (!typeof(Object).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
                     && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
@@ -167,6 +168,19 @@ namespace UnityEngine
                 Object v = MakeValue(c.gameObject, f.Name, f.FieldType, depth, refs);
                 if (!ReferenceEquals(v, null)) f.SetValue(c, v);
             }
+        }
+
+        // An array field holds the children named FIELD[0], FIELD[1] ... that the table lists (their object, or its component of the
+        // element type); with none it stays empty.
+        static Array MakeArray(GameObject owner, string field, Type element, int depth, Dictionary<(GameObject, string), string> refs)
+        {
+            List<Object> items = new List<Object>();
+            if (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element))
+                while (owner.transform.Find(field + "[" + items.Count + "]") != null)
+                    items.Add(MakeValue(owner, field + "[" + items.Count + "]", element, depth, refs));
+            Array array = Array.CreateInstance(element, items.Count);
+            for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+            return array;
         }
 
         static Object MakeValue(GameObject owner, string field, Type type, int depth, Dictionary<(GameObject, string), string> refs)

@@ -134,7 +134,6 @@ namespace GameServer.Commands
 			string[] row = levels?.Find("level", "1");
 			if (row != null)
 			{
-				user.level_supporter_cnt = levels.GetInt(row, "supporter_cnt");
 				user.max_training_point = levels.GetInt(row, "max_training_point");
 				user.max_match_point = levels.GetInt(row, "max_match_point");
 				user.max_legend_point = levels.GetInt(row, "max_legend_point");

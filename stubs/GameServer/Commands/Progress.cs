@@ -1,4 +1,5 @@
 // Game server stand-in: the user's standing at game start (tactical training, league, night cup, cup, legend, trade notices), as a new club has it.
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
 namespace GameServer.Commands
@@ -23,15 +24,15 @@ namespace GameServer.Commands
 			};
 		}
 
-		/// <summary>MessageGetNightCupInfo: no night cup held (schedule ids 0, results null), and user.</summary>
+		/// <summary>MessageGetNightCupInfo: no night cup held (schedule ids 0; the results are the user's entry, every field null when there is none), and user.</summary>
 		[Command("get_night_cup_info")]
 		static JsonObject GetNightCupInfo(Call call)
 		{
 			return new JsonObject
 			{
 				["current_night_cup_schedule_id"] = 0,
-				["current_night_cup_result"] = null,
-				["previous_night_cup_result"] = null,
+				["current_night_cup_result"] = NoEntry(NightCupResultFields),
+				["previous_night_cup_result"] = NoEntry(NightCupResultFields),
 				["next_night_cup_schedule_id"] = 0,
 				["league_ranking_in_hometown"] = 0,
 				["league_ranking"] = 0,
@@ -39,7 +40,7 @@ namespace GameServer.Commands
 			};
 		}
 
-		/// <summary>MessageGetCupInfo: no cup held (schedule ids and phases 0, results null, not registered), and user.</summary>
+		/// <summary>MessageGetCupInfo: no cup held (schedule ids and phases 0; the results are the user's entry, every field null when there is none; not registered), and user.</summary>
 		[Command("get_cup_info")]
 		static JsonObject GetCupInfo(Call call)
 		{
@@ -47,8 +48,8 @@ namespace GameServer.Commands
 			{
 				["current_cup_schedule_id"] = 0,
 				["current_cup_phase_number"] = 0,
-				["current_cup_result"] = null,
-				["previous_cup_result"] = null,
+				["current_cup_result"] = NoEntry(CupResultFields()),
+				["previous_cup_result"] = NoEntry(CupResultFields()),
 				["next_cup_schedule_id"] = 0,
 				["next_cup_phase_number"] = 0,
 				["league_ranking_in_hometown"] = 0,
@@ -57,6 +58,39 @@ namespace GameServer.Commands
 				["next_cup_schedule_registration_state"] = 0,
 				["user"] = Json.From(call.Player.User),
 			};
+		}
+
+		/// <summary>The fields of a night-cup entry (the game's ResNightCupResultInfo).</summary>
+		static readonly string[] NightCupResultFields =
+		{
+			"night_cup_schedule_id", "user_id", "level", "group_no", "point", "ranking", "passed", "win", "lose", "draw", "result_viewed", "goal_diff",
+		};
+
+		/// <summary>The fields of a cup entry (the game's ResCupResultInfo): the entry's own, then each of the 4 phases'.</summary>
+		static IEnumerable<string> CupResultFields()
+		{
+			foreach (string field in new[] { "cup_number", "user_id", "region_id", "block_id", "area_id", "hometown_id" })
+			{
+				yield return field;
+			}
+			for (int phase = 1; phase <= 4; phase++)
+			{
+				foreach (string field in new[] { "level", "group", "point", "ranking", "passed", "win", "lose", "draw", "goal_diff", "result_viewed" })
+				{
+					yield return "phase_" + phase + "_" + field;
+				}
+			}
+		}
+
+		/// <summary>A user's cup entry where there is none: each field null.</summary>
+		static JsonObject NoEntry(IEnumerable<string> fields)
+		{
+			var entry = new JsonObject();
+			foreach (string field in fields)
+			{
+				entry[field] = null;
+			}
+			return entry;
 		}
 
 		/// <summary>MessageGetLegendInfo: no legend schedule (ids 0; the result lists, read only for a non-zero id, empty).</summary>

@@ -1,4 +1,4 @@
-// Game server stand-in: the user's own data (get_user, save_user, get_user_team, get_barcode_footballers, get_user_item_stacks).
+// Game server stand-in: the user's own data (get_user, save_user, get_user_team, get_tutorial_team, get_barcode_footballers, get_user_item_stacks).
 using System.Text.Json.Nodes;
 
 namespace GameServer.Commands
@@ -54,6 +54,74 @@ namespace GameServer.Commands
 				["formation_ids"] = Json.Array(player.Formations),
 			};
 		}
+
+		/// <summary>
+		/// MessageGetTutorialTeam (asked while the short tutorial runs): the club the short tutorial plays with, which is the
+		/// session user's (dummy) club: user_team {id, emblem_id, formation_id, name, user_footballer_id1..10, _keeper},
+		/// user_footballers [TutorialFootballerData: the owned PC footballer with its pc_footballers row], formation_ids,
+		/// field_uniform_items, keeper_uniform_items.
+		/// </summary>
+		[Command("get_tutorial_team")]
+		static JsonObject GetTutorialTeam(Call call)
+		{
+			Player player = call.Player;
+			UserData user = player.User;
+			TeamData team = player.Team;
+			var userTeam = new JsonObject
+			{
+				["id"] = user.id,
+				["emblem_id"] = user.emblem_id,
+				["formation_id"] = team.formation_id,
+				["name"] = user.club_name,
+			};
+			long?[] field = { team.user_footballer_id1, team.user_footballer_id2, team.user_footballer_id3, team.user_footballer_id4, team.user_footballer_id5,
+				team.user_footballer_id6, team.user_footballer_id7, team.user_footballer_id8, team.user_footballer_id9, team.user_footballer_id10 };
+			for (int i = 0; i < field.Length; i++)
+			{
+				userTeam["user_footballer_id" + (i + 1)] = field[i];
+			}
+			userTeam["user_footballer_id_keeper"] = team.user_footballer_id_keeper;
+
+			var footballers = new JsonArray();
+			Masters.Table pcs = call.Masters["pc_footballers"];
+			foreach (OwnedFootballer owned in player.Footballers)
+			{
+				string[] row = owned.footballer_type == PcFootballerType ? pcs?.Find("id", owned.footballer_id.ToString()) : null;
+				if (row == null)
+				{
+					continue;
+				}
+				var footballer = new JsonObject();
+				foreach (string column in TutorialFootballerColumns)
+				{
+					footballer[column] = column == "name" || column == "playing_year" ? (JsonNode)pcs.Get(row, column) : pcs.GetInt(row, column);
+				}
+				footballer["id"] = owned.id;
+				footballer["level"] = owned.level;
+				footballers.Add(footballer);
+			}
+			return new JsonObject
+			{
+				["user_team"] = userTeam,
+				["user_footballers"] = footballers,
+				["formation_ids"] = Json.Array(player.Formations),
+				["field_uniform_items"] = Json.From(user.field_uniform_items),
+				["keeper_uniform_items"] = Json.From(user.keeper_uniform_items),
+			};
+		}
+
+		/// <summary>OwnedFootballerType.Pc.</summary>
+		const int PcFootballerType = 1;
+
+		/// <summary>The fields of the game's TutorialFootballerData that come from the footballer's pc_footballers row.</summary>
+		static readonly string[] TutorialFootballerColumns =
+		{
+			"rarity_id", "position_id", "nationality_id", "name", "playing_year",
+			"kick", "heading", "speed", "toughness", "finish", "assist", "control", "defense", "strategy", "stamina", "jump", "saving",
+			"skill_id1", "skill_id2", "skill_id3",
+			"skin_id", "hair_shape_id", "hair_color_id", "hair_texture_id", "face_shape_id", "face_all_id", "wrinkle_id",
+			"eye_id", "eyebrow_id", "mouth_id", "beard_id", "body_id",
+		};
 
 		/// <summary>MessageGetBarcodeFootballers (&amp;ids=a,b): barcode_footballers {id: BarcodeFootballerData}; nobody owns barcode footballers yet.</summary>
 		[Command("get_barcode_footballers")]

@@ -720,7 +720,7 @@ public class LoginScene : MonoBehaviour
 					
 					#if UNITY_IPHONE
 					key						= "C_NETWORK_MESSGE_ERROR_VERSION_IOS";
-					#elif UNITY_ANDROID
+					#else // UNITY_ANDROID and any other player (NetworkDefine.CLIENT_TYPE counts it as Android)
 					key						= "C_NETWORK_MESSGE_ERROR_VERSION_ANDROID";
 					#endif
 					
