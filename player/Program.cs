@@ -2,10 +2,11 @@
 //   tap NAME METHOD [ARG]   SendMessage(METHOD, ARG) on the active object named NAME (or holding a component of type NAME)
 //   type NAME TEXT          sets the text of the text field NAME, as the keyboard would
 //   wait N                  runs N frames
-//   look                    prints the loaded scene, the open dialogs and the text of every active label
+//   look                    prints the loaded scene, the open dialogs and windows and the text of every active label
 //   quit
 // Options: [SCENE] to boot another scene, --quiet to keep Debug.Log / LogWarning off standard output.
-// Each scene load and each dialog that opens is printed. After boot and after each command, frames run until the game waits
+// Each scene load, each dialog or window (a script whose IsOpen is true: terms of use, news page) that opens and each URL the game
+// opens are printed. After boot and after each command, frames run until the game waits
 // for the user: no request or level load outstanding and nothing new shown for two seconds of game time.
 using System;
 using System.Collections.Generic;
@@ -20,6 +21,7 @@ namespace Player
         const int QuietFrames = 60, MaxFrames = 9000;
         static readonly HashSet<Component> s_SeenDialogs = new HashSet<Component>();
         static bool s_Shown;
+        static int s_UrlsShown;
 
         public static int Main(string[] args)
         {
@@ -41,7 +43,7 @@ namespace Player
                 {
                     case "quit": return 0;
                     case "look": Look(); continue;
-                    case "wait": EngineLoop.Run(w.Length > 1 && int.TryParse(w[1], out int n) ? n : 1); ReportDialogs(); continue;
+                    case "wait": EngineLoop.Run(w.Length > 1 && int.TryParse(w[1], out int n) ? n : 1); ReportUrls(); ReportDialogs(); continue;
                     case "tap": Tap(w); break;
                     case "type": TypeText(w); break;
                     default: Console.WriteLine("? tap NAME METHOD [ARG] | type NAME TEXT | wait N | look | quit"); continue;
@@ -58,12 +60,18 @@ namespace Player
             for (int i = 0; i < MaxFrames && quiet < QuietFrames && !EngineLoop.QuitRequested; i++)
             {
                 s_Shown = false;
-                int urls = EngineLoop.OpenedUrls.Count;
+                ReportUrls();
                 EngineLoop.Step();
-                foreach (string u in EngineLoop.OpenedUrls.Skip(urls)) { Console.WriteLine("== open url " + u); s_Shown = true; }
+                ReportUrls();
                 ReportDialogs();
                 quiet = EngineLoop.IsBusy || s_Shown ? 0 : quiet + 1;
             }
+        }
+
+        // URLs the game opened since the last report, during a frame or during a tap.
+        static void ReportUrls()
+        {
+            for (; s_UrlsShown < EngineLoop.OpenedUrls.Count; s_UrlsShown++) { Console.WriteLine("== open url " + EngineLoop.OpenedUrls[s_UrlsShown]); s_Shown = true; }
         }
 
         // Objects the user can see and name: active scene objects matching NAME by object name or by component type name.
@@ -116,9 +124,28 @@ namespace Player
         }
 
         static bool IsDialog(Component c) { for (Type t = c.GetType(); t != null; t = t.BaseType) if (t.Name == "Dialog") return true; return false; }
+        // Other windows the game opens and closes itself (terms of use, news page): a script whose IsOpen (property or method) is true.
+        static bool IsOpenWindow(Component c)
+        {
+            if (!(c is MonoBehaviour)) return false;
+            const BindingFlags F = BindingFlags.Instance | BindingFlags.Public;
+            try
+            {
+                PropertyInfo p = c.GetType().GetProperty("IsOpen", F);
+                if (p != null && p.PropertyType == typeof(bool) && p.GetIndexParameters().Length == 0) return (bool)p.GetValue(c);
+                MethodInfo m = c.GetType().GetMethod("IsOpen", F, null, Type.EmptyTypes, null);
+                return m != null && m.ReturnType == typeof(bool) && (bool)m.Invoke(c, null);
+            }
+            catch (Exception) { return false; }
+        }
         static IEnumerable<Component> OpenDialogs()
         {
-            return EngineLoop.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>()).Where(IsDialog);
+            return EngineLoop.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>()).Where(c => IsDialog(c) || IsOpenWindow(c));
+        }
+        static string Describe(Component d)
+        {
+            string url = d.GetType().GetProperty("Url", BindingFlags.Instance | BindingFlags.Public)?.GetValue(d) as string;
+            return (IsDialog(d) ? "dialog " : "window ") + d.GetType().Name + " (" + d.name + ")" + (string.IsNullOrEmpty(url) ? "" : " " + url);
         }
         static IEnumerable<string> Texts(GameObject root)
         {
@@ -128,12 +155,12 @@ namespace Player
 
         static void ReportDialogs()
         {
-            s_SeenDialogs.RemoveWhere(d => d == null || !d.gameObject.activeInHierarchy);
+            s_SeenDialogs.RemoveWhere(d => d == null || !d.gameObject.activeInHierarchy || !(IsDialog(d) || IsOpenWindow(d)));
             foreach (Component d in OpenDialogs().ToList())
             {
                 if (!s_SeenDialogs.Add(d)) continue;
                 s_Shown = true;
-                Console.WriteLine("== dialog " + d.GetType().Name + " (" + d.name + ")");
+                Console.WriteLine("== " + Describe(d));
                 foreach (string t in Texts(d.gameObject)) Console.WriteLine("   " + t);
             }
         }
@@ -141,7 +168,7 @@ namespace Player
         static void Look()
         {
             Console.WriteLine("scene: " + Application.loadedLevelName);
-            foreach (Component d in OpenDialogs()) Console.WriteLine("dialog: " + d.GetType().Name + " (" + d.name + ")");
+            foreach (Component d in OpenDialogs()) { string what = Describe(d); int sp = what.IndexOf(' '); Console.WriteLine(what.Substring(0, sp) + ":" + what.Substring(sp)); }
             foreach (GameObject root in EngineLoop.Objects.Where(g => g.transform.parent == null && g.activeInHierarchy))
                 foreach (string t in Texts(root)) Console.WriteLine("  " + t);
         }

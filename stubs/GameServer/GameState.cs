@@ -14,6 +14,18 @@ namespace GameServer
 		/// <summary>Devices (uuid) that sent save_first_boot.</summary>
 		public HashSet<string> FirstBoots { get; } = new HashSet<string>(StringComparer.Ordinal);
 
+		/// <summary>Barcode footballers made by create_barcode_footballer, by id (their BarcodeFootballerData as JSON).</summary>
+		public SortedDictionary<int, System.Text.Json.Nodes.JsonObject> BarcodeFootballers { get; } = new SortedDictionary<int, System.Text.Json.Nodes.JsonObject>();
+
+		/// <summary>
+		/// The store's record of paid purchases, receipt -> product id: what the store's receipt verification answers. Only a test
+		/// that had the billing stand-in approve a payment writes its receipt here; the purchase commands grant nothing else.
+		/// </summary>
+		public Dictionary<string, string> StoreReceipts { get; } = new Dictionary<string, string>(StringComparer.Ordinal);
+
+		/// <summary>Receipts already granted (a second claim answers ALREADY_PURCHASED).</summary>
+		public HashSet<string> UsedReceipts { get; } = new HashSet<string>(StringComparer.Ordinal);
+
 		public IEnumerable<Player> Players { get { return byId.Values; } }
 
 		public Player FindUuid(string uuid)
@@ -42,6 +54,21 @@ namespace GameServer
 			byUuid.Add(uuid, player);
 			byId.Add(player.User.id, player);
 			return player;
+		}
+
+		/// <summary>Moves the user to another device uuid (null: to none); the uuid's previous user, if any, loses it.</summary>
+		public void Rebind(Player player, string uuid)
+		{
+			Player bound;
+			if (player.Uuid != null && byUuid.TryGetValue(player.Uuid, out bound) && bound == player)
+			{
+				byUuid.Remove(player.Uuid);
+			}
+			player.Uuid = uuid;
+			if (uuid != null)
+			{
+				byUuid[uuid] = player;
+			}
 		}
 
 		/// <summary>Gives the user a new session id; the previous one stops working.</summary>

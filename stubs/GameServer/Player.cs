@@ -38,6 +38,24 @@ namespace GameServer
 		/// <summary>Item id -> count; counts of 0 are dropped.</summary>
 		public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
 
+		/// <summary>The store's failed transactions the game reported (iap_save_failure_transaction), as their JSON bodies.</summary>
+		public List<string> FailedTransactions = new List<string>();
+
+		/// <summary>The user's gacha plays, draws and the players drawn that went to the inbox (Commands/Gacha.cs).</summary>
+		public GachaRecord Gacha = new GachaRecord();
+
+		/// <summary>The cup and legend helper settings and the state the messages without a scene keep (Commands/Messages.cs).</summary>
+		public HelperSetting CupHelpers = new HelperSetting();
+		public HelperSetting LegendHelpers = new HelperSetting();
+		public HashSet<int> LegendEntriesViewed = new HashSet<int>();
+		public HashSet<int> LegendResultsViewed = new HashSet<int>();
+
+		/// <summary>spread_result: target id -> when the next spread may be rewarded.</summary>
+		public Dictionary<int, DateTime> SpreadReleases = new Dictionary<int, DateTime>();
+
+		/// <summary>Campaign id -> times the user used it (get_campaign_activities).</summary>
+		public SortedDictionary<int, int> CampaignUses = new SortedDictionary<int, int>();
+
 		public int Id { get { return User.id; } }
 
 		public void AddItem(int itemId, int count)

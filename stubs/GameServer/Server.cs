@@ -123,7 +123,7 @@ namespace GameServer
 				}
 				catch (ApiError e)
 				{
-					reply = new JsonObject();
+					reply = e.Payload ?? new JsonObject();
 					code = e.Code;
 				}
 				reply["time"] = now.ToString("yyyyMMdd HHmmss", CultureInfo.InvariantCulture);

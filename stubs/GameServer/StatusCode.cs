@@ -17,7 +17,7 @@ namespace GameServer
 		public const int MAINTAINANCE = 100;
 	}
 
-	/// <summary>Thrown by a command to answer a result_code other than success (the reply then holds only time and result_code).</summary>
+	/// <summary>Thrown by a command to answer a result_code other than success (the reply then holds time, result_code and the Payload fields, if any).</summary>
 	public sealed class ApiError : Exception
 	{
 		public ApiError(int code) : base("result_code " + code)
@@ -26,5 +26,8 @@ namespace GameServer
 		}
 
 		public int Code { get; }
+
+		/// <summary>Fields the reply carries beside time and result_code (ALREADY_PURCHASED's money, ALREADY_SPREAD's release_time ...); null for none.</summary>
+		public System.Text.Json.Nodes.JsonObject Payload { get; set; }
 	}
 }

@@ -9,6 +9,8 @@
 //   - active: empty, true or 1 = active; false or 0 = inactive (as the object was saved in the scene).
 //   - prefab: when set, the row is not an object but says that the field named by the last path segment, on the scripts of the
 //     parent object, holds the prefab at that Resources path (or the component of the field's type on that prefab's root).
+//     A prefab field starting with '=' gives instead the value the scene saved for that field: =@PATH the object at that path of
+//     the same scene/prefab (or its component of the field's type), else a number, boolean, enum name or string.
 //   The order of the distinct scene names is the build index (Application.loadedLevel, LoadLevel(int)).
 //
 // After the objects exist, each field Unity would fill from the scene (public or [SerializeField], not [HideInInspector] or
@@ -16,7 +18,7 @@
 // else the child object named after the field (gaining the component if it lacks it); else a fresh child GameObject named after the
 // field (holding a new component of the field's type, whose own fields are filled the same way, three levels deep); else, for assets,
 // a blank asset. An array of objects or components holds the child objects named FIELD[0], FIELD[1] ... that the table lists, as the
-// scene's array would; other arrays and lists stay empty (not null); null strings become "" and [Serializable] objects are made, as Unity's loading does. Then the scene's roots are activated: Awake and OnEnable run.
+// scene's array would (an array of assets: a blank asset for each such row); other arrays and lists stay empty (not null); null strings become "" and [Serializable] objects are made, as Unity's loading does. Then the scene's roots are activated: Awake and OnEnable run.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,11 +89,13 @@ namespace UnityEngine
                 List<GameObject> created = new List<GameObject>();
                 List<(GameObject go, bool active)> roots = new List<(GameObject, bool)>();
                 Dictionary<(GameObject, string), string> refs = new Dictionary<(GameObject, string), string>();
+                List<(GameObject owner, string field, string value)> values = new List<(GameObject, string, string)>();
                 foreach (Row r in rows)
                 {
                     int slash = r.path.LastIndexOf('/');
                     string leaf = slash >= 0 ? r.path.Substring(slash + 1) : r.path;
                     GameObject parent = slash >= 0 ? Ensure(r.path.Substring(0, slash), byPath, created, roots) : null;
+                    if (r.prefab != null && r.prefab.StartsWith("=")) { if (parent != null) values.Add((parent, leaf, r.prefab.Substring(1))); continue; }
                     if (r.prefab != null) { if (parent != null) refs[(parent, leaf)] = r.prefab; continue; }
                     GameObject go = byPath.TryGetValue(r.path, out GameObject known) ? known : Make(r.path, leaf, parent, byPath, created, roots);
                     if (parent == null) { int i = roots.FindIndex(x => x.go == go); roots[i] = (go, r.active); }
@@ -104,6 +108,7 @@ namespace UnityEngine
                         go.AddComponent(t);
                     }
                 }
+                foreach ((GameObject owner, string field, string value) in values) SetSaved(owner, field, value, byPath);
                 foreach (GameObject go in created)
                     foreach (Component c in go.m_Components.ToArray()) FillFields(c, 0, refs);
                 foreach ((GameObject go, bool active) in roots)
@@ -114,6 +119,29 @@ namespace UnityEngine
                 return roots.Select(x => x.go).ToList();
             }
             finally { EngineLoop.s_AssetMode = savedMode; }
+        }
+
+        // A value the scene saved for a field of the owner's scripts (see the header).
+        static void SetSaved(GameObject owner, string field, string value, Dictionary<string, GameObject> byPath)
+        {
+            bool set = false;
+            foreach (Component c in owner.m_Components)
+            {
+                FieldInfo f = Cloner.SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == field);
+                if (f == null) continue;
+                Type t = f.FieldType;
+                object v;
+                if (value.StartsWith("@"))
+                {
+                    if (!byPath.TryGetValue(value.Substring(1), out GameObject target)) { EngineLoop.Diagnostic("no object '" + value + "' for field " + field); return; }
+                    v = t == typeof(GameObject) ? target : (object)target.GetComponent(t);
+                }
+                else if (t.IsEnum) v = Enum.Parse(t, value);
+                else v = Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
+                f.SetValue(c, v);
+                set = true;
+            }
+            if (!set) EngineLoop.Diagnostic("no field '" + field + "' on " + owner.name);
         }
 
         static GameObject Ensure(string path, Dictionary<string, GameObject> byPath, List<GameObject> created, List<(GameObject, bool)> roots)
@@ -153,8 +181,17 @@ namespace UnityEngine
             foreach (FieldInfo f in Cloner.SerializedFields(c.GetType()))
             {
                 // As Unity deserializes them: strings, arrays, lists and [Serializable] objects are never null.
-                if (!ReferenceEquals(f.GetValue(c), null)) continue;
                 Type t = f.FieldType;
+                if (!ReferenceEquals(f.GetValue(c), null))
+                {
+                    // The scene's array replaces the one the field's initializer made, when the table lists its elements.
+                    if (t.IsArray && t.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(t.GetElementType()))
+                    {
+                        Array listed = MakeArray(c.gameObject, f.Name, t.GetElementType(), depth, refs);
+                        if (listed.Length > 0) f.SetValue(c, listed);
+                    }
+                    continue;
+                }
                 if (t == typeof(string)) f.SetValue(c, "");
                 else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, MakeArray(c.gameObject, f.Name, t.GetElementType(), depth, refs));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
@@ -171,11 +208,11 @@ namespace UnityEngine
         }
 
         // An array field holds the children named FIELD[0], FIELD[1] ... that the table lists (their object, or its component of the
-        // element type); with none it stays empty.
+        // element type; for an array of assets, a blank asset per listed entry); with none it stays empty.
         static Array MakeArray(GameObject owner, string field, Type element, int depth, Dictionary<(GameObject, string), string> refs)
         {
             List<Object> items = new List<Object>();
-            if (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element))
+            if (typeof(Object).IsAssignableFrom(element))
                 while (owner.transform.Find(field + "[" + items.Count + "]") != null)
                     items.Add(MakeValue(owner, field + "[" + items.Count + "]", element, depth, refs));
             Array array = Array.CreateInstance(element, items.Count);
@@ -194,7 +231,8 @@ namespace UnityEngine
             bool isGo = type == typeof(GameObject);
             if (isGo || typeof(Component).IsAssignableFrom(type))
             {
-                if (!isGo && (type.IsAbstract || type.IsGenericTypeDefinition)) return null;
+                // An abstract field type: the scene's object of that name holds a component of a concrete subclass.
+                if (!isGo && (type.IsAbstract || type.IsGenericTypeDefinition)) return owner.transform.Find(field)?.gameObject.GetComponent(type);
                 GameObject go = owner.transform.Find(field)?.gameObject;
                 if (go == null)
                 {

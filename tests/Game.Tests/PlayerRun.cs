@@ -12,6 +12,9 @@ namespace Game.Tests
     {
         static readonly string Root = FindRoot();
 
+        /// <summary>The repository's data/ folder, which the server stand-in and the player read.</summary>
+        public static string DataDirectory { get { return Path.Combine(Root, "data"); } }
+
         public readonly GameServer.Server Server;
         public readonly string Device;
 
@@ -55,6 +58,65 @@ namespace Game.Tests
                 }
                 return output + error.Result;
             }
+        }
+
+        /// <summary>
+        /// Starts the player and types the parts one after another, each ending with a look. Before part i (i &gt; 0) is typed,
+        /// once the previous part's look has printed, between(i) runs (say, the server stops or comes back). Returns what it printed.
+        /// </summary>
+        public string StartInParts(string[] parts, Action<int> between, string device = null, int seconds = 180)
+        {
+            var info = StartInfo(device);
+            var output = new System.Text.StringBuilder();
+            var looks = new System.Threading.SemaphoreSlim(0);
+            using (Process process = Process.Start(info))
+            {
+                var error = process.StandardError.ReadToEndAsync();
+                process.OutputDataReceived += (sender, e) =>
+                {
+                    if (e.Data == null) return;
+                    lock (output) output.AppendLine(e.Data);
+                    if (e.Data.StartsWith("scene: ", StringComparison.Ordinal)) looks.Release();
+                };
+                process.BeginOutputReadLine();
+                DateTime end = DateTime.Now.AddSeconds(seconds);
+                for (int i = 0; i < parts.Length; i++)
+                {
+                    if (i > 0)
+                    {
+                        TimeSpan left = end - DateTime.Now;
+                        if (left <= TimeSpan.Zero || !looks.Wait(left)) break;
+                        between(i);
+                    }
+                    process.StandardInput.Write(parts[i] + "look\n");
+                    process.StandardInput.Flush();
+                }
+                process.StandardInput.Write("quit\n");
+                process.StandardInput.Close();
+                TimeSpan rest = end - DateTime.Now;
+                if (!process.WaitForExit((int)Math.Max(1000, rest.TotalMilliseconds)))
+                {
+                    process.Kill(true);
+                }
+                process.WaitForExit();
+                lock (output) return output + error.Result;
+            }
+        }
+
+        ProcessStartInfo StartInfo(string device)
+        {
+            string dll = Path.Combine(Root, "player", "bin", Configuration, "net10.0", "player.dll");
+            var info = new ProcessStartInfo("dotnet", "\"" + dll + "\" --quiet")
+            {
+                WorkingDirectory = device ?? Device,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            info.Environment["BFB_SERVER_URL"] = "http://127.0.0.1:" + Server.Port;
+            info.Environment["GAME_DATA_DIR"] = Path.Combine(Root, "data");
+            return info;
         }
 
         static string Configuration

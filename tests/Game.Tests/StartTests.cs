@@ -1,10 +1,18 @@
+using System;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Game.Tests
 {
     public class StartTests
     {
+        const string TapStart = "tap LoginScene OnButtonClickStart\n";
+        const string AcceptTerms = "tap Login_UserPolicyWindow OnButtonClickYes\n";
+        // From the second start on, the title opens the news page first; start does nothing until it is closed.
+        const string CloseNews = "tap newsView OnButtonClickClose\n";
+        static readonly DateTime Day1 = new DateTime(2024, 4, 1, 10, 0, 0);
+
         // A new device: login answers USER_NOT_FOUND, the game makes its dummy club, shows the terms of use and reaches Top.
         [Fact]
         public void FirstStartSignsUpAcceptsTheTermsAndReachesTop()
@@ -18,6 +26,164 @@ namespace Game.Tests
             Assert.Contains("clubNameView: " + player.User.club_name, output);
             Assert.Contains("clubLevelView: Lv" + player.User.level, output);
             Assert.Equal(1, player.User.use_agreement);
+        }
+
+        // The next start on the same device logs in with the uuid it saved and reaches Top with the same club.
+        [Fact]
+        public void NextStartLogsInWithTheSavedUuidAndReachesTheSameClub()
+        {
+            var run = new PlayerRun();
+            run.Start(TapStart + AcceptTerms);
+            GameServer.Player player = run.Server.State.Players.Single();
+            player.User.club_name = "Riverside FC";
+
+            string output = run.Start(CloseNews + TapStart + "look\n");
+
+            Assert.Contains("== window NewsView", output);
+            Assert.Contains("== scene Top", output);
+            Assert.Same(player, run.Server.State.Players.Single());
+            Assert.Contains("clubNameView: Riverside FC", output);
+            Assert.DoesNotContain("Login_UserPolicyWindow", output);
+        }
+
+        // use_agreement 0: the terms of use show and the game waits; accepting them saves the agreement and goes on to Top.
+        [Fact]
+        public void TermsOfUseShowUntilAcceptedAndAcceptingGoesToTop()
+        {
+            var run = new PlayerRun();
+            string waiting = run.Start(TapStart + "look\n");
+            Assert.Contains("== window Login_UserPolicyWindow", waiting);
+            Assert.DoesNotContain("== scene Top", waiting);
+            Assert.Equal(0, run.Server.State.Players.Single().User.use_agreement);
+
+            string output = run.Start(CloseNews + TapStart + AcceptTerms + "look\n");
+
+            Assert.Contains("== window Login_UserPolicyWindow", output);
+            Assert.Contains("== scene Top", output);
+            Assert.Equal(1, run.Server.State.Players.Single().User.use_agreement);
+        }
+
+        // A newer client version on the server: the version dialog, and its button opens the update location.
+        [Fact]
+        public void NewerClientVersionShowsTheVersionDialogAndOpensTheStore()
+        {
+            var run = new PlayerRun();
+            run.Server.Settings.NewestClientVersion = 99999999;
+            run.Server.Settings.ClientUpdateLocation = "market://details?id=football.club";
+
+            string output = run.Start(TapStart + "tap SystemDialog OnButtonClickOk\nlook\n");
+
+            Assert.Contains("新しいバージョンがあります", output);
+            Assert.Contains("== open url market://details?id=football.club", output);
+            Assert.DoesNotContain("== scene Top", output);
+            Assert.Empty(run.Server.State.Players);
+        }
+
+        // The server down from the very first start: the connection-error dialog; once it is back, tapping start goes on to Top.
+        [Fact]
+        public void ServerDownShowsTheConnectionErrorAndRetryingAfterItIsBackGoesOn()
+        {
+            var run = new PlayerRun();
+            int port = run.Server.Port;
+            run.Server.Stop();
+
+            string output = run.StartInParts(
+                new[]
+                {
+                    TapStart,
+                    "tap SystemDialog OnButtonClickOk\ntap SystemDialog OnButtonClickOk\n" + TapStart + TapStart,
+                    "wait 3700\ntap SystemDialog OnButtonClickOk\n" + AcceptTerms,
+                },
+                i => { if (i == 1) run.Server.Start(port); });
+
+            string down = output.Substring(0, output.IndexOf("scene: ", StringComparison.Ordinal));
+            Assert.Contains("通信に失敗しました。", down);
+            Assert.DoesNotContain("== scene Top", down);
+            // the tutorial download begun at Initial failed while the server was down: after the game's download timeout
+            // (60 s at 0%) its error dialog shows, and OK downloads again
+            Assert.Contains("データのダウンロードに失敗しました。", output);
+            Assert.Contains("== scene Top", output);
+            Assert.Equal(1, run.Server.State.Players.Single().User.use_agreement);
+        }
+
+        // The day's login bonus on Top: given on the first login of a day only, and the next day's bonus the next day.
+        [Fact]
+        public void LoginBonusShowsOnTheDaysFirstLoginOnly()
+        {
+            var run = new PlayerRun();
+            DateTime now = Day1;
+            run.Server.Clock = () => now;
+            run.Start(TapStart + AcceptTerms);
+            GameServer.Player player = run.Server.State.Players.Single();
+            // a club past the tutorials (the bonus dialog shows once the tutorial is done, and challenge missions finished)
+            player.User.tutorial = -1;
+            player.User.tutorial2.progress = 2;
+
+            now = Day1.AddHours(2);
+            string sameDay = run.Start(CloseNews + TapStart + "look\n");
+            Assert.Contains("== scene Top", sameDay);
+            Assert.DoesNotContain("ログインボーナス", sameDay);
+
+            now = Day1.AddDays(1);
+            string nextDay = run.Start(CloseNews + TapStart + "look\n");
+            Assert.Contains("== scene Top", nextDay);
+            Assert.Contains("== dialog SystemDialog", nextDay);
+            Assert.Contains("ログインボーナスでブロンズチケットを1個獲得しました！", nextDay);
+            Assert.Equal(1, player.Items[2001]);
+        }
+
+        // The rules under the jobs, on the server stand-in: the bonus on a day's first login only, day by day, round again after the last.
+        [Fact]
+        public void LoginGivesTheBonusOnceADayInTheOrderOfTheTable()
+        {
+            var server = new GameServer.Server(PlayerRun.DataDirectory);
+            DateTime now = Day1;
+            server.Clock = () => now;
+            Assert.Equal(0, (int)server.Call("create_dummy_user", NewUser("device-1"))["result_code"]);
+
+            JsonObject sameDay = server.Call("login", Uuid("device-1"));
+            Assert.Equal(0, (int)sameDay["result_code"]);
+            Assert.Equal(0, (int)sameDay["login_bonus"]);
+            Assert.Empty(sameDay["login_bonus_items"].AsArray());
+
+            var days = new System.Collections.Generic.List<int>();
+            for (int day = 1; day <= 3; day++)
+            {
+                now = Day1.AddDays(day);
+                JsonObject first = server.Call("login", Uuid("device-1"));
+                Assert.Equal(1, (int)first["login_bonus"]);
+                days.Add((int)first["login_bonus_items"].AsArray().Single()["item_id"]);
+                Assert.Equal(0, (int)server.Call("login", Uuid("device-1"))["login_bonus"]);
+            }
+            // login days 2, 3 and then round to 1 (the table has 3 days)
+            Assert.Equal(new[] { 2001, 5002, 5001 }, days);
+            GameServer.Player player = server.State.Players.Single();
+            Assert.Equal(1, player.Items[2001]);
+            Assert.Equal(4, player.LoginDays);
+        }
+
+        // An unknown device gets USER_NOT_FOUND from login, which is what makes the game sign up.
+        [Fact]
+        public void LoginOfAnUnknownDeviceAnswersUserNotFound()
+        {
+            var server = new GameServer.Server(PlayerRun.DataDirectory);
+            JsonObject reply = server.Call("login", Uuid("nobody"));
+            Assert.Equal(GameServer.StatusCode.USER_NOT_FOUND, (int)reply["result_code"]);
+            Assert.Empty(server.State.Players);
+        }
+
+        static JsonObject Uuid(string uuid)
+        {
+            return new JsonObject { ["uuid"] = uuid, ["cy_uuid"] = "", ["device_token"] = "", ["device_model"] = "test", ["client_edition"] = 2 };
+        }
+
+        static JsonObject NewUser(string uuid)
+        {
+            JsonObject body = Uuid(uuid);
+            body["club_name"] = "BFB";
+            body["emblem_id"] = 1;
+            body["hometown_id"] = 38;
+            return body;
         }
     }
 }

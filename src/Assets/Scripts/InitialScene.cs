@@ -72,6 +72,11 @@ public class InitialScene : MonoBehaviour
 		Sound sound = Sound.GetInstance();
 		SaveDataManager manager = SaveDataManager.GetInstance();
 
+		// オプションで保存した設定を戻す
+		Sound.EnableBgm = SaveDataManager.Data.soundBgmEnable;
+		Sound.EnableSe = SaveDataManager.Data.soundSeEnable;
+		Application.targetFrameRate = SaveDataManager.Data.frame_rate;
+
         AssetBundleDownloader inst = AssetBundleDownloader.Instance();
         {
             DirectoryInfo di = new DirectoryInfo(Utility.GetCachePath());

@@ -148,6 +148,7 @@ namespace GameServer.Commands
 			player.Team.user_id = user.id;
 			player.Team.formation_id = 1;
 			player.Formations.Add(1);
+			Club.GiveStartingSquad(call, player);
 			return player;
 		}
 

@@ -19,8 +19,8 @@ namespace GameServer.Commands
 		{
 			return new JsonObject
 			{
-				["league_match_stats"] = new JsonArray(),
-				["league_match_histories"] = new JsonArray(),
+				["league_match_stats"] = Match.StatsOf(call.Player),
+				["league_match_histories"] = Match.HistoriesOf(call, call.Player),
 			};
 		}
 

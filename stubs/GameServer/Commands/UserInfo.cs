@@ -21,7 +21,7 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageSaveUser: body the whole UserData. Keeps what the game changes through it (tutorial, tutorial2 progress and
-		/// effect_status, help, notified_cup_*, club phrases); the rest stays the server's. Answers user.
+		/// effect_status, help, notified_cup_*, club phrases, hometown); the rest stays the server's. Answers user.
 		/// </summary>
 		[Command("save_user")]
 		static JsonObject SaveUser(Call call)
@@ -36,6 +36,7 @@ namespace GameServer.Commands
 			if (Json.TryInt(body, "club_phrases_id1", out value)) user.club_phrases_id1 = value;
 			if (Json.TryInt(body, "club_phrases_id2", out value)) user.club_phrases_id2 = value;
 			if (Json.TryInt(body, "club_phrases_id3", out value)) user.club_phrases_id3 = value;
+			if (Json.TryInt(body, "hometown_id", out value) && call.Masters["hometowns"]?.Find("id", value.ToString()) != null) user.hometown_id = value;
 			var tutorial2 = body["tutorial2"] as JsonObject;
 			if (Json.TryInt(tutorial2, "progress", out value)) user.tutorial2.progress = value;
 			if (Json.TryInt(tutorial2, "effect_status", out value)) user.tutorial2.effect_status = value;
@@ -123,11 +124,20 @@ namespace GameServer.Commands
 			"eye_id", "eyebrow_id", "mouth_id", "beard_id", "body_id",
 		};
 
-		/// <summary>MessageGetBarcodeFootballers (&amp;ids=a,b): barcode_footballers {id: BarcodeFootballerData}; nobody owns barcode footballers yet.</summary>
+		/// <summary>MessageGetBarcodeFootballers (&amp;ids=a,b): barcode_footballers {id: BarcodeFootballerData}, those of the ids made by create_barcode_footballer.</summary>
 		[Command("get_barcode_footballers")]
 		static JsonObject GetBarcodeFootballers(Call call)
 		{
-			return new JsonObject { ["barcode_footballers"] = new JsonObject() };
+			var footballers = new JsonObject();
+			foreach (string id in (call.Str("ids") ?? "").Split(','))
+			{
+				int key;
+				if (int.TryParse(id, out key) && call.State.BarcodeFootballers.TryGetValue(key, out JsonObject made))
+				{
+					footballers[id] = made.DeepClone();
+				}
+			}
+			return new JsonObject { ["barcode_footballers"] = footballers };
 		}
 
 		/// <summary>MessageGetUserItemStacks: items [{item_id, cnt}].</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the EZ GUI toolkit's UIScrollList: keeps its items in order, the selection and the scroll position; no drawing.
-// Items are made from their prefab (Instantiate) and placed in order under a child object "Mover", laid out one
+// Items are made from their prefab (Instantiate), or are the sceneItems added at Start, and placed in order under a child object "Mover", laid out one
 // after another along the list (item height, or width when horizontal, plus itemSpacing); the scroll position moves the Mover.
 // A clone without a list-item script gets a UIListItemContainer. A removed item that is kept is deactivated.
 // Player and test hook: TapItem(index) taps the item at index (see UIListItem / UIListItemContainer Tap()): the item
@@ -19,6 +19,8 @@ public class UIScrollList : MonoBehaviour, IUIObject
     public bool touchScroll = true;
     public MonoBehaviour scriptWithMethodToInvoke;
     public string methodToInvokeOnSelect = "";
+    // Items placed in the list in the scene; added in order when the list starts, as the toolkit does.
+    public GameObject[] sceneItems;
 
     protected List<IUIListObject> items = new List<IUIListObject>();
     protected HashSet<IUIListObject> keptAside = new HashSet<IUIListObject>();
@@ -56,6 +58,13 @@ public class UIScrollList : MonoBehaviour, IUIObject
             }
             return mover.transform;
         }
+    }
+
+    protected virtual void Start()
+    {
+        if (sceneItems == null) return;
+        foreach (GameObject itemGO in sceneItems)
+            if (itemGO != null) AddItem(itemGO);
     }
 
     public IUIListObject GetItem(int index) { return index >= 0 && index < items.Count ? items[index] : null; }

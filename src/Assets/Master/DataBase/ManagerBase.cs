@@ -197,6 +197,14 @@ protected Dictionary<string, TData> Dictionary { get; set; }
         if (!result)
         {
         }
+        // 単独のロード(シーンごとの再ロード)では各データのAfterSetupもここで行う(全体ロード時はGameTotalDataManagerがまとめて行う)
+        if (result && !GameTotalDataManager.Instance.IsLoading)
+        {
+            foreach (var data in Dictionary.Values)
+            {
+                data.AfterSetup();
+            }
+        }
 
         return result;
     }

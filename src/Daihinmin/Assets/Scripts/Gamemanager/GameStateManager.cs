@@ -1672,7 +1672,15 @@ public class GameStateManager : MonoBehaviour
 		GameObject dialogObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
 		LegendDialog legendDialog = dialogObject.GetComponent<LegendDialog>();
 		legendDialog.setTextLabel(message);
-		legendDialog.setCallBack(new LegendDialog.legendDialogCallBack(callNightCup), null);
+		int scheduleId = in_scheduleData.id;
+		legendDialog.setCallBack(delegate {
+			// 見たことをサーバに残してからナイトカップへ
+			if (callBackType == eLegendDialogCallBackType.ENTRY) {
+				new Network.MessageSaveLegendEntryViewed(_message => { callNightCup(); return true; }, scheduleId).Send();
+			} else {
+				new Network.MessageSaveLegendResultViewed(scheduleId, _message => { callNightCup(); return true; }).Send();
+			}
+		}, null);
 		legendDialog.ELegendDialogButtonType = eLegendDialogButtonType.OK;
 		legendDialog.ELegendDialogCallBackType = callBackType;
 
