@@ -1,9 +1,13 @@
 // The start: boots scene Initial and runs frames as Unity's player would; typed lines on standard input stand in for the touch screen.
-//   tap NAME METHOD [ARG]   SendMessage(METHOD, ARG) on the active object named NAME (or holding a component of type NAME)
+//   tap NAME METHOD [ARG]   SendMessage(METHOD, ARG) on the active object named NAME (or holding a component of type NAME);
+//                           when no script there has METHOD but one draws a GUI (OnGUI), presses its control labelled "METHOD [ARG]"
 //   type NAME TEXT          sets the text of the text field NAME, as the keyboard would
 //   wait N                  runs N frames
 //   look                    prints the loaded scene, the open dialogs and windows and the text of every active label
-//   quit
+//   pause / resume          the user leaves the app (home button) / comes back to it: OnApplicationFocus and OnApplicationPause
+//   quit                    the user closes the app: OnApplicationQuit (also sent when the input ends or the game quits itself)
+// After pause and resume (and quit, when there are any) the local notifications the game has scheduled are printed, as the device
+// holds them.
 // Options: [SCENE] to boot another scene, --quiet to keep Debug.Log / LogWarning off standard output.
 // Each scene load, each dialog or window (a script whose IsOpen is true: terms of use, news page) that opens and each URL the game
 // opens are printed. After boot and after each command, frames run until the game waits
@@ -41,17 +45,34 @@ namespace Player
                 if (w.Length == 0) continue;
                 switch (w[0])
                 {
-                    case "quit": return 0;
+                    case "quit": Close(); return 0;
+                    case "pause": EngineLoop.Pause(true); ReportNotifications(); continue;
+                    case "resume": EngineLoop.Pause(false); ReportNotifications(); break;
                     case "look": Look(); continue;
                     case "wait": EngineLoop.Run(w.Length > 1 && int.TryParse(w[1], out int n) ? n : 1); ReportUrls(); ReportDialogs(); continue;
                     case "tap": Tap(w); break;
                     case "type": TypeText(w); break;
-                    default: Console.WriteLine("? tap NAME METHOD [ARG] | type NAME TEXT | wait N | look | quit"); continue;
+                    default: Console.WriteLine("? tap NAME METHOD [ARG] | type NAME TEXT | wait N | look | pause | resume | quit"); continue;
                 }
                 RunUntilWaiting();
             }
             if (EngineLoop.QuitRequested) Console.WriteLine("== quit");
+            Close();
             return 0;
+        }
+
+        static void Close()
+        {
+            EngineLoop.Quit();
+            if (BindLocalNotification.Scheduled.Count > 0) ReportNotifications();
+        }
+
+        // The local notifications the game has scheduled with the device (the notification plug-in stand-in keeps them).
+        static void ReportNotifications()
+        {
+            Console.WriteLine("== notifications " + BindLocalNotification.Scheduled.Count);
+            foreach (var n in BindLocalNotification.Scheduled.OrderBy(n => n.Key))
+                Console.WriteLine("   " + n.Key + " in " + n.Value.seconds + "s: " + n.Value.message);
         }
 
         static void RunUntilWaiting()
@@ -87,8 +108,21 @@ namespace Player
             string[] rest = w[2].Split(new[] { ' ' }, 2);
             GameObject go = Find(w[1]);
             if (go == null) { Console.WriteLine("no active object " + w[1]); return; }
+            MonoBehaviour[] scripts = go.GetComponents<MonoBehaviour>();
+            if (!scripts.Any(s => HasMethod(s, rest[0])) && scripts.Any(s => HasMethod(s, "OnGUI")))
+            {
+                EngineLoop.PressGUI(w[2]);
+                return;
+            }
             if (rest.Length > 1) go.SendMessage(rest[0], rest[1], SendMessageOptions.DontRequireReceiver);
             else go.SendMessage(rest[0], SendMessageOptions.DontRequireReceiver);
+        }
+
+        static bool HasMethod(MonoBehaviour s, string name)
+        {
+            for (Type t = s.GetType(); t != null; t = t.BaseType)
+                if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(m => m.Name == name)) return true;
+            return false;
         }
 
         static void TypeText(string[] w)

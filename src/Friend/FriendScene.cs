@@ -2,10 +2,26 @@ using UnityEngine;
 
 /// <summary>
 /// フレンドシーン
-/// FD_FriendDataManager とフレンドのビューを持つ
+/// FD_FriendDataManager とフレンドのビューを持つ（フレンド・検索・履歴の各パネル）
 /// </summary>
 public class FriendScene : MonoBehaviour
 {
+	public enum PANEL_TYPE {
+		PANEL_FRIEND,
+		PANEL_SEARCH,
+		PANEL_HISTORY,
+	}
+	PANEL_TYPE				currentPanelType = PANEL_TYPE.PANEL_FRIEND;	// 現在のパネルタイプ
+	public GameObject		m_pFriendListPanel;				// フレンドのパネル
+	public GameObject		m_pFriendSearchPanel;			// 検索のパネル
+	public GameObject		m_pHistoryPanel;				// 履歴のパネル
+
+	public FM_UserSearchView	searchViewPrefab = null;	// ユーザー検索ビュープレハブ
+	FM_UserSearchView		searchView = null;
+	public ScrollList		searchList = null;				// ユーザー検索のリスト
+	public float			searchScrollPos = 0.0f;			// もどったときに今まで見ていた場所
+	public ScrollList		historyList = null;				// 履歴のリスト
+
 	public ScrollList		friendList = null;				// フレンドのリスト
 	public GameObject		objectNoFriendMessage = null;	// フレンドがいないときのメッセージ
 	public FD_GreetingView	greetingViewPrefab = null;		// あいさつウィンドウPrefab
@@ -23,6 +39,7 @@ public class FriendScene : MonoBehaviour
 	void Start()
 	{
 		GetFriendList();
+		ShowPanel();
 	}
 
 	void Update()
@@ -116,33 +133,59 @@ public class FriendScene : MonoBehaviour
 	/// </summary>
 	void CallBackClickShortCutButton(int _index, FriendData _data, ActivityData _adata, FD_FriendView.SHORTCUT_TYPE _stype)
 	{
-		if (isPushButton || _data == null) return;
+		if (isPushButton) return;
 		FD_FriendDataManager manager = FD_FriendDataManager.GetInstance();
 		if (manager == null) return;
 
-		int userId = (int)_data.UserData.id;
+		int userId;
+		if (_data != null) userId = (int)_data.UserData.id;
+		else if (_adata != null) userId = _adata.from_user_id;
+		else return;	// IDを持たないデータ
 		switch (_stype)
 		{
 			case FD_FriendView.SHORTCUT_TYPE.GREETING:
 				OpenGreetingWindow(userId);
 				break;
+			case FD_FriendView.SHORTCUT_TYPE.GREETING_SKIP:
+				// ワンタップのあいさつ（コメント1）
+				isPushButton = true;
+				manager.Greeting(userId, 1, CallbackGreetingSkip);
+				break;
 			case FD_FriendView.SHORTCUT_TYPE.FRIEND_CANCEL:
 				isPushButton = true;
-				manager.CancelFriendships(userId, CallbackFriendList);
+				manager.CancelFriendships(userId, CallbackFriendAction);
 				break;
 			case FD_FriendView.SHORTCUT_TYPE.INVITING_CANCEL:
 				isPushButton = true;
-				manager.ProposeCancelFriendships(userId, CallbackFriendList);
+				manager.ProposeCancelFriendships(userId, CallbackFriendAction);
 				break;
 			case FD_FriendView.SHORTCUT_TYPE.INVITED_ACCEPT:
 				isPushButton = true;
-				manager.AcceptFriendshipProposals(userId, CallbackFriendList);
+				manager.AcceptFriendshipProposals(userId, CallbackFriendAction);
+				break;
+			case FD_FriendView.SHORTCUT_TYPE.INVITING:
+				isPushButton = true;
+				manager.ProposeFriendships(userId, CallbackFriendAction);
 				break;
 			case FD_FriendView.SHORTCUT_TYPE.INVITED_CANCEL:
 				isPushButton = true;
-				manager.DeclineFriendshipProposals(userId, CallbackFriendList);
+				manager.DeclineFriendshipProposals(userId, CallbackFriendAction);
 				break;
 		}
+	}
+
+	/// <summary>
+	/// 申請・承認・拒否・解除の結果: リストを取り直す
+	/// </summary>
+	void CallbackFriendAction(FD_FriendDataManager.RESULT _result)
+	{
+		if (currentPanelType == PANEL_TYPE.PANEL_SEARCH)
+		{
+			// 検索結果からの申請: 申請した人を検索リストから外す
+			FD_FriendDataManager.GetInstance().searchDataList.RemoveAll(d => GameStateManager.UserData.Value.IsFriend(d.UserData.id));
+			SetupSearchList();
+		}
+		GetFriendList();
 	}
 
 	/// <summary>
@@ -166,5 +209,161 @@ public class FriendScene : MonoBehaviour
 		isPushButton = false;
 		SetupGreeingButton();
 		SetupMyFriendCount();
+	}
+
+	/// <summary>
+	/// ワンタップのあいさつの結果
+	/// </summary>
+	void CallbackGreetingSkip(FD_FriendDataManager.RESULT _result, int _old_point, int _new_point)
+	{
+		isPushButton = false;
+		if (_result == FD_FriendDataManager.RESULT.ALREADY_SEND)
+		{
+			DialogManager.Instance.CallAppliDialog(TextDataManager.Change("C_FRIEND_WARNNING_ALREADY_GREETING"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, null);
+		}
+		SetupGreeingButton();
+		SetupMyFriendCount();
+	}
+
+	//==============================================================
+	// パネル（フレンド・検索・履歴）
+	//==============================================================
+	void ShowPanel()
+	{
+		if (m_pFriendListPanel != null) m_pFriendListPanel.SetActive(currentPanelType == PANEL_TYPE.PANEL_FRIEND);
+		if (m_pFriendSearchPanel != null) m_pFriendSearchPanel.SetActive(currentPanelType == PANEL_TYPE.PANEL_SEARCH);
+		if (m_pHistoryPanel != null) m_pHistoryPanel.SetActive(currentPanelType == PANEL_TYPE.PANEL_HISTORY);
+	}
+
+	bool ChangePanel(PANEL_TYPE _type)
+	{
+		if (currentPanelType == _type) return false;
+		currentPanelType = _type;
+		ShowPanel();
+		return true;
+	}
+
+	void ClickFriendTab()
+	{
+		if (isPushButton) return;
+		if (ChangePanel(PANEL_TYPE.PANEL_FRIEND))
+		{
+			Sound.PlaySe(ItemConstants.SE_ITEM_TAB_CHANGE);
+			GetFriendList();
+		}
+	}
+
+	void ClickSearchTab()
+	{
+		if (isPushButton) return;
+		if (ChangePanel(PANEL_TYPE.PANEL_SEARCH))
+		{
+			Sound.PlaySe(ItemConstants.SE_ITEM_TAB_CHANGE);
+			SetupSearchList();
+		}
+	}
+
+	void ClickHistoryTab()
+	{
+		if (isPushButton) return;
+		if (ChangePanel(PANEL_TYPE.PANEL_HISTORY))
+		{
+			Sound.PlaySe(ItemConstants.SE_ITEM_TAB_CHANGE);
+			GetHistoryList();
+		}
+	}
+
+	//==============================================================
+	// 検索
+	//==============================================================
+	/// <summary>
+	/// 検索リストの構築
+	/// </summary>
+	public void SetupSearchList()
+	{
+		FD_FriendDataManager manager = FD_FriendDataManager.GetInstance();
+		if (manager == null || searchList == null) return;
+		FD_SearchListGenerator generator = searchList.GetComponent<FD_SearchListGenerator>();
+		if (generator != null)
+		{
+			generator.SetSearchList(manager.GetSearchDataArray(), CallBackClickShortCutButton);
+		}
+		searchScrollPos = Mathf.Clamp01(searchScrollPos);
+		searchList.ScrollListTo(searchScrollPos);
+	}
+
+	/// <summary>
+	/// 検索リストの消去
+	/// </summary>
+	public void ResetList(PANEL_TYPE _type)
+	{
+		if (_type == PANEL_TYPE.PANEL_SEARCH && searchList != null)
+		{
+			FD_SearchListGenerator generator = searchList.GetComponent<FD_SearchListGenerator>();
+			if (generator != null) generator.SetSearchList(null, null);
+		}
+	}
+
+	/// <summary>
+	/// ユーザー検索ビューの表示
+	/// </summary>
+	void OpenSearchWindow(FM_UserSearchView.SEARCH_TYPE _type)
+	{
+		ResetList(PANEL_TYPE.PANEL_SEARCH);
+		searchView = Instantiate(searchViewPrefab) as FM_UserSearchView;
+		searchView.OpendWindow(_type, CallBackCloseSearchWindow);
+	}
+
+	/// <summary>
+	/// ユーザー検索ビューを閉じたとき
+	/// </summary>
+	void CallBackCloseSearchWindow(int _result)
+	{
+		searchScrollPos = 0.0f;
+		SetupSearchList();
+		if (searchView != null)
+		{
+			Destroy(searchView.gameObject);
+		}
+		searchView = null;
+		isPushButton = false;
+	}
+
+	void ClickSearchButton(FM_UserSearchView.SEARCH_TYPE _type)
+	{
+		// 検索タブのときのみ
+		if (currentPanelType != PANEL_TYPE.PANEL_SEARCH || isPushButton || searchView != null) return;
+		isPushButton = true;
+		OpenSearchWindow(_type);
+	}
+	void ClickSearchButtonName()		{ ClickSearchButton(FM_UserSearchView.SEARCH_TYPE.NAME); }
+	void ClickSearchButtonTown()		{ ClickSearchButton(FM_UserSearchView.SEARCH_TYPE.TOWN); }
+	void ClickSearchButtonLevel()		{ ClickSearchButton(FM_UserSearchView.SEARCH_TYPE.LEVEL); }
+	void ClickSearchButtonInvaitation()	{ ClickSearchButton(FM_UserSearchView.SEARCH_TYPE.INVAIT); }
+
+	//==============================================================
+	// 履歴
+	//==============================================================
+	/// <summary>
+	/// 履歴（アクティビティ）の取得
+	/// </summary>
+	public void GetHistoryList()
+	{
+		FD_FriendDataManager manager = FD_FriendDataManager.GetInstance();
+		if (manager != null)
+		{
+			manager.GetActivities(CallbackHistoryList);
+		}
+	}
+
+	void CallbackHistoryList(FD_FriendDataManager.RESULT _result)
+	{
+		FD_FriendDataManager manager = FD_FriendDataManager.GetInstance();
+		if (_result != FD_FriendDataManager.RESULT.SUCCESS || manager == null || historyList == null) return;
+		FD_ActivityListGenerator generator = historyList.GetComponent<FD_ActivityListGenerator>();
+		if (generator != null)
+		{
+			generator.SetHistoryList(manager.GetHistoryDataArray(), CallBackClickShortCutButton);
+		}
 	}
 }

@@ -26,6 +26,12 @@ namespace GameServer
 		/// <summary>Receipts already granted (a second claim answers ALREADY_PURCHASED).</summary>
 		public HashSet<string> UsedReceipts { get; } = new HashSet<string>(StringComparer.Ordinal);
 
+		/// <summary>Friends, proposals, greetings and activity between users (Friendships.cs).</summary>
+		public Friendships Friendships { get; } = new Friendships();
+
+		/// <summary>Trades proposed between friends, oldest first (Commands/Trade.cs).</summary>
+		public List<Commands.TradeRecord> Trades { get; } = new List<Commands.TradeRecord>();
+
 		public IEnumerable<Player> Players { get { return byId.Values; } }
 
 		public Player FindUuid(string uuid)

@@ -44,11 +44,20 @@ namespace GameServer
 		/// <summary>The user's gacha plays, draws and the players drawn that went to the inbox (Commands/Gacha.cs).</summary>
 		public GachaRecord Gacha = new GachaRecord();
 
+		/// <summary>The user's inbox entries and histories (Commands/Inbox.cs); its players are those of Gacha.Inbox.</summary>
+		public BoxRecord Box = new BoxRecord();
+
 		/// <summary>The cup and legend helper settings and the state the messages without a scene keep (Commands/Messages.cs).</summary>
 		public HelperSetting CupHelpers = new HelperSetting();
 		public HelperSetting LegendHelpers = new HelperSetting();
 		public HashSet<int> LegendEntriesViewed = new HashSet<int>();
 		public HashSet<int> LegendResultsViewed = new HashSet<int>();
+
+		/// <summary>The user's legend entries, legend team and titles (Commands/Legend.cs).</summary>
+		public LegendRecord Legend = new LegendRecord();
+
+		/// <summary>The cups the user's team is registered for and the user's cup entries (Commands/Cup.cs).</summary>
+		public CupRecord Cup = new CupRecord();
 
 		/// <summary>spread_result: target id -> when the next spread may be rewarded.</summary>
 		public Dictionary<int, DateTime> SpreadReleases = new Dictionary<int, DateTime>();

@@ -108,6 +108,8 @@ namespace UnityEngine
 
         static bool IsUnserializable(Type t)
         {
+            // Unity does not serialize multidimensional arrays: the copy keeps what its own initializer made.
+            if (t.IsArray && t.GetArrayRank() > 1) return true;
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t) || t.IsArray) return false;
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return false;
             return !t.IsDefined(typeof(SerializableAttribute), false) || t.IsInterface || t.IsAbstract;

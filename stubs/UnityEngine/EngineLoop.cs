@@ -14,6 +14,11 @@
 //   EngineLoop.Exceptions        exceptions thrown by scripts (Unity logs them and goes on; so does this loop).
 //   EngineLoop.LogToConsole      whether Debug.Log and friends write to standard output (default true); EngineLoop.Logged sees every message.
 //   EngineLoop.OpenedUrls, QuitRequested: what Application.OpenURL / Quit were asked.
+//   EngineLoop.Pause(paused)     the app leaves the screen (true: OnApplicationFocus(false), then OnApplicationPause(true)) or comes
+//                                back (false: OnApplicationPause(false), then OnApplicationFocus(true)), sent to every active script.
+//   EngineLoop.Quit()            the app is closed: OnApplicationQuit to every active script, as Unity's player sends before it ends.
+//   EngineLoop.PressGUI(text)    the user's press on an immediate-mode GUI control: the button or toggle showing text answers it in the
+//                                next frame's OnGUI pass (after LateUpdate, as Unity draws the GUI after the frame's updates).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -71,6 +76,8 @@ namespace UnityEngine
                 Invokes.Run();
                 Coroutines.Run(false);
                 ForEachScript(mb => mb.m_Started, mb => Messages.CallHook(mb, "LateUpdate"));
+                ForEachScript(mb => mb.m_Started, mb => Messages.CallHook(mb, "OnGUI"));
+                GUI.s_Pressed = null;
                 Coroutines.Run(true);
                 RunDestroyQueue();
                 if (s_PendingLoad != null) { PendingLoad p = s_PendingLoad; s_PendingLoad = null; p.Complete(); }
@@ -90,6 +97,15 @@ namespace UnityEngine
         }
 
         public static void LoadScene(string name) { new PendingLoad(name, false).Complete(); }
+        public static void PressGUI(string text) { GUI.s_Pressed = text; }
+
+        public static void Pause(bool paused)
+        {
+            if (paused) ForEachScript(mb => true, mb => Messages.CallHook(mb, "OnApplicationFocus", false));
+            ForEachScript(mb => true, mb => Messages.CallHook(mb, "OnApplicationPause", paused));
+            if (!paused) ForEachScript(mb => true, mb => Messages.CallHook(mb, "OnApplicationFocus", true));
+        }
+        public static void Quit() { ForEachScript(mb => true, mb => Messages.CallHook(mb, "OnApplicationQuit")); }
 
         public static void Reset()
         {
@@ -107,6 +123,7 @@ namespace UnityEngine
             Platform = RuntimePlatform.LinuxPlayer;
             DebugBuild = false;
             QuitRequested = false;
+            GUI.s_Pressed = null;
             OpenedUrls.Clear();
             Exceptions.Clear();
             Random.InitState(0);

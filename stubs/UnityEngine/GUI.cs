@@ -1,4 +1,5 @@
-// Stand-ins for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin): nothing is drawn and no control is ever pressed.
+// Stand-ins for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin): nothing is drawn. A control is pressed
+// only by the user's hand: EngineLoop.PressGUI(text) makes the button or toggle with that text answer a click in the next OnGUI pass.
 using System;
 
 namespace UnityEngine
@@ -67,6 +68,9 @@ namespace UnityEngine
 
     public static class GUI
     {
+        // the text of the control the user pressed, for the next OnGUI pass (EngineLoop.PressGUI)
+        internal static string s_Pressed;
+        internal static bool Hit(string text) { return s_Pressed != null && text == s_Pressed; }
         public static GUISkin skin { get; set; } = new GUISkin();
         public static Color color { get; set; } = Color.white;
         public static Color backgroundColor { get; set; } = Color.white;
@@ -82,10 +86,10 @@ namespace UnityEngine
         public static void Box(Rect r, string text) { }
         public static void Box(Rect r, string text, GUIStyle style) { }
         public static void Box(Rect r, GUIContent c) { }
-        public static bool Button(Rect r, string text) { return false; }
-        public static bool Button(Rect r, string text, GUIStyle style) { return false; }
+        public static bool Button(Rect r, string text) { return Hit(text); }
+        public static bool Button(Rect r, string text, GUIStyle style) { return Hit(text); }
         public static bool Button(Rect r, Texture image) { return false; }
-        public static bool Toggle(Rect r, bool value, string text) { return value; }
+        public static bool Toggle(Rect r, bool value, string text) { return GUI.Hit(text) ? !value : value; }
         public static string TextField(Rect r, string text) { return text; }
         public static string TextField(Rect r, string text, int maxLength) { return text; }
         public static string TextArea(Rect r, string text) { return text; }
@@ -131,12 +135,12 @@ namespace UnityEngine
         public static void Label(GUIContent c, params GUILayoutOption[] o) { }
         public static void Box(string text, params GUILayoutOption[] o) { }
         public static void Box(string text, GUIStyle style, params GUILayoutOption[] o) { }
-        public static bool Button(string text, params GUILayoutOption[] o) { return false; }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) { return false; }
+        public static bool Button(string text, params GUILayoutOption[] o) { return GUI.Hit(text); }
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) { return GUI.Hit(text); }
         public static bool Button(Texture image, params GUILayoutOption[] o) { return false; }
-        public static bool Button(GUIContent c, params GUILayoutOption[] o) { return false; }
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] o) { return value; }
-        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] o) { return value; }
+        public static bool Button(GUIContent c, params GUILayoutOption[] o) { return GUI.Hit(c?.text); }
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] o) { return GUI.Hit(text) ? !value : value; }
+        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] o) { return GUI.Hit(text) ? !value : value; }
         public static string TextField(string text, params GUILayoutOption[] o) { return text; }
         public static string TextField(string text, int maxLength, params GUILayoutOption[] o) { return text; }
         public static string TextField(string text, GUIStyle style, params GUILayoutOption[] o) { return text; }

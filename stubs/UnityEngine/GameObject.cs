@@ -93,6 +93,10 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             if (componentType == typeof(Transform)) return m_Transform;
+            // As Unity does, the components a script's [RequireComponent] names are added first when missing.
+            foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                    if (t != null && GetComponent(t) == null) AddComponent(t);
             Component c = AddComponentInternal(componentType);
             if (activeInHierarchy) c.OnBecameActive();
             return c;

@@ -10,7 +10,10 @@
 //   - prefab: when set, the row is not an object but says that the field named by the last path segment, on the scripts of the
 //     parent object, holds the prefab at that Resources path (or the component of the field's type on that prefab's root).
 //     A prefab field starting with '=' gives instead the value the scene saved for that field: =@PATH the object at that path of
-//     the same scene/prefab (or its component of the field's type), else a number, boolean, enum name or string.
+//     the same scene/prefab (or its component of the field's type), =null a field the scene left empty (not filled below), else a
+//     number, boolean, enum name or string. A path ending
+//     in SCRIPT.FIELD sets the field of that script only (several scripts of one object may have a field of the same name);
+//     one ending in FIELD[i] sets element i of an array field (kept as saved unless the table lists FIELD[0] ... children).
 //   The order of the distinct scene names is the build index (Application.loadedLevel, LoadLevel(int)).
 //
 // After the objects exist, each field Unity would fill from the scene (public or [SerializeField], not [HideInInspector] or
@@ -95,6 +98,7 @@ namespace UnityEngine
                     int slash = r.path.LastIndexOf('/');
                     string leaf = slash >= 0 ? r.path.Substring(slash + 1) : r.path;
                     GameObject parent = slash >= 0 ? Ensure(r.path.Substring(0, slash), byPath, created, roots) : null;
+                    if (r.prefab == "=null") { if (parent != null) refs[(parent, leaf)] = null; continue; }
                     if (r.prefab != null && r.prefab.StartsWith("=")) { if (parent != null) values.Add((parent, leaf, r.prefab.Substring(1))); continue; }
                     if (r.prefab != null) { if (parent != null) refs[(parent, leaf)] = r.prefab; continue; }
                     GameObject go = byPath.TryGetValue(r.path, out GameObject known) ? known : Make(r.path, leaf, parent, byPath, created, roots);
@@ -125,11 +129,20 @@ namespace UnityEngine
         static void SetSaved(GameObject owner, string field, string value, Dictionary<string, GameObject> byPath)
         {
             bool set = false;
+            // SCRIPT.FIELD names the field of one script when several scripts of the object have a field of that name.
+            int dot = field.IndexOf('.');
+            string script = dot > 0 ? field.Substring(0, dot) : null;
+            if (dot > 0) field = field.Substring(dot + 1);
+            // FIELD[i] sets one element of an array field (a scene's array may hold objects anywhere in the scene).
+            int bracket = field.EndsWith("]") ? field.IndexOf('[') : -1;
+            int index = bracket > 0 ? int.Parse(field.Substring(bracket + 1, field.Length - bracket - 2)) : -1;
+            if (bracket > 0) field = field.Substring(0, bracket);
             foreach (Component c in owner.m_Components)
             {
+                if (script != null && c.GetType().Name != script) continue;
                 FieldInfo f = Cloner.SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == field);
                 if (f == null) continue;
-                Type t = f.FieldType;
+                Type t = index >= 0 ? f.FieldType.GetElementType() : f.FieldType;
                 object v;
                 if (value.StartsWith("@"))
                 {
@@ -138,6 +151,18 @@ namespace UnityEngine
                 }
                 else if (t.IsEnum) v = Enum.Parse(t, value);
                 else v = Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
+                if (index >= 0)
+                {
+                    Array array = (Array)f.GetValue(c);
+                    if (array == null || array.Length <= index)
+                    {
+                        Array longer = Array.CreateInstance(t, index + 1);
+                        if (array != null) Array.Copy(array, longer, array.Length);
+                        array = longer;
+                    }
+                    array.SetValue(v, index);
+                    v = array;
+                }
                 f.SetValue(c, v);
                 set = true;
             }
@@ -224,6 +249,7 @@ namespace UnityEngine
         {
             if (refs.TryGetValue((owner, field), out string prefabPath))
             {
+                if (prefabPath == null) return null;
                 GameObject prefab = LoadPrefab(prefabPath);
                 if (prefab == null) { EngineLoop.Diagnostic("no prefab '" + prefabPath + "' for field " + field); return null; }
                 return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);

@@ -95,5 +95,78 @@ namespace Game.Tests
             Assert.Contains("== scene Top", output);
             Assert.DoesNotContain("teamPowerValue: 0\n", output);
         }
+
+        /// <summary>A club past both tutorials: the menu bar's every scene is open.</summary>
+        static GameServer.Player PastTutorials(PlayerRun run)
+        {
+            GameServer.Player player = run.Server.State.Players.Single();
+            player.User.tutorial = -1;
+            player.User.tutorial2.progress = 2;
+            return player;
+        }
+
+        const string ToTeam = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\ntap menuList TapItem 3\n";
+
+        // The Team screen: another formation, a swap by dragging, the team saved; the next start shows it.
+        [Fact]
+        public void TeamScreenChangesFormationSwapsAndSaves()
+        {
+            var run = new PlayerRun();
+            Start(run, FirstStart, "first");
+            GameServer.Player player = PastTutorials(run);
+            player.Formations.Add(3);
+            string output = Start(run, ToTeam + "look\n" +
+                "tap formationScrollList TapItem 2\n" +
+                "tap ScoutButton ScoutOpponent\n" +
+                "look\n", "team");
+            Assert.Contains("== scene Team", output);
+            Assert.Contains("label: 4-2-2-2", output);
+            Assert.Contains("keeperLabel: ゴウ", output);
+            Assert.Contains("ScountButtonLabel: 選手売却", output);
+            Assert.Contains("labelMessage: チームを保存しました。", output);
+            // the formation picked (4-2-2-2, id 3) and the same eleven are what the server keeps for the next start
+            Assert.Equal(3, player.Team.formation_id);
+            Assert.Equal(player.Footballers.Single(f => f.footballer_id == 1).id, player.Team.user_footballer_id_keeper);
+
+            string next = Start(run, "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\n", "team-next");
+            Assert.Contains("== scene Top", next);
+            Assert.Equal(3, player.Team.formation_id);
+        }
+
+        // A player's information from the Team list: the row picked opens its window (as the row's button does); his bonus points
+        // given out in the status setup go to the server, and the window shows the new parameters and the points left.
+        [Fact]
+        public void PlayerInformationGivesOutBonusPoints()
+        {
+            var run = new PlayerRun();
+            Start(run, FirstStart, "first");
+            GameServer.Player player = PastTutorials(run);
+            GameServer.OwnedFootballer takumi = player.Footballers.Single(f => f.footballer_id == 2);
+            takumi.bonus_point = 5;
+            int kick = takumi.kick, speed = takumi.speed;
+            string output = Start(run, ToTeam +
+                "tap startingLineupList TapItem 2\n" +
+                "look\n" +
+                "tap PlayerInformationWindow OnClickStatusSetupButton\n" +
+                "tap PlayerStatusSetup AddPoint 0\n" +
+                "tap PlayerStatusSetup AddPoint 0\n" +
+                "tap PlayerStatusSetup AddPoint 2\n" +
+                "tap PlayerStatusSetup OnClickOKButton\n" +
+                "wait 10\n" +
+                "look\n", "player-info");
+
+            string[] looks = output.Split("scene: Team");
+            Assert.Equal(3, looks.Length);
+            Assert.Contains("theName: タクミ", looks[1]);
+            Assert.Contains("allocatablePt: 5", looks[1]);
+            Assert.Contains("kick: 40\n", looks[1]);
+            Assert.Contains("speed: 45\n", looks[1]);
+            Assert.Contains("allocatablePt: 2", looks[2]);
+            Assert.Contains("kick: 42\n", looks[2]);
+            Assert.Contains("speed: 46\n", looks[2]);
+            Assert.Equal(kick + 2, takumi.kick);
+            Assert.Equal(speed + 1, takumi.speed);
+            Assert.Equal(2, takumi.bonus_point);
+        }
     }
 }

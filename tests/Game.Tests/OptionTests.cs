@@ -111,6 +111,91 @@ namespace Game.Tests
             Assert.Null(run.Server.State.FindUuid(firstUuid));
         }
 
+        // A: after the domain switch goes back to the title, pressing start again in the same run logs in and reaches Top
+        // (the lobby had let go of some master tables; setting the masters up again must not trip over them).
+        [Fact]
+        public void DomainSwitchLogsInAgainInTheSameRun()
+        {
+            var run = new PlayerRun();
+            string output = run.Start(FirstStart
+                + "tap GameStatusBar OnButtonClickChangeDivision\ntap button Tap\ntap SystemDialog OnButtonClickYes\n"
+                + CloseNews + "tap LoginScene OnButtonClickStart\nlook\n");
+            string[] scenes = output.Split('\n').Where(l => l.StartsWith("== scene")).Select(l => l.TrimEnd()).ToArray();
+            Assert.Equal(new[] { "== scene Initial", "== scene Login", "== scene Top", "== scene Option", "== scene Login", "== scene Top" }, scenes);
+            Assert.DoesNotContain("NullReferenceException", output);
+            Assert.Equal(2, run.Server.State.Players.Single().User.domain_id);
+        }
+
+        // Job 4: the title's news button opens the news page; the strategy guide asks first, then opens the guide's store page.
+        [Fact]
+        public void TitleNewsAndStrategyGuide()
+        {
+            var run = new PlayerRun();
+            run.Start(FirstStart);
+            string output = run.Start(CloseNews + "tap LoginScene OnButtonClickNews\nlook\ntap newsView OnButtonClickClose\n"
+                + "tap LoginScene OnButtonClickStrategyGuide\ntap SystemDialog OnButtonClickYes\n");
+            Assert.Contains("window: NewsView (newsView) http://news.game.example/idx/i", output);
+            Assert.Contains("攻略ガイドアプリを開きます。よろしいですか？", output);
+            Assert.Contains("== open url market://details?id=com.example.krkguide", output);
+        }
+
+        // Job 5: for a club past the tutorials the lobby shows its banners (they turn by themselves; a swipe turns them too):
+        // the one in front opens its page, its scene or the shop. On the day's first login the campaign notice follows the
+        // login bonus; a touch closes it.
+        [Fact]
+        public void LobbyBannersAndTheCampaignNoticeAfterTheLoginBonus()
+        {
+            var run = new PlayerRun();
+            System.DateTime now = new System.DateTime(2024, 4, 1, 10, 0, 0);
+            run.Server.Clock = () => now;
+            run.Start(FirstStart);
+            GameServer.Player player = run.Server.State.Players.Single();
+            player.User.tutorial = -1;
+            player.User.tutorial2.progress = 2;
+
+            now = now.AddDays(1);
+            string campaign = run.Start(CloseNews + "tap LoginScene OnButtonClickStart\ntap SystemDialog OnButtonClickOk\nlook\n"
+                + "tap CampaignInfoDialog OnClickScreen\nlook\n");
+            string[] looks = campaign.Split("scene: Top");
+            Assert.Contains("ログインボーナスでブロンズチケットを1個獲得しました！", looks[0]);
+            Assert.Contains("labelExpSchedule: 4/1～4/30 経験値2倍キャンペーン開催中！", looks[1]);
+            Assert.DoesNotContain("labelExpSchedule", looks[2]);
+
+            // a month later the campaign is over. The banners turn every few seconds: after the bonus dialog the second one
+            // (a scene by name) is in front; at the next start, the first one (the event page), and after a swipe the shop's uniforms.
+            now = now.AddMonths(1);
+            string training = run.Start(CloseNews + "tap LoginScene OnButtonClickStart\ntap SystemDialog OnButtonClickOk\n"
+                + "tap BannerSwaip touchBanner\n");
+            Assert.DoesNotContain("labelExpSchedule", training);
+            Assert.EndsWith("== scene PurchaseRecoveryScene\n== scene Training", training.Split("\n").Where(l => l.StartsWith("== scene"))
+                .Aggregate((a, b) => a + "\n" + b));
+
+            string output = run.Start(CloseNews + "tap LoginScene OnButtonClickStart\n"
+                + "tap BannerSwaip touchBanner\ntap BannerSwaip swaipStart -200\ntap BannerSwaip touchBanner\nlook\n");
+            Assert.Contains("== open url http://banner.game.example/event", output);
+            Assert.Contains("scene: Shop", output);
+        }
+
+        // Job 6: for a club past the tutorials, leaving the game schedules the comeback notifications (1, 3 and 7 days on, moved
+        // into the hours notifications may come); coming back cancels them; closing the game schedules them again.
+        [Fact]
+        public void LeavingTheGameSchedulesTheComebackNotificationsAndComingBackCancelsThem()
+        {
+            var run = new PlayerRun();
+            run.Start(FirstStart);
+            GameServer.Player player = run.Server.State.Players.Single();
+            player.User.tutorial = -1;
+            player.User.tutorial2.progress = 2;
+
+            string output = run.Start(CloseNews + "tap LoginScene OnButtonClickStart\npause\nresume\nquit\n");
+            string[] parts = output.Split("== notifications ");
+            Assert.Equal(4, parts.Length);
+            Assert.Contains("クラブのみんなが監督の帰りを待っています！(ディビジョン1)", parts[1]);
+            Assert.Contains("1週間ぶりにクラブへ戻ってきませんか？(ディビジョン1)", parts[1]);
+            Assert.StartsWith("0", parts[2]);
+            Assert.Contains("103 in ", parts[3]);
+        }
+
         // The rule the server rests on: change_user_terminal takes sha256(password + salt) and answers 316 for a wrong one,
         // 313 before a password is set, 500 for an unknown invitation id.
         [Fact]

@@ -546,6 +546,7 @@ public partial class FinishPattern : MonoBehaviour
             case 4: value = player.Speed + player.SpeedBonus; break;
             case 5: value = player.Toughness + player.ToughnessBonus; break;
             case 10: value = player.Tactics; break;
+            case 11: value = player.Stamina + player.StaminaBonus; break;
             default: throw new System.Exception("wrong paramID=" + paramID);
         }
         value = (int)(value * (player.Energy / (float)player.MaxEnergy));

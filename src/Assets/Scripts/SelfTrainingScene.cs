@@ -29,6 +29,18 @@ public class SelfTrainingScene : MonoBehaviour
 		trainingVal = 0;
 	}
 
+	void Awake()
+	{
+		if (IndividualTrainingDataManager.Count == 0) {
+			IndividualTrainingDataManager.Instance.Load();
+		}
+	}
+
+	void OnDestroy()
+	{
+		if (IndividualTrainingDataManager.IsExistInstance) IndividualTrainingDataManager.Instance.Reset();
+	}
+
 	void Start()
 	{
 		if (trainingVal == 0)

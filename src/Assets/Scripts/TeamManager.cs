@@ -66,6 +66,7 @@ public class TeamManager : MonoBehaviour
 	public GameObject reserveLabel;
 
 	// フォーメーション
+	public FormationList formationList;	// 持っているフォーメーションの一覧
 	public GameObject selectedFormationItem;
 
 	public UIButton prefabScreenMask;	// 通信中などに画面を覆うマスク
@@ -145,7 +146,14 @@ public class TeamManager : MonoBehaviour
 			UpdateTheTotal(opposingTeam);
 		}
 		UpdatePlayerList();
+		UpdateFormationList();
 		teamSetUp = (playerTeam != null);
+
+		// 短縮チュートリアルの試合会場: 次の手順(試合開始ボタンの案内)へ
+		if (ShortTutorialManager.IsExec())
+		{
+			ShortTutorialManager.StartTutorialEasy();
+		}
 	}
 
 	void OnDestroy()
@@ -433,6 +441,11 @@ public class TeamManager : MonoBehaviour
 
 	private GameObject CreateNpcPlayer(Team team, int npcFootballerID, bool isKeeper, int positionID)
 	{
+		// トップ画面でマスターが解放されている(チュートリアルの試合はリーグ画面を通らない)
+		if (DataBase.ManagerBase<NpcFootballerDataManager, NpcFootballerData>.Count == 0)
+		{
+			DataBase.ManagerBase<NpcFootballerDataManager, NpcFootballerData>.Instance.Load();
+		}
 		NpcFootballerData data = DataBase.ManagerBase<NpcFootballerDataManager, NpcFootballerData>.Get(npcFootballerID);
 		if (data == null)
 		{
@@ -486,6 +499,7 @@ public class TeamManager : MonoBehaviour
 		GameObject obj = new GameObject(name);
 		obj.tag = isKeeper ? GOALKEEPER_TAG : FIELD_PLAYER_TAG;
 		obj.AddComponent<SkinnedMeshRenderer>();
+		obj.AddComponent<Animation>();	// モデルのアニメーション(LoadMotion2 がモーションを入れる)
 		BoxCollider col = obj.AddComponent<BoxCollider>();
 		col.center = new Vector3(0f, 1f, 0f);
 		col.size = new Vector3(1f, 2f, 2f);
@@ -499,6 +513,7 @@ public class TeamManager : MonoBehaviour
 		{
 			FieldPlayer fp = obj.AddComponent<FieldPlayer>();
 			fp.formationID = team.SelectedFormationID;
+			obj.AddComponent<Defender>();	// 守備時の持ち場(カウンターで崩れた守備を戻す)
 			player = fp;
 		}
 		player.Name = name;
@@ -694,6 +709,31 @@ public class TeamManager : MonoBehaviour
 	#endregion
 
 	#region Formation
+	// フォーメーション一覧を持っているフォーメーションで作る(見出しの後にID順)
+	public void UpdateFormationList()
+	{
+		if (formationList == null)
+		{
+			return;
+		}
+		formationList.ResetAll();
+		formationList.AddTopLabel();
+		List<int> owned = GameStateManager.FomationData.Value;
+		if (owned == null)
+		{
+			return;
+		}
+		List<int> ids = new List<int>(owned);
+		ids.Sort();
+		foreach (int id in ids)
+		{
+			if (FormationDataManager.Get(id) != null)
+			{
+				formationList.AddFormation(id - 1);
+			}
+		}
+	}
+
 	// フォーメーション一覧で選ばれた(indexは0から)
 	public void SelectFormation(int index, GameObject item)
 	{
@@ -889,6 +929,22 @@ public class TeamManager : MonoBehaviour
 			item.InitiatePlayer(player);
 		}
 		list.AddItem(obj);
+	}
+
+	// 選手一覧で選んだ行の選手情報を出す(行の情報ボタン・配分ボタンを押したのと同じ)
+	public void OnSelectPlayerListItem()
+	{
+		IUIListObject item = (startingLinups != null && startingLinups.list != null) ? startingLinups.list.SelectedItem : null;
+		PlayerListItem listItem = (item != null) ? item.gameObject.GetComponent<PlayerListItem>() : null;
+		if (listItem == null || listItem.currentPlayer == null)
+		{
+			return;
+		}
+		PlayerInformationButton button = listItem.GetComponentInChildren<PlayerInformationButton>();
+		if (button != null)
+		{
+			button.ShowTheWindow(button.button);
+		}
 	}
 
 	private PlayerListItem FindListItem(GameObject player)

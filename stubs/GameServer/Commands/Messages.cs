@@ -445,7 +445,7 @@ namespace GameServer.Commands
 			return new JsonObject { ["user_legend_helper_footballer_info"] = list };
 		}
 
-		static JsonObject HelperEntry(Call call, Player player, OwnedFootballer footballer)
+		internal static JsonObject HelperEntry(Call call, Player player, OwnedFootballer footballer)
 		{
 			return new JsonObject
 			{

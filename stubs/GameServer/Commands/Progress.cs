@@ -6,11 +6,11 @@ namespace GameServer.Commands
 {
 	static class Progress
 	{
-		/// <summary>MessageGetTacticalTrainingStates: user_tactical_training_states {id: TrainingTeamState}; the game fills in the ids it lacks.</summary>
+		/// <summary>MessageGetTacticalTrainingStates: user_tactical_training_states {id: TrainingTeamState}, the user's menus (Commands/Training.cs).</summary>
 		[Command("get_tactical_training_states")]
 		static JsonObject GetTacticalTrainingStates(Call call)
 		{
-			return new JsonObject { ["user_tactical_training_states"] = new JsonObject() };
+			return new JsonObject { ["user_tactical_training_states"] = Training.StatesOf(call.Masters, call.Player) };
 		}
 
 		/// <summary>MessageGetLeagueMatchStats: league_match_stats [LeagueMatchState], league_match_histories [LeagueMatchHistory]; the game fills in the leagues it lacks.</summary>
@@ -40,24 +40,11 @@ namespace GameServer.Commands
 			};
 		}
 
-		/// <summary>MessageGetCupInfo: no cup held (schedule ids and phases 0; the results are the user's entry, every field null when there is none; not registered), and user.</summary>
+		/// <summary>MessageGetCupInfo: the open and the next cup, the user's entries and registration state bits, and user (Commands/Cup.cs).</summary>
 		[Command("get_cup_info")]
 		static JsonObject GetCupInfo(Call call)
 		{
-			return new JsonObject
-			{
-				["current_cup_schedule_id"] = 0,
-				["current_cup_phase_number"] = 0,
-				["current_cup_result"] = NoEntry(CupResultFields()),
-				["previous_cup_result"] = NoEntry(CupResultFields()),
-				["next_cup_schedule_id"] = 0,
-				["next_cup_phase_number"] = 0,
-				["league_ranking_in_hometown"] = 0,
-				["league_ranking"] = 0,
-				["current_cup_schedule_registration_state"] = 0,
-				["next_cup_schedule_registration_state"] = 0,
-				["user"] = Json.From(call.Player.User),
-			};
+			return Cup.Info(call);
 		}
 
 		/// <summary>The fields of a night-cup entry (the game's ResNightCupResultInfo).</summary>
@@ -67,7 +54,7 @@ namespace GameServer.Commands
 		};
 
 		/// <summary>The fields of a cup entry (the game's ResCupResultInfo): the entry's own, then each of the 4 phases'.</summary>
-		static IEnumerable<string> CupResultFields()
+		internal static IEnumerable<string> CupResultFields()
 		{
 			foreach (string field in new[] { "cup_number", "user_id", "region_id", "block_id", "area_id", "hometown_id" })
 			{
@@ -83,7 +70,7 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>A user's cup entry where there is none: each field null.</summary>
-		static JsonObject NoEntry(IEnumerable<string> fields)
+		internal static JsonObject NoEntry(IEnumerable<string> fields)
 		{
 			var entry = new JsonObject();
 			foreach (string field in fields)
@@ -93,31 +80,18 @@ namespace GameServer.Commands
 			return entry;
 		}
 
-		/// <summary>MessageGetLegendInfo: no legend schedule (ids 0; the result lists, read only for a non-zero id, empty).</summary>
+		/// <summary>MessageGetLegendInfo: the open, previous and next legend schedules and the user's results (Commands/Legend.cs).</summary>
 		[Command("get_legend_info")]
 		static JsonObject GetLegendInfo(Call call)
 		{
-			return new JsonObject
-			{
-				["current_legend_schedule_id"] = 0,
-				["previous_legend_schedule_id"] = 0,
-				["next_legend_schedule_id"] = 0,
-				["current_legend_circle_result"] = new JsonArray(),
-				["current_legend_mission_result"] = new JsonArray(),
-				["previous_legend_circle_result"] = new JsonArray(),
-				["previous_legend_mission_result"] = new JsonArray(),
-			};
+			return Legend.Info(call);
 		}
 
-		/// <summary>MessageTradeNotify (&amp;trade_id=): notifies [NotifyData], alive_cnt; no trades yet.</summary>
+		/// <summary>MessageTradeNotify (&amp;trade_id=): notifies [NotifyData], alive_cnt: the user's trade notices (Commands/Trade.cs).</summary>
 		[Command("notify_trade")]
 		static JsonObject NotifyTrade(Call call)
 		{
-			return new JsonObject
-			{
-				["notifies"] = new JsonArray(),
-				["alive_cnt"] = 0,
-			};
+			return Trade.Notify(call);
 		}
 	}
 }

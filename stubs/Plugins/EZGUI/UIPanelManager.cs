@@ -8,6 +8,8 @@ using UnityEngine;
 public class UIPanelManager : MonoBehaviour
 {
     public UIPanelBase initialPanel;
+    // As the toolkit's: when set, Start deactivates every panel but the initial one (panels are active while the scene wakes).
+    public bool deactivateAllButInitialAtStart;
     protected UIPanelBase curPanel;
     protected List<UIPanelBase> history = new List<UIPanelBase>();
 
@@ -16,6 +18,13 @@ public class UIPanelManager : MonoBehaviour
     protected virtual void Start()
     {
         if (curPanel == null && initialPanel != null) BringInImmediate(initialPanel);
+        if (deactivateAllButInitialAtStart)
+        {
+            foreach (UIPanelBase panel in GetPanels())
+            {
+                if (panel != initialPanel && panel != curPanel) panel.gameObject.SetActiveRecursively(false);
+            }
+        }
     }
 
     public UIPanelBase[] GetPanels()

@@ -132,7 +132,7 @@ public class LegendInfo
 
 	public int GetEntryFlag()
 	{
-		return legend_circle_result [0].entry_viewed;
+		return legend_circle_result [1].entry_viewed;
 	}
 
 	

@@ -135,6 +135,11 @@ public class GameTotalDataManager : MonoBehaviour
 	{
 		foreach (var manager in managers)
 		{
+			// ロビーで破棄(Reset)されたテーブルは使うシーンが再ロードするまでデータを持たない
+			if ((long)GetStatic(manager.GetType(), "Count") == 0)
+			{
+				continue;
+			}
 			foreach (DataBasis data in (IEnumerable)GetStatic(manager.GetType(), "AllData"))
 			{
 				try

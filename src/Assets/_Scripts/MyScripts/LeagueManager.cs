@@ -96,6 +96,11 @@ public class LeagueManager : MonoBehaviour
 		{
 			LeagueAwardDataManager.Instance.Load();
 		}
+		// NPCチームの選手(ロビーで破棄される)
+		if(DataBase.ManagerBase<NpcFootballerDataManager, NpcFootballerData>.Count == 0)
+		{
+			DataBase.ManagerBase<NpcFootballerDataManager, NpcFootballerData>.Instance.Load();
+		}
 		//------------------
 		var finishPatterns = FindObjectsOfType(typeof(FinishPattern)) as FinishPattern[];
 		foreach(var finishPattern in finishPatterns)

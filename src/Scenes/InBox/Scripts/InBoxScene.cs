@@ -220,14 +220,14 @@ public class InBoxScene : MonoBehaviour
 			if( itemData.target_type == Network.MessageSellItem.ItemType.PC_FOOTBALLER ){
 				PcFootballerData pcFootballerData = PcFootballerDataManager.Get( itemData.target_id );
 				if( pcFootballerData != null ){
-					FootballersPresentCostData presentCostData = FootballersPresentCostDataManager.Get( (int)Network.MessageSellItem.ItemType.PC_FOOTBALLER, pcFootballerData.rarity_id );
+					FootballersPresentCostData presentCostData = FootballersPresentCostDataManager.Get( (int)OwnedFootballerType.Pc, pcFootballerData.rarity_id );
 					if( presentCostData != null ){
 						price = presentCostData.receive_cost;
 					}
 				}
 			}
 			else if( itemData.target_type == Network.MessageSellItem.ItemType.BC_FOOTBALLER ){
-				FootballersPresentCostData presentCostData = FootballersPresentCostDataManager.Get( (int)Network.MessageSellItem.ItemType.BC_FOOTBALLER, 1 );
+				FootballersPresentCostData presentCostData = FootballersPresentCostDataManager.Get( (int)OwnedFootballerType.Barcode, 1 );
 				if( presentCostData != null ){
 					price = presentCostData.receive_cost;
 				}
@@ -657,13 +657,13 @@ public class InBoxScene : MonoBehaviour
 		if( itemData.target_type == Network.MessageSellItem.ItemType.PC_FOOTBALLER ){
 			PcFootballerData pcFootballerData = PcFootballerDataManager.Get( itemData.target_id );
 			sale_maney = pcFootballerData.sell_price;
-			FootballersPresentCostData presentCostData = FootballersPresentCostDataManager.Get( (int)Network.MessageSellItem.ItemType.PC_FOOTBALLER, pcFootballerData.rarity_id );
+			FootballersPresentCostData presentCostData = FootballersPresentCostDataManager.Get( (int)OwnedFootballerType.Pc, pcFootballerData.rarity_id );
 			if( presentCostData != null ){
 				present_maney = presentCostData.present_sale_price;
 			}
 		}
 		else{
-			FootballersPresentCostData presentCostData = FootballersPresentCostDataManager.Get( (int)Network.MessageSellItem.ItemType.BC_FOOTBALLER, 1 );
+			FootballersPresentCostData presentCostData = FootballersPresentCostDataManager.Get( (int)OwnedFootballerType.Barcode, 1 );
 			if( presentCostData != null ){
 				present_maney = presentCostData.present_sale_price;
 			}

@@ -67,6 +67,11 @@ public class LegendDialog : MonoBehaviour
 
 	public string Text { get { return text; } }
 
+	/// <summary>
+	/// 表示中か(閉じるまで)
+	/// </summary>
+	public bool IsOpen { get { return !isClosed; } }
+
 	void Start()
 	{
 		UpdateButton();

@@ -6,6 +6,10 @@ using UnityEngine;
 /// </summary>
 public class LinkKrkGuide
 {
+	// 攻略ガイドアプリのパッケージ名とストアページ
+	const string PACKAGE_NAME = "com.example.krkguide";
+	const string STORE_URL = "market://details?id=" + PACKAGE_NAME;
+
 	/// <summary>
 	/// 攻略ガイドアプリがインストールされているか
 	/// (この端末では確認できないので無し)
@@ -33,5 +37,6 @@ public class LinkKrkGuide
 	public void openStore()
 	{
 		Debug.Log("[link] KRkGuide store page");
+		Application.OpenURL(STORE_URL);
 	}
 }

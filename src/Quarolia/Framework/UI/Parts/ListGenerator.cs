@@ -88,6 +88,8 @@ public class ListGenerator : MonoBehaviour
 			item.Index = i;
 			SetListItem(ref item);
 		}
+		// 作り直したリストは先頭の項目を選択しておく(呼び出し側は SelectedItem を読む)
+		list.SetSelectedItem(0);
 		list.ScrollListTo(0f);
 	}
 

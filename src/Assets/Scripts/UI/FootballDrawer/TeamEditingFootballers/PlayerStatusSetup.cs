@@ -116,6 +116,8 @@ public class PlayerStatusSetup : MonoBehaviour
 	{
 		if( scriptWithMethodToInvoke != null )
 		{
+			// 呼び出し元は割り振りの間は非アクティブ（SendMessage は非アクティブには届かない）なので戻してから知らせる
+			scriptWithMethodToInvoke.gameObject.SetActive( true );
 			scriptWithMethodToInvoke.SendMessage( methodToInvoke, SendMessageOptions.DontRequireReceiver );
 		}
 	}

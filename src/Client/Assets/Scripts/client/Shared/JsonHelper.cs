@@ -35,6 +35,11 @@ public static class JsonHelper
 			{
 				return false;
 			}
+			if (data[key] == null)
+			{
+				// null: the reply has none (the caller tests the value for null)
+				return true;
+			}
 			src = data[key] as IDictionary;
 			if (src == null)
 			{

@@ -93,7 +93,7 @@ public class FM_UserSearchView : MonoBehaviour {
 		objectScreenMask = Instantiate(prefabScreenMask) as GameObject;
 		objectScreenMask.transform.parent = this.transform;
 
-		scene.ResetList(FriendMatchScene.PANEL_TYPE.PANEL_SEARCH);
+		if(scene != null) scene.ResetList(FriendMatchScene.PANEL_TYPE.PANEL_SEARCH);	// フレンドシーンではシーン側が消去済み
 		SetupWindow();
 		SetCallback(_callback);
 	}
@@ -471,12 +471,12 @@ public class FM_UserSearchView : MonoBehaviour {
 	//=============================================
 	private void CallbackSearch(FD_FriendDataManager.RESULT _result)
 	{
-		scene.searchScrollPos = 0.0f;
+		if(scene != null) scene.searchScrollPos = 0.0f;	// フレンドシーンでは閉じたときのコールバックで構築
 
 		FD_FriendDataManager friendmanager = FD_FriendDataManager.GetInstance();
 		if(friendmanager != null){
 			if(_result == FD_FriendDataManager.RESULT.SUCCEED){
-				scene.SetupSearchList();
+				if(scene != null) scene.SetupSearchList();
 
 				// サーバーで存在するユーザーだったがトレーニング履歴が無いなど検索対象が存在しなかった場合はメッセージを表示する
 				if(friendmanager.GetSearchDataArray().Length == 0){

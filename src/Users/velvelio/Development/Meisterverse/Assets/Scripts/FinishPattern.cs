@@ -258,24 +258,26 @@ public partial class FinishPattern : MonoBehaviour
 		// shooter         talen + mind
 		// shooterOpponent "     "
                 
-		if(isFauled(shooter, shooterOpponent, 13, 9))
+		yield return StartCoroutine(SelectInitiatorOpponent(0, 9, Player.SkillID.Mark));
+		yield return StartCoroutine(SelectLastPasserOpponent(14, 9));
+		yield return StartCoroutine(SelectShooterOpponent(13, 9));
+	    yield return StartCoroutine(SelectShooter(3, 6, true, false));
+		yield return StartCoroutine(SelectItitiator(3, 6));
+		yield return StartCoroutine(SelectLastPasser(3, 6));		
+		if(isFauled(shooter, shooterOpponent, (int)FieldPlayer.parameterIDs.Talent, 9))
 		{                 
 			FinishPatternID = 34;
 			yield return StartCoroutine(CtoC_Middle());  //ファールはカットインモーションで飛ばします          
 			yield break;        
 		}
 		
-		if(isFauled(lastPasser, lastPasserOpponent, 13, 9))
+		if(isFauled(lastPasser, lastPasserOpponent, (int)FieldPlayer.parameterIDs.Talent, 9))
 		{          	   
 			FinishPatternID = 19;
 			yield return StartCoroutine(CtoC_Middle());	//ファールはカットインモーションで飛ばします
             yield break;        
 		}
 		
-		yield return StartCoroutine(SelectInitiatorOpponent(0, 9, Player.SkillID.Mark));
-		yield return StartCoroutine(SelectLastPasserOpponent(14, 9));
-		yield return StartCoroutine(SelectShooterOpponent(13, 9));
-	    yield return StartCoroutine(SelectShooter(3, 6, true, false));
 	    didSuccess = InitiateAttack(8, Player.SkillID.TechnicalCross, Player.SkillID.NULL, PlayerParamSetterAtLtoC_cross1);
 	    if(!didSuccess) 
 	    {
@@ -283,8 +285,6 @@ public partial class FinishPattern : MonoBehaviour
 	    }
 	    else
 		{
-		   	yield return StartCoroutine(SelectItitiator(3, 6));
-		   	yield return StartCoroutine(SelectLastPasser(3, 6));		
             didSuccess = LastPass(4, 4, Player.SkillID.FloatingShot, Player.SkillID.NULL, true, PlayerParamSetterAtLtoC_cross2, null);
             if(!didSuccess) 
 		    {
@@ -301,6 +301,7 @@ public partial class FinishPattern : MonoBehaviour
 				{					
                     didSuccess = vsKeeper(FinishPattern.ShotType.DirectShot, Player.SkillID.DirectShot, Player.SkillID.PunchingSave, PlayerParamSetterAtLtoC_cross4);
 					if(didSuccess){
+						yield return StartCoroutine(Goal());
 						LevelOfSuccess = Result.Goaled;
 					}
 					else{
@@ -321,21 +322,23 @@ public partial class FinishPattern : MonoBehaviour
 		// shooter         talen + mind
 		// shooterOpponent "     "
 
-        if(isFauled(shooter, shooterOpponent, 13, 9)){
+		yield return StartCoroutine(SelectInitiatorOpponent(0, 9, Player.SkillID.Mark));
+		yield return StartCoroutine(SelectLastPasserOpponent(14, 9));
+		yield return StartCoroutine(SelectShooterOpponent(13, 9));
+	    yield return StartCoroutine(SelectShooter(3, 6, true, false));
+		yield return StartCoroutine(SelectItitiator(3, 6));
+		yield return StartCoroutine(SelectLastPasser(3, 6));
+        if(isFauled(shooter, shooterOpponent, (int)FieldPlayer.parameterIDs.Talent, 9)){
             FinishPatternID = 34;
 			yield return StartCoroutine(CtoC_Middle());//ファールはカットインモーションで飛ばします
             yield break;
 		}
-        if(isFauled(lastPasser, lastPasserOpponent, 13, 9)){
+        if(isFauled(lastPasser, lastPasserOpponent, (int)FieldPlayer.parameterIDs.Talent, 9)){
          	FinishPatternID = 19;
 			yield return StartCoroutine(CtoC_Middle());//ファールはカットインモーションで飛ばします
 	        yield break;
 		}
 		
-		yield return StartCoroutine(SelectInitiatorOpponent(0, 9, Player.SkillID.Mark));
-		yield return StartCoroutine(SelectLastPasserOpponent(14, 9));
-		yield return StartCoroutine(SelectShooterOpponent(13, 9));
-	    yield return StartCoroutine(SelectShooter(3, 6, true, false));
         didSuccess = InitiateAttack(7, Player.SkillID.TechnicalCross, Player.SkillID.NULL, PlayerParamSetterAtRtoC_cross1);
         if(!didSuccess) 
 	    {
@@ -343,8 +346,6 @@ public partial class FinishPattern : MonoBehaviour
 	    }
 	    else
 		{
-		   	yield return StartCoroutine(SelectItitiator(3, 6));
-		   	yield return StartCoroutine(SelectLastPasser(3, 6));
 		   	didSuccess = LastPass(4, 4, Player.SkillID.FloatingShot, Player.SkillID.NULL, true, PlayerParamSetterAtRtoC_cross2, null);
             if(!didSuccess) 
 		    {
@@ -361,6 +362,7 @@ public partial class FinishPattern : MonoBehaviour
 				{
                     didSuccess = vsKeeper(FinishPattern.ShotType.DirectShot, Player.SkillID.DirectShot, Player.SkillID.PunchingSave, PlayerParamSetterAtRtoC_cross4);
 					if(didSuccess){
+						yield return StartCoroutine(Goal());
 						LevelOfSuccess = Result.Goaled;
 					}
 					else{
@@ -805,7 +807,7 @@ public partial class FinishPattern : MonoBehaviour
 
 
             lastPassBonus = GetParameter(lastPasser.GetComponent<FieldPlayer>(), (int)FieldPlayer.parameterIDs.Talent);
-            didSuccess = InitiateAssist(12, Player.SkillID.CounterAttack, Player.SkillID.NULL, null); 
+            didSuccess = InitiateAssist((int)FieldPlayer.parameterIDs.Talent, Player.SkillID.CounterAttack, Player.SkillID.NULL, null); 
 			if(!didSuccess){
 				this.LevelOfSuccess = Result.InitiateFailed;
 				yield break;
@@ -819,7 +821,7 @@ public partial class FinishPattern : MonoBehaviour
 			}
 		}
 	
-		didSuccess = InitiateAssist(12, Player.SkillID.CounterAttack, Player.SkillID.NULL, PlayerParamSetterAtL_Counter1);
+		didSuccess = InitiateAssist((int)FieldPlayer.parameterIDs.Talent, Player.SkillID.CounterAttack, Player.SkillID.NULL, PlayerParamSetterAtL_Counter1);
 		if(!didSuccess){
 			this.LevelOfSuccess = Result.InitiateFailed;
             yield break;
@@ -878,7 +880,7 @@ public partial class FinishPattern : MonoBehaviour
 		//シャドーは無条件でPost
 		yield return StartCoroutine(SelectItitiator(11, 11));
 		this.lastPassBonus = GetParameter(initiator.GetComponent<FieldPlayer>(), 10);
-		didSuccess = InitiateAssist(12, Player.SkillID.LongSpan, Player.SkillID.NULL, null);
+		didSuccess = InitiateAssist((int)FieldPlayer.parameterIDs.Talent, Player.SkillID.LongSpan, Player.SkillID.NULL, null);
 		if(!didSuccess){
 			this.LevelOfSuccess = Result.InitiateFailed;
 			yield break;
@@ -888,7 +890,7 @@ public partial class FinishPattern : MonoBehaviour
 	    
         anotherPostPlayerOpponent = lastPasserOpponent;    
         this.lastPassBonus = GetParameter(initiator.GetComponent<FieldPlayer>(), (int)FieldPlayer.parameterIDs.Assist);
-        didSuccess = InitiateAssist(12, Player.SkillID.CounterAttack, Player.SkillID.NULL, PlayerParamSetterAtL_CounterPost1);
+        didSuccess = InitiateAssist((int)FieldPlayer.parameterIDs.Talent, Player.SkillID.CounterAttack, Player.SkillID.NULL, PlayerParamSetterAtL_CounterPost1);
         if(!didSuccess)
         {
             this.LevelOfSuccess = Result.InitiateFailed;

@@ -1,0 +1,364 @@
+// Game server stand-in: the cup (get_cup_info, get_cup_calculated_flags, get_cup_rank_users, get_user_cup_results,
+// get_cup_helpers). A cup (cup_schedules) runs its four phases (cup_schedule_phases of its phase group) from each phase's
+// start_at to its end_at by the server's clock. Users whose team is registered for a cup are put in groups of the phase's
+// group_user_count, in the order of their ids, when the phase is first asked about while open; those ranked within
+// next_phase_ranking of their group when a phase ends go on to the next phase.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	/// <summary>A user's cup entries as the server keeps them.</summary>
+	public sealed class CupRecord
+	{
+		/// <summary>The cup schedules the user's team is registered for.</summary>
+		public HashSet<int> Registered = new HashSet<int>();
+
+		/// <summary>The user's entries by cup_number.</summary>
+		public SortedDictionary<int, CupEntry> Entries = new SortedDictionary<int, CupEntry>();
+	}
+
+	/// <summary>One cup's results of a user (the game's ResCupResultInfo); arrays by phase - 1.</summary>
+	public sealed class CupEntry
+	{
+		public int cup_number;
+		public int[] level = new int[4];
+		public int[] group = new int[4];
+		public int[] win = new int[4];
+		public int[] lose = new int[4];
+		public int[] draw = new int[4];
+		public int[] goal_diff = new int[4];
+		public bool[] result_viewed = new bool[4];
+
+		public int Point(int index)
+		{
+			return win[index] * 3 + draw[index];
+		}
+	}
+}
+
+namespace GameServer.Commands
+{
+	static class Cup
+	{
+		const int REGIST_STATE_TEAM = 2;
+		const int REGIST_STATE_GROUPED = 4;
+		const int PASSED_LOSE = 1;
+		const int PASSED_WIN = 2;
+		const int CUP_NOT_OPEN = 120;
+		const int USER_NOT_JOINED_CUP = 121;
+
+		/// <summary>A cup's schedule row and its phase rows (1..4) by the master tables.</summary>
+		sealed class Schedule
+		{
+			public int Id, CupNumber;
+			public Masters.Table Phases;
+			public List<string[]> PhaseRows = new List<string[]>();
+
+			public string[] Phase(int number)
+			{
+				return number >= 1 && number <= PhaseRows.Count ? PhaseRows[number - 1] : null;
+			}
+
+			public DateTime Start(int number) { return At(Phases.Get(Phase(number), "start_at")); }
+			public DateTime End(int number) { return At(Phases.Get(Phase(number), "end_at")); }
+			public int Int(int number, string column) { return Phases.GetInt(Phase(number), column); }
+		}
+
+		static List<Schedule> Schedules(Call call)
+		{
+			var list = new List<Schedule>();
+			Masters.Table schedules = call.Masters["cup_schedules"];
+			Masters.Table phases = call.Masters["cup_schedule_phases"];
+			if (schedules == null || phases == null)
+			{
+				return list;
+			}
+			foreach (string[] row in schedules.Rows)
+			{
+				string group = schedules.Get(row, "cup_schedule_phase_group_id");
+				var schedule = new Schedule { Id = schedules.GetInt(row, "id"), CupNumber = schedules.GetInt(row, "cup_number"), Phases = phases };
+				schedule.PhaseRows = phases.Rows.Where(p => phases.Get(p, "cup_schedule_phase_group_id") == group)
+					.OrderBy(p => phases.GetInt(p, "phase_number")).ToList();
+				if (schedule.PhaseRows.Count > 0)
+				{
+					list.Add(schedule);
+				}
+			}
+			return list;
+		}
+
+		/// <summary>The cup and phase open at the time (null, 0 when none).</summary>
+		static Schedule Open(Call call, out int phase)
+		{
+			foreach (Schedule schedule in Schedules(call))
+			{
+				for (int number = 1; number <= schedule.PhaseRows.Count; number++)
+				{
+					if (schedule.Start(number) <= call.Now && call.Now < schedule.End(number))
+					{
+						phase = number;
+						return schedule;
+					}
+				}
+			}
+			phase = 0;
+			return null;
+		}
+
+		/// <summary>
+		/// MessageGetCupInfo: the open cup and phase, the next phase to open (of the open cup, else of the next cup), the user's
+		/// entry of the open cup and of the one before, the registration state bits of both cups, and user.
+		/// </summary>
+		public static JsonObject Info(Call call)
+		{
+			int phase;
+			Schedule current = Open(call, out phase);
+			Schedule next = null;
+			int nextPhase = 0;
+			DateTime nextStart = DateTime.MaxValue;
+			foreach (Schedule schedule in Schedules(call))
+			{
+				for (int number = 1; number <= schedule.PhaseRows.Count; number++)
+				{
+					DateTime start = schedule.Start(number);
+					if (call.Now < start && start < nextStart)
+					{
+						next = schedule;
+						nextPhase = number;
+						nextStart = start;
+					}
+				}
+			}
+			if (current != null)
+			{
+				Group(call, current, phase);
+			}
+			CupRecord record = call.Player.Cup;
+			CupEntry now = current != null && record.Entries.ContainsKey(current.CupNumber) ? record.Entries[current.CupNumber] : null;
+			CupEntry previous = record.Entries.Values.LastOrDefault(e => current == null || e.cup_number < current.CupNumber);
+			return new JsonObject
+			{
+				["current_cup_schedule_id"] = current != null ? current.Id : 0,
+				["current_cup_phase_number"] = phase,
+				["current_cup_result"] = Result(call, call.Player, now),
+				["previous_cup_result"] = Result(call, call.Player, previous),
+				["next_cup_schedule_id"] = next != null ? next.Id : 0,
+				["next_cup_phase_number"] = nextPhase,
+				["league_ranking_in_hometown"] = 0,
+				["league_ranking"] = 0,
+				["current_cup_schedule_registration_state"] = current != null ? State(call.Player, current) : 0,
+				["next_cup_schedule_registration_state"] = next != null ? State(call.Player, next) : 0,
+				["user"] = Json.From(call.Player.User),
+			};
+		}
+
+		/// <summary>REGIST_STATE_TEAM when the team is registered; REGIST_STATE_GROUPED once the user is in a group of the cup.</summary>
+		static int State(Player player, Schedule schedule)
+		{
+			int state = player.Cup.Registered.Contains(schedule.Id) ? REGIST_STATE_TEAM : 0;
+			CupEntry entry;
+			if (player.Cup.Entries.TryGetValue(schedule.CupNumber, out entry) && entry.group.Any(g => g != 0))
+			{
+				state |= REGIST_STATE_GROUPED;
+			}
+			return state;
+		}
+
+		/// <summary>Puts the users who take part in the phase and have no group yet into groups of group_user_count.</summary>
+		static void Group(Call call, Schedule schedule, int phase)
+		{
+			int index = phase - 1;
+			var players = call.State.Players.Where(p => TakesPart(call, p, schedule, phase)).OrderBy(p => p.Id).ToList();
+			if (players.All(p => p.Cup.Entries.ContainsKey(schedule.CupNumber) && p.Cup.Entries[schedule.CupNumber].group[index] != 0))
+			{
+				return;
+			}
+			int size = Math.Max(1, schedule.Int(phase, "group_user_count"));
+			for (int i = 0; i < players.Count; i++)
+			{
+				CupEntry entry;
+				if (!players[i].Cup.Entries.TryGetValue(schedule.CupNumber, out entry))
+				{
+					entry = new CupEntry { cup_number = schedule.CupNumber };
+					players[i].Cup.Entries[schedule.CupNumber] = entry;
+				}
+				entry.group[index] = i / size + 1;
+				entry.level[index] = players[i].User.level;
+			}
+		}
+
+		/// <summary>Phase 1: the team is registered for the cup; later phases: the user passed the phase before.</summary>
+		static bool TakesPart(Call call, Player player, Schedule schedule, int phase)
+		{
+			if (phase == 1)
+			{
+				return player.Cup.Registered.Contains(schedule.Id);
+			}
+			return Passed(call, player, schedule, phase - 1) == PASSED_WIN;
+		}
+
+		/// <summary>The users of the player's group in the phase, best first (points, goal difference, id).</summary>
+		static List<Player> GroupOf(Call call, Schedule schedule, int phase, int group)
+		{
+			int index = phase - 1;
+			return call.State.Players
+				.Where(p => p.Cup.Entries.ContainsKey(schedule.CupNumber) && p.Cup.Entries[schedule.CupNumber].group[index] == group && group != 0)
+				.OrderByDescending(p => p.Cup.Entries[schedule.CupNumber].Point(index))
+				.ThenByDescending(p => p.Cup.Entries[schedule.CupNumber].goal_diff[index])
+				.ThenBy(p => p.Id).ToList();
+		}
+
+		static int Ranking(Call call, Player player, Schedule schedule, int phase)
+		{
+			CupEntry entry;
+			if (!player.Cup.Entries.TryGetValue(schedule.CupNumber, out entry) || entry.group[phase - 1] == 0)
+			{
+				return 0;
+			}
+			return GroupOf(call, schedule, phase, entry.group[phase - 1]).IndexOf(player) + 1;
+		}
+
+		/// <summary>Once the phase is over: PASSED_WIN within next_phase_ranking of the group, else PASSED_LOSE; null before.</summary>
+		static int? Passed(Call call, Player player, Schedule schedule, int phase)
+		{
+			int ranking = Ranking(call, player, schedule, phase);
+			if (ranking == 0 || call.Now < schedule.End(phase))
+			{
+				return null;
+			}
+			return ranking <= schedule.Int(phase, "next_phase_ranking") && phase < schedule.PhaseRows.Count ? PASSED_WIN : PASSED_LOSE;
+		}
+
+		static Schedule OfCup(Call call, int cupNumber)
+		{
+			return Schedules(call).FirstOrDefault(s => s.CupNumber == cupNumber);
+		}
+
+		/// <summary>The user's entry as ResCupResultInfo: every field null when there is none, a phase's fields null before its group.</summary>
+		static JsonObject Result(Call call, Player player, CupEntry entry)
+		{
+			if (entry == null)
+			{
+				return Progress.NoEntry(Progress.CupResultFields());
+			}
+			Schedule schedule = OfCup(call, entry.cup_number);
+			Masters.Table hometowns = call.Masters["hometowns"];
+			Masters.Table areas = call.Masters["areas"];
+			string[] hometown = hometowns?.Find("id", player.User.hometown_id.ToString(CultureInfo.InvariantCulture));
+			int areaId = hometown != null ? hometowns.GetInt(hometown, "area_id") : 0;
+			string[] area = areas?.Find("id", areaId.ToString(CultureInfo.InvariantCulture));
+			var json = new JsonObject
+			{
+				["cup_number"] = entry.cup_number,
+				["user_id"] = player.Id,
+				["region_id"] = hometown != null ? hometowns.GetInt(hometown, "region_id") : 0,
+				["block_id"] = area != null ? areas.GetInt(area, "block_id") : 0,
+				["area_id"] = areaId,
+				["hometown_id"] = player.User.hometown_id,
+			};
+			for (int phase = 1; phase <= 4; phase++)
+			{
+				int index = phase - 1;
+				bool joined = entry.group[index] != 0 && schedule != null;
+				string p = "phase_" + phase + "_";
+				json[p + "level"] = joined ? entry.level[index] : null;
+				json[p + "group"] = joined ? entry.group[index] : null;
+				json[p + "point"] = joined ? entry.Point(index) : null;
+				json[p + "ranking"] = joined ? Ranking(call, player, schedule, phase) : null;
+				json[p + "passed"] = joined ? Passed(call, player, schedule, phase) : null;
+				json[p + "win"] = joined ? entry.win[index] : null;
+				json[p + "lose"] = joined ? entry.lose[index] : null;
+				json[p + "draw"] = joined ? entry.draw[index] : null;
+				json[p + "goal_diff"] = joined ? entry.goal_diff[index] : null;
+				json[p + "result_viewed"] = joined ? entry.result_viewed[index] : null;
+			}
+			return json;
+		}
+
+		/// <summary>MessageGetCupCalculatedFlags (&amp;cup_number=): flags, one a phase: 1 once the phase is over and ranked.</summary>
+		[Command("get_cup_calculated_flags")]
+		static JsonObject GetCupCalculatedFlags(Call call)
+		{
+			Schedule schedule = OfCup(call, (int)call.Long("cup_number"));
+			var flags = new JsonArray();
+			for (int phase = 1; schedule != null && phase <= schedule.PhaseRows.Count; phase++)
+			{
+				flags.Add(schedule.End(phase) <= call.Now ? 1 : 0);
+			}
+			return new JsonObject { ["flags"] = flags };
+		}
+
+		/// <summary>
+		/// MessageGetCupRankUsers (&amp;cup_schedule_id=&amp;cup_schedule_phase_number=): ranking [{user, cup_result, phase_ranking,
+		/// league_ranking, friend_status}] of the user's group in that phase, best first; empty when the user has no group.
+		/// </summary>
+		[Command("get_cup_rank_users")]
+		static JsonObject GetCupRankUsers(Call call)
+		{
+			int id = (int)call.Long("cup_schedule_id");
+			int phase = (int)call.Long("cup_schedule_phase_number");
+			Schedule schedule = Schedules(call).FirstOrDefault(s => s.Id == id);
+			var ranking = new JsonArray();
+			CupEntry mine;
+			if (schedule != null && phase >= 1 && phase <= 4 && call.Player.Cup.Entries.TryGetValue(schedule.CupNumber, out mine))
+			{
+				List<Player> group = GroupOf(call, schedule, phase, mine.group[phase - 1]);
+				for (int i = 0; i < group.Count; i++)
+				{
+					Player other = group[i];
+					ranking.Add(new JsonObject
+					{
+						["user"] = Json.From(other.User),
+						["cup_result"] = Result(call, other, other.Cup.Entries[schedule.CupNumber]),
+						["phase_ranking"] = i + 1,
+						["league_ranking"] = 0,
+						["friend_status"] = null,
+					});
+				}
+			}
+			return new JsonObject { ["ranking"] = ranking };
+		}
+
+		/// <summary>MessageGetUserCupResults: cup_results [ResCupResultInfo], the user's entries of every cup, newest first.</summary>
+		[Command("get_user_cup_results")]
+		static JsonObject GetUserCupResults(Call call)
+		{
+			var results = new JsonArray();
+			foreach (CupEntry entry in call.Player.Cup.Entries.Values.Reverse())
+			{
+				results.Add(Result(call, call.Player, entry));
+			}
+			return new JsonObject { ["cup_results"] = results };
+		}
+
+		/// <summary>
+		/// MessageGetHelpers (&amp;cup_schedule_id=&amp;cup_schedule_phase_id=&amp;limit=): helpers [] for the open phase; CUP_NOT_OPEN
+		/// when that phase is not open, USER_NOT_JOINED_CUP when the user has no group in it.
+		/// </summary>
+		[Command("get_cup_helpers")]
+		static JsonObject GetCupHelpers(Call call)
+		{
+			int phase;
+			Schedule open = Open(call, out phase);
+			if (open == null || open.Id != (int)call.Long("cup_schedule_id") || open.Phases.GetInt(open.Phase(phase), "id") != (int)call.Long("cup_schedule_phase_id"))
+			{
+				throw new ApiError(CUP_NOT_OPEN);
+			}
+			CupEntry mine;
+			if (!call.Player.Cup.Entries.TryGetValue(open.CupNumber, out mine) || mine.group[phase - 1] == 0)
+			{
+				throw new ApiError(USER_NOT_JOINED_CUP);
+			}
+			return new JsonObject { ["helpers"] = new JsonArray() };
+		}
+
+		static DateTime At(string text)
+		{
+			return DateTime.Parse(text, CultureInfo.InvariantCulture);
+		}
+	}
+}

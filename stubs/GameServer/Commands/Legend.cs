@@ -1,0 +1,293 @@
+// Game server stand-in: the legend mission (get_legend_info, get_legend_helpers, get_legend_user_team, save_Legend_user_team)
+// and the user's titles (get_user_nicknames, save_user_nicknames). A legend schedule (legend_schedules) is open from its
+// start_at to its end_at by the server's clock; the first ask while one is open enters the user in its first circle
+// (legend_circles) and first mission (legend_missions). Whether the entry and result dialogs were seen is kept by
+// save_legend_entry_viewed / save_legend_result_viewed (Commands/Messages.cs).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	/// <summary>A user's legend entries, legend team and titles as the server keeps them.</summary>
+	public sealed class LegendRecord
+	{
+		/// <summary>The user's circle results (the game's ResLegendCircleResult), oldest first.</summary>
+		public List<LegendCircleEntry> Circles = new List<LegendCircleEntry>();
+
+		/// <summary>The user's mission results (the game's ResLegendMissionResult), oldest first.</summary>
+		public List<LegendMissionEntry> Missions = new List<LegendMissionEntry>();
+
+		/// <summary>The team saved by save_Legend_user_team; null until then (the user's own team stands in).</summary>
+		public TeamData Team;
+
+		/// <summary>The titles the user holds (the game's CNickNameData).</summary>
+		public List<Nickname> Nicknames = new List<Nickname>();
+	}
+
+	public sealed class LegendCircleEntry
+	{
+		public int legend_schedule_id;
+		public int legend_circle_id;
+		public int circle_number;
+		public int legend_level;
+		public int? item_id;
+		/// <summary>0 none, 1 a skill slot pending, 2 the circle done.</summary>
+		public int slot_flg;
+		public int goal_diff;
+		public int win;
+		public int lose;
+		public int draw;
+	}
+
+	public sealed class LegendMissionEntry
+	{
+		public int legend_schedule_id;
+		public int legend_circle_id;
+		public int legend_mission_id;
+		public int circle_number;
+		public int mission_number;
+		public int challenge_cnt;
+		public int success_cnt;
+	}
+
+	public sealed class Nickname
+	{
+		public int id;
+		public string nickname;
+		public string updated_at;
+	}
+}
+
+namespace GameServer.Commands
+{
+	static class Legend
+	{
+		/// <summary>
+		/// MessageGetLegendInfo: current / previous / next_legend_schedule_id, and the user's circle and mission results of the
+		/// current and the previous schedule (lists in order; the game keys them 1..N).
+		/// </summary>
+		public static JsonObject Info(Call call)
+		{
+			Masters.Table schedules = call.Masters["legend_schedules"];
+			LegendRecord record = call.Player.Legend;
+			int current = 0, previous = 0, next = 0;
+			DateTime nextStart = DateTime.MaxValue;
+			if (schedules != null)
+			{
+				foreach (string[] row in schedules.Rows)
+				{
+					int id = schedules.GetInt(row, "id");
+					DateTime start = At(schedules.Get(row, "start_at"));
+					DateTime end = At(schedules.Get(row, "end_at"));
+					if (start <= call.Now && call.Now < end && current == 0)
+					{
+						current = id;
+					}
+					else if (call.Now < start && start < nextStart)
+					{
+						next = id;
+						nextStart = start;
+					}
+				}
+				// The previous schedule: the last one the user took part in that is no longer open.
+				previous = record.Circles.Select(c => c.legend_schedule_id).Where(id => id != current).LastOrDefault();
+			}
+			if (current != 0)
+			{
+				Enter(call, current);
+			}
+			return new JsonObject
+			{
+				["current_legend_schedule_id"] = current,
+				["previous_legend_schedule_id"] = previous,
+				["next_legend_schedule_id"] = next,
+				["current_legend_circle_result"] = CircleResults(call.Player, current),
+				["current_legend_mission_result"] = MissionResults(record, current),
+				["previous_legend_circle_result"] = CircleResults(call.Player, previous),
+				["previous_legend_mission_result"] = MissionResults(record, previous),
+			};
+		}
+
+		/// <summary>The user's first circle and first mission of the schedule, made on the first ask.</summary>
+		static void Enter(Call call, int scheduleId)
+		{
+			LegendRecord record = call.Player.Legend;
+			if (record.Circles.Any(c => c.legend_schedule_id == scheduleId))
+			{
+				return;
+			}
+			Masters.Table circles = call.Masters["legend_circles"];
+			string[] circle = circles?.Rows.Where(r => circles.GetInt(r, "legend_schedule_id") == scheduleId)
+				.OrderBy(r => circles.GetInt(r, "circle_number")).FirstOrDefault();
+			if (circle == null)
+			{
+				return;
+			}
+			int circleId = circles.GetInt(circle, "id");
+			int circleNumber = circles.GetInt(circle, "circle_number");
+			record.Circles.Add(new LegendCircleEntry { legend_schedule_id = scheduleId, legend_circle_id = circleId, circle_number = circleNumber });
+			Masters.Table missions = call.Masters["legend_missions"];
+			string[] mission = missions?.Rows.Where(r => missions.GetInt(r, "legend_circle_id") == circleId)
+				.OrderBy(r => missions.GetInt(r, "mission_number")).FirstOrDefault();
+			if (mission != null)
+			{
+				record.Missions.Add(new LegendMissionEntry
+				{
+					legend_schedule_id = scheduleId,
+					legend_circle_id = circleId,
+					legend_mission_id = missions.GetInt(mission, "id"),
+					circle_number = circleNumber,
+					mission_number = missions.GetInt(mission, "mission_number"),
+				});
+			}
+		}
+
+		static JsonArray CircleResults(Player player, int scheduleId)
+		{
+			var list = new JsonArray();
+			foreach (LegendCircleEntry c in player.Legend.Circles.Where(c => scheduleId != 0 && c.legend_schedule_id == scheduleId))
+			{
+				list.Add(new JsonObject
+				{
+					["legend_circle_id"] = c.legend_circle_id,
+					["circle_number"] = c.circle_number,
+					["legend_level"] = c.legend_level,
+					["item_id"] = c.item_id,
+					["entry_viewed"] = player.LegendEntriesViewed.Contains(scheduleId) ? 1 : 0,
+					["result_viewed"] = player.LegendResultsViewed.Contains(scheduleId) ? 1 : 0,
+					["slot_flg"] = c.slot_flg,
+					["goal_diff"] = c.goal_diff,
+					["win"] = c.win,
+					["lose"] = c.lose,
+					["draw"] = c.draw,
+				});
+			}
+			return list;
+		}
+
+		static JsonArray MissionResults(LegendRecord record, int scheduleId)
+		{
+			var list = new JsonArray();
+			foreach (LegendMissionEntry m in record.Missions.Where(m => scheduleId != 0 && m.legend_schedule_id == scheduleId))
+			{
+				list.Add(new JsonObject
+				{
+					["legend_circle_id"] = m.legend_circle_id,
+					["legend_mission_id"] = m.legend_mission_id,
+					["circle_number"] = m.circle_number,
+					["mission_number"] = m.mission_number,
+					["challenge_cnt"] = m.challenge_cnt,
+					["success_cnt"] = m.success_cnt,
+				});
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// MessageGetLegendHelpers: helpers [{user, user_footballer, footballer_type, footballer_id, footballer}], the legend
+		/// helper footballer of each of the user's friends that has one (of the users the helper setting names, when manual).
+		/// </summary>
+		[Command("get_legend_helpers")]
+		static JsonObject GetLegendHelpers(Call call)
+		{
+			Player player = call.Player;
+			IEnumerable<int> ids = player.LegendHelpers.ManualMode != 0
+				? player.LegendHelpers.UserIds.Where(id => id != 0)
+				: call.State.Friendships.FriendsOf(player.Id).Select(f => f.Key);
+			var helpers = new JsonArray();
+			foreach (int id in ids)
+			{
+				Player other = call.State.FindUser(id);
+				OwnedFootballer helper = other?.Footballers.FirstOrDefault(f => f.is_legend_helper != 0);
+				if (helper != null)
+				{
+					helpers.Add(Messages.HelperEntry(call, other, helper));
+				}
+			}
+			return new JsonObject { ["helpers"] = helpers };
+		}
+
+		/// <summary>MessageGetLegendUserTeam: user_team (the legend team, or the user's team before one is saved), user_footballers, formation_ids.</summary>
+		[Command("get_legend_user_team")]
+		static JsonObject GetLegendUserTeam(Call call)
+		{
+			Player player = call.Player;
+			return new JsonObject
+			{
+				["user_team"] = Json.From(player.Legend.Team ?? player.Team),
+				["user_footballers"] = Json.Array(player.Footballers),
+				["formation_ids"] = Json.Array(player.Formations),
+			};
+		}
+
+		/// <summary>
+		/// MessageSaveLegendUserTeam: the body is the TeamData; every footballer must be the user's (USER_FOOTBALLER_NOT_FOUND)
+		/// and the formation one the user holds (INVALID_REQUEST_PARAMETER). LEGEND_NOT_PARTICIPATION with no open schedule entered.
+		/// </summary>
+		[Command("save_Legend_user_team")]
+		static JsonObject SaveLegendUserTeam(Call call)
+		{
+			Player player = call.Player;
+			if (Info(call)["current_legend_schedule_id"].GetValue<int>() == 0)
+			{
+				throw new ApiError(LEGEND_NOT_PARTICIPATION);
+			}
+			var team = new TeamData { user_id = player.Id, formation_id = call.Int("formation_id") };
+			if (!player.Formations.Contains(team.formation_id))
+			{
+				throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
+			}
+			foreach (var field in typeof(TeamData).GetFields().Where(f => f.Name.StartsWith("user_footballer_id", StringComparison.Ordinal)))
+			{
+				long id = call.Long(field.Name);
+				if (id == 0)
+				{
+					continue;
+				}
+				if (!player.Footballers.Any(f => f.id == id))
+				{
+					throw new ApiError(USER_FOOTBALLER_NOT_FOUND);
+				}
+				field.SetValue(team, (long?)id);
+			}
+			player.Legend.Team = team;
+			return null;
+		}
+
+		/// <summary>MessageGetNickNames: nicknames [{id, nickname, updated_at}], the titles the user holds.</summary>
+		[Command("get_user_nicknames")]
+		static JsonObject GetUserNicknames(Call call)
+		{
+			return new JsonObject { ["nicknames"] = Json.Array(call.Player.Legend.Nicknames) };
+		}
+
+		/// <summary>MessageSaveNickName: body id, a title the user holds (0 for none); it becomes user.nickname / user_nickname_id.</summary>
+		[Command("save_user_nicknames")]
+		static JsonObject SaveUserNicknames(Call call)
+		{
+			int id = call.Int("id");
+			UserData user = call.Player.User;
+			if (id == 0)
+			{
+				user.user_nickname_id = null;
+				user.nickname = "";
+				return null;
+			}
+			Nickname chosen = call.Player.Legend.Nicknames.FirstOrDefault(n => n.id == id) ?? throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
+			user.user_nickname_id = chosen.id;
+			user.nickname = chosen.nickname;
+			return null;
+		}
+
+		static DateTime At(string text)
+		{
+			return DateTime.Parse(text, CultureInfo.InvariantCulture);
+		}
+
+		const int LEGEND_NOT_PARTICIPATION = 2004;
+		const int USER_FOOTBALLER_NOT_FOUND = 8;
+	}
+}

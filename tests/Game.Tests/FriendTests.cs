@@ -1,0 +1,138 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class FriendTests
+    {
+        const string TapStart = "tap LoginScene OnButtonClickStart\n";
+        const string AcceptTerms = "tap Login_UserPolicyWindow OnButtonClickYes\n";
+        const string CloseNews = "tap newsView OnButtonClickClose\n";
+        const string GoFriends = "tap TopScene OnButtonClickSocial\nwait 30\n";
+
+        /// <summary>A user made on its own device, signed up and past the tutorials, with the club name given.</summary>
+        static GameServer.Player NewUser(PlayerRun run, string device, string clubName)
+        {
+            run.Start(TapStart + AcceptTerms, device);
+            GameServer.Player player = run.Server.State.Players.OrderBy(p => p.Id).Last();
+            player.User.tutorial = -1;
+            player.User.tutorial2.progress = 2;
+            player.User.club_name = clubName;
+            player.IsDummy = false;
+            return player;
+        }
+
+        // A proposal waits in the other user's Friends list; accepting it there makes the two friends on both sides.
+        [Fact]
+        public void InvitedUserAcceptsInTheFriendList()
+        {
+            var run = new PlayerRun();
+            string deviceB = PlayerRun.NewDevice();
+            GameServer.Player a = NewUser(run, run.Device, "Alpha FC");
+            GameServer.Player b = NewUser(run, deviceB, "Beta FC");
+            run.Server.State.Friendships.Propose(a.Id, b.Id, DateTime.Now);
+
+            string output = run.Start(CloseNews + TapStart + GoFriends + "look\ntap FD_FriendPanel OnClickButton\nwait 30\nlook\n", deviceB);
+
+            Assert.Contains("== scene Friends", output);
+            Assert.Contains("labelName: Alpha FC", output);
+            Assert.True(run.Server.State.Friendships.AreFriends(a.Id, b.Id));
+            Assert.Equal(1, b.User.friend_count);
+            Assert.Equal(1, a.User.friend_count);
+        }
+
+        const string SearchTab = "tap FriendScene ClickSearchTab\nwait 5\n";
+
+        // Job 1 and 2 from the game: on the Friends scene's search tab the club is found by name, hometown, level and invite code,
+        // and the proposal made from the search result waits in the other user's list, who accepts it there.
+        [Fact]
+        public void SearchFindsTheClubEachWayAndTheProposalFromTheResultIsAccepted()
+        {
+            var run = new PlayerRun();
+            string deviceB = PlayerRun.NewDevice();
+            GameServer.Player a = NewUser(run, run.Device, "Alpha FC");
+            GameServer.Player b = NewUser(run, deviceB, "Beta FC");
+            a.User.hometown_id = b.User.hometown_id;
+            a.User.invitation_id = "QX7K2";
+
+            string byName = run.Start(CloseNews + TapStart + GoFriends + SearchTab + "tap FriendScene ClickSearchButtonName\nwait 5\n"
+                + "type InputSearchField alpha\ntap InputSearchField Commit\ntap buttonOk Tap\nwait 30\nlook\n", deviceB);
+            string byTown = run.Start(CloseNews + TapStart + GoFriends + SearchTab + "tap FriendScene ClickSearchButtonTown\nwait 5\ntap buttonOk Tap\nwait 30\nlook\n", deviceB);
+            string byLevel = run.Start(CloseNews + TapStart + GoFriends + SearchTab + "tap FriendScene ClickSearchButtonLevel\nwait 5\ntap buttonOk Tap\nwait 30\nlook\n", deviceB);
+            string byCode = run.Start(CloseNews + TapStart + GoFriends + SearchTab + "tap FriendScene ClickSearchButtonInvaitation\nwait 5\n"
+                + "type inputField QX7K2\ntap FD_SearchInviteInputWindow OnClickOKButton\nwait 30\nlook\ntap FD_SearchPanel OnClickButton\nwait 30\nlook\n", deviceB);
+
+            foreach (string output in new[] { byName, byTown, byLevel, byCode })
+            {
+                Assert.Contains("labelName: Alpha FC", output);
+            }
+            Assert.True(run.Server.State.Friendships.Proposed(b.Id, a.Id));
+            Assert.Equal(1, b.User.friend_inviting_count);
+
+            string accepted = run.Start(CloseNews + TapStart + GoFriends + "tap FD_FriendPanel OnClickButton\nwait 30\nlook\n");
+            Assert.Contains("labelName: Beta FC", accepted);
+            Assert.True(run.Server.State.Friendships.AreFriends(a.Id, b.Id));
+        }
+
+        // The search window's checks: an empty club name, a level out of range and an empty invite code each warn; nothing is asked.
+        [Fact]
+        public void SearchWarnsOfAnEmptyNameALevelOutOfRangeAndAnEmptyInviteCode()
+        {
+            var run = new PlayerRun();
+            NewUser(run, run.Device, "Alpha FC");
+            string output = run.Start(CloseNews + TapStart + GoFriends + SearchTab
+                + "tap FriendScene ClickSearchButtonName\nwait 5\ntap buttonOk Tap\nwait 5\ntap SystemDialog OnButtonClickOk\ntap buttonCancel Tap\nwait 5\n"
+                + "tap FriendScene ClickSearchButtonLevel\nwait 5\ntype InputSearchField 999\ntap InputSearchField Commit\nwait 5\ntap SystemDialog OnButtonClickOk\ntap buttonCancel Tap\nwait 5\n"
+                + "tap FriendScene ClickSearchButtonInvaitation\nwait 5\ntap FD_SearchInviteInputWindow OnClickOKButton\nwait 5\nlook\n");
+
+            Assert.Contains("labelMessage: クラブ名を入力してください", output);
+            Assert.Contains("labelMessage: レベルは1から", output);
+            Assert.Contains("labelMessage: 招待コードを入力してください", output);
+            Assert.DoesNotContain("条件に合うクラブが見つかりませんでした", output);
+        }
+
+        // Job 3: greeting a friend from the Friends list raises both users' friend points; when the friend was already greeted
+        // today (from elsewhere) the greeting window says so.
+        [Fact]
+        public void GreetingAFriendRaisesFriendPointsOnceADay()
+        {
+            var run = new PlayerRun();
+            string deviceB = PlayerRun.NewDevice();
+            GameServer.Player a = NewUser(run, run.Device, "Alpha FC");
+            GameServer.Player b = NewUser(run, deviceB, "Beta FC");
+            run.Server.State.Friendships.Befriend(a.Id, b.Id, DateTime.Now);
+
+            string greeted = run.Start(CloseNews + TapStart + GoFriends + "tap FD_FriendPanel OnClickButton\nwait 5\ntap FD_GreetingView ClickButton_OK\nwait 30\nlook\n", deviceB);
+            Assert.Contains("フレンドpt 0 → 10", greeted);
+            Assert.Equal(10, b.User.greeting_point);
+            Assert.Equal(10, a.User.greeting_point);
+
+            string again = run.StartInParts(new[]
+            {
+                CloseNews + TapStart + GoFriends + "tap FD_FriendPanel OnClickButton\nwait 5\n",
+                "tap FD_GreetingView ClickButton_OK\nwait 30\n",
+            }, i => run.Server.State.Friendships.Greet(a.Id, b.Id, DateTime.Now));
+            Assert.Contains("今日はもうあいさつしています", again);
+            Assert.Equal(10, a.User.greeting_point);
+        }
+
+        // Job 4: the history tab lists what the user was told of: the proposal and the greeting that came, newest first.
+        [Fact]
+        public void HistoryTabListsTheProposalAndTheGreetingThatCame()
+        {
+            var run = new PlayerRun();
+            string deviceB = PlayerRun.NewDevice();
+            GameServer.Player a = NewUser(run, run.Device, "Alpha FC");
+            GameServer.Player b = NewUser(run, deviceB, "Beta FC");
+            b.User.played_at = "2024-05-01 10:00:00";
+
+            run.Start(CloseNews + TapStart + GoFriends + SearchTab + "tap FriendScene ClickSearchButtonName\nwait 5\n"
+                + "type InputSearchField Beta\ntap InputSearchField Commit\ntap buttonOk Tap\nwait 30\ntap FD_SearchPanel OnClickButton\nwait 30\n");
+            string history = run.Start(CloseNews + TapStart + GoFriends + "tap FriendScene ClickHistoryTab\nwait 30\nlook\n", deviceB);
+
+            Assert.True(run.Server.State.Friendships.Proposed(a.Id, b.Id));
+            Assert.Contains("labelMessage: Alpha FCからフレンド申請が届きました", history);
+        }
+    }
+}

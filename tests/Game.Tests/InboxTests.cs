@@ -1,0 +1,195 @@
+using System;
+using System.Linq;
+using GameServer;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+	public class InboxTests
+	{
+		const string ToTop = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+		const string ToInbox = ToTop + "tap menuList TapItem 9\n";
+
+		readonly ITestOutputHelper log;
+
+		public InboxTests(ITestOutputHelper log)
+		{
+			this.log = log;
+		}
+
+		/// <summary>A run whose new user is past the tutorials and gets what the test gives it as the server makes it.</summary>
+		PlayerRun NewRun(Action<PlayerRun, GameServer.Player> give)
+		{
+			var run = new PlayerRun();
+			run.Server.Log = line =>
+			{
+				if (line.Contains("/create_dummy_user?"))
+				{
+					GameServer.Player player = run.Server.State.Players.Last();
+					player.User.tutorial = -1;
+					player.User.tutorial2.progress = 2;
+					give(run, player);
+				}
+			};
+			return run;
+		}
+
+		string Play(PlayerRun run, string input, string device = null)
+		{
+			string output = run.Start(input, device);
+			log.WriteLine(output);
+			return output;
+		}
+
+		static OwnedFootballer Drawn(int pcId, long id)
+		{
+			return new OwnedFootballer { id = id, footballer_type = 1, footballer_id = pcId, level = 1, can_gift = 1 };
+		}
+
+		static BoxEntry Item(int id, int itemId, int cnt)
+		{
+			return new BoxEntry { Id = id, ReasonId = 4, TargetType = 1, TargetId = itemId, Cnt = cnt, StoredAt = DateTime.Now, UpdatedAt = DateTime.Now };
+		}
+
+		// Job 1: the inbox lists a drawn player and an item; the player is received and joins the club, then the item: its stack rises.
+		[Fact]
+		public void ReceivingFromTheInboxAddsThePlayerToTheClubAndTheItemToItsStack()
+		{
+			var run = NewRun((r, p) => { p.Box.Entries.Add(Item(9001, 5002, 3)); p.AddItem(5002, 2); p.Gacha.Inbox.Add(Drawn(105, 990001)); });
+			string output = Play(run, ToInbox + "look\ntap InBoxListItem onClick_Received\ntap SystemDialog OnButtonClickOk\nlook\n"
+				+ "tap InBoxListItem onClick_Received\ntap SystemDialog OnButtonClickOk\nlook\n");
+
+			Assert.Contains("== scene Inbox", output);
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Contains(player.Footballers, f => f.footballer_id == 105 && f.user_id == player.Id);
+			Assert.Equal(5, player.Items[5002]);
+			Assert.Empty(player.Box.Entries);
+		}
+
+		// Job 1: a drawn player sold from the inbox: the club money rises by its sell_price; the received tab lists it as sold.
+		[Fact]
+		public void SellingFromTheInboxPaysThePriceAndTheHistoryTabListsIt()
+		{
+			var run = NewRun((r, p) => { p.User.game_point = 1000; p.Gacha.Inbox.Add(Drawn(105, 990001)); });
+			string output = Play(run, ToInbox + "tap InBoxListItem onClick_Sale\ntap SystemDialog OnButtonClickYes\ntap SystemDialog OnButtonClickOk\n"
+				+ "tap InBoxScene ClickHistoryTab\nlook\ntap InBoxScene ClickSendHistoryTab\nlook\n");
+
+			Assert.Contains("ツバサを100クラブマネーで売却しますか？", output);
+			Assert.Contains("売却しました。", output);
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(1100, player.User.game_point);
+			Assert.Empty(player.Gacha.Inbox);
+			Assert.Contains("mState2: 売却した日", output);
+		}
+
+		// The limits a receive rests on: an item whose stack would pass MAX_ITEM_STACK shows the limit warning and is not sent.
+		[Fact]
+		public void ReceivingPastTheItemLimitWarnsAndSendsNothing()
+		{
+			var sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
+			var run = NewRun((r, p) => { p.Box.Entries.Add(Item(9002, 5002, 3)); p.AddItem(5002, 998); });
+			Action<string> seed = run.Server.Log;
+			run.Server.Log = line => { seed(line); sent.Enqueue(line); };
+			string output = Play(run, ToInbox + "tap InBoxListItem onClick_Received\nlook\n");
+
+			Assert.Contains("試合ドリンクは所持数の上限を超えるため受け取れません。", output);
+			Assert.DoesNotContain(sent, line => line.Contains("receive_user_box_item"));
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(998, player.Items[5002]);
+			Assert.Single(player.Box.Entries);
+		}
+
+		const string Back = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\n";
+		const string ToPresent = Back + "tap TopScene OnButtonClickSocial\nwait 30\ntap tmp_Scene onStartPresentScene\nwait 30\n";
+
+		/// <summary>A user made on its own device, past the tutorials.</summary>
+		static GameServer.Player NewUser(PlayerRun run, string device, string clubName)
+		{
+			run.Start(ToTop, device);
+			GameServer.Player player = run.Server.State.Players.OrderBy(p => p.Id).Last();
+			player.User.tutorial = -1;
+			player.User.tutorial2.progress = 2;
+			player.User.club_name = clubName;
+			return player;
+		}
+
+		/// <summary>Two friends: the first on the run's device, the second (user 136, whom the present scene's caller names) on another.</summary>
+		static (GameServer.Player, GameServer.Player, string) Friends(PlayerRun run)
+		{
+			GameServer.Player a = NewUser(run, run.Device, "Alpha FC");
+			while (run.Server.State.Players.Max(p => p.Id) < 135)
+			{
+				run.Server.State.Add(Guid.NewGuid().ToString("N"));
+			}
+			string deviceB = PlayerRun.NewDevice();
+			GameServer.Player b = NewUser(run, deviceB, "Masked Rider");
+			run.Server.State.Friendships.Befriend(a.Id, b.Id, DateTime.Now);
+			return (a, b, deviceB);
+		}
+
+		// Job 2: a player (the keeper マモル, listed last) sent to a friend from the present scene: the fee is taken, the player
+		// leaves the club and waits in the friend's inbox.
+		[Fact]
+		public void SendingAPlayerToAFriendTakesTheFeeAndTheFriendFindsItInTheInbox()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = Friends(run);
+			Assert.Equal(136, b.Id);
+			a.User.game_point = 1000;
+			a.Footballers.Add(new OwnedFootballer { id = 990001, user_id = a.Id, footballer_type = 1, footballer_id = 104, level = 1, can_gift = 1 });
+
+			string output = Play(run, ToPresent + "look\ntap PresentPlayerListPanel OnClickInfoButton\nwait 5\nlook\n"
+				+ "tap PresentTabPanelChildPlayer onCLickOk\ntap SystemDialog OnButtonClickYes\nwait 30\nlook\n");
+
+			Assert.DoesNotContain(a.Footballers, f => f.id == 990001);
+			Assert.Equal(900, a.User.game_point);
+			string inbox = Play(run, Back + "tap menuList TapItem 9\nlook\n", deviceB);
+			Assert.Contains("マモル", inbox);
+			Assert.Contains(b.Box.Entries, e => e.ReasonId == 6 && e.TargetId == 104 && e.SendUserId == a.Id);
+		}
+
+		// Job 2: an item sent to a friend from the present scene's item tab: one leaves the stack (no fee) and waits in the friend's inbox.
+		[Fact]
+		public void SendingAnItemToAFriendMovesOneToTheFriendsInbox()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = Friends(run);
+			a.User.game_point = 1000;
+			a.AddItem(2001, 2);
+
+			string output = Play(run, ToPresent + "tap PresentScene onSelectedTabItem\nwait 5\nlook\ntap ItemTabPanelItem onSelectedItem\nwait 5\n"
+				+ "tap PresentTabPanelChildItem onCLickOk\nwait 30\nlook\n");
+
+			Assert.Contains("ブロンズチケットをMasked Riderさんに贈りました。", output);
+			Assert.Equal(1, a.Items[2001]);
+			Assert.Equal(1000, a.User.game_point);
+			string inbox = Play(run, Back + "tap menuList TapItem 9\nlook\n", deviceB);
+			Assert.Contains("ブロンズチケット", inbox);
+			Assert.Contains(b.Box.Entries, e => e.ReasonId == 6 && e.TargetType == 1 && e.TargetId == 2001 && e.SendUserId == a.Id);
+		}
+
+		// The fee a gift rests on: with less club money than the player's send_cost (100 for rarity 1) the warning shows and
+		// nothing is sent; the player stays in the club.
+		[Fact]
+		public void SendingAPlayerWithTooLittleClubMoneyWarnsAndSendsNothing()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = Friends(run);
+			var sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
+			run.Server.Log = line => sent.Enqueue(line);
+			a.User.game_point = 99;
+			a.Footballers.Add(new OwnedFootballer { id = 990001, user_id = a.Id, footballer_type = 1, footballer_id = 104, level = 1, can_gift = 1 });
+
+			string output = Play(run, ToPresent + "tap PresentPlayerListPanel OnClickInfoButton\nwait 5\n"
+				+ "tap PresentTabPanelChildPlayer onCLickOk\ntap SystemDialog OnButtonClickYes\nwait 5\nlook\n");
+
+			Assert.Contains("プレゼントに100クラブマネーかかります。贈りますか？", output);
+			Assert.Contains("クラブマネーが足りません。", output);
+			Assert.DoesNotContain(sent, line => line.Contains("send_gift"));
+			Assert.Contains(a.Footballers, f => f.id == 990001);
+			Assert.Equal(99, a.User.game_point);
+			Assert.Empty(b.Box.Entries);
+		}
+	}
+}

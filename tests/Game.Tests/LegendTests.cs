@@ -1,0 +1,116 @@
+using System;
+using System.Linq;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+	public class LegendTests
+	{
+		const string TapStart = "tap LoginScene OnButtonClickStart\n";
+		const string CloseNews = "tap newsView OnButtonClickClose\n";
+		static readonly DateTime Day1 = new DateTime(2024, 4, 1, 10, 0, 0);
+		const string ToTop = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+
+		readonly ITestOutputHelper log;
+
+		public LegendTests(ITestOutputHelper log)
+		{
+			this.log = log;
+		}
+
+		/// <summary>A run whose new user is past the tutorials, at the legend's club level, and gets what the test gives it.</summary>
+		PlayerRun NewRun(Action<GameServer.Player> give = null)
+		{
+			var run = new PlayerRun();
+			run.Server.Log = line =>
+			{
+				if (line.Contains("/create_dummy_user?"))
+				{
+					GameServer.Player player = run.Server.State.Players.Single();
+					player.User.tutorial = -1;
+					player.User.tutorial2.progress = 2;
+					player.User.level = 5;
+					give?.Invoke(player);
+				}
+			};
+			return run;
+		}
+
+		string Play(PlayerRun run, string input)
+		{
+			string output = run.Start(input);
+			log.WriteLine(output);
+			return output;
+		}
+
+		// Job 1: the menu's Legend item opens the legend mission screen; get_legend_info enters the user in the open schedule's
+		// first circle and mission; before the entry is seen the legend stays locked and the screen waits for the next one.
+		[Fact]
+		public void LegendMenuOpensTheMissionScreenAndEntersTheOpenSchedule()
+		{
+			var run = NewRun();
+			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\nlook\n");
+
+			Assert.Contains("== scene Legend", output);
+			Assert.Contains("NotNextButton: 次のレジェンド到来を待て", output);
+			GameServer.LegendRecord legend = run.Server.State.Players.Single().Legend;
+			Assert.Equal(1, legend.Circles.Single().legend_circle_id);
+			Assert.Equal(1, legend.Missions.Single().mission_number);
+		}
+
+		// Job 1: once the entry was seen (save_legend_entry_viewed), the screen shows the circle's three skills, the captain
+		// and the first mission's four texts.
+		[Fact]
+		public void SeenEntryShowsTheCircleSkillsAndTheMissionTexts()
+		{
+			var run = NewRun(p => p.LegendEntriesViewed.Add(1));
+			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\nlook\n");
+
+			Assert.Contains("== scene Legend", output);
+			Assert.Contains("pSkills[0]: ドリブル突破", output);
+			Assert.Contains("pMissionName[0]: 試合に勝利する", output);
+			Assert.Contains("pMissionName[3]: レアリティ合計30以下で挑む", output);
+			Assert.Contains("pLegendName: カズ", output);
+			Assert.Contains("pStageNum: ミッション1", output);
+		}
+
+		// Job 1: a user past the tutorials logging in on a new day gets the login bonus, then the legend's entry dialog
+		// (Top's login chain: StartLoginBonusDialog -> StartBlackListDialog -> getCallLegendDialog); its OK saves the entry
+		// as seen, and the legend screen then shows the circle.
+		[Fact]
+		public void NewDayLoginShowsTheLegendEntryDialogAndSavesItSeen()
+		{
+			var run = NewRun();
+			DateTime now = Day1;
+			run.Server.Clock = () => now;
+			Play(run, ToTop);
+			GameServer.Player player = run.Server.State.Players.Single();
+
+			now = Day1.AddDays(1);
+			string output = Play(run, CloseNews + TapStart + "tap SystemDialog OnButtonClickOk\nwait 200\ntap CampaignInfoDialog OnClickScreen\n" +
+				"wait 600\ntap CLegendAppearanceScene DestroyObj\nwait 10\nlook\ntap LegendDialog OnButtonClickOk\nwait 30\ntap menuList TapItem 12\nwait 30\nlook\n");
+			Assert.Contains("ログインボーナスでブロンズチケットを1個獲得しました！", output);
+			Assert.Contains("== window LegendDialog", output);
+			Assert.Contains("labelText: カズ率いるレジェンドチームが現れた！ミッションに挑戦しよう", output);
+			Assert.Contains(1, player.LegendEntriesViewed);
+			Assert.Contains("== scene Legend", output);
+			Assert.Contains("pSkills[0]: ドリブル突破", output);
+		}
+
+		// Job 2: the hub's team sign-up opens the team screen for the legend team; its sign-up saves the team as the legend team.
+		[Fact]
+		public void SignUpSavesTheLegendTeam()
+		{
+			var run = NewRun(p => p.LegendEntriesViewed.Add(1));
+			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\ntap LegendMissionScene OnClickTeamSignUpButton\nwait 60\nlook\n" +
+				"tap ScoutButton ScoutOpponent\nwait 30\nlook\n");
+			Assert.Contains("== scene Team", output);
+			Assert.Contains("ScountButtonLabel: 登録する", output);
+			Assert.Contains("labelMessage: レジェンドミッション用のチームを登録しました。", output);
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.NotNull(player.Legend.Team);
+			Assert.Equal(player.Team.user_footballer_id1, player.Legend.Team.user_footballer_id1);
+		}
+	}
+}

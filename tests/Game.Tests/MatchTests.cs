@@ -1,0 +1,93 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+    public class MatchTests
+    {
+        readonly ITestOutputHelper log;
+
+        public MatchTests(ITestOutputHelper log)
+        {
+            this.log = log;
+        }
+
+        const string FirstStart = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+        // From the second start on: close the news, start, menu League (index 1 once the challenge missions are done),
+        // close the league's first guidance dialog.
+        const string ToLeague = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\nwait 10\ntap menuList TapItem 1\nwait 30\n"
+            + "tap SystemDialog OnButtonClickOk\nwait 5\n";
+
+        const string Match = "tap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+            + "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\nlook\n"
+            + "tap GameResultScreen HideIt\nwait 30\n";
+
+        static GameServer.Player PastTutorials(PlayerRun run)
+        {
+            GameServer.Player player = run.Server.State.Players.Single();
+            player.User.tutorial = -1;
+            player.User.tutorial2.progress = 2;
+            return player;
+        }
+
+        // League -> team -> start: the league's NPC opponent is met, TheGame begins and starts the match on the server (which takes
+        // the league's match_point_cost), the first half is decided before its cut scenes load, and skipping them returns to the team screen.
+        [Fact]
+        public void LeagueMatchStartsFromTheTeamScreenAndTheServerTakesTheCost()
+        {
+            var run = new PlayerRun();
+            run.Start(FirstStart);
+            GameServer.Player player = PastTutorials(run);
+            int before = player.User.match_point;
+
+            string output = run.Start(ToLeague + "look\ntap LeagueManager GoToLockerRoom\nwait 60\n"
+                + "tap GameStartButton StartTheGame\nwait 100\nlook\ntap SceneSkipButton SkipAll\nwait 100\nlook\n", null, 240);
+            log.WriteLine(output);
+
+            Assert.Contains("== scene League", output);
+            Assert.Contains("opponentNameLabel: ルーキーズFC", output);
+            Assert.Contains("== scene Blank", output);
+            Assert.Contains("== scene Team", output);
+            Assert.Contains("== scene LoadMotion", output);
+            // The first half's chances are decided (each has a pattern of the formation's weights) and its first cut scene loads;
+            // skipping them all leads back to the team screen for the second half.
+            Assert.Contains("== scene CS_", output);
+            Assert.True(output.Split("== scene Team").Length >= 3);
+            GameServer.Commands.LeagueMatch match = GameServer.Commands.Match.LeagueMatches(player).Single();
+            Assert.True(match.Started);
+            Assert.Equal(before - 2, player.User.match_point);
+        }
+    
+        // League -> team -> first half (its cut scenes skipped) -> team -> second half -> the result scene -> back to the league,
+        // where GameResultScreen shows the score, each scorer with the minute and each player's rating; the save carried that
+        // score and the server keeps it.
+        [Fact]
+        public void LeagueMatchIsPlayedToTheResultScreenAndTheServerKeepsTheScore()
+        {
+            var run = new PlayerRun();
+            run.Start(FirstStart);
+            GameServer.Player player = PastTutorials(run);
+
+            string output = run.Start(ToLeague + Match, null, 240);
+            log.WriteLine(output);
+
+            Assert.True(output.Split("== scene Team").Length >= 3);
+            Assert.Matches("== scene Result_(Win|Loss|Draw)", output);
+            string screen = output.Substring(output.LastIndexOf("closeButton: C_LEAGUE_LABEL_NEXTGAME", System.StringComparison.Ordinal));
+            GameServer.Commands.LeagueMatch match = GameServer.Commands.Match.LeagueMatches(player).Single();
+            Assert.True(match.Saved);
+            int shown = int.Parse(Regex.Match(output, @"playerTeamScore: (\d+)\s+opponentScore: (\d+)").Groups[1].Value);
+            int shownOpponent = int.Parse(Regex.Match(output, @"playerTeamScore: (\d+)\s+opponentScore: (\d+)").Groups[2].Value);
+            Assert.Equal(shown, match.UserScore);
+            Assert.Equal(shownOpponent, match.OpponentScore);
+            // One row per goal with the scorer's minute, each scorer a player of the team; then the eleven players' ratings.
+            Assert.Equal(match.UserScore, Regex.Matches(screen, @"viewValue\[0\]: \d+'").Count);
+            Assert.Equal(match.OpponentScore, Regex.Matches(screen, @"viewValue\[1\]: \d+'").Count);
+            Assert.Equal(match.UserScore, match.UserScorers.Count);
+            Assert.True(match.UserScorers.All(id => player.Footballers.Any(f => f.id == id)));
+            Assert.True(Regex.Matches(screen, @"viewValue\[0\]: \d+\.\d").Count >= 11);
+        }
+    }
+}

@@ -1,0 +1,129 @@
+using System;
+using System.Linq;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+	public class TrainingTests
+	{
+		const string ToTop = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+
+		readonly ITestOutputHelper log;
+
+		public TrainingTests(ITestOutputHelper log)
+		{
+			this.log = log;
+		}
+
+		/// <summary>A player run whose new user is past the tutorials and gets what the test gives it as the server makes it.</summary>
+		PlayerRun NewRun(Action<GameServer.Player> give)
+		{
+			var run = new PlayerRun();
+			run.Server.Log = line =>
+			{
+				if (line.Contains("/create_dummy_user?"))
+				{
+					GameServer.Player player = run.Server.State.Players.Single();
+					player.User.tutorial = -1;
+					player.User.tutorial2.progress = 2;
+					// The long tutorial's training step trained the first menu, which became the club's menu.
+					player.User.tactical_training_id = 1;
+					give(player);
+				}
+			};
+			return run;
+		}
+
+		string Play(PlayerRun run, string input)
+		{
+			string output = run.Start(ToTop + input);
+			log.WriteLine(output);
+			return output;
+		}
+
+		// Job 3: the menu bar's training, the self-training button, a player picked: the minigame runs its time and the game
+		// returns to the self-training list with what it scored (no ball tapped: EXP+0); the training points are taken.
+		[Fact]
+		public void SelfTrainingPlaysTheMinigameAndTakesItsPoints()
+		{
+			var run = NewRun(p => { });
+			string output = Play(run, "tap menuList TapItem 2\ntap TrainingScene OnButtonClickCommonSelfTraining\n"
+				+ "tap MemberListItem OnClickButton\nwait 2000\nlook\n");
+
+			int minigame = output.IndexOf("== scene Minigame", StringComparison.Ordinal);
+			Assert.True(minigame > 0);
+			Assert.Contains("== scene SelfTraining", output.Substring(minigame));
+			Assert.Contains("EXP+0", output);
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(player.User.max_training_point - 2, player.User.training_point);
+		}
+
+		static GameServer.Commands.TacticalTrainingState Menu(PlayerRun run, int id)
+		{
+			return GameServer.Commands.Training.States(run.Server.Masters, run.Server.State.Players.Single())[id];
+		}
+
+		// Job 1: the menu bar's training opens the tactical training on the club's menu (4-4-2F: cost 3, supporters 20..30 of a
+		// target of 100); a training takes the menu's training_point, fills its supporter meter and gives the club game points.
+		[Fact]
+		public void TacticalTrainingFillsTheSupporterMeterAndTakesThePoints()
+		{
+			var run = NewRun(p => { });
+			string output = Play(run, "tap menuList TapItem 2\ntap TrainingScene OnButtonClickTeamStartTraining\nwait 300\nlook\n");
+
+			int training = output.IndexOf("== scene Training", StringComparison.Ordinal);
+			Assert.True(training > 0);
+			string after = output.Substring(output.LastIndexOf("scene: Training", StringComparison.Ordinal));
+			Assert.Contains("teamLabelFormation: 4-4-2F", after);
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(player.User.max_training_point - 3, player.User.training_point);
+			Assert.Contains("costTrainingValue: " + player.User.training_point.ToString("D2") + "/", after);
+			Assert.InRange(Menu(run, 1).supporter_cnt, 20, 30);
+			Assert.InRange(player.User.game_point, 100, 200);
+		}
+
+		// Job 1, the cost check: with fewer training points than the menu's cost the game does not train; it offers the
+		// training-point recovery instead, and the server's state is left as it was.
+		[Fact]
+		public void TacticalTrainingWithTooFewPointsShowsTheOutOfPointsPrompt()
+		{
+			var run = NewRun(p => p.User.training_point = 2);
+			string output = Play(run, "tap menuList TapItem 2\ntap TrainingScene OnButtonClickTeamStartTraining\nwait 100\nlook\n");
+
+			Assert.Contains("== scene Training", output);
+			string prompt = output.Substring(output.IndexOf("== scene Training", StringComparison.Ordinal));
+			Assert.Contains("== dialog SystemDialog", prompt);
+			Assert.Contains("labelMessage: C_LACKCOST_MESSAGE_CONFIRM_BUY_TRAINING", prompt);
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(2, player.User.training_point);
+			Assert.Equal(0, Menu(run, 1).supporter_cnt);
+		}
+
+		// Job 2, the start side: a menu whose meter is full offers its training match; confirmed, the game makes TheGame and the
+		// NPC club that training_npc_matches gives the menu and goes to the locker room (scene Team). The menu's cost is taken
+		// only when the match itself starts (start_training_match), so it is still there.
+		[Fact]
+		public void FullMenuStartsItsTrainingMatch()
+		{
+			var run = NewRun(p => { });
+			run.Server.Log += line =>
+			{
+				if (line.Contains("/create_dummy_user?"))
+				{
+					Menu(run, 1).supporter_cnt = 100;
+				}
+			};
+			string output = Play(run, "tap menuList TapItem 2\nlook\ntap TrainingScene OnButtonClickTeamStartGame\nwait 5\nlook\n"
+				+ "tap SystemDialog OnButtonClickOk\nwait 600\nlook\n");
+
+			int training = output.IndexOf("== scene Training", StringComparison.Ordinal);
+			Assert.True(training > 0);
+			int confirm = output.IndexOf("labelMessage: C_TRAINING_TEAM_MESSAGE_START_GAME", training, StringComparison.Ordinal);
+			Assert.True(confirm > 0);
+			Assert.Contains("== scene Team", output.Substring(confirm));
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(player.User.max_training_point, player.User.training_point);
+		}
+	}
+}
