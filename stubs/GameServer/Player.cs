@@ -59,6 +59,9 @@ namespace GameServer
 		/// <summary>The cups the user's team is registered for and the user's cup entries (Commands/Cup.cs).</summary>
 		public CupRecord Cup = new CupRecord();
 
+		/// <summary>The night cups the user's team is registered for and the user's night-cup entries (Commands/NightCup.cs).</summary>
+		public NightCupRecord NightCup = new NightCupRecord();
+
 		/// <summary>spread_result: target id -> when the next spread may be rewarded.</summary>
 		public Dictionary<int, DateTime> SpreadReleases = new Dictionary<int, DateTime>();
 

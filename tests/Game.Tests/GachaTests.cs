@@ -218,5 +218,148 @@ namespace Game.Tests
 			Assert.Empty(run.Server.State.Players.Single().Gacha.Draws);
 			Assert.Equal(100, run.Server.State.Players.Single().User.money);
 		}
+
+		// Job 4: the mixer's rarity window opens the mixer (2 players); the empty cost list opens the player list (inbox tab);
+		// Start with one player picked warns of the count; with the second picked, the confirm's yes gives both up and the one
+		// player mixed joins the team and shows on the mixer's result.
+		[Fact]
+		public void MixerWithTheWrongCountWarnsAndWithTwoPlayersMixesThemIntoOne()
+		{
+			var run = NewRun(p =>
+			{
+				p.User.max_footballer_cnt = 100;
+				foreach (int pcId in new[] { 101, 102 })
+				{
+					p.Gacha.Inbox.Add(new GameServer.OwnedFootballer { id = 900000 + pcId, user_id = 0, footballer_type = 1, footballer_id = pcId, level = 1 });
+					p.User.user_box_cnt++;
+				}
+			});
+			string pick = "tap GachaScene onClick_MixerEmpty\nwait 10\ntap CheckBoxOn Tap\nwait 2\n";
+			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 6\nwait 10\ntap GachaMixerRareWindow OnClick_Pos2\nwait 10\nlook\n"
+				+ pick + "look\ntap GachaScene onClick_MixerChoiceSelected\nwait 10\ntap GachaScene onClick_StartMix\nwait 2\nlook\ntap SystemDialog OnButtonClickOk\nwait 2\n"
+				+ pick + "tap GachaScene onClick_MixerChoiceSelected\nwait 10\nlook\ntap GachaScene onClick_StartMix\nwait 2\ntap SystemDialog OnButtonClickYes\nwait 10\n" + ToResult);
+
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Contains("labelMessage: 支払う選手を2人選んでください。", output);
+			Assert.Empty(player.Gacha.Inbox.Where(f => f.id == 900101 || f.id == 900102));
+			GameServer.GachaDraw draw = player.Gacha.Draws.Single();
+			Assert.Equal(7, draw.GachaGroupId);
+			Assert.Contains(player.Footballers, f => f.footballer_id == draw.PcFootballerId);
+			Assert.Contains("mCandPriceComment: 2人の選手をミックスしました。", output);
+			Assert.Contains("mPlayerNames[1]: " + NameOf(run, draw.PcFootballerId), output);
+		}
+
+		// Job 5: the item slot takes a medal: the lever dragged down spins the slot, which stops on the row the server drew
+		// (slot_id); touching the machine to leave shows the item won (none for the empty row), which the server gave.
+		[Fact]
+		public void ItemSlotLeverSpinsAndStopsOnTheItemTheServerDrew()
+		{
+			var before = new System.Collections.Generic.Dictionary<int, int>();
+			var run = NewRun(p =>
+			{
+				p.AddItem(2101, 1);
+				foreach (var item in p.Items) before[item.Key] = item.Value;
+			});
+			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 10\nwait 10\ntap GachaScene OnClick_PlaySlot\nwait 10\n"
+				+ "tap LeverButton Drag 0,-5\nwait 300\ntap ItemSlotMachine OnClickTouchToExit\nwait 10\nlook\n");
+
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.False(player.Items.ContainsKey(2101));
+			Assert.Contains("LabelConsumeMessage: 1回スロットメダル1枚", output);
+			var gained = player.Items.Where(i => i.Key != 2101 && i.Value != (before.TryGetValue(i.Key, out int had) ? had : 0)).ToList();
+			if (gained.Count == 0)
+			{
+				Assert.DoesNotContain("獲得しました。", output);
+			}
+			else
+			{
+				var items = run.Server.Masters["items"];
+				var won = gained.Single();
+				int count = won.Value - (before.TryGetValue(won.Key, out int had) ? had : 0);
+				Assert.Contains("labelMessage: " + items.Get(items.Find("id", won.Key.ToString()), "name") + "を" + count + "個獲得しました。", output);
+			}
+		}
+
+		// Job 5: with the medal spent elsewhere (the server has none left), the pull's SLOT_MEDAL_NOT_ENOUGH answer resets the
+		// machine; the panel's callback then reports the failure, so the network error dialog shows the code and its OK returns
+		// to the login, as the game does for an answer its callback does not take.
+		[Fact]
+		public void ItemSlotWithNoMedalLeftResetsTheMachineAndShowsTheError()
+		{
+			var run = NewRun(p => p.AddItem(2101, 1));
+			var sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
+			Action<string> log = run.Server.Log;
+			run.Server.Log = line =>
+			{
+				sent.Enqueue(line);
+				log(line);
+				if (line.Contains("/get_gacha_play_histories"))
+				{
+					run.Server.State.Players.Single().AddItem(2101, -1);
+				}
+			};
+			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 10\nwait 10\ntap GachaScene OnClick_PlaySlot\nwait 10\n"
+				+ "tap LeverButton Drag 0,-5\nwait 300\nlook\ntap SystemDialog OnButtonClickOk\nwait 60\n");
+
+			Assert.Single(sent, line => line.Contains("/play_slot_gacha"));
+			Assert.Contains(sent, line => line.Contains("/play_slot_gacha") && line.EndsWith("-> 450"));
+			Assert.Contains("labelMessage: エラーが発生しました(450)", output);
+			Assert.DoesNotContain("獲得しました。", output);
+			Assert.Contains("== scene Login", output.Substring(output.IndexOf("エラーが発生しました(450)")));
+		}
+
+		// Job 6: the draw history shows the newest draws first, a page at a time: the advance button turns to the next page,
+		// the back button returns; neither goes past the first or the last page.
+		[Fact]
+		public void DrawHistoryShowsTheDrawsPageByPage()
+		{
+			var run = NewRun(p =>
+			{
+				for (int i = 1; i <= 35; i++)
+				{
+					p.Gacha.Draws.Add(new GameServer.GachaDraw { Id = i, PcFootballerId = i <= 5 ? 101 : 105, CreatedAt = new DateTime(2026, 1, 1, 12, 0, 0).AddHours(i),
+						Price = 200, PaymentType = 3, GachaGroupId = 1, RarityId = 1 });
+				}
+			});
+			var sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
+			Action<string> log = run.Server.Log;
+			run.Server.Log = line => { sent.Enqueue(line); log(line); };
+			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene ClickHistoryButton\nwait 10\nlook\ntap GachaScene ClickBackButton\nwait 10\n"
+				+ "tap GachaScene ClickAdvanceButton\nwait 10\nlook\ntap GachaScene ClickAdvanceButton\nwait 10\ntap GachaScene ClickBackButton\nwait 10\nlook\n");
+
+			string[] looks = output.Split("scene: Gachapon").Skip(1).ToArray();
+			Assert.Contains("labelPage: 1/2 ページ", looks[looks.Length - 3]);
+			Assert.Contains("labelNumber: 30件表示", looks[looks.Length - 3]);
+			Assert.Contains("nameLabel: " + NameOf(run, 105), looks[looks.Length - 3]);
+			Assert.DoesNotContain("nameLabel: " + NameOf(run, 101), looks[looks.Length - 3]);
+			Assert.Contains("labelPage: 2/2 ページ", looks[looks.Length - 2]);
+			Assert.Contains("labelNumber: 5件表示", looks[looks.Length - 2]);
+			Assert.DoesNotContain("nameLabel: " + NameOf(run, 105), looks[looks.Length - 2]);
+			Assert.Contains("nameLabel: " + NameOf(run, 101), looks[looks.Length - 2]);
+			Assert.Contains("labelPage: 1/2 ページ", looks[looks.Length - 1]);
+			Assert.Equal(new[] { "&page=1", "&page=2", "&page=1" }, sent.Where(l => l.Contains("/get_gacha_footballer_histories"))
+				.Select(l => l.Substring(l.IndexOf("&page="), 7)));
+		}
+
+		// Job 6: a gacha with a bonus period shows its bonus window on the candidates; its info button lists the bonus steps
+		// (master_gacha_award_item_groups), and the bonus button shows the step's description.
+		[Fact]
+		public void BonusListShowsTheStepsAndTheirDescriptions()
+		{
+			var run = NewRun(p => p.User.greeting_point = 500);
+			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 1\nwait 10\nlook\ntap AwardWindow Click_ButtonInfo\nwait 10\nlook\n"
+				+ "tap awardInfoWindow OnClickCloseButton\nwait 10\ntap AwardWindow Click_ButtonAward2\nwait 10\nlook\n");
+
+			string[] looks = output.Split("scene: Gachapon").Skip(1).ToArray();
+			Assert.Contains("labelDescription: 次のボーナスまであと1回", looks[0]);
+			Assert.Contains("labelAwardCounts[1]: x1", looks[0]);
+			Assert.Contains("labelGachaName: フレンドガチャ", looks[1]);
+			Assert.Contains("labelPlayCount: 現在0回", looks[1]);
+			Assert.Contains("labelPlayCnt3: 3回", looks[1]);
+			Assert.Contains("labelAwardCounts3[1]: ×1", looks[1]);
+			Assert.Contains("labelPlayCnt3: 6回", looks[1]);
+			Assert.Contains("labelAwardCounts3[1]: ×2", looks[1]);
+			Assert.Contains("labelMessage: 3回目までにブロンズチケットがもらえます", looks[2]);
+		}
 	}
 }

@@ -112,5 +112,73 @@ namespace Game.Tests
 			Assert.NotNull(player.Legend.Team);
 			Assert.Equal(player.Team.user_footballer_id1, player.Legend.Team.user_footballer_id1);
 		}
+
+		const string ToLockerRoomStart = "tap menuList TapItem 12\nwait 30\ntap LegendMissionScene OnClickNextButton\nwait 10\n" +
+			"tap LegendMissionScene OnClickNextButton\nwait 10\ntap LegendMissionScene GoToLockerRoom\nwait 60\nlook\ntap GameStartButton StartTheGame\nwait 30\nlook\n";
+
+		/// <summary>The user in the open schedule's first circle at the given mission, the earlier ones cleared.</summary>
+		static void AtMission(GameServer.Player player, int mission)
+		{
+			player.Legend.Circles.Add(new GameServer.LegendCircleEntry { legend_schedule_id = 1, legend_circle_id = 1, circle_number = 1 });
+			for (int m = 1; m <= mission; m++)
+			{
+				int done = m < mission ? 3 : 0;
+				player.Legend.Missions.Add(new GameServer.LegendMissionEntry { legend_schedule_id = 1, legend_circle_id = 1, legend_mission_id = m,
+					circle_number = 1, mission_number = m, challenge_cnt = done, success_cnt = done });
+			}
+		}
+
+		// Job 2: hub -> mission progress -> match page -> locker room; a team whose ten field players are the legend カズ (rarity 5
+		// each, 51 in all) breaks the first mission's rarity cap (code 1130: 30), and the start shows that mission's warning.
+		[Fact]
+		public void TeamOverTheRarityCapGetsTheMissionWarningAtTheStart()
+		{
+			var run = NewRun(p =>
+			{
+				p.LegendEntriesViewed.Add(1);
+				for (int i = 1; i <= 10; i++)
+				{
+					p.Footballers.Add(new GameServer.OwnedFootballer { id = 990100 + i, user_id = p.Id, footballer_type = 1, footballer_id = 901, level = 1 });
+					typeof(GameServer.TeamData).GetField("user_footballer_id" + i).SetValue(p.Team, (long?)(990100 + i));
+				}
+			});
+			string output = Play(run, ToTop + ToLockerRoomStart);
+
+			Assert.Contains("== scene Team", output);
+			Assert.Contains("costLabel: 51/30", output);
+			Assert.Contains("== window LegendDialog", output);
+			Assert.Contains("labelText: ミッションの条件を満たしていません。 ・レアリティ合計30以下で挑む", output);
+		}
+
+		// Job 2, the team rules: the second mission asks for 4-4-2 (code 1001, formation id + 1000); a team in 4-3-3F gets the
+		// formation mission's warning, and the rarity cap of the first mission no longer applies.
+		[Fact]
+		public void TeamInAnotherFormationGetsTheFormationMissionWarning()
+		{
+			var run = NewRun(p =>
+			{
+				p.LegendEntriesViewed.Add(1);
+				AtMission(p, 2);
+				p.Formations.Add(6);
+				p.Team.formation_id = 6;
+			});
+			string output = Play(run, ToTop + ToLockerRoomStart);
+
+			Assert.Contains("label: 4-3-3F", output);
+			Assert.Contains("labelText: ミッションの条件を満たしていません。 ・フォーメーション4-4-2で挑む", output);
+			Assert.DoesNotContain("レアリティ合計30以下で挑む", output);
+		}
+
+		// Job 2, the team rules: the first mission's team within the rarity cap (eleven rarity-1 players, 11 of 30) and in 4-4-2
+		// passes the checks: no warning, and the start goes on to the server.
+		[Fact]
+		public void TeamWithinTheRulesGetsNoWarning()
+		{
+			var run = NewRun(p => p.LegendEntriesViewed.Add(1));
+			string output = Play(run, ToTop + ToLockerRoomStart);
+
+			Assert.Contains("costLabel: 11/30", output);
+			Assert.DoesNotContain("== window LegendDialog", output);
+		}
 	}
 }

@@ -89,5 +89,78 @@ namespace Game.Tests
             Assert.True(match.UserScorers.All(id => player.Footballers.Any(f => f.id == id)));
             Assert.True(Regex.Matches(screen, @"viewValue\[0\]: \d+\.\d").Count >= 11);
         }
-    }
+    
+        // Two league matches in one run: closing the first result screen returns to the league (its next opponent is looked up on
+        // the server), the second match is played through TheGame again, and each result screen shows the score its own simulation
+        // decided, which its save carried; no cut scene of either match fails on the way (the cut-in shot finds its defenders).
+        [Fact]
+        public void TwoLeagueMatchesInOneRunGiveTheirOwnResultsAndBothAreSaved()
+        {
+            var run = new PlayerRun();
+            run.Start(FirstStart);
+            GameServer.Player player = PastTutorials(run);
+
+            string output = run.Start(ToLeague + Match + "look\n" + Match + "look\n", null, 300);
+            log.WriteLine(output);
+
+            Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("通信に失敗しました", output);
+            Assert.Equal(2, Regex.Matches(output, "== scene Result_(Win|Loss|Draw)").Count);
+            var matches = GameServer.Commands.Match.LeagueMatches(player).ToList();
+            Assert.Equal(2, matches.Count);
+            Assert.True(matches.All(m => m.Started && m.Saved));
+            string[] screens = output.Split("closeButton: C_LEAGUE_LABEL_NEXTGAME");
+            Assert.True(screens.Length >= 3);
+            for (int n = 0; n < 2; n++)
+            {
+                System.Text.RegularExpressions.Match shown = Regex.Matches(screens[n], @"playerTeamScore: (\d+)\s+opponentScore: (\d+)").Last();
+                Assert.Equal(int.Parse(shown.Groups[1].Value), matches[n].UserScore);
+                Assert.Equal(int.Parse(shown.Groups[2].Value), matches[n].OpponentScore);
+                Assert.Equal(matches[n].UserScore, matches[n].UserScorers.Count);
+            }
+            GameServer.Commands.LeagueMatchState state = GameServer.Commands.Match.State(player, matches[0].LeagueId);
+            Assert.Equal(2, state.win_cnt + state.lose_cnt + state.draw_cnt);
+        }
+
+        // Job 3: with fewer match points than the league's cost, GoToLockerRoom stops before TheGame is made or anything is sent and
+        // offers the owned heal item; using it restores the points on the server, and the match then starts and takes its cost.
+        [Fact]
+        public void NotEnoughMatchPointsOffersTheHealItemAndUsingItLetsTheMatchStart()
+        {
+            var run = new PlayerRun();
+            run.Start(FirstStart);
+            GameServer.Player player = PastTutorials(run);
+            player.User.match_point = 1;
+            player.AddItem(5002, 1);
+            var lines = new System.Collections.Generic.List<string>();
+            run.Server.Log = line => { lock (lines) lines.Add(line); };
+
+            int pointsAtTheDialog = -1;
+            bool sentAtTheDialog = true;
+            string output = run.StartInParts(new[]
+            {
+                ToLeague + "tap LeagueManager GoToLockerRoom\nwait 30\n",
+                "tap SystemDialog OnButtonClickYes\nwait 30\n",
+                "tap SystemDialog OnButtonClickOk\nwait 10\ntap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\n",
+            }, part =>
+            {
+                if (part == 1)
+                {
+                    pointsAtTheDialog = player.User.match_point;
+                    lock (lines) sentAtTheDialog = lines.Any(line => line.Contains("begin_league_match") || line.Contains("start_league_match"));
+                }
+            }, null, 240);
+            log.WriteLine(output);
+            string atTheDialog = output.Substring(0, output.IndexOf("scene: League", System.StringComparison.Ordinal));
+            Assert.Contains("C_LACKCOST_MESSAGE_CONFIRM_USE_MATCH2", output);
+            Assert.DoesNotContain("== scene Blank", atTheDialog);
+            Assert.False(sentAtTheDialog);
+            Assert.Equal(1, pointsAtTheDialog);
+            Assert.Contains("試合ドリンクを使いました。", output);
+            Assert.Contains("== scene Team", output);
+            Assert.Equal(player.User.max_match_point - 2, player.User.match_point);
+            Assert.Equal(0, player.Items.TryGetValue(5002, out int left) ? left : 0);
+            Assert.True(GameServer.Commands.Match.LeagueMatches(player).Single().Started);
+        }
+}
 }

@@ -398,6 +398,156 @@ namespace Game.Tests
 			Assert.Equal(3, entry.footballer_id);
 		}
 
+		// ---- night cup: schedule 1 held 2023-06-10 20:00-22:00, schedule 2 a week later (data/master/night_cup_schedules.csv) ----
+
+		static readonly DateTime NightCupOpen = new DateTime(2023, 6, 10, 20, 30, 0);
+		static readonly DateTime NightCupOver = new DateTime(2023, 6, 10, 22, 0, 0);
+
+		/// <summary>Runs the body at the server time given by the clock, then gives the server back its own clock.</summary>
+		void AtNight(Func<DateTime> clock, Action body)
+		{
+			Func<DateTime> own = server.Clock;
+			server.Clock = clock;
+			try
+			{
+				body();
+			}
+			finally
+			{
+				server.Clock = own;
+			}
+		}
+
+		/// <summary>Registers just these users for night cup 1 (the shared server's users of other tests leave the night cups).</summary>
+		void EnterNightCup(params GameServer.Player[] players)
+		{
+			foreach (GameServer.Player player in server.State.Players)
+			{
+				player.NightCup = new GameServer.NightCupRecord();
+			}
+			foreach (GameServer.Player player in players)
+			{
+				player.NightCup.Registered.Add(1);
+			}
+		}
+
+		[Fact]
+		public void NightCupCalculatedFlagsAreSetOnceTheNightCupIsOver()
+		{
+			DateTime now = NightCupOpen;
+			AtNight(() => now, () =>
+			{
+				var info = Send(new MessageGetNightCupInfo(Done));
+				Assert.Equal(1, info.InfoData.current_night_cup_schedule_id);
+				Assert.Equal(2, info.InfoData.next_night_cup_schedule_id);
+
+				var open = Send(new MessageGetNightCupCalculatedFlags(1, Done));
+				Assert.Contains("get_night_cup_calculated_flags?client_type=2&client_version=20034&night_cup_schedule_id=1", Request("get_night_cup_calculated_flags"));
+				Assert.True(open.IsSuccess);
+				Assert.False(open.Flags);
+
+				now = NightCupOver;
+				var over = Send(new MessageGetNightCupCalculatedFlags(1, Done));
+				Assert.True(over.Flags);
+				Assert.False(Send(new MessageGetNightCupCalculatedFlags(2, Done)).Flags);
+			});
+		}
+
+		[Fact]
+		public void NightCupMatchOpponentIsAnotherClubOfTheGroupAndRefusesWhenNotOpenOrNotJoined()
+		{
+			GameServer.Player first = NewUser("first");
+			GameServer.Player second = NewUser("second");
+			GameServer.OwnedFootballer owned = GiveFootballer(first, 1);
+			first.Team.user_footballer_id1 = owned.id;
+			EnterNightCup(me, first, second);
+			AtNight(() => NightCupOpen, () =>
+			{
+				var opponent = Send(new MessageGetNightCupMatchOpponent(1, Done));
+				Assert.Contains("get_night_cup_match_opponent?client_type=2&client_version=20034&night_cup_schedule_id=1", Request("get_night_cup_match_opponent"));
+				Assert.True(opponent.IsSuccess);
+				Assert.Equal("first", opponent.Opponent.user.club_name);
+				Assert.Equal(owned.id, opponent.Opponent.userFootballers[owned.id].id);
+				Assert.Equal(1, me.NightCup.Entries[1].group_no);
+				Assert.Equal(me.NightCup.Entries[1].group_no, second.NightCup.Entries[1].group_no);
+
+				// after a win the next club of the group, and the user's own standing
+				me.NightCup.Entries[1].win = 1;
+				me.NightCup.Entries[1].goal_diff = 2;
+				var next = Send(new MessageGetNightCupMatchOpponent(1, Done));
+				Assert.Equal("second", next.Opponent.user.club_name);
+				Assert.Equal(1, next.Rank);
+				Assert.Equal(1, next.WinCount);
+				Assert.Equal(0, next.LoseCount);
+				Assert.Equal(2, next.ScoreDiff);
+
+				var notOpen = Send(new MessageGetNightCupMatchOpponent(2, Done));
+				Assert.False(notOpen.IsSuccess);
+				Assert.True(notOpen.IsCupNotOpen);
+				Assert.Equal(StatusCode.CUP_NOT_OPEN, Status(notOpen));
+
+				NetworkManager.Instance.StartSession(NewUser("outsider").SessionId);
+				var notJoined = Send(new MessageGetNightCupMatchOpponent(1, Done));
+				Assert.True(notJoined.IsNotJoinedCup);
+				Assert.Equal(StatusCode.USER_NOT_JOINED_CUP, Status(notJoined));
+			});
+		}
+
+		[Fact]
+		public void NightCupRankUsersResultsAndResultViewedAnswerTheUsersGroup()
+		{
+			GameServer.Player rival = NewUser("rival");
+			EnterNightCup(me, rival);
+			AtNight(() => NightCupOpen, () => Send(new MessageGetNightCupInfo(Done)));
+			rival.NightCup.Entries[1].win = 2;
+			me.NightCup.Entries[1].draw = 1;
+			me.NightCup.Entries[1].lose = 1;
+
+			AtNight(() => NightCupOver, () =>
+			{
+				var rank = Send(new MessageGetNightCupRankUsers(1, Done));
+				Assert.Contains("get_night_cup_rank_users?client_type=2&client_version=20034&night_cup_schedule_id=1", Request("get_night_cup_rank_users"));
+				Assert.Equal(new[] { "rival", "me" }, rank.RankingList.Select(r => r.user.club_name).ToArray());
+				Assert.Equal(new[] { 1, 2 }, rank.RankingList.Select(r => r.phase_ranking).ToArray());
+				NightCupResultInfo mine = rank.RankingList[1].info;
+				Assert.Equal(me.Id, mine.user_id);
+				Assert.Equal(1, mine.win_point);
+				Assert.Equal(NightCupResultInfo.PASSED.LOSE, mine.passed);
+				Assert.Equal(NightCupResultInfo.PASSED.WIN, rank.RankingList[0].info.passed);
+				Assert.Empty(Send(new MessageGetNightCupRankUsers(2, Done)).RankingList);
+
+				var results = Send(new MessageGetUserNightCupResults(Done));
+				NightCupResultInfo result = Assert.Single(results.UserNightCupResultList);
+				Assert.Equal(1, result.cup_number);
+				Assert.Equal(2, result.ranking);
+				Assert.Equal(1, result.lose_cnt);
+				Assert.False(result.result_viewed);
+
+				var viewed = Send(new MessageSaveNightCupResultViewed(1, Done));
+				Assert.True(viewed.IsSuccess);
+				Assert.Contains("POST /api/v1/save_night_cup_result_viewed?", Request("save_night_cup_result_viewed"));
+				Assert.True(me.NightCup.Entries[1].result_viewed);
+				Assert.True(Assert.Single(Send(new MessageGetUserNightCupResults(Done)).UserNightCupResultList).result_viewed);
+
+				var notJoined = Send(new MessageSaveNightCupResultViewed(2, Done));
+				Assert.False(notJoined.IsSuccess);
+				Assert.Equal(StatusCode.USER_NOT_JOINED_CUP, Status(notJoined));
+			});
+		}
+
+		[Fact]
+		public void GetNightCupUserTeamAnswersTheTeamFootballersAndFormations()
+		{
+			GameServer.OwnedFootballer owned = GiveFootballer(me, 1);
+			me.Team.user_footballer_id1 = owned.id;
+			me.Formations.Add(1);
+			var team = Send(new MessageGetNightCupUserTeam(Done));
+			Assert.True(team.IsSuccess);
+			Assert.Equal(owned.id, team.TeamData.user_footballer_id1);
+			Assert.Equal(owned.id, team.OwnedFootballers[owned.id].id);
+			Assert.Equal(new List<int> { 1 }, team.Formations);
+		}
+
 		// ---- legend viewed, bonus points ----
 
 		[Fact]

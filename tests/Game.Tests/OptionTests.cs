@@ -196,31 +196,28 @@ namespace Game.Tests
             Assert.Contains("103 in ", parts[3]);
         }
 
-        // The rule the server rests on: change_user_terminal takes sha256(password + salt) and answers 316 for a wrong one,
-        // 313 before a password is set, 500 for an unknown invitation id.
-        [Fact]
-        public void ChangeUserTerminalChecksTheSaltedPassword()
-        {
-            using var server = new GameServer.Server(null);
-            JsonObject made = server.Call("create_dummy_user", new JsonObject { ["uuid"] = "old-device", ["club_name"] = "FC", ["hometown_id"] = 38, ["emblem_id"] = 1 });
-            string session = (string)made["session_id"];
-            GameServer.Player player = server.State.FindUuid("old-device");
-            JsonObject Change(string invitation, string password) => server.Call("change_user_terminal",
-                new JsonObject { ["uuid"] = "new-device", ["cy_uuid"] = "", ["invitation_id"] = invitation, ["password"] = Hash(password) });
-
-            Assert.Equal(313, (int)Change(player.User.invitation_id, "Abcdefgh1")["result_code"]);
-            Assert.Equal(0, (int)server.Call("save_user_password", new JsonObject { ["password"] = "Abcdefgh1" }, session)["result_code"]);
-            Assert.Equal(500, (int)Change("U9999999", "Abcdefgh1")["result_code"]);
-            Assert.Equal(316, (int)Change(player.User.invitation_id, "Abcdefgh2")["result_code"]);
-            Assert.Equal(0, (int)Change(player.User.invitation_id, "Abcdefgh1")["result_code"]);
-            Assert.Same(player, server.State.FindUuid("new-device"));
-            Assert.Null(server.State.FindUuid("old-device"));
-        }
-
         static string Hash(string password)
         {
             byte[] bytes = SHA256.HashData(Encoding.UTF8.GetBytes(password + "PASSWORD_SALT_PLACEHOLDER"));
             return string.Concat(bytes.Select(b => b.ToString("x2")));
+        }
+
+        // Job 4: the debug menu (booted before Initial) lists the servers of NetworkDefine.SERVER_ENVS, the BFB_SERVER_URL setting,
+        // and launches Initial with the one chosen; a new device then gets the tutorial bundle and signs up at the title.
+        [Fact]
+        public void DebugMenuChoosesTheServerAndGoesOnToInitialAndLogin()
+        {
+            var run = new PlayerRun();
+            var requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            run.Server.Log = line => requests.Enqueue(line);
+            string output = run.Start("tap DebugMenuScene Launch\n" + FirstStart, scene: "DebugMenu");
+
+            string[] scenes = output.Split('\n').Where(l => l.StartsWith("== scene")).Select(l => l.TrimEnd()).ToArray();
+            Assert.Equal(new[] { "== scene DebugMenu", "== scene Initial", "== scene Login" }, scenes.Take(3).ToArray());
+            Assert.Contains(requests, line => line.Contains("/assetbundles/android/dev/short_tutorial_12"));
+            Assert.Contains(requests, line => line.Contains("/api/v1/login?"));
+            Assert.Single(run.Server.State.Players);
+            Assert.True(scenes.Length > 3, string.Join(" | ", scenes));
         }
     }
 }

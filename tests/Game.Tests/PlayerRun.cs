@@ -32,11 +32,11 @@ namespace Game.Tests
             return dir;
         }
 
-        /// <summary>Starts the player on a device with the given typed lines; returns what it printed.</summary>
-        public string Start(string input, string device = null, int seconds = 120)
+        /// <summary>Starts the player on a device with the given typed lines (booting scene, when given, in place of Initial); returns what it printed.</summary>
+        public string Start(string input, string device = null, int seconds = 120, string scene = null)
         {
             string dll = Path.Combine(Root, "player", "bin", Configuration, "net10.0", "player.dll");
-            var info = new ProcessStartInfo("dotnet", "\"" + dll + "\" --quiet")
+            var info = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + (scene != null ? scene + " " : "") + "--quiet")
             {
                 WorkingDirectory = device ?? Device,
                 RedirectStandardInput = true,

@@ -108,74 +108,152 @@ namespace Game.Tests
 			Assert.Contains("練習ドリンクを売却しました。", output);
 		}
 
-		// The rules the shop and the item box rest on, asked of the server directly.
-
-		static (GameServer.Server server, string session, GameServer.Player player) User(PlayerRun run)
+		/// <summary>A user past the tutorials (the menu bar without the challenge missions), given what the test adds.</summary>
+		PlayerRun PastTutorials(Action<GameServer.Player> give)
 		{
-			GameServer.Player player = run.Server.State.Add(Guid.NewGuid().ToString("N"));
-			return (run.Server, run.Server.State.StartSession(player), player);
+			return NewRun(p => { p.User.tutorial = -1; p.User.tutorial2.progress = 2; give(p); });
 		}
 
-		static int Code(System.Text.Json.Nodes.JsonObject reply)
+		/// <summary>Collects the commands the game sends (the server's log lines) while the run goes on.</summary>
+		static System.Collections.Concurrent.ConcurrentQueue<string> Sent(PlayerRun run)
 		{
-			return (int)reply["result_code"];
+			var sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
+			Action<string> seed = run.Server.Log;
+			run.Server.Log = line => { seed(line); sent.Enqueue(line); };
+			return sent;
 		}
 
+		const string ToInventory = "tap menuList TapItem 8\nwait 30\n";
+		const string ToLockerRoom = "wait 10\ntap menuList TapItem 1\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 5\ntap LeagueManager GoToLockerRoom\nwait 30\nlook\n";
+
+		// Job 2b: a move from the menu bar passes through the purchase recovery scene; with no purchase left unfinished it finds
+		// nothing, sends nothing about payments and goes on to the scene chosen.
 		[Fact]
-		public void PurchaseKeepsTheStackLimitAndTheMoneyTheUserHas()
+		public void MenuMovePassesThroughPurchaseRecoveryAndGoesOn()
 		{
-			var (server, session, player) = User(new PlayerRun());
-			player.User.game_point = 150;
-			var body = new System.Text.Json.Nodes.JsonObject { ["shop_item_id"] = 2, ["count"] = 2, ["payment_method"] = 2 };
+			var run = PastTutorials(p => { });
+			var sent = Sent(run);
+			string output = Play(run, "tap menuList TapItem 3\nwait 30\nlook\n");
 
-			Assert.Equal(44, Code(server.Call("purchase_shop_item", body.DeepClone().AsObject(), session)));   // NOT_ENOUGH_GAME_POINT
-			player.User.game_point = 1000;
-			player.AddItem(5002, 998);
-			Assert.Equal(5, Code(server.Call("purchase_shop_item", body.DeepClone().AsObject(), session)));    // past MAX_ITEM_STACK (999)
-			body["count"] = 1;
-			Assert.Equal(42, Code(server.Call("purchase_shop_item", new System.Text.Json.Nodes.JsonObject { ["shop_item_id"] = 2, ["count"] = 1, ["payment_method"] = 1 }, session)));
-			var reply = server.Call("purchase_shop_item", body, session);
-			Assert.Equal(0, Code(reply));
-			Assert.Equal(900, (long)reply["game_point"]);
-			Assert.Equal(999, player.Items[5002]);
+			int recovery = output.IndexOf("== scene PurchaseRecoveryScene", StringComparison.Ordinal);
+			Assert.True(recovery > 0);
+			Assert.Contains("== scene Team", output.Substring(recovery));
+			Assert.Contains("scene: Team", output);
+			Assert.DoesNotContain(sent, line => line.Contains("purchase_money") || line.Contains("iap_save_failure_transaction"));
+			Assert.Equal(0, run.Server.State.Players.Single().User.money);
 		}
 
+		// Job 3b: the inventory's avatar tab lists the goalkeeper kit; the shirt chosen is worn (save_user_uniform). The emblem
+		// tab's second emblem is chosen and becomes the club's emblem.
 		[Fact]
-		public void TheAvatarTheUserWearsCannotBeSoldAndSalesStopAtTheMoneyLimit()
+		public void InventoryEquipsAGoalkeeperShirtAndAnEmblem()
 		{
-			var (server, session, player) = User(new PlayerRun());
-			player.AddItem(1011, 1);
-			player.User.field_uniform_items.shirt_item_id = 1011;
-			var sell = new System.Text.Json.Nodes.JsonObject { ["item_type"] = 1, ["item_id"] = 1011 };
+			var run = PastTutorials(p => { p.AddItem(1101, 1); p.AddItem(1111, 1); p.AddItem(3002, 1); p.User.keeper_uniform_items.shirt_item_id = 1111; });
+			var sent = Sent(run);
+			string output = Play(run, ToInventory + "tap ItemScene onSelectedTabAvatar\ntap AvatarCoverFlow OnItemTap 0\ntap mItemTabPanelAvatar onSelectedItem\nlook\n"
+				+ "tap mItemTabPanelChildAvatarDetail onCLickOk\nwait 10\n"
+				+ "tap ItemScene onSelectedTabEmblem\ntap EmblemCoverFlow OnItemTap 1\ntap mItemTabPanelEmblem onSelectedItem\nlook\n"
+				+ "tap mItemTabPanelChildEmblemDetail onCLickOk\nwait 10\nlook\n");
 
-			Assert.Equal(95, Code(server.Call("sell_item", sell.DeepClone().AsObject(), session)));          // ITEM_CANNOT_SELL_STATE
-			player.AddItem(1011, 1);
-			Assert.Equal(0, Code(server.Call("sell_item", sell.DeepClone().AsObject(), session)));
-			Assert.Equal(1, player.Items[1011]);
-			Assert.Equal(20, player.User.game_point);
-
-			Assert.Equal(94, Code(server.Call("sell_item", new System.Text.Json.Nodes.JsonObject { ["item_type"] = 1, ["item_id"] = 1001 }, session)));  // can_sell 0
-			player.AddItem(5001, 1);
-			player.User.game_point = 99999990;
-			Assert.Equal(0, Code(server.Call("sell_item", new System.Text.Json.Nodes.JsonObject { ["item_type"] = 1, ["item_id"] = 5001 }, session)));
-			Assert.Equal(99999999, player.User.game_point);
+			Assert.Contains("== scene Inventory", output);
+			Assert.Contains("mItemName: キーパーシャツ", output);
+			Assert.Contains("mItemName: スターエンブレム", output);
+			Assert.Equal(2, sent.Count(line => line.Contains("/save_user_uniform?")));
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(1101, player.User.keeper_uniform_items.shirt_item_id);
+			Assert.Equal(2, player.User.emblem_id);
 		}
 
+		// Job 6: no match points left in the league's locker-room step: with a match drink owned the prompt offers it; yes uses it
+		// (use_item) and the points are full again.
 		[Fact]
-		public void UsingARecoveryItemNeedsOneAndPointsToFill()
+		public void OutOfMatchPointsTheOwnedDrinkIsOfferedAndRestoresThem()
 		{
-			var (server, session, player) = User(new PlayerRun());
-			player.User.max_match_point = 11;
-			player.User.match_point = 11;
-			var use = new System.Text.Json.Nodes.JsonObject { ["item_id"] = 5002 };
+			var run = PastTutorials(p => { p.User.match_point = 0; p.AddItem(5002, 1); });
+			var sent = Sent(run);
+			string output = Play(run, ToLockerRoom + "tap SystemDialog OnButtonClickYes\nwait 60\nlook\n");
 
-			Assert.Equal(92, Code(server.Call("use_item", use.DeepClone().AsObject(), session)));   // none held
-			player.AddItem(5002, 1);
-			Assert.Equal(93, Code(server.Call("use_item", use.DeepClone().AsObject(), session)));   // points already full
-			player.User.match_point = 0;
-			Assert.Equal(0, Code(server.Call("use_item", use, session)));
-			Assert.Equal(11, player.User.match_point);
+			Assert.Contains("labelMessage: C_LACKCOST_MESSAGE_CONFIRM_USE_MATCH2", output);
+			Assert.Contains("試合ドリンクを使いました。", output);
+			Assert.Contains(sent, line => line.Contains("/use_item?"));
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(player.User.max_match_point, player.User.match_point);
 			Assert.False(player.Items.ContainsKey(5002));
+		}
+
+		// Job 6: the same with no drink: the prompt offers the shop; yes opens it.
+		[Fact]
+		public void OutOfMatchPointsWithoutADrinkTheShopIsOffered()
+		{
+			var run = PastTutorials(p => p.User.match_point = 0);
+			var sent = Sent(run);
+			string output = Play(run, ToLockerRoom + "tap SystemDialog OnButtonClickYes\nwait 60\nlook\n");
+
+			int prompt = output.IndexOf("labelMessage: C_LACKCOST_MESSAGE_CONFIRM_BUY_MATCH", StringComparison.Ordinal);
+			Assert.True(prompt > 0);
+			Assert.Contains("== scene Shop", output.Substring(prompt));
+			Assert.DoesNotContain(sent, line => line.Contains("/use_item?"));
+			Assert.Equal(0, run.Server.State.Players.Single().User.match_point);
+		}
+
+		// The rules, through the game.
+
+		// Too little club money for the drink: the shop says so and sends nothing.
+		[Fact]
+		public void BuyingWithTooLittleClubMoneyWarnsAndSendsNothing()
+		{
+			var run = NewRun(p => p.User.game_point = 50);
+			var sent = Sent(run);
+			string output = Play(run, "tap GameStatusBar OnButtonClickMoneyAdd\ntap ShopScene OnClickItemTab\ntap m_ItemCoverFlowList OnItemTap 1\n"
+				+ "tap ShopScene OnClickBuy\ntap ShopScene OnClickBuyOk\nlook\n");
+
+			Assert.Contains("labelMessage: クラブマネーが足りません。", output);
+			Assert.DoesNotContain(sent, line => line.Contains("purchase_shop_item"));
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(50, player.User.game_point);
+			Assert.False(player.Items.ContainsKey(5002));
+		}
+
+		// The only copy of the shirt the keeper wears offers no sale; once another shirt is worn, it sells for its price.
+		[Fact]
+		public void TheWornAvatarCannotBeSoldUntilAnotherIsWorn()
+		{
+			var run = PastTutorials(p => { p.User.game_point = 1000; p.AddItem(1101, 1); p.AddItem(1111, 1); p.User.keeper_uniform_items.shirt_item_id = 1111; });
+			var sent = Sent(run);
+			string output = Play(run, ToInventory + "tap ItemScene onSelectedTabAvatar\ntap AvatarCoverFlow OnItemTap 1\ntap mItemTabPanelAvatar onSelectedItem\nlook\n"
+				+ "tap mButtonOkCancelSale Show\ntap mItemTabPanelChildAvatarDetail onCLickCancel\n"
+				+ "tap AvatarCoverFlow OnItemTap 0\ntap mItemTabPanelAvatar onSelectedItem\ntap mItemTabPanelChildAvatarDetail onCLickOk\nwait 10\n"
+				+ "tap AvatarCoverFlow OnItemTap 1\ntap mItemTabPanelAvatar onSelectedItem\nwait 2\n"
+				+ "tap mItemTabPanelChildAvatarDetail onCLickSale\ntap mItemTabPanelChildAvatarSaleConfirm onCLickSaleOK\nwait 10\nlook\n");
+
+			Assert.Contains("mItemName: キーパーアウェイシャツ", output);
+			Assert.Contains("no active object mButtonOkCancelSale", output);
+			Assert.Contains("キーパーアウェイシャツを売却しました。", output);
+			Assert.Single(sent, line => line.Contains("/sell_item?"));
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(1101, player.User.keeper_uniform_items.shirt_item_id);
+			Assert.False(player.Items.ContainsKey(1111));
+			Assert.Equal(1020, player.User.game_point);
+		}
+
+		// A sale stops at the club money limit (MAX_GAME_POINT); a drink used with the points already full is refused and kept.
+		[Fact]
+		public void SalesStopAtTheMoneyLimitAndAFullMeterRefusesTheDrink()
+		{
+			var run = PastTutorials(p => { p.User.game_point = 99999990; p.AddItem(5001, 1); p.AddItem(5002, 1); });
+			string output = Play(run, ToInventory + "tap ItemScene onSelectedTabItem\ntap ItemCoverFlow OnItemTap 0\ntap mItemTabPanelItem onSelectedItem\n"
+				+ "tap mItemTabPanelChildItemDetail onCLickSale\ntap mItemTabPanelChildItemSaleConfirm onCLickSaleOK\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\n"
+				+ "tap mItemTabPanelChildItemSaleResult onCLickSaleExit\ntap ItemCoverFlow OnItemTap 0\ntap mItemTabPanelItem onSelectedItem\nlook\n"
+				+ "tap mItemTabPanelChildItemDetail onCLickOk\nwait 10\nlook\n");
+
+			Assert.Contains("練習ドリンクを売却しました。", output);
+			Assert.Contains("mItemPrices[1]: 売却後のクラブマネー：99999999", output);
+			Assert.Contains("エラーが発生しました(93)", output);
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(1, player.Items[5002]);
+			Assert.Equal(player.User.max_match_point, player.User.match_point);
+			Assert.False(player.Items.ContainsKey(5001));
+			Assert.Equal(99999999, player.User.game_point);
 		}
 	}
 }

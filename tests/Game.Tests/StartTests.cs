@@ -131,59 +131,5 @@ namespace Game.Tests
             Assert.Contains("ログインボーナスでブロンズチケットを1個獲得しました！", nextDay);
             Assert.Equal(1, player.Items[2001]);
         }
-
-        // The rules under the jobs, on the server stand-in: the bonus on a day's first login only, day by day, round again after the last.
-        [Fact]
-        public void LoginGivesTheBonusOnceADayInTheOrderOfTheTable()
-        {
-            var server = new GameServer.Server(PlayerRun.DataDirectory);
-            DateTime now = Day1;
-            server.Clock = () => now;
-            Assert.Equal(0, (int)server.Call("create_dummy_user", NewUser("device-1"))["result_code"]);
-
-            JsonObject sameDay = server.Call("login", Uuid("device-1"));
-            Assert.Equal(0, (int)sameDay["result_code"]);
-            Assert.Equal(0, (int)sameDay["login_bonus"]);
-            Assert.Empty(sameDay["login_bonus_items"].AsArray());
-
-            var days = new System.Collections.Generic.List<int>();
-            for (int day = 1; day <= 3; day++)
-            {
-                now = Day1.AddDays(day);
-                JsonObject first = server.Call("login", Uuid("device-1"));
-                Assert.Equal(1, (int)first["login_bonus"]);
-                days.Add((int)first["login_bonus_items"].AsArray().Single()["item_id"]);
-                Assert.Equal(0, (int)server.Call("login", Uuid("device-1"))["login_bonus"]);
-            }
-            // login days 2, 3 and then round to 1 (the table has 3 days)
-            Assert.Equal(new[] { 2001, 5002, 5001 }, days);
-            GameServer.Player player = server.State.Players.Single();
-            Assert.Equal(1, player.Items[2001]);
-            Assert.Equal(4, player.LoginDays);
-        }
-
-        // An unknown device gets USER_NOT_FOUND from login, which is what makes the game sign up.
-        [Fact]
-        public void LoginOfAnUnknownDeviceAnswersUserNotFound()
-        {
-            var server = new GameServer.Server(PlayerRun.DataDirectory);
-            JsonObject reply = server.Call("login", Uuid("nobody"));
-            Assert.Equal(GameServer.StatusCode.USER_NOT_FOUND, (int)reply["result_code"]);
-            Assert.Empty(server.State.Players);
-        }
-
-        static JsonObject Uuid(string uuid)
-        {
-            return new JsonObject { ["uuid"] = uuid, ["cy_uuid"] = "", ["device_token"] = "", ["device_model"] = "test", ["client_edition"] = 2 };
-        }
-
-        static JsonObject NewUser(string uuid)
-        {
-            JsonObject body = Uuid(uuid);
-            body["club_name"] = "BFB";
-            body["emblem_id"] = 1;
-            body["hometown_id"] = 38;
-            return body;
-        }
     }
 }

@@ -1,5 +1,5 @@
 // Game server stand-in: the gacha (get_gacha_play_histories, play_gacha, play_gacha_eleven, play_mixer_gacha, play_slot_gacha,
-// get_gacha_footballer_histories, get_mixer_target_footballers) from the tables gacha_groups, gachas, gacha_elevens,
+// get_gacha_footballer_histories, get_mixer_target_footballer) from the tables gacha_groups, gachas, gacha_elevens,
 // master_gacha_slots and pc_footballers, and what the server keeps of each user's draws (GachaRecord).
 using System;
 using System.Collections.Generic;
@@ -60,7 +60,8 @@ namespace GameServer.Commands
 		/// <summary>OwnedFootballerType.Pc.</summary>
 		const int PcFootballerType = 1;
 
-		const int HistoriesPerPage = 10;
+		/// <summary>GachaHistoryPanel counts a page that is not the last as 30 rows.</summary>
+		const int HistoriesPerPage = 30;
 
 		static readonly Random random = new Random();
 
@@ -149,7 +150,8 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessagePlayMixerGacha (body gacha_group_id, user_footballer_list [{type_id 1 own / 2 inbox, target_id}], gacha_award_id):
-		/// the group's price is the number of players given up; they leave the team or inbox and one player of the group is drawn.
+		/// the group's price is the number of players given up; they leave the team or inbox and one player of the group is drawn;
+		/// answers pc_footballer_id, gacha_result, user_team, user_footballer, user, the histories, gacha_award_group_id.
 		/// </summary>
 		[Command("play_mixer_gacha")]
 		static JsonObject PlayMixerGacha(Call call)
@@ -206,6 +208,7 @@ namespace GameServer.Commands
 			JsonObject reply = Histories(player);
 			reply["pc_footballer_id"] = pcId;
 			reply["gacha_result"] = result;
+			reply["user_team"] = Json.From(player.Team);
 			reply["user_footballer"] = Json.From(got);
 			reply["user"] = Json.From(player.User);
 			reply["gacha_award_group_id"] = 0;
@@ -216,7 +219,7 @@ namespace GameServer.Commands
 		/// MessageGetMixerTargetFootballer (&amp;gacha_group_id, &amp;type_id 1 own / 2 inbox, [&amp;limit, &amp;offset]): the players
 		/// that may be given up: footballers [{id, name, type, target_id, state, reason_id}], user, ungiftable_reason_id_list, total_count.
 		/// </summary>
-		[Command("get_mixer_target_footballers")]
+		[Command("get_mixer_target_footballer")]
 		static JsonObject GetMixerTargetFootballers(Call call)
 		{
 			Player player = call.Player;
@@ -239,7 +242,7 @@ namespace GameServer.Commands
 				{
 					["id"] = footballer.id,
 					["name"] = row != null ? pcs.Get(row, "name") : "",
-					["type"] = footballer.footballer_type,
+					["type"] = footballer.footballer_type == PcFootballerType ? "pc_footballer" : "barcode_footballer",
 					["target_id"] = footballer.footballer_id,
 					["state"] = inTeam ? 1 : 0,
 					["reason_id"] = inTeam ? 1 : 0,

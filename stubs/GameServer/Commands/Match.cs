@@ -94,6 +94,45 @@ namespace GameServer.Commands
 			return s_Matches.GetOrCreateValue(player);
 		}
 
+		/// <summary>
+		/// MessageGetLeagueMatchOpponents (&amp;cnt=, 0 or none for all): opponents [{user, user_team, user_footballers,
+		/// barcode_footballers}], the other signed-up users of the session user's league (none: the game meets an NPC instead).
+		/// </summary>
+		[Command("get_league_match_opponents")]
+		static JsonObject GetLeagueMatchOpponents(Call call)
+		{
+			int count = call.Int("cnt");
+			var opponents = new JsonArray();
+			foreach (Player other in call.State.Players.Where(p => p != call.Player && !p.IsDummy && !string.IsNullOrEmpty(p.User.club_name)
+				&& p.User.league_id == call.Player.User.league_id && p.Team != null))
+			{
+				if (count > 0 && opponents.Count >= count)
+				{
+					break;
+				}
+				var barcodes = new JsonArray();
+				foreach (OwnedFootballer owned in other.Footballers.Where(f => f.footballer_type == BarcodeFootballerType))
+				{
+					JsonObject barcode;
+					if (call.State.BarcodeFootballers.TryGetValue(owned.footballer_id, out barcode))
+					{
+						barcodes.Add(barcode.DeepClone());
+					}
+				}
+				opponents.Add(new JsonObject
+				{
+					["user"] = Json.From(other.User),
+					["user_team"] = Json.From(other.Team),
+					["user_footballers"] = Json.Array(other.Footballers),
+					["barcode_footballers"] = barcodes,
+				});
+			}
+			return new JsonObject { ["opponents"] = opponents };
+		}
+
+		/// <summary>OwnedFootballer.footballer_type of a barcode footballer.</summary>
+		const int BarcodeFootballerType = 2;
+
 		/// <summary>MessageBeginLeagueMatchTransaction: transaction_id, a new match of the user's league.</summary>
 		[Command("begin_league_match_transaction")]
 		static JsonObject BeginLeagueMatchTransaction(Call call)

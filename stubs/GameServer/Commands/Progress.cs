@@ -24,20 +24,11 @@ namespace GameServer.Commands
 			};
 		}
 
-		/// <summary>MessageGetNightCupInfo: no night cup held (schedule ids 0; the results are the user's entry, every field null when there is none), and user.</summary>
+		/// <summary>MessageGetNightCupInfo: the open and the next night cup, the user's entries, and user (Commands/NightCup.cs).</summary>
 		[Command("get_night_cup_info")]
 		static JsonObject GetNightCupInfo(Call call)
 		{
-			return new JsonObject
-			{
-				["current_night_cup_schedule_id"] = 0,
-				["current_night_cup_result"] = NoEntry(NightCupResultFields),
-				["previous_night_cup_result"] = NoEntry(NightCupResultFields),
-				["next_night_cup_schedule_id"] = 0,
-				["league_ranking_in_hometown"] = 0,
-				["league_ranking"] = 0,
-				["user"] = Json.From(call.Player.User),
-			};
+			return NightCup.Info(call);
 		}
 
 		/// <summary>MessageGetCupInfo: the open and the next cup, the user's entries and registration state bits, and user (Commands/Cup.cs).</summary>
@@ -48,7 +39,7 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>The fields of a night-cup entry (the game's ResNightCupResultInfo).</summary>
-		static readonly string[] NightCupResultFields =
+		internal static readonly string[] NightCupResultFields =
 		{
 			"night_cup_schedule_id", "user_id", "level", "group_no", "point", "ranking", "passed", "win", "lose", "draw", "result_viewed", "goal_diff",
 		};

@@ -2,6 +2,7 @@
 // Test and player hooks: Tap() delivers a finger tap (PRESS, then TAP) to the control as the toolkit would;
 // Drag(delta) delivers PRESS, DRAG and TAP (or RELEASE_OFF past UIManager's drag threshold). Both do nothing and
 // return false unless IsTappable: the control is enabled and not hidden, its script enabled and its GameObject active.
+// Drag(string "x,y") is the same drag for a typed line (`tap NAME Drag 0,-5`), whose argument reaches the method as a string.
 using UnityEngine;
 
 public abstract class ControlBase : SpriteRoot, IUIObject
@@ -53,6 +54,13 @@ public abstract class ControlBase : SpriteRoot, IUIObject
         Deliver(POINTER_INFO.INPUT_EVENT.DRAG, delta, isTap);
         Deliver(isTap ? POINTER_INFO.INPUT_EVENT.TAP : POINTER_INFO.INPUT_EVENT.RELEASE_OFF, delta, isTap);
         return true;
+    }
+
+    // A typed line's form of Drag: "x,y" (the player passes its argument as a string).
+    public bool Drag(string delta)
+    {
+        string[] xy = delta.Split(',');
+        return Drag(new Vector3(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture), 0f));
     }
 
     protected void Deliver(POINTER_INFO.INPUT_EVENT evt, Vector3 delta, bool isTap)

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,6 +7,112 @@ using UnityEngine;
 /// </summary>
 public class PlayerListScene : MonoBehaviour
 {
+	public UIScrollList playerList;							// 選手リスト(PlayerListGenerator 付き)
+	public PlayerInformationWindow infoWindowPrefab;		// 選手情報ウィンドウ
+
+	private PlayerInformationWindow infoWindow;
+	private GameObject infoAvatar;
+	private bool isBusy = false;
+
+	void Start()
+	{
+		SetupPlayerList();
+	}
+
+	/// <summary>
+	/// 所持選手を並べてリストを作る
+	/// </summary>
+	public void SetupPlayerList()
+	{
+		Dictionary<long, OwnedFootballerData> owned = GameStateManager.OwnedFootballerData.Value;
+		if (owned == null || playerList == null)
+		{
+			return;
+		}
+		List<OwnedFootballerData> footBallerList = SortPlayers(new List<OwnedFootballerData>(owned.Values));
+
+		PlayerListGenerator generator = playerList.GetComponent<PlayerListGenerator>();
+		if (generator != null)
+		{
+			generator.ClearALL();
+			generator.SetList(footBallerList.ToArray(), CallbackPlayerList);
+		}
+	}
+
+	/// <summary>
+	/// ポジション(FW, MF, DF, GK)ごとに、レアリティの高い順に並べる
+	/// </summary>
+	public static List<OwnedFootballerData> SortPlayers(List<OwnedFootballerData> _list)
+	{
+		List<OwnedFootballerData> ret = new List<OwnedFootballerData>();
+		FootballerPositionType[] order = { FootballerPositionType.FW, FootballerPositionType.MF, FootballerPositionType.DF, FootballerPositionType.GK };
+		for (int p = 0; p < order.Length; p++)
+		{
+			List<OwnedFootballerData> group = new List<OwnedFootballerData>();
+			for (int i = 0; i < _list.Count; i++)
+			{
+				if (_list[i].commonData.position_id == order[p])
+				{
+					group.Add(_list[i]);
+				}
+			}
+			BubSort(group);
+			ret.AddRange(group);
+		}
+		return ret;
+	}
+
+	private static void BubSort(List<OwnedFootballerData> _list)
+	{
+		int cnt = _list.Count;
+		for (int i = 0; i < cnt - 1; i++)
+		{
+			for (int j = cnt - 1; j > i; j--)
+			{
+				if (_list[j - 1].commonData.rarity_id < _list[j].commonData.rarity_id)
+				{
+					OwnedFootballerData temp = _list[j];
+					_list[j] = _list[j - 1];
+					_list[j - 1] = temp;
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// リスト項目のボタン(1:選手情報)
+	/// </summary>
+	private void CallbackPlayerList(int _index, OwnedFootballerData _data, int _result)
+	{
+		if (isBusy)
+		{
+			return;
+		}
+		if (_result == 1)
+		{
+			ShowPlayerInfo(_data);
+		}
+	}
+
+	/// <summary>
+	/// 選手情報ウィンドウ（能力の割り振りもここから）
+	/// </summary>
+	void ShowPlayerInfo(OwnedFootballerData data)
+	{
+		if (infoWindowPrefab == null) return;
+		isBusy = true;
+		infoWindow = Instantiate(infoWindowPrefab) as PlayerInformationWindow;
+		PlayerAvatar.AvatarController avatar = CreatePlayerData(data, this);
+		infoAvatar = (avatar != null) ? avatar.gameObject : null;
+		infoWindow.UpdateTheInformation(infoAvatar, false, delegate(int _result) {
+			if (infoAvatar != null) Destroy(infoAvatar);
+			infoAvatar = null;
+			infoWindow = null;
+			isBusy = false;
+			SetupPlayerList();
+		});
+	}
+
 	/// <summary>
 	/// 選手情報ウィンドウに出す選手モデルを生成する
 	/// </summary>

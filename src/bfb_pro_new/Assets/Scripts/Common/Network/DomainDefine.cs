@@ -3,7 +3,7 @@ public static class DomainDefine
 	/// <summary>
 	/// リビジョンファイル、アップデートファイル等
 	/// </summary>
-	public static readonly string HTTP_cf_bfb_gl_com = System.Environment.GetEnvironmentVariable("BFB_CDN_URL") ?? Network.NetworkDefine.URL_SERVER + "/";
+	public static readonly string HTTP_cf_bfb_gl_com = System.Environment.GetEnvironmentVariable("BFB_CDN_URL") ?? Network.NetworkDefine.SERVER_ENVS[0].urlServer.TrimEnd('/') + "/";
 	
 
 	/// <summary>
