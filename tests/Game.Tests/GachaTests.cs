@@ -95,6 +95,30 @@ namespace Game.Tests
 			Assert.Contains("labelMessage: チームに加入しました。", output);
 		}
 
+		// Payment rules: during a gacha sale (campaign_schedules CAMPAIGN_TYPE_GACHA_SALE for the group, 2022-03) the list shows
+		// price_campaign and the draw takes it; the server reckons the same price.
+		[Fact]
+		public void FriendGachaDuringACampaignShowsAndTakesTheCampaignPrice()
+		{
+			DateTime now = new DateTime(2022, 3, 10, 12, 0, 0);
+			var run = NewRun(p =>
+			{
+				p.User.greeting_point = 500;
+				p.Gacha.LastPlayed[1] = now;
+			});
+			run.Server.Clock = () => now;
+			string output = Play(run, "look\n" + Start(1) + ToResult);
+
+			GameServer.Player player = run.Server.State.Players.Single();
+			GameServer.GachaDraw draw = player.Gacha.Draws.Single();
+			Assert.Contains("labelPrice[0]: 100フレンドpt", output);
+			Assert.Contains("mCandPriceComment: 1回100フレンドpt", output);
+			Assert.Equal(1, draw.GachaGroupId);
+			Assert.Equal(100, draw.Price);
+			Assert.Equal(400, player.User.greeting_point);
+			Assert.Contains("mPlayerNames[1]: " + NameOf(run, draw.PcFootballerId), output);
+		}
+
 		// Job 2: the bronze gacha takes one bronze ticket; the player drawn joins the team.
 		[Fact]
 		public void TicketGachaTakesATicketAndThePlayerJoinsTheTeam()

@@ -650,5 +650,39 @@ namespace Game.Tests
 			Assert.Equal(100, again.Money);
 			Assert.Equal(100, me.User.money);
 		}
+
+		[Fact]
+		public void PurchaseStatusAndroidAnswersPurchasedOnlyForAPaidProduct()
+		{
+			IapManager.TestReset();
+			Assert.Null(Pay("bfbpoint_500"));
+			IapManager.TestApproveNextPayment("bfbpoint_1000");
+			string receipt = Pay("bfbpoint_1000");
+			Assert.NotNull(receipt);
+			string earlier;
+			bool hadEarlier = server.State.StoreReceipts.TryGetValue(receipt, out earlier);
+			// the store's own record of the paid purchase, which the server answers the status from
+			server.State.StoreReceipts[receipt] = "bfbpoint_1000";
+			try
+			{
+				var purchases = new List<GooglePurchase>
+				{
+					new GooglePurchase { productId = "jp.bfb.bfbpoint_500", developerPayload = "payload-500", purchaseState = GooglePurchase.GooglePurchaseState.CANCELED },
+					new GooglePurchase { productId = "jp.bfb.bfbpoint_1000", developerPayload = "payload-1000", purchaseState = GooglePurchase.GooglePurchaseState.PURCHASED },
+				};
+				var status = Send(new MessageGetPurchaseStatusAndroid(Done, purchases));
+				Assert.True(status.IsSuccess);
+				Assert.Contains("/api/v1/get_purchase_status_android?", Request("get_purchase_status_android"));
+				Assert.Equal(2, status.m_pPurchaseStatusList.Count);
+				var byProduct = status.m_pPurchaseStatusList.ToDictionary(s => s.m_strProductID, s => s.m_nStatus);
+				Assert.Equal((int)GooglePurchase.GooglePurchaseState.CANCELED, byProduct["bfbpoint_500"]);
+				Assert.Equal((int)GooglePurchase.GooglePurchaseState.PURCHASED, byProduct["bfbpoint_1000"]);
+			}
+			finally
+			{
+				// the other purchase tests expect the record as they left it
+				if (hadEarlier) server.State.StoreReceipts[receipt] = earlier; else server.State.StoreReceipts.Remove(receipt);
+			}
+		}
 	}
 }

@@ -349,27 +349,55 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// The group's price now, as GachaScene.consumePoint reckons it: the friend gacha is free once a day (the day turning at
-		/// 04:00); a gacha paid with BFB points or club money costs init_price the first time; tickets cost price items.
+		/// 04:00); a gacha paid with BFB points or club money costs init_price the first time; tickets cost price items. During a
+		/// gacha sale (sale) price_campaign stands in for price.
 		/// </summary>
-		public static int Price(Masters.Table groups, string[] group, GachaRecord record, DateTime now)
+		public static int Price(Masters.Table groups, string[] group, GachaRecord record, DateTime now, bool sale = false)
 		{
 			int groupId = groups.GetInt(group, "id");
 			int category = groups.GetInt(group, "category_id");
+			int price = groups.GetInt(group, sale ? "price_campaign" : "price");
 			DateTime last;
 			bool played = record.LastPlayed.TryGetValue(groupId, out last);
 			switch (category)
 			{
 				case FRIEND:
 					TimeSpan shift = new TimeSpan(4, 0, 0);
-					return !played || (now - shift).Date != (last - shift).Date ? 0 : groups.GetInt(group, "price");
+					return !played || (now - shift).Date != (last - shift).Date ? 0 : price;
 				case PREMIUM:
 				case ELEVEN:
 				case OLYMPIC:
 				case SILVER:
-					return played ? groups.GetInt(group, "price") : groups.GetInt(group, "init_price");
+					return played ? price : groups.GetInt(group, "init_price");
 				default:
-					return groups.GetInt(group, "price");
+					return price;
 			}
+		}
+
+		/// <summary>
+		/// Whether the group is on sale now, as CampaginSchedulesDataManager.IsCampaignGachaPrice reckons it: a campaign_schedules
+		/// row of game_constants CAMPAIGN_TYPE_GACHA_SALE whose target_id is the group, shown in the user's domain
+		/// (master_campaign_exhibitions), with start_at &lt;= now &lt; end_at.
+		/// </summary>
+		public static bool IsSale(Masters masters, int groupId, int domainId, DateTime now)
+		{
+			Masters.Table schedules = masters["campaign_schedules"];
+			Masters.Table constants = masters["game_constants"];
+			Masters.Table exhibitions = masters["master_campaign_exhibitions"];
+			string[] constant = constants?.Find("name", "CAMPAIGN_TYPE_GACHA_SALE");
+			if (schedules == null || constant == null) return false;
+			int type = constants.GetInt(constant, "value");
+			foreach (string[] row in schedules.Rows)
+			{
+				if (schedules.GetInt(row, "campaign_type") != type || schedules.GetInt(row, "target_id") != groupId) continue;
+				int exhibition = schedules.GetInt(row, "campaign_exhibition_group_id");
+				if (exhibitions == null || !exhibitions.Rows.Any(e => exhibitions.GetInt(e, "campaign_exhibition_group_id") == exhibition
+					&& exhibitions.GetInt(e, "domain_id") == domainId)) continue;
+				DateTime start = DateTime.Parse(schedules.Get(row, "start_at"), CultureInfo.InvariantCulture);
+				DateTime end = DateTime.Parse(schedules.Get(row, "end_at"), CultureInfo.InvariantCulture);
+				if (start <= now && now < end) return true;
+			}
+			return false;
 		}
 
 		/// <summary>Takes the price from the user (the game's cost must match it); returns the GachaItemPayment.</summary>
@@ -379,7 +407,7 @@ namespace GameServer.Commands
 			UserData user = player.User;
 			Masters.Table groups = call.Masters["gacha_groups"];
 			int category = groups.GetInt(group, "category_id");
-			int price = Price(groups, group, player.Gacha, call.Now);
+			int price = Price(groups, group, player.Gacha, call.Now, IsSale(call.Masters, groups.GetInt(group, "id"), user.domain_id, call.Now));
 			switch (category)
 			{
 				case FRIEND:

@@ -569,6 +569,39 @@ namespace GameServer.Commands
 			return Grant(call, call.Str("receipt"));
 		}
 
+		// The status numbers get_purchase_status_android answers. Nothing in the game reads PurchaseStatus.m_nStatus, so these are
+		// GooglePurchase.GooglePurchaseState's (stubs/Plugins/GoogleIAB): PURCHASED = 0 for a paid product, CANCELED = 1 for one that is not.
+		const int PurchaseStatePurchased = 0;
+		const int PurchaseStateNotPurchased = 1;
+
+		/// <summary>
+		/// MessageGetPurchaseStatusAndroid: body product -> developer payload, one entry per purchase (the product is the last
+		/// '.'-part of its id). Each product answers PURCHASED when the store's record of paid purchases (GameState.StoreReceipts)
+		/// holds a receipt for it, else not purchased; answers status_list [{product_id, status}] in the request's order.
+		/// </summary>
+		[Command("get_purchase_status_android")]
+		static JsonObject GetPurchaseStatusAndroid(Call call)
+		{
+			HashSet<string> paid = new HashSet<string>(call.State.StoreReceipts.Values.Where(product => product != null).Select(ProductPart), StringComparer.Ordinal);
+			JsonArray statusList = new JsonArray();
+			foreach (KeyValuePair<string, JsonNode> entry in call.Body)
+			{
+				statusList.Add(new JsonObject
+				{
+					["product_id"] = entry.Key,
+					["status"] = paid.Contains(ProductPart(entry.Key)) ? PurchaseStatePurchased : PurchaseStateNotPurchased,
+				});
+			}
+			return new JsonObject { ["status_list"] = statusList };
+		}
+
+		/// <summary>The last '.'-part of a product id, as MessageGetPurchaseStatusAndroid sends it.</summary>
+		static string ProductPart(string productId)
+		{
+			string[] parts = productId.Split('.');
+			return parts[parts.Length - 1];
+		}
+
 		static JsonObject Grant(Call call, string receipt)
 		{
 			Player player = call.Player;
