@@ -18,7 +18,7 @@ public class T2_MissionClear : MonoBehaviour {
 	private int action_cnt;
 	private float wait;
 	private float STEP1_WAIT = 0.3f;
-	private float STEP2_WAIT = 1.5f;
+	protected float STEP2_WAIT = 1.5f;
 	private float STEP1_SCALE = 3.0f;
 
 	public void Awake()
