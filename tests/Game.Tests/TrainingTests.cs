@@ -27,8 +27,6 @@ namespace Game.Tests
 					GameServer.Player player = run.Server.State.Players.Single();
 					player.User.tutorial = -1;
 					player.User.tutorial2.progress = 2;
-					// The long tutorial's training step trained the first menu, which became the club's menu.
-					player.User.tactical_training_id = 1;
 					give(player);
 				}
 			};
@@ -124,6 +122,40 @@ namespace Game.Tests
 			Assert.Contains("== scene Team", output.Substring(confirm));
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.Equal(player.User.max_training_point, player.User.training_point);
+		}
+
+		// Job 2, the end: the match against the menu's NPC club is played through (its cut scenes skipped); the result screen shows in
+		// Training and closing it returns to the menus. The win masters 4-4-2F and unlocks the next rank's menu (4-3-3F), which
+		// the list, dragged to it, now trains.
+		[Fact]
+		public void TrainingMatchWonMastersTheMenuAndUnlocksTheNext()
+		{
+			var run = NewRun(p => { });
+			run.Server.Log += line =>
+			{
+				if (line.Contains("/create_dummy_user?"))
+				{
+					Menu(run, 1).supporter_cnt = 100;
+				}
+			};
+			string output = run.Start(ToTop + "tap menuList TapItem 2\ntap TrainingScene OnButtonClickTeamStartGame\nwait 5\n"
+				+ "tap SystemDialog OnButtonClickOk\nwait 600\n"
+				+ "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+				+ "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\nlook\n"
+				+ "tap GameResultScreen HideIt\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 30\n"
+				+ "tap teamListMenu DragToItem 2\nwait 5\ntap TrainingScene OnButtonClickTeamStartTraining\nwait 300\nlook\n", null, 300);
+			log.WriteLine(output);
+
+			Assert.Contains("== scene Result_Win", output);
+			string back = output.Substring(output.LastIndexOf("== scene Training", StringComparison.Ordinal));
+			Assert.Contains("closeButton: C_LEAGUE_LABEL_RETURNTRAINING", back);
+			Assert.Contains("labelMessage: C_LEVELUP_MESSAGE_MASTERED_FORMATION", back);
+			Assert.Contains("teamLabelFormation: 4-3-3F", back.Substring(back.LastIndexOf("scene: Training", StringComparison.Ordinal)));
+			Assert.Equal(GameServer.Commands.Training.Master, Menu(run, 1).status);
+			Assert.Equal(GameServer.Commands.Training.Unlock, Menu(run, 3).status);
+			Assert.InRange(Menu(run, 3).supporter_cnt, 20, 30);
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(player.User.max_training_point - 3 - 4, player.User.training_point);
 		}
 	}
 }

@@ -128,6 +128,7 @@ namespace GameServer.Commands
 			user.invitation_id = "U" + user.id.ToString("D7", CultureInfo.InvariantCulture);
 			user.level = 1;
 			user.league_id = 1;
+			user.tactical_training_id = Shop.Constant(call, "INIT_TACTICAL_TRAINING_ID", 0);
 			user.max_training_point = user.max_match_point = user.max_legend_point = FallbackMaxPoint;
 			user.max_footballer_cnt = FallbackMaxFootballers;
 			Masters.Table levels = call.Masters["club_levels"];

@@ -4,7 +4,9 @@
 // A clone without a list-item script gets a UIListItemContainer. A removed item that is kept is deactivated.
 // Player and test hook: TapItem(index) taps the item at index (see UIListItem / UIListItemContainer Tap()): the item
 // becomes SelectedItem and LastClickedControl, the value-changed delegates run and methodToInvokeOnSelect is sent to
-// scriptWithMethodToInvoke. ScrollToItem calls the item-snapped delegates with the item it stops on.
+// scriptWithMethodToInvoke. DragToItem(index) is the user's drag that leaves the list at rest on the item at index.
+// ScrollToItem moves the list and, as the toolkit's auto scroll does, calls the item-snapped delegates with the item it stops on
+// when the scroll ends (after scrollTime, in a later frame's Update); a newer scroll replaces one still under way.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -35,6 +37,8 @@ public class UIScrollList : MonoBehaviour, IUIObject
     protected object m_data;
     protected bool m_isDraggable;
     protected bool m_controlIsEnabled = true;
+    protected IUIListObject snappingItem;
+    protected float snapTimeLeft;
 
     // The camera that draws the list; a property, so that making the list from a scene table does not add a camera.
     public Camera renderCamera { get; set; }
@@ -170,6 +174,19 @@ public class UIScrollList : MonoBehaviour, IUIObject
         for (int i = 0; i < index; i++) start += Extent(items[i]) + itemSpacing;
         float room = contentExtents - ViewLength;
         ScrollPosition = room > 0f ? start / room : 0f;
+        snappingItem = item;
+        snapTimeLeft = scrollTime;
+    }
+
+    public void DragToItem(int index) { ScrollToItem(index, 0f); }
+
+    protected virtual void Update()
+    {
+        if (snappingItem == null) return;
+        snapTimeLeft -= Time.deltaTime;
+        if (snapTimeLeft > 0f) return;
+        IUIListObject item = snappingItem;
+        snappingItem = null;
         if (itemSnappedDelegate != null) itemSnappedDelegate(item);
     }
 
