@@ -2,6 +2,8 @@
 //   tap NAME METHOD [ARG]   SendMessage(METHOD, ARG) on the active object named NAME (or holding a component of type NAME);
 //                           when no script there has METHOD but one draws a GUI (OnGUI), presses its control labelled "METHOD [ARG]"
 //   type NAME TEXT          sets the text of the text field NAME, as the keyboard would
+//   touch NAME              touches the screen where the active object NAME shows (through the camera of the highest depth that
+//                           draws its layer) and runs the frame that sees the touch
 //   wait N                  runs N frames
 //   look                    prints the loaded scene, the open dialogs and windows and the text of every active label
 //   pause / resume          the user leaves the app (home button) / comes back to it: OnApplicationFocus and OnApplicationPause
@@ -52,7 +54,8 @@ namespace Player
                     case "wait": EngineLoop.Run(w.Length > 1 && int.TryParse(w[1], out int n) ? n : 1); ReportUrls(); ReportDialogs(); continue;
                     case "tap": Tap(w); break;
                     case "type": TypeText(w); break;
-                    default: Console.WriteLine("? tap NAME METHOD [ARG] | type NAME TEXT | wait N | look | pause | resume | quit"); continue;
+                    case "touch": Touch(w); ReportUrls(); ReportDialogs(); continue;
+                    default: Console.WriteLine("? tap NAME METHOD [ARG] | type NAME TEXT | touch NAME | wait N | look | pause | resume | quit"); continue;
                 }
                 RunUntilWaiting();
             }
@@ -116,6 +119,17 @@ namespace Player
             }
             if (rest.Length > 1) go.SendMessage(rest[0], rest[1], SendMessageOptions.DontRequireReceiver);
             else go.SendMessage(rest[0], SendMessageOptions.DontRequireReceiver);
+        }
+
+        static void Touch(string[] w)
+        {
+            GameObject go = w.Length > 1 ? Find(w[1]) : null;
+            if (go == null) { Console.WriteLine("no active object " + (w.Length > 1 ? w[1] : "")); return; }
+            Camera camera = Camera.allCameras.Where(c => (c.cullingMask & (1 << go.layer)) != 0 && c.WorldToViewportPoint(go.transform.position).z > 0f)
+                .OrderByDescending(c => c.depth).FirstOrDefault();
+            if (camera == null) { Console.WriteLine("not on screen " + w[1]); return; }
+            Input.PressAt(camera.WorldToScreenPoint(go.transform.position));
+            EngineLoop.Step();
         }
 
         static bool HasMethod(MonoBehaviour s, string name)

@@ -1,4 +1,5 @@
-// Stand-ins for Unity's Input, Touch, TouchScreenKeyboard, SystemInfo, LayerMask and Handheld: no device, nothing pressed or touched.
+// Stand-ins for Unity's Input, Touch, TouchScreenKeyboard, SystemInfo, LayerMask and Handheld: no device, nothing pressed or touched
+// but the user's touch that the player gives (PressAt): button 0 down at that screen point in the next frame, as Unity reports a touch.
 using System;
 using System.Collections.Generic;
 
@@ -32,7 +33,9 @@ namespace UnityEngine
         public static string inputString { get { return ""; } }
         public static string compositionString { get { return ""; } }
         public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == s_PressedFrame; }
+        static int s_PressedFrame = -1;
+        public static void PressAt(Vector3 screenPoint) { mousePosition = screenPoint; s_PressedFrame = Time.frameCount + 1; }
         public static bool GetMouseButtonUp(int button) { return false; }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKey(string name) { return false; }

@@ -157,5 +157,25 @@ namespace Game.Tests
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.Equal(player.User.max_training_point - 3 - 4, player.User.training_point);
 		}
+
+		// Job 3, the scoring: a ball touched as it comes in, far from the target, is a Miss (nothing); touched as it crosses the
+		// target (the touch on the target marker), an Excellent (SELF_TRANING_EXCELLENT_POINT 3); when the time is up the experience is
+		// the score times the menu's exp_per_save (1) and SELF_TRANING_COEFFICIENT_POINT (10), shown on the list and given on the server.
+		[Fact]
+		public void MinigameTouchesAreScoredAndTheExperienceIsWhatTheyScored()
+		{
+			var run = NewRun(p => { });
+			string touches = string.Concat(Enumerable.Repeat("touch m_objTarget\nwait 29\n", 15));
+			string output = Play(run, "tap menuList TapItem 2\ntap TrainingScene OnButtonClickCommonSelfTraining\ntap MemberListItem OnClickButton\n"
+				+ "wait 65\ntouch m_objBallPrefub(Clone)\nwait 60\n" + touches + "wait 400\nlook\n");
+
+			Assert.Contains("== scene SelfTraining", output.Substring(output.IndexOf("== scene Minigame", StringComparison.Ordinal)));
+			string shown = System.Text.RegularExpressions.Regex.Match(output, @"resultLabel: アラタ EXP\+(\d+)").Groups[1].Value;
+			int experience = int.Parse(shown);
+			Assert.True(experience > 0);
+			Assert.Equal(0, experience % 30);
+			GameServer.OwnedFootballer arata = run.Server.State.Players.Single().Footballers.Single(f => f.footballer_id == 11);
+			Assert.Equal(experience, arata.experience);
+		}
 	}
 }

@@ -567,11 +567,6 @@ namespace Network
 			return JsonUtility.GetData( data, key, out ret );
 		}
 
-		public static bool GetData<T>( IDictionary data, object key, out T ret )
-		{
-			return JsonUtility.GetData<T>( data, key, out ret );
-		}
-
 		public static void DumpLog( System.Collections.ICollection data)
 		{
 			JsonUtility.DumpLog( data, String.Empty );

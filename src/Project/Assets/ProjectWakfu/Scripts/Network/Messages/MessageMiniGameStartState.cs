@@ -98,15 +98,15 @@ public class MessageMiniGameStartState : Message
             {
                 return false;
             }
-            if (!GetData<int>(data, "training_point", out value1))
+            if (!GetData(data, "training_point", out value1))
             {
                 return false;
             }
-            if (!GetData<int>(data, "max_training_point", out value2))
+            if (!GetData(data, "max_training_point", out value2))
             {
                 return false;
             }
-            if (!GetData<int>(data, "seconds_to_recover_training_point", out value3))
+            if (!GetData(data, "seconds_to_recover_training_point", out value3))
             {
                 return false;
             }
