@@ -31,54 +31,65 @@ namespace Game.Tests
             return (player.User.tutorial >> 16) & 0x3fff;
         }
 
-        // A new club's first start: Top shows the purpose screen (saved as PURPOSE); its tap takes the user to the tutorial
-        // match's locker room with the tutorial's dialog; pressing start saves MATCH_START. Starting again goes on from the
-        // saved step: back to the locker room, with the same dialog.
-        [Fact]
-        public void ShortTutorialGoesFromThePurposeScreenToTheMatchAndOnFromTheSavedStep()
+        // The tutorial match's second half: start, skip the chances and the result scene.
+        const string Match = "wait 300\ntap maskHit Tap\nwait 100\ntap SystemDialog OnButtonClickOk\ntap GameStartButton StartTheGame\nwait 100\n" +
+            "tap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n";
+        // From the tutorial's "press the gacha" dialog: the menu's gacha, the premium gacha.
+        const string ToGacha = "tap SystemDialog OnButtonClickOk\nwait 60\ntap menuList TapItem 6\nwait 100\ntap SystemDialog OnButtonClickOk\n" +
+            "tap GachaScene onClick_Category 3\nwait 10\n";
+        // One tutorial draw: the dialog's OK, Start, the player-get show skipped, the result panel.
+        const string Draw = "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_GachaStart\nwait 60\ntap PlayerGetScene SkipAction\nwait 10\n" +
+            "tap PlayerGetScene OnClickScreenButton\nwait 60\n";
+        const string CreateClub = "tap areaChoice OnButtonClick\ntap CreateClubAreaListGenerator TapItem 2\ntap CreateClubScene OnChoicePanelNameArea\n" +
+            "tap townChoice OnButtonClick\ntap CreateClubTownListGenerator TapItem 1\ntap CreateClubScene OnChoicePanelNameTown\n" +
+            "type nameInputField 青空FC\ntap CreateClubScene OnFieldInputPanelName\ntap CreateClubScene OnButtonClickPanelNameDecide\n";
+
+        static void InOrder(string output, params string[] parts)
         {
-            var run = new PlayerRun();
-            string output = Start(run, FirstStart + "wait 300\nlook\ntap maskHit Tap\nwait 100\nlook\n", "purpose");
-            GameServer.Player player = run.Server.State.Players.Single();
-
-            Assert.Contains("== scene Top", output);
-            int top = output.IndexOf("== scene Top");
-            int blank = output.IndexOf("== scene Blank");
-            int team = output.IndexOf("== scene Team");
-            Assert.True(top < blank && blank < team, output);
-            Assert.Contains("labelMessage: 試合の後半が始まります。「後半開始」ボタンを押して試合を始めましょう！", output.Substring(team));
-            Assert.Equal(1, ShortStep(player));   // PURPOSE: the screen was shown, the match not yet begun
-
-            // the user stops the program here and starts it again: the purpose screen once more (the step saved), then the match
-            string again = Start(run, NextStart + "wait 300\ntap maskHit Tap\nwait 100\ntap SystemDialog OnButtonClickOk\n" +
-                "tap GameStartButton StartTheGame\nwait 1\n", "purpose-again");
-            Assert.Contains("== scene Team", again);
-            Assert.True(ShortStep(player) >= 3, "saved step " + ShortStep(player));   // MATCH_START or later
-
-            // stopped during the match: the next start goes back to the tutorial match's locker room
-            string third = Start(run, NextStart + "look\n", "match-again");
-            int team3 = third.IndexOf("== scene Team");
-            Assert.True(team3 > 0, third);
-            Assert.Contains("labelMessage: 試合の後半が始まります。", third.Substring(team3));
+            int at = 0;
+            foreach (string part in parts)
+            {
+                int next = output.IndexOf(part, at);
+                Assert.True(next >= 0, "missing in order: " + part + "\n" + output);
+                at = next + part.Length;
+            }
         }
 
-        // After the match (saved at TOP_PUSH_ICON_GACHAPON) Top asks for the gacha; after club creation (ClubTests) the
-        // summary's OK completes the short tutorial and saves it (the sign bit of tutorial).
+        // Job 1: a new club's short tutorial. First start: the purpose screen, the tutorial match (its second half) and its
+        // result on the league screen, the tutorial's gacha (the DF draw, group 300); the user stops there. The next start goes on
+        // from the saved step: the gacha again for the MF (301) and FW (302) draws, club creation (the terms of use having changed
+        // meanwhile), the summary; its OK completes the tutorial and shows the terms of use, whose Next saves the agreement and brings Top.
         [Fact]
-        public void ShortTutorialAsksForTheGachaAfterTheMatchAndEndsWithTheSummary()
+        public void ShortTutorialRunsInOrderAndGoesOnFromTheSavedStep()
         {
             var run = new PlayerRun();
-            Start(run, FirstStart, "first");
+            string first = Start(run, FirstStart + Match + "look\ntap SystemDialog OnButtonClickOk\nwait 60\n" + ToGacha + Draw, "first");
             GameServer.Player player = run.Server.State.Players.Single();
-            player.User.tutorial = 5 << 16;   // TOP_PUSH_ICON_GACHAPON
 
-            string output = Start(run, NextStart + "look\n", "gacha");
-            Assert.Contains("labelMessage: メニューの「ガチャ」を押して選手を獲得しましょう！", output);
+            InOrder(first, "== scene Top", "== scene Blank", "== scene Team", "labelMessage: 試合の後半が始まります。", "== scene Result_",
+                "== scene League", "labelMessage: 試合終了です！次は選手を獲得しましょう。", "closeButton: C_LEAGUE_LABEL_NEXTGAME",
+                "labelMessage: メニューの「ガチャ」を押して選手を獲得しましょう！", "== scene Gachapon", "labelMessage: 「プレミアムガチャ」を選びましょう！",
+                "labelMessage: ガチャを回してDFの選手を獲得しましょう！", "labelMessage: 次はMFの選手を獲得しましょう！");
+            Assert.Equal(101, ShortStep(player));   // GACHAPON_EFFECT_DF: the DF draw saved
+            Assert.Equal(new[] { 300 }, player.Gacha.LastPlayed.Keys);
 
-            player.User.tutorial = 140 << 16;   // SUMMARY
-            string summary = Start(run, NextStart + "look\ntap SystemDialog OnButtonClickOk\nwait 100\nlook\n", "summary");
-            Assert.Contains("labelMessage: クラブ発足おめでとうございます！", summary);
+            string[] parts =
+            {
+                NextStart + ToGacha + Draw + Draw + "tap SystemDialog OnButtonClickOk\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 100\n",
+                CreateClub + "tap SystemDialog OnButtonClickOk\nwait 100\ntap Login_UserPolicyWindow OnButtonClickNext\nwait 100\n",
+            };
+            string next = run.StartInParts(parts, i => { if (i == 1) player.User.use_agreement = 0; }, null, 240);
+            File.WriteAllText(Path.Combine(Path.GetTempPath(), "tutorial-next.txt"), next);
+            log.WriteLine(next);
+
+            InOrder(next, "labelMessage: メニューの「ガチャ」を押して選手を獲得しましょう！", "labelMessage: 「プレミアムガチャ」を選びましょう！",
+                "labelMessage: 次はMFの選手を獲得しましょう！", "labelMessage: 最後にFWの選手を獲得しましょう！", "labelMessage: DF・MF・FWの選手がそろいました！",
+                "labelMessage: いよいよあなたのクラブを発足しましょう！", "== scene CreateClub", "labelMessage: クラブ発足おめでとうございます！",
+                "== window Login_UserPolicyWindow", "== scene Top");
+            Assert.Equal(new[] { 300, 301, 302 }, player.Gacha.LastPlayed.Keys);
+            Assert.Equal("青空FC", player.User.club_name);
             Assert.True(player.User.tutorial < 0, "tutorial " + player.User.tutorial);
+            Assert.Equal(1, player.User.use_agreement);
         }
     }
 }

@@ -459,12 +459,12 @@ public class CutScene : MonoBehaviour
 		yield return true;
 	}
 
-	// 試合終了 → 試合を始めたシーンへ
+	// 試合終了 → 試合を始めたシーンへ(リーグ戦はチュートリアルの試合もリーグ戦画面へ)
 	private IEnumerator EndTheGame()
 	{
 		gameMaster.replay = false;
 		Destroy(gameMaster.gameObject);
-		GameStateManager.LoadLevelAndEffect(GameStateManager.Scene.GetLabel());
+		GameStateManager.LoadLevelAndEffect(gameMaster.matchType == TheGame.MatchType.OfficialLeague ? "League" : GameStateManager.Scene.GetLabel());
 		yield return true;
 	}
 
