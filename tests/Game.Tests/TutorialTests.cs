@@ -91,5 +91,53 @@ namespace Game.Tests
             Assert.True(player.User.tutorial < 0, "tutorial " + player.User.tutorial);
             Assert.Equal(1, player.User.use_agreement);
         }
+
+        // Job 2: the challenge tutorial after the short one. Top opens it: the start screen; a tap saves progress 1; the team being
+        // full, the first mission is cleared (team established), its dialog, the clear animation, a tap, its award dialog; the
+        // award's save keeps effect_status. The next start shows no start screen again (the step saved).
+        [Fact]
+        public void ChallengeTutorialStepsInOrderEachSaved()
+        {
+            var run = new PlayerRun();
+            Start(run, FirstStart, "t2-first");
+            GameServer.Player player = run.Server.State.Players.Single();
+            player.User.tutorial = -1;
+
+            string output = Start(run, NextStart + "wait 60\nlook\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\n" +
+                "tap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\ntap SystemDialog OnButtonClickOk\nwait 60\nlook\n", "t2");
+            InOrder(output, "== scene Top", "labelMessage: クラブを結成しました！", "labelMessage: ミッションクリア！ブロンズチケット x1を獲得しました。");
+            Assert.Equal(1, player.User.tutorial2.progress);
+            Assert.Equal(1, player.User.tutorial2.status);
+            Assert.Equal(1, player.User.tutorial2.effect_status);
+            Assert.Equal(1, player.Items[2001]);   // the first mission's award: a bronze ticket
+
+            string again = Start(run, NextStart + "wait 60\nlook\n", "t2-again");
+            Assert.DoesNotContain("labelMessage: クラブを結成しました！", again);
+            Assert.Equal(1, player.Items[2001]);
+        }
+
+        // Job 3: challenge missions. The menu's challenge item opens the panels; a panel shows its mission and award; its
+        // challenge button jumps to the scene the mission needs (the Team screen); another formation saved there clears the
+        // mission: the clear animation, then (a tap) its award dialog; the server gives the award and keeps the clear.
+        [Fact]
+        public void ChallengeMissionShowsItsAwardJumpsAndClears()
+        {
+            var run = new PlayerRun();
+            Start(run, FirstStart, "t2m-first");
+            GameServer.Player player = run.Server.State.Players.Single();
+            player.User.tutorial = -1;
+            player.User.tutorial2.progress = 1;
+            player.User.tutorial2.status = player.User.tutorial2.effect_status = 1;
+            player.Formations.Add(3);
+
+            string output = Start(run, NextStart + "tap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel5\nlook\n" +
+                "tap Tutorial2Scene OnClickChallengeButton\nwait 60\nlook\ntap formationScrollList TapItem 2\ntap ScoutButton ScoutOpponent\n" +
+                "tap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\ntap SystemDialog OnButtonClickOk\nwait 60\n", "t2m");
+            InOrder(output, "labelMissionName: チームを編成しよう", "labelAwardName1: 試合ドリンク x1", "== scene Team",
+                "labelMessage: チームを保存しました。", "labelMessage: ミッションクリア！試合ドリンク x1を獲得しました。");
+            Assert.Equal(1 | 16, player.User.tutorial2.status);
+            Assert.Equal(1 | 16, player.User.tutorial2.effect_status);
+            Assert.Equal(1, player.Items[5002]);
+        }
     }
 }

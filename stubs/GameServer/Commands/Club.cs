@@ -91,6 +91,7 @@ namespace GameServer.Commands
 			team.user_footballer_id_bench3 = places[13];
 			team.user_footballer_id_bench4 = places[14];
 			team.user_footballer_id_bench5 = places[15];
+			Challenge.Clear(call, player, Challenge.ChangeMember);
 			return new JsonObject { ["user"] = Json.From(player.User) };
 		}
 

@@ -535,6 +535,7 @@ public class Tutorial2Scene : MonoBehaviour
 					// 次のステップへ
 					fadeStep = FADE_STEP.END ;
 					action_cnt = 0 ;
+					return ;
 				}
 				else {
 					float	objectMaskHeight = ( SCREEN_H * ( wait / FADE_START_WAIT ) ) ;
@@ -587,6 +588,7 @@ public class Tutorial2Scene : MonoBehaviour
 					this.panelButtons.gameObject.SetActiveRecursively( true ) ;
 					this.actionStep = ( isStart ? STEP.STEP1 : STEP.STEP2 ) ;
 					action_cnt = 0 ;
+					return ;
 				}
 				else {
 					Color	maskColor = this.objectMask.renderer.material.color ;
@@ -835,6 +837,7 @@ public class Tutorial2Scene : MonoBehaviour
 					this.objectMask.SetActiveRecursively( false ) ;
 					this.actionStep = STEP.STEP1 ;
 					action_cnt = 0 ;
+					return ;
 				}
 				else {
 					Color	maskColor = this.objectMask.renderer.material.color ;
@@ -857,6 +860,7 @@ public class Tutorial2Scene : MonoBehaviour
 					// ステップ終了
 					this.actionStep = STEP.STEP2 ;
 					action_cnt = 0 ;
+					return ;
 				}
 				else {
 					float	cut = ( STEP1_WAIT - wait * 0.8F ) / STEP1_WAIT ;
@@ -910,6 +914,7 @@ public class Tutorial2Scene : MonoBehaviour
 					if( objectPanelBreak == null ){
 						this.actionStep = STEP.STEP3 ;
 						action_cnt = 0 ;
+						return ;
 					}
 				}
 				else {
@@ -1198,6 +1203,7 @@ public class Tutorial2Scene : MonoBehaviour
 					this.objectMask.SetActiveRecursively( false ) ;
 					this.actionStep = STEP.STEP1 ;
 					action_cnt = 0 ;
+					return ;
 				}
 				else {
 					Color	maskColor = this.objectMask.renderer.material.color ;

@@ -1,0 +1,64 @@
+// Game server stand-in: the challenge missions (Tutorial2Scene, tutorial2.status): save_team_established clears the first
+// mission once the team is full, save_user_team (Club.cs) the team change; while the challenge is on (tutorial2.progress 1) a
+// mission is cleared once, its status bit set and its challenge_event_awards items given.
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer.Commands
+{
+	static class Challenge
+	{
+		/// <summary>Tutorial2State.MISSION.M1_SETUP_TEAM.</summary>
+		const int SetupTeam = 1;
+
+		/// <summary>Tutorial2State.MISSION.M5_CHANGE_MEMBER: the team changed and saved on the Team screen.</summary>
+		public const int ChangeMember = 5;
+
+		/// <summary>Tutorial2State.PROGRESS.START: the challenge is on.</summary>
+		const int ChallengeOn = 1;
+
+		/// <summary>Missions per challenge: the first (rookie) holds missions 1-9, the second (young) 10-18.</summary>
+		const int MissionsPerChallenge = 9;
+
+		/// <summary>MessageSaveTeamEstablished: with a keeper and ten field players the first mission is cleared; answers user.</summary>
+		[Command("save_team_established")]
+		static JsonObject SaveTeamEstablished(Call call)
+		{
+			Player player = call.Player;
+			TeamData team = player.Team;
+			long?[] places = { team.user_footballer_id1, team.user_footballer_id2, team.user_footballer_id3, team.user_footballer_id4,
+				team.user_footballer_id5, team.user_footballer_id6, team.user_footballer_id7, team.user_footballer_id8,
+				team.user_footballer_id9, team.user_footballer_id10, team.user_footballer_id_keeper };
+			if (places.All(id => id.HasValue && id.Value != 0))
+			{
+				Clear(call, player, SetupTeam);
+			}
+			return new JsonObject { ["user"] = Json.From(player.User) };
+		}
+
+		/// <summary>
+		/// While the challenge is on, clears mission (1-18) once: sets its bit of tutorial2.status and gives the items of its challenge_event_awards rows
+		/// (challenge_type 1 or 2, status the mission's bit within its challenge).
+		/// </summary>
+		public static void Clear(Call call, Player player, int mission)
+		{
+			int bit = 1 << (mission - 1);
+			if (player.User.tutorial2.progress != ChallengeOn || (player.User.tutorial2.status & bit) != 0)
+			{
+				return;
+			}
+			player.User.tutorial2.status |= bit;
+			int type = (mission - 1) / MissionsPerChallenge + 1;
+			int status = 1 << ((mission - 1) % MissionsPerChallenge);
+			Masters.Table awards = call.Masters["challenge_event_awards"];
+			if (awards == null)
+			{
+				return;
+			}
+			foreach (string[] row in awards.Rows.Where(r => awards.GetInt(r, "challenge_type") == type && awards.GetInt(r, "status") == status))
+			{
+				player.AddItem(awards.GetInt(row, "item_id"), awards.GetInt(row, "cnt"));
+			}
+		}
+	}
+}
