@@ -139,5 +139,82 @@ namespace Game.Tests
             Assert.Equal(1 | 16, player.User.tutorial2.effect_status);
             Assert.Equal(1, player.Items[5002]);
         }
+
+        // Job 4: guidance. The first visit to the gacha shows its guidance dialog; its OK saves the help flag (HelpFlag.Gachapon);
+        // the next visit, and the next start, show it no more.
+        [Fact]
+        public void GuidanceShowsOnTheFirstVisitOnly()
+        {
+            var run = new PlayerRun();
+            Start(run, FirstStart, "guidance-first");
+            GameServer.Player player = run.Server.State.Players.Single();
+            player.User.tutorial = -1;
+            player.User.tutorial2.progress = 2;
+
+            const string ToGacha = "tap menuList TapItem 6\nwait 60\nlook\n";
+            const string Guidance = "labelMessage: ガチャでは新しい選手を獲得できます。";
+            string output = Start(run, NextStart + ToGacha + "tap SystemDialog OnButtonClickOk\nwait 10\ntap menuList TapItem 0\nwait 60\n" + ToGacha, "guidance");
+            string[] visits = output.Split("== scene Gachapon");
+            Assert.Equal(3, visits.Length);
+            Assert.Contains(Guidance, visits[1]);
+            Assert.DoesNotContain(Guidance, visits[2]);
+            Assert.Equal(1 << 4, player.User.help);
+
+            string again = Start(run, NextStart + ToGacha, "guidance-again");
+            Assert.Contains("== scene Gachapon", again);
+            Assert.DoesNotContain(Guidance, again);
+        }
+
+        // Rule: the tutorial state bits. The long tutorial's state is the low 16 bits of UserData.tutorial, the short one's bits
+        // 16-29, each set without touching the other; the gacha step a state names and the draws left, as the short tutorial
+        // reads them; the sign bit completes both.
+        [Fact]
+        public void TutorialStateBits()
+        {
+            var user = new UserData();
+            user.SetTutorial(TutorialState.TRAINING_FINISH);
+            user.SetShortTutorial(ShortTutorialState.GACHAPON_PLAY_RESULT_MF);
+            user.SetTutorial(TutorialState.CREATECLUB);
+            Assert.Equal(TutorialState.CREATECLUB, user.GetTutorial());
+            Assert.Equal(ShortTutorialState.GACHAPON_PLAY_RESULT_MF, user.GetShortTutorial());
+
+            GameStateManager.UserData.UpdateData(user);
+            Assert.Equal(ShortTutorialManager.GachaType.MF, ShortTutorialManager.GetGachaTypeForProgressStatus());
+            Assert.Equal(1, ShortTutorialManager.GetGachaRestCountForProgressStatus());
+            user.SetShortTutorial(ShortTutorialState.GACHAPON_PUSH_BUTTON_PLAY_DF);
+            Assert.Equal(ShortTutorialManager.GachaType.DF, ShortTutorialManager.GetGachaTypeForProgressStatus());
+            Assert.Equal(3, ShortTutorialManager.GetGachaRestCountForProgressStatus());
+            user.SetShortTutorial(ShortTutorialState.CREATECLUB);
+            Assert.Equal(ShortTutorialManager.GachaType.NONE, ShortTutorialManager.GetGachaTypeForProgressStatus());
+
+            Assert.False(user.IsCompletedTutorial());
+            user.SetShortTutorialCompletion();
+            Assert.True(user.IsCompletedTutorial());
+            Assert.True((int)user.GetShortTutorial() < 0);
+        }
+
+        // Rule: the mission clear bits. A mission's bit that the server's answer newly sets is a clear to show, read once; a bit
+        // already set before is none. The rookie challenge is over once all nine bits are both cleared and shown.
+        [Fact]
+        public void MissionClearBits()
+        {
+            var t2 = new Tutorial2State { progress = 1, status = 1, effect_status = 1 };
+            t2.CopyFrom(new Tutorial2State { progress = 1, status = 1 | 1 << 4 | 1 << 10, effect_status = 1 });
+            Assert.True(t2.IsClear());
+            Assert.False(t2.IsClear(1));
+            Assert.True(t2.IsClear(5));
+            Assert.False(t2.IsClear(5));
+            Assert.True(t2.GetState(11));
+            Assert.True(t2.IsClear(11));
+            Assert.False(t2.IsClear());
+
+            var user = new UserData();
+            user.tutorial2.status = Tutorial2Scene.GetRookieCompleteStatus();
+            user.tutorial2.effect_status = Tutorial2Scene.GetRookieCompleteStatus() >> 1;
+            GameStateManager.UserData.UpdateData(user);
+            Assert.Equal(Tutorial2Scene.LEVEL.ROOKIE, Tutorial2Scene.CheckLevel());
+            user.tutorial2.effect_status = Tutorial2Scene.GetRookieCompleteStatus();
+            Assert.Equal(Tutorial2Scene.LEVEL.YOUNG, Tutorial2Scene.CheckLevel());
+        }
     }
 }
