@@ -196,6 +196,38 @@ namespace Game.Tests
 			Assert.Equal(0, run.Server.State.Players.Single().User.match_point);
 		}
 
+		// Job 5: the inventory's level-up ball: the keeper-to-be at the top level gets the warning, the next player goes up a
+		// level; a coach is tried first (the dry run's forecast), then used; a reset ball gives a player's points back.
+		[Fact]
+		public void PlayerItemsLevelUpCoachAndResetThenTheTopLevelWarns()
+		{
+			var run = PastTutorials(p =>
+			{
+				p.AddItem(6001, 1); p.AddItem(6002, 1); p.AddItem(6003, 1);
+				p.Footballers[9].kick = 3;
+				p.Footballers[10].level = 20; p.Footballers[10].experience = 19000;
+			});
+			var sent = Sent(run);
+			const string Use = "tap ItemCoverFlow OnItemTap 0\ntap mItemTabPanelItem onSelectedItem\ntap mItemTabPanelChildItemDetail onCLickOk\n";
+			string output = Play(run, ToInventory + "tap ItemScene onSelectedTabItem\n" + Use
+				+ "tap SelectPlayerPanel ClickSelectButton\ntap SystemDialog OnButtonClickOk\n"
+				+ "tap buttonSelect Tap\ntap SystemDialog OnButtonClickYes\ntap SystemDialog OnButtonClickOk\ntap mItemTabPanelChildItemResult onCLickExit\n"
+				+ Use + "tap buttonSelect Tap\ntap SystemDialog OnButtonClickYes\ntap SystemDialog OnButtonClickOk\ntap mItemTabPanelChildItemResult onCLickExit\n"
+				+ Use + "tap buttonSelect Tap\ntap SystemDialog OnButtonClickYes\ntap SystemDialog OnButtonClickOk\n");
+
+			Assert.Contains("labelMessage: この選手はレベルが最大です。", output);
+			Assert.Contains("labelMessage: ヒロトのレベルが2になりました。", output);
+			Assert.Contains("labelMessage: Lv.2→Lv.4(最大Lv.20) 経験値0%になります。使いますか？", output);
+			Assert.Contains("labelMessage: ヒロトのレベルが4になりました。", output);
+			Assert.Contains("labelMessage: ヒロトのステータスを戻しました。", output);
+			Assert.Equal(2, sent.Count(line => line.Contains("/use_item_footballer_experience_up?")));
+			GameServer.Player player = run.Server.State.Players.Single();
+			GameServer.OwnedFootballer hiroto = player.Footballers[9];
+			Assert.Equal((4, 0, 2 + 4 + 6 + 3), (hiroto.level, hiroto.kick, hiroto.bonus_point));
+			Assert.Equal(20, player.Footballers[10].level);
+			Assert.Empty(player.Items);
+		}
+
 		// The rules, through the game.
 
 		// Too little club money for the drink: the shop says so and sends nothing.
