@@ -228,6 +228,40 @@ namespace Game.Tests
 			Assert.Empty(player.Items);
 		}
 
+		// Job 4: a keeper's skill ball given to the keeper (the slot chosen on the ball's panel), another player's ball skill erased,
+		// the keeper's extracted back into its ball.
+		[Fact]
+		public void SkillBallGivenErasedAndExtracted()
+		{
+			var run = PastTutorials(p =>
+			{
+				p.AddItem(90002, 1); p.AddItem(6004, 1); p.AddItem(6005, 1);
+				p.Footballers[5].skill_id1 = 51; p.Footballers[5].skill_slot_number = 1;
+			});
+			var sent = Sent(run);
+			const string Use = "tap ItemCoverFlow OnItemTap 0\ntap mItemTabPanelItem onSelectedItem\ntap mItemTabPanelChildItemDetail onCLickOk\ntap buttonSelect Tap\n";
+			const string Twice = "tap ItemTabPanelChildItemSkillBall OnClickStatusSetupButton\n";
+			string output = Play(run, ToInventory + "tap ItemScene onSelectedTabItem\n" + Use
+				+ Twice + "tap ItemTabPanelChildItemSkillBallUse OnClickSetSkill\nlook\n"
+				+ Twice + "tap SystemDialog OnButtonClickOk\ntap mItemTabPanelChildItemResult onCLickExit\n"
+				+ Use + Twice + Twice + "tap SystemDialog OnButtonClickOk\ntap mItemTabPanelChildItemResult onCLickExit\n"
+				+ Use + Twice + "look\n" + Twice + "tap SystemDialog OnButtonClickOk\n");
+
+			Assert.Contains("skill1: スーパーセーブ", output);
+			Assert.Contains("labelMessage: スキルボール(スーパーセーブ)を使いました。", output);
+			Assert.Contains("labelMessage: スキルイレイサーを使いました。", output);
+			Assert.Contains("m_checkLabel: スキルボールのスキルを取り出しますか？", output);
+			Assert.Contains("labelMessage: スキルスポイトを使いました。スキルボールを取り出しました。", output);
+			foreach (string command in new[] { "/use_item_footballer_give_skill?", "/use_item_footballer_del_skill?", "/extract_skill_ball?" })
+			{
+				Assert.Single(sent, line => line.Contains(command));
+			}
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.All(new[] { player.Footballers[0], player.Footballers[5] }, f => Assert.Equal((0, 0), (f.skill_id1, f.skill_slot_number)));
+			Assert.Equal(new[] { 90002 }, player.Items.Keys);
+			Assert.Equal(1, player.Items[90002]);
+		}
+
 		// The rules, through the game.
 
 		// Too little club money for the drink: the shop says so and sends nothing.

@@ -1,5 +1,6 @@
-// Game server stand-in: items used on one of the user's footballers (use_item_footballer_level_up, _status_reset, _experience_up):
-// the item is taken from the user's item box, the footballer changed as footballer_levels says; each answers the team and footballers.
+// Game server stand-in: items used on one of the user's footballers (use_item_footballer_level_up, _status_reset, _experience_up,
+// _give_skill, _del_skill, extract_skill_ball): the item is taken from the user's item box, the footballer changed as footballer_levels
+// and skills say; each answers the team and footballers.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
@@ -19,6 +20,9 @@ namespace GameServer.Commands
 		const int COACH = 14;
 		const int STATUS_RESET = 15;
 		const int STATUS_RESET6 = 18;
+		const int SKILL_BALL = 19;
+		const int SKILL_ERASER = 20;
+		const int SKILL_SPOIT = 21;
 
 		/// <summary>The experience one coach item gives (this stand-in's amount; the game reads it only from the dry run's answer).</summary>
 		const int CoachExperience = 500;
@@ -104,6 +108,104 @@ namespace GameServer.Commands
 			reply["user"] = Json.From(call.Player.User);
 			reply["status"] = Json.From(after);
 			return reply;
+		}
+
+		/// <summary>
+		/// MessageUseItemFootballerGiveSkill: body user_footballer_id, item_id (a skill ball), skill_slot_number (1..3). The skill
+		/// whose item_id is the ball goes into that slot and becomes the footballer's ball skill; a ball skill it had in another slot
+		/// gives way to the slot's own skill. Answers user_team, user_footballers, formation_ids.
+		/// </summary>
+		[Command("use_item_footballer_give_skill")]
+		static JsonObject GiveSkill(Call call)
+		{
+			OwnedFootballer footballer = Owned(call);
+			int itemId = Item(call);
+			int slot = call.Int("skill_slot_number");
+			Masters.Table skills = call.Masters["skills"];
+			string[] skill = skills?.Find("item_id", itemId.ToString());
+			if (Shop.Category(call, itemId) != SKILL_BALL || skill == null || slot < 1 || slot > 3)
+			{
+				throw new ApiError(Shop.ITEM_CANNOT_BE_USED);
+			}
+			if (footballer.skill_slot_number != 0)
+			{
+				RestoreSlot(call, footballer);
+			}
+			SetSkill(footballer, slot, skills.GetInt(skill, "id"));
+			footballer.skill_slot_number = slot;
+			call.Player.AddItem(itemId, -1);
+			return Team(call.Player);
+		}
+
+		/// <summary>
+		/// MessageUseItemFootballerDelSkill: body user_footballer_id, item_id (an eraser). The footballer's ball skill gives way to the
+		/// slot's own skill. ITEM_NEED_NOT_BE_USED when it has none. Answers user_team, user_footballers, formation_ids.
+		/// </summary>
+		[Command("use_item_footballer_del_skill")]
+		static JsonObject DelSkill(Call call)
+		{
+			TakeBallSkill(call, SKILL_ERASER);
+			return Team(call.Player);
+		}
+
+		/// <summary>
+		/// MessageExtractSkillBall: body user_footballer_id, item_id (a spoit). As del_skill, and the ball of the skill taken goes back
+		/// to the item box. Answers user, user_team, user_footballers, formation_ids.
+		/// </summary>
+		[Command("extract_skill_ball")]
+		static JsonObject ExtractSkillBall(Call call)
+		{
+			OwnedFootballer footballer = Owned(call);
+			int slot = footballer.skill_slot_number;
+			int skillId = slot == 1 ? footballer.skill_id1 : slot == 2 ? footballer.skill_id2 : footballer.skill_id3;
+			Masters.Table skills = call.Masters["skills"];
+			string[] skill = skills?.Find("id", skillId.ToString());
+			TakeBallSkill(call, SKILL_SPOIT);
+			if (skill != null && skills.GetInt(skill, "item_id") != 0)
+			{
+				call.Player.AddItem(skills.GetInt(skill, "item_id"), 1);
+			}
+			JsonObject reply = Team(call.Player);
+			reply["user"] = Json.From(call.Player.User);
+			return reply;
+		}
+
+		/// <summary>Uses the body's item (of the category given) to take the footballer's ball skill away.</summary>
+		static OwnedFootballer TakeBallSkill(Call call, int category)
+		{
+			OwnedFootballer footballer = Owned(call);
+			int itemId = Item(call);
+			if (Shop.Category(call, itemId) != category)
+			{
+				throw new ApiError(Shop.ITEM_CANNOT_BE_USED);
+			}
+			if (footballer.skill_slot_number == 0)
+			{
+				throw new ApiError(Shop.ITEM_NEED_NOT_BE_USED);
+			}
+			RestoreSlot(call, footballer);
+			footballer.skill_slot_number = 0;
+			call.Player.AddItem(itemId, -1);
+			return footballer;
+		}
+
+		/// <summary>Puts back in the footballer's ball-skill slot the skill its pc_footballers row has there (none for others).</summary>
+		static void RestoreSlot(Call call, OwnedFootballer footballer)
+		{
+			Masters.Table pcs = call.Masters["pc_footballers"];
+			string[] pc = footballer.footballer_type == 1 ? pcs?.Find("id", footballer.footballer_id.ToString()) : null;
+			int slot = footballer.skill_slot_number;
+			SetSkill(footballer, slot, pc != null ? pcs.GetInt(pc, "skill_id" + slot) : 0);
+		}
+
+		static void SetSkill(OwnedFootballer footballer, int slot, int skillId)
+		{
+			switch (slot)
+			{
+				case 1: footballer.skill_id1 = skillId; break;
+				case 2: footballer.skill_id2 = skillId; break;
+				case 3: footballer.skill_id3 = skillId; break;
+			}
 		}
 
 		/// <summary>The user's footballer the body's user_footballer_id names; USER_FOOTBALLER_NOT_FOUND else.</summary>
