@@ -262,6 +262,50 @@ namespace Game.Tests
 			Assert.Equal(1, player.Items[90002]);
 		}
 
+		// Job 7: the realtime lobby's exchange: the RT coin tab's rates and the coins held; too few coins for one warns; the
+		// level-up ball (once only) is exchanged for 30 coins and goes to the inbox; the skill-ball tab; the history, page by page.
+		[Fact]
+		public void ExchangeGivesThePrizeToTheInboxAndKeepsTheHistory()
+		{
+			var run = PastTutorials(p =>
+			{
+				p.AddItem(4004, 45); p.AddItem(90001, 1);
+				for (int i = 0; i < GameServer.Commands.Exchange.CountPerPage; i++)
+				{
+					GameServer.Commands.Exchange.HistoriesOf(p).Add(new GameServer.ExchangeHistoryEntry
+					{
+						ExchangeRateId = 1, RequiredItemType = 2, RequiredItemId = 4004, RequiredItemQty = 10, PrizeType = 1, PrizeId = 5002,
+						PrizeName = "試合ドリンク", PrizeQty = 1, CreatedAt = new DateTime(2026, 1, 1, 12, 0, 0),
+					});
+				}
+			});
+			var sent = Sent(run);
+			string output = Play(run, "tap menuList TapItem 14\nwait 200\ntap RtmPanelTop OnClickExchange\nwait 30\nlook\n"
+				+ "tap ExPanel1ListGenerator TapItem 2\ntap SystemDialog OnButtonClickOk\n"
+				+ "tap ExPanel1ListGenerator TapItem 1\ntap SystemDialog OnButtonClickYes\ntap SystemDialog OnButtonClickOk\nlook\n"
+				+ "tap ExchangeScene OnClickTab2\nlook\ntap ExchangeScene OnClickTab5\nlook\ntap listPageControl OnClickPageUp\nlook\n");
+
+			int exchanged = output.IndexOf("labelMessage: 交換しました。受取箱に届いています。", StringComparison.Ordinal);
+			Assert.True(exchanged > 0);
+			string before = output.Substring(0, exchanged), after = output.Substring(exchanged);
+			Assert.Contains("labelPossessionItemCount: 45", before);
+			Assert.Contains("labelRestCount: あと1回", before);
+			Assert.Contains("labelMessage: RTコインが足りません。", before);
+			Assert.Contains("labelMessage: RTコイン30枚でレベルアップボールと交換しますか？", before);
+			Assert.Contains("labelPossessionItemCount: 15", after);
+			Assert.Contains("labelRestCount: あと0回", after);
+			Assert.Contains("labelItemName: スキルイレイサー", after);
+			Assert.Contains("labelNumberOfRecords: 10件", after);
+			Assert.Contains("labelNumberOfPages: 1/2ページ", after);
+			Assert.Contains("labelNumberOfRecords: 1件", after);
+			Assert.Contains("labelNumberOfPages: 2/2ページ", after);
+			Assert.Single(sent, line => line.Contains("/exchange_item?"));
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(15, player.Items[4004]);
+			Assert.Equal(6001, player.Box.Entries.Single().TargetId);
+			Assert.Equal(1, player.User.user_box_cnt);
+		}
+
 		// The rules, through the game.
 
 		// Too little club money for the drink: the shop says so and sends nothing.
