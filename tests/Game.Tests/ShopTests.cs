@@ -196,8 +196,9 @@ namespace Game.Tests
 			Assert.Equal(0, run.Server.State.Players.Single().User.match_point);
 		}
 
-		// Job 5: the inventory's level-up ball: the keeper-to-be at the top level gets the warning, the next player goes up a
-		// level; a coach is tried first (the dry run's forecast), then used; a reset ball gives a player's points back.
+		// Job 5: the inventory's level-up ball: a player at the top level gets the warning (the list hides that row's select
+		// button, so the row's select is sent to the panel itself), the next player goes up a level; a coach is tried first
+		// (the dry run's forecast), then used; a reset ball gives a player's points back.
 		[Fact]
 		public void PlayerItemsLevelUpCoachAndResetThenTheTopLevelWarns()
 		{
