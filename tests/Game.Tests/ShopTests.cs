@@ -196,6 +196,117 @@ namespace Game.Tests
 			Assert.Equal(0, run.Server.State.Players.Single().User.match_point);
 		}
 
+		// Job 5: the inventory's level-up ball: a player at the top level gets the warning (the list hides that row's select
+		// button, so the row's select is sent to the panel itself), the next player goes up a level; a coach is tried first
+		// (the dry run's forecast), then used; a reset ball gives a player's points back.
+		[Fact]
+		public void PlayerItemsLevelUpCoachAndResetThenTheTopLevelWarns()
+		{
+			var run = PastTutorials(p =>
+			{
+				p.AddItem(6001, 1); p.AddItem(6002, 1); p.AddItem(6003, 1);
+				p.Footballers[9].kick = 3;
+				p.Footballers[10].level = 20; p.Footballers[10].experience = 19000;
+			});
+			var sent = Sent(run);
+			const string Use = "tap ItemCoverFlow OnItemTap 0\ntap mItemTabPanelItem onSelectedItem\ntap mItemTabPanelChildItemDetail onCLickOk\n";
+			string output = Play(run, ToInventory + "tap ItemScene onSelectedTabItem\n" + Use
+				+ "tap SelectPlayerPanel ClickSelectButton\ntap SystemDialog OnButtonClickOk\n"
+				+ "tap buttonSelect Tap\ntap SystemDialog OnButtonClickYes\ntap SystemDialog OnButtonClickOk\ntap mItemTabPanelChildItemResult onCLickExit\n"
+				+ Use + "tap buttonSelect Tap\ntap SystemDialog OnButtonClickYes\ntap SystemDialog OnButtonClickOk\ntap mItemTabPanelChildItemResult onCLickExit\n"
+				+ Use + "tap buttonSelect Tap\ntap SystemDialog OnButtonClickYes\ntap SystemDialog OnButtonClickOk\n");
+
+			Assert.Contains("labelMessage: この選手はレベルが最大です。", output);
+			Assert.Contains("labelMessage: ヒロトのレベルが2になりました。", output);
+			Assert.Contains("labelMessage: Lv.2→Lv.4(最大Lv.20) 経験値0%になります。使いますか？", output);
+			Assert.Contains("labelMessage: ヒロトのレベルが4になりました。", output);
+			Assert.Contains("labelMessage: ヒロトのステータスを戻しました。", output);
+			Assert.Equal(2, sent.Count(line => line.Contains("/use_item_footballer_experience_up?")));
+			GameServer.Player player = run.Server.State.Players.Single();
+			GameServer.OwnedFootballer hiroto = player.Footballers[9];
+			Assert.Equal((4, 0, 2 + 4 + 6 + 3), (hiroto.level, hiroto.kick, hiroto.bonus_point));
+			Assert.Equal(20, player.Footballers[10].level);
+			Assert.Empty(player.Items);
+		}
+
+		// Job 4: a keeper's skill ball given to the keeper (the slot chosen on the ball's panel), another player's ball skill erased,
+		// the keeper's extracted back into its ball.
+		[Fact]
+		public void SkillBallGivenErasedAndExtracted()
+		{
+			var run = PastTutorials(p =>
+			{
+				p.AddItem(90002, 1); p.AddItem(6004, 1); p.AddItem(6005, 1);
+				p.Footballers[5].skill_id1 = 51; p.Footballers[5].skill_slot_number = 1;
+			});
+			var sent = Sent(run);
+			const string Use = "tap ItemCoverFlow OnItemTap 0\ntap mItemTabPanelItem onSelectedItem\ntap mItemTabPanelChildItemDetail onCLickOk\ntap buttonSelect Tap\n";
+			const string Twice = "tap ItemTabPanelChildItemSkillBall OnClickStatusSetupButton\n";
+			string output = Play(run, ToInventory + "tap ItemScene onSelectedTabItem\n" + Use
+				+ Twice + "tap ItemTabPanelChildItemSkillBallUse OnClickSetSkill\nlook\n"
+				+ Twice + "tap SystemDialog OnButtonClickOk\ntap mItemTabPanelChildItemResult onCLickExit\n"
+				+ Use + Twice + Twice + "tap SystemDialog OnButtonClickOk\ntap mItemTabPanelChildItemResult onCLickExit\n"
+				+ Use + Twice + "look\n" + Twice + "tap SystemDialog OnButtonClickOk\n");
+
+			Assert.Contains("skill1: スーパーセーブ", output);
+			Assert.Contains("labelMessage: スキルボール(スーパーセーブ)を使いました。", output);
+			Assert.Contains("labelMessage: スキルイレイサーを使いました。", output);
+			Assert.Contains("m_checkLabel: スキルボールのスキルを取り出しますか？", output);
+			Assert.Contains("labelMessage: スキルスポイトを使いました。スキルボールを取り出しました。", output);
+			foreach (string command in new[] { "/use_item_footballer_give_skill?", "/use_item_footballer_del_skill?", "/extract_skill_ball?" })
+			{
+				Assert.Single(sent, line => line.Contains(command));
+			}
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.All(new[] { player.Footballers[0], player.Footballers[5] }, f => Assert.Equal((0, 0), (f.skill_id1, f.skill_slot_number)));
+			Assert.Equal(new[] { 90002 }, player.Items.Keys);
+			Assert.Equal(1, player.Items[90002]);
+		}
+
+		// Job 7: the realtime lobby's exchange: the RT coin tab's rates and the coins held; too few coins for one warns; the
+		// level-up ball (once only) is exchanged for 30 coins and goes to the inbox; the skill-ball tab; the history, page by page.
+		[Fact]
+		public void ExchangeGivesThePrizeToTheInboxAndKeepsTheHistory()
+		{
+			var run = PastTutorials(p =>
+			{
+				p.AddItem(4004, 45); p.AddItem(90001, 1);
+				for (int i = 0; i < GameServer.Commands.Exchange.CountPerPage; i++)
+				{
+					GameServer.Commands.Exchange.HistoriesOf(p).Add(new GameServer.ExchangeHistoryEntry
+					{
+						ExchangeRateId = 1, RequiredItemType = 2, RequiredItemId = 4004, RequiredItemQty = 10, PrizeType = 1, PrizeId = 5002,
+						PrizeName = "試合ドリンク", PrizeQty = 1, CreatedAt = new DateTime(2026, 1, 1, 12, 0, 0),
+					});
+				}
+			});
+			var sent = Sent(run);
+			string output = Play(run, "tap menuList TapItem 14\nwait 200\ntap RtmPanelTop OnClickExchange\nwait 30\nlook\n"
+				+ "tap ExPanel1ListGenerator TapItem 2\ntap SystemDialog OnButtonClickOk\n"
+				+ "tap ExPanel1ListGenerator TapItem 1\ntap SystemDialog OnButtonClickYes\ntap SystemDialog OnButtonClickOk\nlook\n"
+				+ "tap ExchangeScene OnClickTab2\nlook\ntap ExchangeScene OnClickTab5\nlook\ntap listPageControl OnClickPageUp\nlook\n");
+
+			int exchanged = output.IndexOf("labelMessage: 交換しました。受取箱に届いています。", StringComparison.Ordinal);
+			Assert.True(exchanged > 0);
+			string before = output.Substring(0, exchanged), after = output.Substring(exchanged);
+			Assert.Contains("labelPossessionItemCount: 45", before);
+			Assert.Contains("labelRestCount: あと1回", before);
+			Assert.Contains("labelMessage: RTコインが足りません。", before);
+			Assert.Contains("labelMessage: RTコイン30枚でレベルアップボールと交換しますか？", before);
+			Assert.Contains("labelPossessionItemCount: 15", after);
+			Assert.Contains("labelRestCount: あと0回", after);
+			Assert.Contains("labelItemName: スキルイレイサー", after);
+			Assert.Contains("labelNumberOfRecords: 10件", after);
+			Assert.Contains("labelNumberOfPages: 1/2ページ", after);
+			Assert.Contains("labelNumberOfRecords: 1件", after);
+			Assert.Contains("labelNumberOfPages: 2/2ページ", after);
+			Assert.Single(sent, line => line.Contains("/exchange_item?"));
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(15, player.Items[4004]);
+			Assert.Equal(6001, player.Box.Entries.Single().TargetId);
+			Assert.Equal(1, player.User.user_box_cnt);
+		}
+
 		// The rules, through the game.
 
 		// Too little club money for the drink: the shop says so and sends nothing.
