@@ -273,6 +273,26 @@ public class FriendScene : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// フレンド対戦のボタン: フレンド対戦のシーンへ
+	/// </summary>
+	void ClickMatchButton()
+	{
+		if (isPushButton) return;
+		isPushButton = true;
+		GameStateManager.GotoScene(GameScene.FriendMatchList);
+	}
+
+	/// <summary>
+	/// トレードのボタン: トレードのシーンへ
+	/// </summary>
+	void ClickTradeButton()
+	{
+		if (isPushButton) return;
+		isPushButton = true;
+		GameStateManager.GotoScene(GameScene.Trade);
+	}
+
 	//==============================================================
 	// 検索
 	//==============================================================

@@ -134,5 +134,35 @@ namespace Game.Tests
             Assert.True(run.Server.State.Friendships.Proposed(a.Id, b.Id));
             Assert.Contains("labelMessage: Alpha FCからフレンド申請が届きました", history);
         }
+            // Job 5: from the Friends scene's match button the friend is picked, the match is played through TheGame (its cut scenes
+        // skipped), the result screen shows the score back in the friend match scene, and the server keeps that score against the friend.
+        [Fact]
+        public void FriendMatchIsPlayedToTheResultScreenAndSaved()
+        {
+            var run = new PlayerRun();
+            string deviceB = PlayerRun.NewDevice();
+            GameServer.Player a = NewUser(run, run.Device, "Alpha FC");
+            GameServer.Player b = NewUser(run, deviceB, "Beta FC");
+            run.Server.State.Friendships.Befriend(a.Id, b.Id, DateTime.Now);
+            int before = b.User.match_point;
+
+            string output = run.Start(CloseNews + TapStart + GoFriends + "tap FriendScene ClickMatchButton\nwait 30\nlook\n"
+                + "tap FM_FriendPanel OnClickButton2\nwait 10\nlook\ntap startButton Tap\nwait 60\n"
+                + "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+                + "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\nlook\n"
+                + "tap GameResultScreen HideIt\nwait 30\nlook\n", deviceB, 240);
+
+            Assert.Contains("== scene FriendMatchList", output);
+            Assert.Contains("leagueNameLabel: フレンド対戦", output);
+            Assert.Contains("opponentNameLabel: Alpha FC", output);
+            string back = output.Substring(output.IndexOf("== scene Result_", StringComparison.Ordinal));
+            Assert.Contains("== scene FriendMatchList", back);
+            Assert.Contains("closeButton: OK", back);
+            GameServer.Commands.FriendMatchRecord match = GameServer.Commands.FriendMatch.Matches(b).Single();
+            Assert.True(match.Saved);
+            Assert.Equal(a.Id, match.OpponentId);
+            Assert.Matches("playerTeamScore: " + match.UserScore + "\\s+opponentScore: " + match.OpponentScore, output);
+            Assert.Equal(before - 2, b.User.match_point);
+        }
     }
 }

@@ -253,7 +253,7 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>The club level the user's supporters reach: club_levels' supporter_cnt is what a level needs to pass to the next.</summary>
-		static void ReachLevel(Call call, UserData user)
+		internal static void ReachLevel(Call call, UserData user)
 		{
 			Masters.Table levels = call.Masters["club_levels"];
 			if (levels == null)

@@ -58,6 +58,10 @@ public enum GameScene
 	LegendSkillSlot,				// レジェンド スキルスロット
 	[Label("PurchaseRecoveryScene")]
 	PurchaseRecoveryScene,			// 課金復旧
+	[Label("FriendMatchList")]
+	FriendMatchList,				// フレンド対戦
+	[Label("Trade")]
+	Trade,							// トレード
 
 	Kind,							// 種類数
 }
