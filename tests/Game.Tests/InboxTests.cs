@@ -191,5 +191,56 @@ namespace Game.Tests
 			Assert.Equal(99, a.User.game_point);
 			Assert.Empty(b.Box.Entries);
 		}
+			const string ToTrade = Back + "tap TopScene OnButtonClickSocial\nwait 30\ntap FriendScene ClickTradeButton\nwait 30\n";
+		const string Propose = "tap TradePanel OnClickButton2\nwait 30\n";
+		const string OkYes = "tap TradeScene OnClickConfirmOk\ntap SystemDialog OnButtonClickYes\nwait 30\nlook\n";
+
+		/// <summary>Two friends past the trade gate (login days, club level), each with club money and a bench player of its own.</summary>
+		static (GameServer.Player, GameServer.Player, string) TradeFriends(PlayerRun run, int pcA, int pcB)
+		{
+			var (a, b, deviceB) = Friends(run);
+			foreach (var p in new[] { a, b })
+			{
+				p.LoginDays = 5;
+				p.User.game_point = 1000;
+			}
+			a.Footballers.Add(new OwnedFootballer { id = 990001, user_id = a.Id, footballer_type = 1, footballer_id = pcA, level = 1, can_gift = 1 });
+			b.Footballers.Add(new OwnedFootballer { id = 990002, user_id = b.Id, footballer_type = 1, footballer_id = pcB, level = 1, can_gift = 1 });
+			return (a, b, deviceB);
+		}
+
+		// Job 3: from the Friends scene's trade button a proposes a trade to b (its bench keeper マモル and two drinks); b is told,
+		// sees the offer and answers with its own player ツバサ; a is told and confirms: each player goes to the other's inbox with
+		// the drinks, and a, who gets the costlier player, pays the difference of the send costs (500 - 100).
+		[Fact]
+		public void TradeProposedAnsweredAndConfirmedMovesThePlayers()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = TradeFriends(run, 104, 105);
+			a.AddItem(5002, 3);
+
+			string proposed = Play(run, ToTrade + "look\n" + Propose + "tap playerList TapItem 11\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\n"
+				+ "type inputField 2\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes);
+			Assert.Contains("== scene Trade", proposed);
+			Assert.Contains("labelMessage: Masked Riderさんにトレードを申し込みました。", proposed);
+			Assert.Equal(1, a.Items[5002]);
+
+			string answered = Play(run, ToTrade + "look\ntap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "look\ntap TradeScene OnClickConfirmOk\nwait 30\n"
+				+ "tap playerList TapItem 0\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes, deviceB);
+			Assert.Contains("labelMessage: Alpha FCさんからトレードの申し込みが届きました。", answered);
+			Assert.Contains("footballerNameLabel: マモル", answered);
+			Assert.Contains("labelMessage: Alpha FCさんに返事をしました。", answered);
+
+			string confirmed = Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "look\n" + OkYes);
+			Assert.Contains("labelMessage: Masked Riderさんからトレードの返事が届きました。", confirmed);
+			Assert.Contains("clubMoneyLabel2: 400", confirmed);
+			Assert.Contains("labelMessage: Masked Riderさんとのトレードが成立しました。", confirmed);
+			Assert.DoesNotContain(a.Footballers, f => f.id == 990001);
+			Assert.DoesNotContain(b.Footballers, f => f.id == 990002);
+			Assert.Contains(b.Box.Entries, e => e.TargetId == 104 && e.SendUserId == a.Id);
+			Assert.Contains(b.Box.Entries, e => e.TargetId == 5002 && e.Cnt == 2);
+			Assert.Contains(a.Box.Entries, e => e.TargetId == 105 && e.SendUserId == b.Id);
+			Assert.Equal(600, a.User.game_point);
+		}
 	}
 }
