@@ -242,5 +242,65 @@ namespace Game.Tests
 			Assert.Contains(a.Box.Entries, e => e.TargetId == 105 && e.SendUserId == b.Id);
 			Assert.Equal(600, a.User.game_point);
 		}
+	
+		// The trade balance: a offers a silver-rank player (trade_rate 2); b's answer must hold as many of that rank. The offer says
+		// so, the decide button stays hidden while b has picked only a bronze one and shows once a silver one is picked too.
+		[Fact]
+		public void AnswerMustMatchTheRankOfThePlayersOffered()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = TradeFriends(run, 107, 105);
+			b.Footballers.Add(new OwnedFootballer { id = 990003, user_id = b.Id, footballer_type = 1, footballer_id = 107, level = 1, can_gift = 1 });
+			Play(run, ToTrade + Propose + "tap playerList TapItem 0\nwait 2\nlook\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes);
+
+			string answer = Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "look\ntap TradeScene OnClickConfirmOk\nwait 30\nlook\n"
+				+ "tap playerList TapItem 0\nwait 2\nlook\ntap playerList TapItem 1\nwait 2\nlook\n", deviceB);
+			string[] looks = answer.Split("scene: Trade");
+			Assert.Contains("BottomLabel: トレードの申し込みが届いています。シルバーランクの選手を同じ数だけ出してください。", looks[1]);
+			Assert.Contains("playerNoneButton: シルバーランクの選手をあと1人選んでください", looks[2]);
+			Assert.Contains("playerNoneButton: シルバーランクの選手をあと1人選んでください", looks[3]);
+			Assert.DoesNotContain("playerNoneButton", looks[4]);
+		}
+	
+		// Job 3: a proposal cancelled by its proposer: back in the trade scene the offer waits for the answer and can be called off;
+		// the trade ends, the player is free again and the drinks come back.
+		[Fact]
+		public void ProposerCancelsTheProposal()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = TradeFriends(run, 104, 105);
+			a.AddItem(5002, 3);
+
+			string output = Play(run, ToTrade + Propose + "tap playerList TapItem 11\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\n"
+				+ "type inputField 2\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes + "tap SystemDialog OnButtonClickOk\nwait 30\n" + Propose + "look\n" + OkYes);
+
+			Assert.Contains("BottomLabel: トレードの返事を待っています。", output);
+			Assert.Contains("labelMessage: Masked Riderさんへのトレードの申し込みを取り消しました。", output);
+			Assert.False(run.Server.State.Trades.Single().Alive);
+			Assert.Equal(0, a.Footballers.Single(f => f.id == 990001).trade);
+			Assert.Equal(3, a.Items[5002]);
+		}
+
+		// The item limits a proposal rests on: more of an item than one trade may carry (limit_item_count) and a count that is not a
+		// number each warn on the item panel, and nothing is proposed.
+		[Fact]
+		public void ItemCountOverTheTradeLimitOrNotANumberWarnsAndProposesNothing()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = TradeFriends(run, 104, 105);
+			a.AddItem(5002, 12);
+			var sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
+			run.Server.Log = line => sent.Enqueue(line);
+
+			string output = Play(run, ToTrade + Propose + "tap playerList TapItem 11\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\n"
+				+ "type inputField 11\ntap TradeScene OnClickItemDecide\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\n"
+				+ "type inputField x\ntap TradeScene OnClickItemDecide\nwait 5\nlook\n");
+
+			Assert.Contains("labelMessage: 試合ドリンクは1回のトレードで10個まで出せます。", output);
+			Assert.Contains("labelMessage: 数を正しく入力してください。", output);
+			Assert.DoesNotContain("この内容でトレードを申し込みますか？", output);
+			Assert.DoesNotContain(sent, line => line.Contains("propose_trade"));
+			Assert.Empty(run.Server.State.Trades);
+		}
 	}
 }
