@@ -302,5 +302,26 @@ namespace Game.Tests
 			Assert.DoesNotContain(sent, line => line.Contains("propose_trade"));
 			Assert.Empty(run.Server.State.Trades);
 		}
+	
+		// The club money a trade rests on: when the proposer, who gets the costlier player, has less club money than the difference
+		// at its confirmation, the server refuses and the trade scene shows the warning; nothing changes hands.
+		[Fact]
+		public void ConfirmingWithTooLittleClubMoneyWarnsAndNothingChangesHands()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = TradeFriends(run, 104, 105);
+			Play(run, ToTrade + Propose + "tap playerList TapItem 11\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes);
+			Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "tap TradeScene OnClickConfirmOk\nwait 30\n"
+				+ "tap playerList TapItem 0\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes, deviceB);
+			a.User.game_point = 399;
+
+			string output = Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + OkYes);
+
+			Assert.Contains("labelMessage: トレードに参加するクラブマネーがありません。", output);
+			Assert.Contains(a.Footballers, f => f.id == 990001);
+			Assert.Contains(b.Footballers, f => f.id == 990002);
+			Assert.Equal(399, a.User.game_point);
+			Assert.True(run.Server.State.Trades.Single().Alive);
+		}
 	}
 }
