@@ -191,5 +191,137 @@ namespace Game.Tests
 			Assert.Equal(99, a.User.game_point);
 			Assert.Empty(b.Box.Entries);
 		}
+			const string ToTrade = Back + "tap TopScene OnButtonClickSocial\nwait 30\ntap FriendScene ClickTradeButton\nwait 30\n";
+		const string Propose = "tap TradePanel OnClickButton2\nwait 30\n";
+		const string OkYes = "tap TradeScene OnClickConfirmOk\ntap SystemDialog OnButtonClickYes\nwait 30\nlook\n";
+
+		/// <summary>Two friends past the trade gate (login days, club level), each with club money and a bench player of its own.</summary>
+		static (GameServer.Player, GameServer.Player, string) TradeFriends(PlayerRun run, int pcA, int pcB)
+		{
+			var (a, b, deviceB) = Friends(run);
+			foreach (var p in new[] { a, b })
+			{
+				p.LoginDays = 5;
+				p.User.game_point = 1000;
+			}
+			a.Footballers.Add(new OwnedFootballer { id = 990001, user_id = a.Id, footballer_type = 1, footballer_id = pcA, level = 1, can_gift = 1 });
+			b.Footballers.Add(new OwnedFootballer { id = 990002, user_id = b.Id, footballer_type = 1, footballer_id = pcB, level = 1, can_gift = 1 });
+			return (a, b, deviceB);
+		}
+
+		// Job 3: from the Friends scene's trade button a proposes a trade to b (its bench keeper マモル and two drinks); b is told,
+		// sees the offer and answers with its own player ツバサ; a is told and confirms: each player goes to the other's inbox with
+		// the drinks, and a, who gets the costlier player, pays the difference of the send costs (500 - 100).
+		[Fact]
+		public void TradeProposedAnsweredAndConfirmedMovesThePlayers()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = TradeFriends(run, 104, 105);
+			a.AddItem(5002, 3);
+
+			string proposed = Play(run, ToTrade + "look\n" + Propose + "tap playerList TapItem 11\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\n"
+				+ "type inputField 2\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes);
+			Assert.Contains("== scene Trade", proposed);
+			Assert.Contains("labelMessage: Masked Riderさんにトレードを申し込みました。", proposed);
+			Assert.Equal(1, a.Items[5002]);
+
+			string answered = Play(run, ToTrade + "look\ntap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "look\ntap TradeScene OnClickConfirmOk\nwait 30\n"
+				+ "tap playerList TapItem 0\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes, deviceB);
+			Assert.Contains("labelMessage: Alpha FCさんからトレードの申し込みが届きました。", answered);
+			Assert.Contains("footballerNameLabel: マモル", answered);
+			Assert.Contains("labelMessage: Alpha FCさんに返事をしました。", answered);
+
+			string confirmed = Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "look\n" + OkYes);
+			Assert.Contains("labelMessage: Masked Riderさんからトレードの返事が届きました。", confirmed);
+			Assert.Contains("clubMoneyLabel2: 400", confirmed);
+			Assert.Contains("labelMessage: Masked Riderさんとのトレードが成立しました。", confirmed);
+			Assert.DoesNotContain(a.Footballers, f => f.id == 990001);
+			Assert.DoesNotContain(b.Footballers, f => f.id == 990002);
+			Assert.Contains(b.Box.Entries, e => e.TargetId == 104 && e.SendUserId == a.Id);
+			Assert.Contains(b.Box.Entries, e => e.TargetId == 5002 && e.Cnt == 2);
+			Assert.Contains(a.Box.Entries, e => e.TargetId == 105 && e.SendUserId == b.Id);
+			Assert.Equal(600, a.User.game_point);
+		}
+	
+		// The trade balance: a offers a silver-rank player (trade_rate 2); b's answer must hold as many of that rank. The offer says
+		// so, the decide button stays hidden while b has picked only a bronze one and shows once a silver one is picked too.
+		[Fact]
+		public void AnswerMustMatchTheRankOfThePlayersOffered()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = TradeFriends(run, 107, 105);
+			b.Footballers.Add(new OwnedFootballer { id = 990003, user_id = b.Id, footballer_type = 1, footballer_id = 107, level = 1, can_gift = 1 });
+			Play(run, ToTrade + Propose + "tap playerList TapItem 0\nwait 2\nlook\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes);
+
+			string answer = Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "look\ntap TradeScene OnClickConfirmOk\nwait 30\nlook\n"
+				+ "tap playerList TapItem 0\nwait 2\nlook\ntap playerList TapItem 1\nwait 2\nlook\n", deviceB);
+			string[] looks = answer.Split("scene: Trade");
+			Assert.Contains("BottomLabel: トレードの申し込みが届いています。シルバーランクの選手を同じ数だけ出してください。", looks[1]);
+			Assert.Contains("playerNoneButton: シルバーランクの選手をあと1人選んでください", looks[2]);
+			Assert.Contains("playerNoneButton: シルバーランクの選手をあと1人選んでください", looks[3]);
+			Assert.DoesNotContain("playerNoneButton", looks[4]);
+		}
+	
+		// Job 3: a proposal cancelled by its proposer: back in the trade scene the offer waits for the answer and can be called off;
+		// the trade ends, the player is free again and the drinks come back.
+		[Fact]
+		public void ProposerCancelsTheProposal()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = TradeFriends(run, 104, 105);
+			a.AddItem(5002, 3);
+
+			string output = Play(run, ToTrade + Propose + "tap playerList TapItem 11\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\n"
+				+ "type inputField 2\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes + "tap SystemDialog OnButtonClickOk\nwait 30\n" + Propose + "look\n" + OkYes);
+
+			Assert.Contains("BottomLabel: トレードの返事を待っています。", output);
+			Assert.Contains("labelMessage: Masked Riderさんへのトレードの申し込みを取り消しました。", output);
+			Assert.False(run.Server.State.Trades.Single().Alive);
+			Assert.Equal(0, a.Footballers.Single(f => f.id == 990001).trade);
+			Assert.Equal(3, a.Items[5002]);
+		}
+
+		// The item limits a proposal rests on: more of an item than one trade may carry (limit_item_count) and a count that is not a
+		// number each warn on the item panel, and nothing is proposed.
+		[Fact]
+		public void ItemCountOverTheTradeLimitOrNotANumberWarnsAndProposesNothing()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = TradeFriends(run, 104, 105);
+			a.AddItem(5002, 12);
+			var sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
+			run.Server.Log = line => sent.Enqueue(line);
+
+			string output = Play(run, ToTrade + Propose + "tap playerList TapItem 11\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\n"
+				+ "type inputField 11\ntap TradeScene OnClickItemDecide\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\n"
+				+ "type inputField x\ntap TradeScene OnClickItemDecide\nwait 5\nlook\n");
+
+			Assert.Contains("labelMessage: 試合ドリンクは1回のトレードで10個まで出せます。", output);
+			Assert.Contains("labelMessage: 数を正しく入力してください。", output);
+			Assert.DoesNotContain("この内容でトレードを申し込みますか？", output);
+			Assert.DoesNotContain(sent, line => line.Contains("propose_trade"));
+			Assert.Empty(run.Server.State.Trades);
+		}
+	
+		// The club money a trade rests on: when the proposer, who gets the costlier player, has less club money than the difference
+		// at its confirmation, the server refuses and the trade scene shows the warning; nothing changes hands.
+		[Fact]
+		public void ConfirmingWithTooLittleClubMoneyWarnsAndNothingChangesHands()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = TradeFriends(run, 104, 105);
+			Play(run, ToTrade + Propose + "tap playerList TapItem 11\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes);
+			Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "tap TradeScene OnClickConfirmOk\nwait 30\n"
+				+ "tap playerList TapItem 0\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes, deviceB);
+			a.User.game_point = 399;
+
+			string output = Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + OkYes);
+
+			Assert.Contains("labelMessage: トレードに参加するクラブマネーがありません。", output);
+			Assert.Contains(a.Footballers, f => f.id == 990001);
+			Assert.Contains(b.Footballers, f => f.id == 990002);
+			Assert.Equal(399, a.User.game_point);
+			Assert.True(run.Server.State.Trades.Single().Alive);
+		}
 	}
 }
