@@ -162,5 +162,34 @@ namespace Game.Tests
             Assert.Equal(0, player.Items.TryGetValue(5002, out int left) ? left : 0);
             Assert.True(GameServer.Commands.Match.LeagueMatches(player).Single().Started);
         }
+
+        // Job 2: the match's scenes skipped all at once end on the result scene with the score the simulation decided; its replay
+        // button plays them again from the first half's first scene (that one skipped alone, the rest all at once) to the same result.
+        [Fact]
+        public void SkippingAllScenesAndReplayingThemEndOnTheSameResult()
+        {
+            var run = new PlayerRun();
+            run.Start(FirstStart);
+            GameServer.Player player = PastTutorials(run);
+
+            string output = run.Start(ToLeague + "tap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\n"
+                + "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 200\nlook\n"
+                + "tap ReplayButton ButtonPushed\nwait 100\ntap SceneSkipButton ButtonPushed\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+                + "tap SceneSkipButton SkipAll\nwait 200\nlook\ntap SceneSkipButton SkipAll\nwait 100\n", null, 240);
+            log.WriteLine(output);
+
+            GameServer.Commands.LeagueMatch match = GameServer.Commands.Match.LeagueMatches(player).Single();
+            Assert.True(match.Saved);
+            string[] results = Regex.Split(output, "== scene Result_");
+            Assert.Equal(3, results.Length);
+            Assert.True(Regex.Matches(results[1], "== scene CS_").Count >= 2);
+            foreach (string result in results.Skip(1))
+            {
+                System.Text.RegularExpressions.Match shown = Regex.Match(result, @"PlayerTeamScore: (\d+)\s+OpposingTeamScore: (\d+)");
+                Assert.Equal(match.UserScore, int.Parse(shown.Groups[1].Value));
+                Assert.Equal(match.OpponentScore, int.Parse(shown.Groups[2].Value));
+            }
+            Assert.Contains("== scene League", results[2]);
+        }
 }
 }

@@ -6,7 +6,7 @@ public class iTweenPath : MonoBehaviour
 {
     public string pathName = "";
     public Color pathColor = Color.cyan;
-    public List<Vector3> nodes = new List<Vector3>();
+    public List<Vector3> nodes = new List<Vector3>() { Vector3.zero, Vector3.zero };
     public bool initialized;
 
     public int nodeCount { get { return nodes.Count; } }
