@@ -152,7 +152,7 @@ namespace Game.Tests
             }, null, 240);
             log.WriteLine(output);
             string atTheDialog = output.Substring(0, output.IndexOf("scene: League", System.StringComparison.Ordinal));
-            Assert.Contains("C_LACKCOST_MESSAGE_CONFIRM_USE_MATCH2", output);
+            Assert.Contains("試合ポイントが足りません。試合ドリンクを使いますか？（所持数：1）", output);
             Assert.DoesNotContain("== scene Blank", atTheDialog);
             Assert.False(sentAtTheDialog);
             Assert.Equal(1, pointsAtTheDialog);
@@ -190,6 +190,28 @@ namespace Game.Tests
                 Assert.Equal(match.OpponentScore, int.Parse(shown.Groups[2].Value));
             }
             Assert.Contains("== scene League", results[2]);
+        }
+
+        // Job 4: a league match whose supporters take the club past its level: the save's answer carries the new level; after the
+        // result screen GameResult.ReportLevelUp plays the level-up screen and, once it is tapped, the report of the club's new level.
+        [Fact]
+        public void AMatchThatRaisesTheClubsLevelIsReportedAfterTheResultScreen()
+        {
+            var run = new PlayerRun();
+            run.Start(FirstStart);
+            GameServer.Player player = PastTutorials(run);
+            player.User.supporter_cnt = 99;
+
+            string output = run.Start(ToLeague + "tap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\n"
+                + "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 200\n"
+                + "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap ImageScreenForLevelUp OnClickImage\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 30\nlook\n", null, 240);
+            log.WriteLine(output);
+
+            Assert.Equal(2, player.User.level);
+            string afterTheResult = output.Substring(output.IndexOf("closeButton: C_LEAGUE_LABEL_NEXTGAME", System.StringComparison.Ordinal));
+            string report = afterTheResult.Substring(afterTheResult.IndexOf("== dialog SystemDialog", System.StringComparison.Ordinal));
+            Assert.Contains("labelMessage: クラブレベルが1から2に上がりました！ / 練習ポイントの最大値が11から12になりました", report);
+            Assert.DoesNotContain("dialog: SystemDialog", report);
         }
 }
 }

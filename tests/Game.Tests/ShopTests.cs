@@ -173,7 +173,7 @@ namespace Game.Tests
 			var sent = Sent(run);
 			string output = Play(run, ToLockerRoom + "tap SystemDialog OnButtonClickYes\nwait 60\nlook\n");
 
-			Assert.Contains("labelMessage: C_LACKCOST_MESSAGE_CONFIRM_USE_MATCH2", output);
+			Assert.Contains("labelMessage: 試合ポイントが足りません。試合ドリンクを使いますか？（所持数：1）", output);
 			Assert.Contains("試合ドリンクを使いました。", output);
 			Assert.Contains(sent, line => line.Contains("/use_item?"));
 			GameServer.Player player = run.Server.State.Players.Single();
@@ -189,7 +189,7 @@ namespace Game.Tests
 			var sent = Sent(run);
 			string output = Play(run, ToLockerRoom + "tap SystemDialog OnButtonClickYes\nwait 60\nlook\n");
 
-			int prompt = output.IndexOf("labelMessage: C_LACKCOST_MESSAGE_CONFIRM_BUY_MATCH", StringComparison.Ordinal);
+			int prompt = output.IndexOf("labelMessage: 試合ポイントが足りません。ショップで試合ドリンクを購入しますか？", StringComparison.Ordinal);
 			Assert.True(prompt > 0);
 			Assert.Contains("== scene Shop", output.Substring(prompt));
 			Assert.DoesNotContain(sent, line => line.Contains("/use_item?"));
