@@ -152,7 +152,7 @@ namespace Game.Tests
             }, null, 240);
             log.WriteLine(output);
             string atTheDialog = output.Substring(0, output.IndexOf("scene: League", System.StringComparison.Ordinal));
-            Assert.Contains("C_LACKCOST_MESSAGE_CONFIRM_USE_MATCH2", output);
+            Assert.Contains("試合ポイントが足りません。試合ドリンクを使いますか？（所持数：1）", output);
             Assert.DoesNotContain("== scene Blank", atTheDialog);
             Assert.False(sentAtTheDialog);
             Assert.Equal(1, pointsAtTheDialog);
@@ -161,6 +161,57 @@ namespace Game.Tests
             Assert.Equal(player.User.max_match_point - 2, player.User.match_point);
             Assert.Equal(0, player.Items.TryGetValue(5002, out int left) ? left : 0);
             Assert.True(GameServer.Commands.Match.LeagueMatches(player).Single().Started);
+        }
+
+        // Job 2: the match's scenes skipped all at once end on the result scene with the score the simulation decided; its replay
+        // button plays them again from the first half's first scene (that one skipped alone, the rest all at once) to the same result.
+        [Fact]
+        public void SkippingAllScenesAndReplayingThemEndOnTheSameResult()
+        {
+            var run = new PlayerRun();
+            run.Start(FirstStart);
+            GameServer.Player player = PastTutorials(run);
+
+            string output = run.Start(ToLeague + "tap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\n"
+                + "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 200\nlook\n"
+                + "tap ReplayButton ButtonPushed\nwait 100\ntap SceneSkipButton ButtonPushed\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+                + "tap SceneSkipButton SkipAll\nwait 200\nlook\ntap SceneSkipButton SkipAll\nwait 100\n", null, 240);
+            log.WriteLine(output);
+
+            GameServer.Commands.LeagueMatch match = GameServer.Commands.Match.LeagueMatches(player).Single();
+            Assert.True(match.Saved);
+            string[] results = Regex.Split(output, "== scene Result_");
+            Assert.Equal(3, results.Length);
+            Assert.True(Regex.Matches(results[1], "== scene CS_").Count >= 2);
+            foreach (string result in results.Skip(1))
+            {
+                System.Text.RegularExpressions.Match shown = Regex.Match(result, @"PlayerTeamScore: (\d+)\s+OpposingTeamScore: (\d+)");
+                Assert.Equal(match.UserScore, int.Parse(shown.Groups[1].Value));
+                Assert.Equal(match.OpponentScore, int.Parse(shown.Groups[2].Value));
+            }
+            Assert.Contains("== scene League", results[2]);
+        }
+
+        // Job 4: a league match whose supporters take the club past its level: the save's answer carries the new level; after the
+        // result screen GameResult.ReportLevelUp plays the level-up screen and, once it is tapped, the report of the club's new level.
+        [Fact]
+        public void AMatchThatRaisesTheClubsLevelIsReportedAfterTheResultScreen()
+        {
+            var run = new PlayerRun();
+            run.Start(FirstStart);
+            GameServer.Player player = PastTutorials(run);
+            player.User.supporter_cnt = 99;
+
+            string output = run.Start(ToLeague + "tap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\n"
+                + "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 200\n"
+                + "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap ImageScreenForLevelUp OnClickImage\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 30\nlook\n", null, 240);
+            log.WriteLine(output);
+
+            Assert.Equal(2, player.User.level);
+            string afterTheResult = output.Substring(output.IndexOf("closeButton: C_LEAGUE_LABEL_NEXTGAME", System.StringComparison.Ordinal));
+            string report = afterTheResult.Substring(afterTheResult.IndexOf("== dialog SystemDialog", System.StringComparison.Ordinal));
+            Assert.Contains("labelMessage: クラブレベルが1から2に上がりました！ / 練習ポイントの最大値が11から12になりました", report);
+            Assert.DoesNotContain("dialog: SystemDialog", report);
         }
 }
 }
