@@ -180,5 +180,86 @@ namespace Game.Tests
 			Assert.Contains("costLabel: 11/30", output);
 			Assert.DoesNotContain("== window LegendDialog", output);
 		}
-	}
+	
+		const string PlayTheMatch = "wait 70\ntap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n" +
+			"tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 100\nlook\n";
+
+		/// <summary>The user's footballers made strong enough to beat the legend team (the match is decided by the same steps each run).</summary>
+		static void Strong(GameServer.Player player)
+		{
+			foreach (GameServer.OwnedFootballer f in player.Footballers)
+			{
+				f.kick = f.heading = f.speed = f.finish = f.assist = f.control = f.defense = f.toughness = f.stamina = f.jump = f.saving = 120;
+			}
+		}
+
+		// Job 3: hub -> locker room -> both halves -> result -> hub. The match is won 8-0, which meets the first mission's four
+		// conditions (win, a goal, at most one conceded, rarity 11 of 30): the save's hash names the mission, the server counts the
+		// third success of three, gives the mission's item and opens the second mission; back on the hub the stamp is pressed and
+		// the prize dialog shows.
+		[Fact]
+		public void WonLegendMatchClearsTheMissionAndTheHubStampsIt()
+		{
+			var run = NewRun(p =>
+			{
+				p.LegendEntriesViewed.Add(1);
+				AtMission(p, 1);
+				p.Legend.Missions[0].challenge_cnt = p.Legend.Missions[0].success_cnt = 2;
+				Strong(p);
+			});
+			string output = Play(run, ToTop + ToLockerRoomStart + PlayTheMatch);
+
+			Assert.Contains("== scene Result_Win", output);
+			Assert.Contains("== window LegendDialog", output);
+			Assert.Contains("labelText: レジェンドドリンクを1個獲得しました", output);
+			GameServer.Player player = run.Server.State.Players.Single();
+			GameServer.LegendMatch match = player.Legend.Matches.Values.Single();
+			Assert.True(match.UserScore > match.OpponentScore);
+			Assert.Equal(1, match.ClearedMissionId);
+			Assert.Equal(3, player.Legend.Missions[0].success_cnt);
+			Assert.Equal(2, player.Legend.Missions.Last().mission_number);
+			Assert.Equal(1, player.Items[5003]);
+			Assert.Equal(player.User.max_legend_point - 1, player.User.legend_point);
+		}
+
+		// Job 3: a match that misses a condition (the user's own team draws 2-2, no win) counts a challenge but no success, and
+		// no stamp or prize follows.
+		[Fact]
+		public void DrawnLegendMatchCountsAChallengeWithoutASuccess()
+		{
+			var run = NewRun(p => p.LegendEntriesViewed.Add(1));
+			string output = Play(run, ToTop + ToLockerRoomStart + PlayTheMatch);
+
+			Assert.Contains("== scene Result_Draw", output);
+			Assert.DoesNotContain("== window LegendDialog", output);
+			GameServer.LegendMissionEntry mission = run.Server.State.Players.Single().Legend.Missions.Single();
+			Assert.Equal(1, mission.challenge_cnt);
+			Assert.Equal(0, mission.success_cnt);
+		}
+
+		// Job 3: with no legend points left, the match page's start stops before anything is sent and offers the owned legend drink;
+		// using it refills the points on the server, and the next start goes to the team screen.
+		[Fact]
+		public void NoLegendPointsLeftOffersTheRefill()
+		{
+			var run = NewRun(p =>
+			{
+				p.LegendEntriesViewed.Add(1);
+				p.User.legend_point = 0;
+				p.AddItem(5003, 1);
+			});
+			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\ntap LegendMissionScene OnClickNextButton\nwait 10\n" +
+				"tap LegendMissionScene OnClickNextButton\nwait 10\ntap LegendMissionScene GoToLockerRoom\nwait 30\nlook\n" +
+				"tap SystemDialog OnButtonClickYes\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 10\ntap LegendMissionScene GoToLockerRoom\nwait 60\n");
+
+			string atThePrompt = output.Substring(0, output.IndexOf("scene: Legend", StringComparison.Ordinal));
+			Assert.Contains("labelMessage: レジェンドポイントが足りません。レジェンドドリンクを使いますか？（所持数：1）", atThePrompt);
+			Assert.DoesNotContain("== scene Team", atThePrompt);
+			Assert.Contains("レジェンドドリンクを使いました。", output);
+			Assert.Contains("== scene Team", output);
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(player.User.max_legend_point, player.User.legend_point);
+			Assert.False(player.Items.ContainsKey(5003));
+		}
+}
 }

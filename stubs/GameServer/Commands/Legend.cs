@@ -1,4 +1,5 @@
-// Game server stand-in: the legend mission (get_legend_info, get_legend_helpers, get_legend_user_team, save_Legend_user_team)
+// Game server stand-in: the legend mission (get_legend_info, get_legend_helpers, get_legend_user_team, save_Legend_user_team),
+// the legend match (begin_legend_match_transaction, start_legend_match, save_legend_match)
 // and the user's titles (get_user_nicknames, save_user_nicknames). A legend schedule (legend_schedules) is open from its
 // start_at to its end_at by the server's clock; the first ask while one is open enters the user in its first circle
 // (legend_circles) and first mission (legend_missions). Whether the entry and result dialogs were seen is kept by
@@ -25,6 +26,21 @@ namespace GameServer
 
 		/// <summary>The titles the user holds (the game's CNickNameData).</summary>
 		public List<Nickname> Nicknames = new List<Nickname>();
+
+		/// <summary>The user's legend matches by transaction id.</summary>
+		public Dictionary<string, LegendMatch> Matches = new Dictionary<string, LegendMatch>();
+	}
+
+	/// <summary>One legend match: begun, started (the legend points taken), saved (the mission it cleared, if any).</summary>
+	public sealed class LegendMatch
+	{
+		public string TransactionId;
+		public bool Started;
+		public bool Saved;
+		public int UserScore;
+		public int OpponentScore;
+		/// <summary>The mission (legend_missions id) the match cleared, 0 none.</summary>
+		public int ClearedMissionId;
 	}
 
 	public sealed class LegendCircleEntry
@@ -282,12 +298,185 @@ namespace GameServer.Commands
 			return null;
 		}
 
+		/// <summary>MessageBeginLegendMatchTransaction: transaction_id, a new legend match.</summary>
+		[Command("begin_legend_match_transaction")]
+		static JsonObject BeginLegendMatchTransaction(Call call)
+		{
+			var match = new LegendMatch { TransactionId = Guid.NewGuid().ToString("N") };
+			call.Player.Legend.Matches.Add(match.TransactionId, match);
+			return new JsonObject { ["transaction_id"] = match.TransactionId };
+		}
+
+		/// <summary>
+		/// MessageStartLegendMatch: body legend_schedule_id, transaction_id. LEGEND_NOT_OPEN unless the schedule is the open one the
+		/// user entered; takes the current circle's legend_point_cost (NOT_ENOUGH_LEGEND_POINT when the user has less).
+		/// </summary>
+		[Command("start_legend_match")]
+		static JsonObject StartLegendMatch(Call call)
+		{
+			LegendMatch match = FindMatch(call);
+			if (match.Started)
+			{
+				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
+			}
+			LegendCircleEntry circle = OpenCircle(call);
+			UserData user = call.Player.User;
+			int cost = CircleInt(call, circle.legend_circle_id, "legend_point_cost");
+			if (user.legend_point < cost)
+			{
+				throw new ApiError(NOT_ENOUGH_LEGEND_POINT);
+			}
+			user.legend_point -= cost;
+			match.Started = true;
+			return new JsonObject();
+		}
+
+		/// <summary>
+		/// MessageSaveLegendMatch: body transaction_id, legend_schedule_id, legend_mission_result, formation_id, rarity_sum,
+		/// finish_pattern_ids, skill_ids, user_score, opponent_score, experiences, legend_level. legend_mission_result is the
+		/// SHA-256 of the cleared mission's id (0 for none) followed by the match's figures in the game's text (LegendInfo.
+		/// GetMissionResultHash); any other value is INVALID_REQUEST_PARAMETER. The current mission counts a challenge, and a
+		/// success when cleared; at its achivement_number it gives its item and the next mission opens, or after the circle's last
+		/// one the circle's skill slot (slot_flg 1). The circle counts the result; the circle's awards are given.
+		/// Answers user, user_footballers.
+		/// </summary>
+		[Command("save_legend_match")]
+		static JsonObject SaveLegendMatch(Call call)
+		{
+			LegendMatch match = FindMatch(call);
+			if (match.Saved)
+			{
+				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
+			}
+			if (!match.Started)
+			{
+				throw new ApiError(INVALID_TRANSACTION_STATE);
+			}
+			Player player = call.Player;
+			LegendCircleEntry circle = OpenCircle(call);
+			LegendMissionEntry mission = player.Legend.Missions.Last(m => m.legend_circle_id == circle.legend_circle_id);
+			match.UserScore = call.Int("user_score");
+			match.OpponentScore = call.Int("opponent_score");
+			string figures = "{\"formation_id\":" + call.Int("formation_id") + ",\"rarity_sum\":" + call.Int("rarity_sum")
+				+ ",\"finish_pattern_ids\":[" + string.Join(",", Longs(call.Body["finish_pattern_ids"])) + "],\"skill_ids\":["
+				+ string.Join(",", Longs(call.Body["skill_ids"])) + "],\"user_score\":" + match.UserScore + ",\"opponent_score\":"
+				+ match.OpponentScore + "}";
+			string hash = call.Str("legend_mission_result");
+			if (hash == Sha256(mission.legend_mission_id + figures))
+			{
+				match.ClearedMissionId = mission.legend_mission_id;
+			}
+			else if (hash != Sha256("0" + figures))
+			{
+				throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
+			}
+			match.Saved = true;
+
+			UserData user = player.User;
+			string outcome = match.UserScore > match.OpponentScore ? "win" : match.UserScore < match.OpponentScore ? "lose" : "draw";
+			if (outcome == "win") circle.win++; else if (outcome == "lose") circle.lose++; else circle.draw++;
+			circle.goal_diff += match.UserScore - match.OpponentScore;
+			circle.legend_level = call.Int("legend_level");
+			user.supporter_cnt += CircleInt(call, circle.legend_circle_id, "award_" + outcome + "_supporter_cnt");
+			user.game_point += CircleInt(call, circle.legend_circle_id, "award_game_point");
+			int experience = CircleInt(call, circle.legend_circle_id, "award_" + outcome + "_exp");
+			foreach (JsonObject gained in (call.Body["experiences"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+			{
+				long id;
+				OwnedFootballer owned = Json.TryLong(gained, "user_footballer_id", out id) ? player.Footballers.FirstOrDefault(f => f.id == id) : null;
+				if (owned != null)
+				{
+					owned.experience += experience;
+				}
+			}
+
+			mission.challenge_cnt++;
+			if (match.ClearedMissionId != 0)
+			{
+				mission.success_cnt++;
+				Masters.Table missions = call.Masters["legend_missions"];
+				string[] row = missions.Find("id", mission.legend_mission_id.ToString());
+				if (mission.success_cnt == missions.GetInt(row, "achivement_number"))
+				{
+					player.AddItem(missions.GetInt(row, "item_id"), missions.GetInt(row, "cnt"));
+					string[] next = missions.Rows.FirstOrDefault(r => missions.GetInt(r, "legend_circle_id") == circle.legend_circle_id
+						&& missions.GetInt(r, "mission_number") == mission.mission_number + 1);
+					if (next != null)
+					{
+						player.Legend.Missions.Add(new LegendMissionEntry
+						{
+							legend_schedule_id = circle.legend_schedule_id,
+							legend_circle_id = circle.legend_circle_id,
+							legend_mission_id = missions.GetInt(next, "id"),
+							circle_number = circle.circle_number,
+							mission_number = mission.mission_number + 1,
+						});
+					}
+					else
+					{
+						circle.slot_flg = 1;
+					}
+				}
+			}
+			return new JsonObject
+			{
+				["user"] = Json.From(user),
+				["user_footballers"] = Json.Array(player.Footballers),
+			};
+		}
+
+		static LegendMatch FindMatch(Call call)
+		{
+			LegendMatch match;
+			string transactionId = call.Str("transaction_id");
+			if (transactionId == null || !call.Player.Legend.Matches.TryGetValue(transactionId, out match))
+			{
+				throw new ApiError(TRANSACTION_NOT_FOUND);
+			}
+			return match;
+		}
+
+		/// <summary>The user's latest circle of the body's legend_schedule_id, when that schedule is open (else LEGEND_NOT_OPEN).</summary>
+		static LegendCircleEntry OpenCircle(Call call)
+		{
+			int scheduleId = call.Int("legend_schedule_id");
+			LegendCircleEntry circle = call.Player.Legend.Circles.LastOrDefault(c => c.legend_schedule_id == scheduleId);
+			if (scheduleId == 0 || circle == null || Info(call)["current_legend_schedule_id"].GetValue<int>() != scheduleId)
+			{
+				throw new ApiError(LEGEND_NOT_OPEN);
+			}
+			return circle;
+		}
+
+		static int CircleInt(Call call, int circleId, string column)
+		{
+			Masters.Table circles = call.Masters["legend_circles"];
+			string[] row = circles?.Find("id", circleId.ToString());
+			return row != null ? circles.GetInt(row, column) : 0;
+		}
+
+		static IEnumerable<long> Longs(JsonNode node)
+		{
+			return (node as JsonArray ?? new JsonArray()).Select(n => Json.ToLong(n));
+		}
+
+		static string Sha256(string text)
+		{
+			return Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+		}
+
 		static DateTime At(string text)
 		{
 			return DateTime.Parse(text, CultureInfo.InvariantCulture);
 		}
 
+		const int LEGEND_NOT_OPEN = 2000;
 		const int LEGEND_NOT_PARTICIPATION = 2004;
+		/// <summary>The game has no code of its own for legend points short; the match points' one answers.</summary>
+		const int NOT_ENOUGH_LEGEND_POINT = 11;
+		const int TRANSACTION_NOT_FOUND = 30;
+		const int TRANSACTION_ALREADY_COMMITTED = 31;
+		const int INVALID_TRANSACTION_STATE = 32;
 		const int USER_FOOTBALLER_NOT_FOUND = 8;
 	}
 }

@@ -79,7 +79,7 @@ public class GameResultScreen : MonoBehaviour
 			case "RealtimeMatch":
 				closeButton.Text = TextDataManager.Change("C_COMMON_BUTTON_OK");
 				break;
-			case "LegendMissionScene":
+			case "Legend":
 				closeButton.Text = TextDataManager.Change("C_COMMON_BUTTON_OK");
 				break;
 			default:
@@ -255,7 +255,7 @@ public class GameResultScreen : MonoBehaviour
 					objectFriendMatchScene.isOpenResult = false;
 				}
 				break;
-			case "LegendMissionScene":
+			case "Legend":
 				LegendMissionScene objectLegendMissionScene = FindObjectOfType(typeof(LegendMissionScene)) as LegendMissionScene;
 				if (objectLegendMissionScene != null)
 				{
