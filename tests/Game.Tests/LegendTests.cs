@@ -261,5 +261,33 @@ namespace Game.Tests
 			Assert.Equal(player.User.max_legend_point, player.User.legend_point);
 			Assert.False(player.Items.ContainsKey(5003));
 		}
+
+		// Job 4: the circle's last mission cleared (its skill slot pending, slot_flg 1): the hub offers the skill slot, the slot scene
+		// spins over the circle's three skills and stops on the one the server drew, the title it gave is shown and kept, and the
+		// circle is done, so the hub then shows the legend's end.
+		[Fact]
+		public void ClearedCircleSkillSlotGivesOneOfItsSkillsAndATitle()
+		{
+			var run = NewRun(p =>
+			{
+				p.LegendEntriesViewed.Add(1);
+				AtMission(p, 3);
+				p.Legend.Missions.Last().challenge_cnt = p.Legend.Missions.Last().success_cnt = 3;
+				p.Legend.Circles[0].slot_flg = 1;
+			});
+			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\nlook\ntap LegendDialog OnButtonClickOk\nwait 30\nlook\n" +
+				"tap LeverButton Drag 0,-5\nwait 300\ntap SkillSlotMachine OnClickTouchToExit\nwait 10\ntap LegendDialog OnButtonClickOk\nwait 30\nlook\n");
+
+			Assert.Contains("labelText: スキルスロットへ", output);
+			Assert.Contains("== scene LegendSkillSlot", output);
+			Assert.Contains("LabelName: ドリブル突破", output);
+			GameServer.Player player = run.Server.State.Players.Single();
+			GameServer.LegendCircleEntry circle = player.Legend.Circles.Single();
+			Assert.Contains(circle.SlotSkillId, new[] { 1, 2, 3 });
+			Assert.Equal(2, circle.slot_flg);
+			GameServer.Nickname title = player.Legend.Nicknames.Single();
+			Assert.Contains("labelText: 称号「" + title.nickname + "」を獲得しました", output);
+			Assert.Contains("labelText: カズのレジェンドミッションが終了しました", output.Substring(output.LastIndexOf("== scene Legend", StringComparison.Ordinal)));
+		}
 }
 }

@@ -533,6 +533,7 @@ public class TeamManager : MonoBehaviour
 		RarityData rarity = RarityDataManager.Get(data.rarity_id);
 		player.rarityCount = (rarity != null) ? rarity.id : data.rarity_id;
 		player.nationalityID = data.nationality_id;
+		player.legend = (data is PcFootballerData) ? ((PcFootballerData)data).legend : 0;
 	}
 
 	private static void SetSkills(Player player, int skill1, int skill2, int skill3)

@@ -1,5 +1,5 @@
 // Game server stand-in: the legend mission (get_legend_info, get_legend_helpers, get_legend_user_team, save_Legend_user_team),
-// the legend match (begin_legend_match_transaction, start_legend_match, save_legend_match)
+// the legend match (begin_legend_match_transaction, start_legend_match, save_legend_match), the circle's skill slot (play_skill_slot)
 // and the user's titles (get_user_nicknames, save_user_nicknames). A legend schedule (legend_schedules) is open from its
 // start_at to its end_at by the server's clock; the first ask while one is open enters the user in its first circle
 // (legend_circles) and first mission (legend_missions). Whether the entry and result dialogs were seen is kept by
@@ -52,6 +52,8 @@ namespace GameServer
 		public int? item_id;
 		/// <summary>0 none, 1 a skill slot pending, 2 the circle done.</summary>
 		public int slot_flg;
+		/// <summary>The skill the circle's skill slot gave (play_skill_slot), 0 before.</summary>
+		public int SlotSkillId;
 		public int goal_diff;
 		public int win;
 		public int lose;
@@ -423,6 +425,58 @@ namespace GameServer.Commands
 				["user"] = Json.From(user),
 				["user_footballers"] = Json.Array(player.Footballers),
 			};
+		}
+
+		/// <summary>
+		/// MessageGetLegendSkillSlot: body legend_circle_id, a circle of the user's whose skill slot is pending (slot_flg 1; else
+		/// INVALID_REQUEST_PARAMETER). Draws one of the circle's three skills by their ratios, and a title: one of the four mission
+		/// types of the circle's last mission by the mission's nickname ratios, its nickname_id in legend_nicknames. The user holds
+		/// the title from then on and the circle is done (slot_flg 2). Answers skill_id, nickname.
+		/// </summary>
+		[Command("play_skill_slot")]
+		static JsonObject PlaySkillSlot(Call call)
+		{
+			int circleId = call.Int("legend_circle_id");
+			LegendRecord record = call.Player.Legend;
+			LegendCircleEntry circle = record.Circles.LastOrDefault(c => c.legend_circle_id == circleId && c.slot_flg == 1)
+				?? throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
+			Masters.Table circles = call.Masters["legend_circles"];
+			string[] circleRow = circles.Find("id", circleId.ToString());
+			int skill = Draw(circles, circleRow, "skill_id{0}", "skill_id{0}_ratio", 3);
+
+			Masters.Table missions = call.Masters["legend_missions"];
+			string[] last = missions.Rows.Where(r => missions.GetInt(r, "legend_circle_id") == circleId)
+				.OrderBy(r => missions.GetInt(r, "mission_number")).Last();
+			int type = Draw(missions, last, "mission_type_id{0}", "nickname_id{0}_ratio", 4);
+			Masters.Table types = call.Masters["legend_mission_types"];
+			int nicknameId = types.GetInt(types.Find("id", type.ToString()), "nickname_id");
+			Masters.Table nicknames = call.Masters["legend_nicknames"];
+			string nickname = nicknames.Get(nicknames.Find("id", nicknameId.ToString()), "nickname");
+			if (!record.Nicknames.Any(n => n.id == nicknameId))
+			{
+				record.Nicknames.Add(new Nickname { id = nicknameId, nickname = nickname, updated_at = call.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+			}
+			circle.SlotSkillId = skill;
+			circle.slot_flg = 2;
+			return new JsonObject { ["skill_id"] = skill, ["nickname"] = nickname };
+		}
+
+		static readonly Random random = new Random();
+
+		/// <summary>One of a row's values (columns VALUE with {0} = 1..count) drawn by the weights in the columns WEIGHT.</summary>
+		static int Draw(Masters.Table table, string[] row, string value, string weight, int count)
+		{
+			int total = Enumerable.Range(1, count).Sum(i => table.GetInt(row, string.Format(weight, i)));
+			int pick = random.Next(Math.Max(total, 1));
+			for (int i = 1; i <= count; i++)
+			{
+				pick -= table.GetInt(row, string.Format(weight, i));
+				if (pick < 0)
+				{
+					return table.GetInt(row, string.Format(value, i));
+				}
+			}
+			return table.GetInt(row, string.Format(value, 1));
 		}
 
 		static LegendMatch FindMatch(Call call)
