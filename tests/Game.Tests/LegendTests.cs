@@ -169,6 +169,27 @@ namespace Game.Tests
 			Assert.DoesNotContain("レアリティ合計30以下で挑む", output);
 		}
 
+		// Job 2, the team rules: at the second mission (no rarity cap, 4-4-2 kept) a team with six legend players (カズ, the master's
+		// legend flag carried onto each player) is over the legend limit (MAX_LEGEND_FOOTBALLER 5) and gets that warning.
+		[Fact]
+		public void TeamOverTheLegendPlayerLimitGetsTheLegendWarning()
+		{
+			var run = NewRun(p =>
+			{
+				p.LegendEntriesViewed.Add(1);
+				AtMission(p, 2);
+				for (int i = 1; i <= 6; i++)
+				{
+					p.Footballers.Add(new GameServer.OwnedFootballer { id = 990100 + i, user_id = p.Id, footballer_type = 1, footballer_id = 901, level = 1 });
+					typeof(GameServer.TeamData).GetField("user_footballer_id" + i).SetValue(p.Team, (long?)(990100 + i));
+				}
+			});
+			string output = Play(run, ToTop + ToLockerRoomStart);
+
+			Assert.Contains("labelMessage: 伝説の選手は5人までしか編成できません。", output);
+			Assert.DoesNotContain("== scene LoadMotion", output);
+		}
+
 		// Job 2, the team rules: the first mission's team within the rarity cap (eleven rarity-1 players, 11 of 30) and in 4-4-2
 		// passes the checks: no warning, and the start goes on to the server.
 		[Fact]
