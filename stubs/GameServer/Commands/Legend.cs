@@ -1,6 +1,7 @@
 // Game server stand-in: the legend mission (get_legend_info, get_legend_helpers, get_legend_user_team, save_Legend_user_team),
-// the legend match (begin_legend_match_transaction, start_legend_match, save_legend_match), the circle's skill slot (play_skill_slot)
-// and the user's titles (get_user_nicknames, save_user_nicknames). A legend schedule (legend_schedules) is open from its
+// the legend match (begin_legend_match_transaction, start_legend_match, save_legend_match), the circle's skill slot (play_skill_slot),
+// the user's titles (get_user_nicknames, save_user_nicknames) and the stats screen's dispatched player
+// (get_user_cup_helper_footballer). A legend schedule (legend_schedules) is open from its
 // start_at to its end_at by the server's clock; the first ask while one is open enters the user in its first circle
 // (legend_circles) and first mission (legend_missions). Whether the entry and result dialogs were seen is kept by
 // save_legend_entry_viewed / save_legend_result_viewed (Commands/Messages.cs).
@@ -273,6 +274,28 @@ namespace GameServer.Commands
 			}
 			player.Legend.Team = team;
 			return null;
+		}
+
+		/// <summary>
+		/// MessageGetUserCupHelperFootballer (&amp;user_id=a,b; the stats screen asks for the user's own dispatched player):
+		/// user_cup_helper_footballer_info [{user, user_footballer, footballer_type, footballer_id, footballer}] for each listed
+		/// user that has a cup helper footballer.
+		/// </summary>
+		[Command("get_user_cup_helper_footballer")]
+		static JsonObject GetUserCupHelperFootballer(Call call)
+		{
+			var list = new JsonArray();
+			foreach (string part in (call.Str("user_id") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				int userId;
+				Player other = int.TryParse(part, out userId) ? call.State.FindUser(userId) : null;
+				OwnedFootballer helper = other?.Footballers.FirstOrDefault(f => f.is_cup_helper != 0);
+				if (helper != null)
+				{
+					list.Add(Messages.HelperEntry(call, other, helper));
+				}
+			}
+			return new JsonObject { ["user_cup_helper_footballer_info"] = list };
 		}
 
 		/// <summary>MessageGetNickNames: nicknames [{id, nickname, updated_at}], the titles the user holds.</summary>

@@ -1,0 +1,55 @@
+using System.Linq;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+	public class StatsTests
+	{
+		const string FirstStart = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+		const string ToLeague = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\nwait 10\ntap menuList TapItem 1\nwait 30\n"
+			+ "tap SystemDialog OnButtonClickOk\nwait 5\n";
+		const string Match = "tap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+			+ "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+			+ "tap GameResultScreen HideIt\nwait 60\n";
+
+		readonly ITestOutputHelper log;
+
+		public StatsTests(ITestOutputHelper log)
+		{
+			this.log = log;
+		}
+
+		// Job 6: after a league match, the menu's club info (Home, the 11th entry for a user past the tutorials at the legend's
+		// level) shows the record (games, wins, win %, points) and the match in the history; tapping it shows the opponent's
+		// details; the title window lists the user's titles, and choosing one and OK saves it on the server and shows it.
+		[Fact]
+		public void StatsShowTheRecordAndHistoryAndTheChosenTitleIsSaved()
+		{
+			var run = new PlayerRun();
+			run.Start(FirstStart);
+			GameServer.Player player = run.Server.State.Players.Single();
+			player.User.tutorial = -1;
+			player.User.tutorial2.progress = 2;
+			player.User.level = 5;
+			player.Legend.Nicknames.Add(new GameServer.Nickname { id = 5, nickname = "ストライカー", updated_at = "2024-04-01 10:00:00" });
+			string output = run.Start(ToLeague + Match + "tap menuList TapItem 11\nwait 30\nlook\ntap ST_HistoryListGenerator TapItem 0\nwait 30\nlook\n"
+				+ "tap StatsScene OnClickLegendTitle\nwait 30\nlook\ntap LegendTitleLIstGenerator TapItem 1\nwait 5\ntap StatsScene OnClickLegendButtonOK\nwait 30\nlook\n", null, 240);
+			log.WriteLine(output);
+
+			GameServer.Commands.LeagueMatch match = GameServer.Commands.Match.LeagueMatches(player).Single();
+			string home = output.Substring(output.IndexOf("== scene Home", System.StringComparison.Ordinal));
+			Assert.DoesNotContain("== dialog SystemDialog", home);
+			Assert.Contains("valueMachCount: 1", home);
+			Assert.Contains("valueRankingPoint: " + (match.UserScore > match.OpponentScore ? 3 : match.UserScore == match.OpponentScore ? 1 : 0), home);
+			Assert.Contains("valueOpponentTeam: ルーキーズFC", home);
+			Assert.Contains("valuePoint_My: " + match.UserScore, home);
+			Assert.Contains("labelName: ルーキーズFC", home);
+			Assert.Contains("m_title: 称号なし", home);
+			Assert.Contains("m_title: ストライカー", home);
+			Assert.Equal("ストライカー", player.User.nickname);
+			Assert.Equal(5, player.User.user_nickname_id);
+			Assert.Contains("m_nickNameLabel: ストライカー", home.Substring(home.LastIndexOf("scene: Home", System.StringComparison.Ordinal)));
+		}
+	}
+}
