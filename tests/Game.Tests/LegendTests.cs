@@ -243,21 +243,6 @@ namespace Game.Tests
 			Assert.Equal(player.User.max_legend_point - 1, player.User.legend_point);
 		}
 
-		// Job 3: a match that misses a condition (the user's own team draws 2-2, no win) counts a challenge but no success, and
-		// no stamp or prize follows.
-		[Fact]
-		public void DrawnLegendMatchCountsAChallengeWithoutASuccess()
-		{
-			var run = NewRun(p => p.LegendEntriesViewed.Add(1));
-			string output = Play(run, ToTop + ToLockerRoomStart + PlayTheMatch);
-
-			Assert.Contains("== scene Result_Draw", output);
-			Assert.DoesNotContain("== window LegendDialog", output);
-			GameServer.LegendMissionEntry mission = run.Server.State.Players.Single().Legend.Missions.Single();
-			Assert.Equal(1, mission.challenge_cnt);
-			Assert.Equal(0, mission.success_cnt);
-		}
-
 		// Job 3: with no legend points left, the match page's start stops before anything is sent and offers the owned legend drink;
 		// using it refills the points on the server, and the next start goes to the team screen.
 		[Fact]
@@ -309,6 +294,30 @@ namespace Game.Tests
 			GameServer.Nickname title = player.Legend.Nicknames.Single();
 			Assert.Contains("labelText: 称号「" + title.nickname + "」を獲得しました", output);
 			Assert.Contains("labelText: カズのレジェンドミッションが終了しました", output.Substring(output.LastIndexOf("== scene Legend", StringComparison.Ordinal)));
+		}
+
+		// Job 3, the mission checks by code range: the third mission asks for a win (3001), 3 goals (3103), a 2-goal margin (3302) and
+		// the skill ドリブル突破 fired (2101, skill range 2101-2999: skill id + 2100 among the skills fired). The same 8-0 win that
+		// clears the first mission meets the three score codes but fires no such skill, so the save names no mission and the
+		// server counts a challenge without a success.
+		[Fact]
+		public void WinWithoutTheMissionSkillDoesNotClearTheSkillMission()
+		{
+			var run = NewRun(p =>
+			{
+				p.LegendEntriesViewed.Add(1);
+				AtMission(p, 3);
+				Strong(p);
+			});
+			Play(run, ToTop + ToLockerRoomStart + PlayTheMatch);
+
+			GameServer.Player player = run.Server.State.Players.Single();
+			GameServer.LegendMatch match = player.Legend.Matches.Values.Single();
+			Assert.True(match.Saved);
+			Assert.True(match.UserScore >= 3 && match.UserScore - match.OpponentScore >= 2);
+			Assert.Equal(0, match.ClearedMissionId);
+			Assert.Equal(1, player.Legend.Missions.Last().challenge_cnt);
+			Assert.Equal(0, player.Legend.Missions.Last().success_cnt);
 		}
 }
 }
