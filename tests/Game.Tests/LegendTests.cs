@@ -169,6 +169,27 @@ namespace Game.Tests
 			Assert.DoesNotContain("レアリティ合計30以下で挑む", output);
 		}
 
+		// Job 2, the team rules: at the second mission (no rarity cap, 4-4-2 kept) a team with six legend players (カズ, the master's
+		// legend flag carried onto each player) is over the legend limit (MAX_LEGEND_FOOTBALLER 5) and gets that warning.
+		[Fact]
+		public void TeamOverTheLegendPlayerLimitGetsTheLegendWarning()
+		{
+			var run = NewRun(p =>
+			{
+				p.LegendEntriesViewed.Add(1);
+				AtMission(p, 2);
+				for (int i = 1; i <= 6; i++)
+				{
+					p.Footballers.Add(new GameServer.OwnedFootballer { id = 990100 + i, user_id = p.Id, footballer_type = 1, footballer_id = 901, level = 1 });
+					typeof(GameServer.TeamData).GetField("user_footballer_id" + i).SetValue(p.Team, (long?)(990100 + i));
+				}
+			});
+			string output = Play(run, ToTop + ToLockerRoomStart);
+
+			Assert.Contains("labelMessage: 伝説の選手は5人までしか編成できません。", output);
+			Assert.DoesNotContain("== scene LoadMotion", output);
+		}
+
 		// Job 2, the team rules: the first mission's team within the rarity cap (eleven rarity-1 players, 11 of 30) and in 4-4-2
 		// passes the checks: no warning, and the start goes on to the server.
 		[Fact]
@@ -180,5 +201,123 @@ namespace Game.Tests
 			Assert.Contains("costLabel: 11/30", output);
 			Assert.DoesNotContain("== window LegendDialog", output);
 		}
-	}
+	
+		const string PlayTheMatch = "wait 70\ntap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n" +
+			"tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 100\nlook\n";
+
+		/// <summary>The user's footballers made strong enough to beat the legend team (the match is decided by the same steps each run).</summary>
+		static void Strong(GameServer.Player player)
+		{
+			foreach (GameServer.OwnedFootballer f in player.Footballers)
+			{
+				f.kick = f.heading = f.speed = f.finish = f.assist = f.control = f.defense = f.toughness = f.stamina = f.jump = f.saving = 120;
+			}
+		}
+
+		// Job 3: hub -> locker room -> both halves -> result -> hub. The match is won 8-0, which meets the first mission's four
+		// conditions (win, a goal, at most one conceded, rarity 11 of 30): the save's hash names the mission, the server counts the
+		// third success of three, gives the mission's item and opens the second mission; back on the hub the stamp is pressed and
+		// the prize dialog shows.
+		[Fact]
+		public void WonLegendMatchClearsTheMissionAndTheHubStampsIt()
+		{
+			var run = NewRun(p =>
+			{
+				p.LegendEntriesViewed.Add(1);
+				AtMission(p, 1);
+				p.Legend.Missions[0].challenge_cnt = p.Legend.Missions[0].success_cnt = 2;
+				Strong(p);
+			});
+			string output = Play(run, ToTop + ToLockerRoomStart + PlayTheMatch);
+
+			Assert.Contains("== scene Result_Win", output);
+			Assert.Contains("== window LegendDialog", output);
+			Assert.Contains("labelText: レジェンドドリンクを1個獲得しました", output);
+			GameServer.Player player = run.Server.State.Players.Single();
+			GameServer.LegendMatch match = player.Legend.Matches.Values.Single();
+			Assert.True(match.UserScore > match.OpponentScore);
+			Assert.Equal(1, match.ClearedMissionId);
+			Assert.Equal(3, player.Legend.Missions[0].success_cnt);
+			Assert.Equal(2, player.Legend.Missions.Last().mission_number);
+			Assert.Equal(1, player.Items[5003]);
+			Assert.Equal(player.User.max_legend_point - 1, player.User.legend_point);
+		}
+
+		// Job 3: with no legend points left, the match page's start stops before anything is sent and offers the owned legend drink;
+		// using it refills the points on the server, and the next start goes to the team screen.
+		[Fact]
+		public void NoLegendPointsLeftOffersTheRefill()
+		{
+			var run = NewRun(p =>
+			{
+				p.LegendEntriesViewed.Add(1);
+				p.User.legend_point = 0;
+				p.AddItem(5003, 1);
+			});
+			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\ntap LegendMissionScene OnClickNextButton\nwait 10\n" +
+				"tap LegendMissionScene OnClickNextButton\nwait 10\ntap LegendMissionScene GoToLockerRoom\nwait 30\nlook\n" +
+				"tap SystemDialog OnButtonClickYes\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 10\ntap LegendMissionScene GoToLockerRoom\nwait 60\n");
+
+			string atThePrompt = output.Substring(0, output.IndexOf("scene: Legend", StringComparison.Ordinal));
+			Assert.Contains("labelMessage: レジェンドポイントが足りません。レジェンドドリンクを使いますか？（所持数：1）", atThePrompt);
+			Assert.DoesNotContain("== scene Team", atThePrompt);
+			Assert.Contains("レジェンドドリンクを使いました。", output);
+			Assert.Contains("== scene Team", output);
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(player.User.max_legend_point, player.User.legend_point);
+			Assert.False(player.Items.ContainsKey(5003));
+		}
+
+		// Job 4: the circle's last mission cleared (its skill slot pending, slot_flg 1): the hub offers the skill slot, the slot scene
+		// spins over the circle's three skills and stops on the one the server drew, the title it gave is shown and kept, and the
+		// circle is done, so the hub then shows the legend's end.
+		[Fact]
+		public void ClearedCircleSkillSlotGivesOneOfItsSkillsAndATitle()
+		{
+			var run = NewRun(p =>
+			{
+				p.LegendEntriesViewed.Add(1);
+				AtMission(p, 3);
+				p.Legend.Missions.Last().challenge_cnt = p.Legend.Missions.Last().success_cnt = 3;
+				p.Legend.Circles[0].slot_flg = 1;
+			});
+			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\nlook\ntap LegendDialog OnButtonClickOk\nwait 30\nlook\n" +
+				"tap LeverButton Drag 0,-5\nwait 300\ntap SkillSlotMachine OnClickTouchToExit\nwait 10\ntap LegendDialog OnButtonClickOk\nwait 30\nlook\n");
+
+			Assert.Contains("labelText: スキルスロットへ", output);
+			Assert.Contains("== scene LegendSkillSlot", output);
+			Assert.Contains("LabelName: ドリブル突破", output);
+			GameServer.Player player = run.Server.State.Players.Single();
+			GameServer.LegendCircleEntry circle = player.Legend.Circles.Single();
+			Assert.Contains(circle.SlotSkillId, new[] { 1, 2, 3 });
+			Assert.Equal(2, circle.slot_flg);
+			GameServer.Nickname title = player.Legend.Nicknames.Single();
+			Assert.Contains("labelText: 称号「" + title.nickname + "」を獲得しました", output);
+			Assert.Contains("labelText: カズのレジェンドミッションが終了しました", output.Substring(output.LastIndexOf("== scene Legend", StringComparison.Ordinal)));
+		}
+
+		// Job 3, the mission checks by code range: the third mission asks for a win (3001), 3 goals (3103), a 2-goal margin (3302) and
+		// the skill ドリブル突破 fired (2101, skill range 2101-2999: skill id + 2100 among the skills fired). The same 8-0 win that
+		// clears the first mission meets the three score codes but fires no such skill, so the save names no mission and the
+		// server counts a challenge without a success.
+		[Fact]
+		public void WinWithoutTheMissionSkillDoesNotClearTheSkillMission()
+		{
+			var run = NewRun(p =>
+			{
+				p.LegendEntriesViewed.Add(1);
+				AtMission(p, 3);
+				Strong(p);
+			});
+			Play(run, ToTop + ToLockerRoomStart + PlayTheMatch);
+
+			GameServer.Player player = run.Server.State.Players.Single();
+			GameServer.LegendMatch match = player.Legend.Matches.Values.Single();
+			Assert.True(match.Saved);
+			Assert.True(match.UserScore >= 3 && match.UserScore - match.OpponentScore >= 2);
+			Assert.Equal(0, match.ClearedMissionId);
+			Assert.Equal(1, player.Legend.Missions.Last().challenge_cnt);
+			Assert.Equal(0, player.Legend.Missions.Last().success_cnt);
+		}
+}
 }

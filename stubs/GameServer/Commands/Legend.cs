@@ -1,5 +1,7 @@
-// Game server stand-in: the legend mission (get_legend_info, get_legend_helpers, get_legend_user_team, save_Legend_user_team)
-// and the user's titles (get_user_nicknames, save_user_nicknames). A legend schedule (legend_schedules) is open from its
+// Game server stand-in: the legend mission (get_legend_info, get_legend_helpers, get_legend_user_team, save_Legend_user_team),
+// the legend match (begin_legend_match_transaction, start_legend_match, save_legend_match), the circle's skill slot (play_skill_slot),
+// the user's titles (get_user_nicknames, save_user_nicknames) and the stats screen's dispatched player
+// (get_user_cup_helper_footballer). A legend schedule (legend_schedules) is open from its
 // start_at to its end_at by the server's clock; the first ask while one is open enters the user in its first circle
 // (legend_circles) and first mission (legend_missions). Whether the entry and result dialogs were seen is kept by
 // save_legend_entry_viewed / save_legend_result_viewed (Commands/Messages.cs).
@@ -25,6 +27,21 @@ namespace GameServer
 
 		/// <summary>The titles the user holds (the game's CNickNameData).</summary>
 		public List<Nickname> Nicknames = new List<Nickname>();
+
+		/// <summary>The user's legend matches by transaction id.</summary>
+		public Dictionary<string, LegendMatch> Matches = new Dictionary<string, LegendMatch>();
+	}
+
+	/// <summary>One legend match: begun, started (the legend points taken), saved (the mission it cleared, if any).</summary>
+	public sealed class LegendMatch
+	{
+		public string TransactionId;
+		public bool Started;
+		public bool Saved;
+		public int UserScore;
+		public int OpponentScore;
+		/// <summary>The mission (legend_missions id) the match cleared, 0 none.</summary>
+		public int ClearedMissionId;
 	}
 
 	public sealed class LegendCircleEntry
@@ -36,6 +53,8 @@ namespace GameServer
 		public int? item_id;
 		/// <summary>0 none, 1 a skill slot pending, 2 the circle done.</summary>
 		public int slot_flg;
+		/// <summary>The skill the circle's skill slot gave (play_skill_slot), 0 before.</summary>
+		public int SlotSkillId;
 		public int goal_diff;
 		public int win;
 		public int lose;
@@ -257,6 +276,28 @@ namespace GameServer.Commands
 			return null;
 		}
 
+		/// <summary>
+		/// MessageGetUserCupHelperFootballer (&amp;user_id=a,b; the stats screen asks for the user's own dispatched player):
+		/// user_cup_helper_footballer_info [{user, user_footballer, footballer_type, footballer_id, footballer}] for each listed
+		/// user that has a cup helper footballer.
+		/// </summary>
+		[Command("get_user_cup_helper_footballer")]
+		static JsonObject GetUserCupHelperFootballer(Call call)
+		{
+			var list = new JsonArray();
+			foreach (string part in (call.Str("user_id") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				int userId;
+				Player other = int.TryParse(part, out userId) ? call.State.FindUser(userId) : null;
+				OwnedFootballer helper = other?.Footballers.FirstOrDefault(f => f.is_cup_helper != 0);
+				if (helper != null)
+				{
+					list.Add(Messages.HelperEntry(call, other, helper));
+				}
+			}
+			return new JsonObject { ["user_cup_helper_footballer_info"] = list };
+		}
+
 		/// <summary>MessageGetNickNames: nicknames [{id, nickname, updated_at}], the titles the user holds.</summary>
 		[Command("get_user_nicknames")]
 		static JsonObject GetUserNicknames(Call call)
@@ -282,12 +323,237 @@ namespace GameServer.Commands
 			return null;
 		}
 
+		/// <summary>MessageBeginLegendMatchTransaction: transaction_id, a new legend match.</summary>
+		[Command("begin_legend_match_transaction")]
+		static JsonObject BeginLegendMatchTransaction(Call call)
+		{
+			var match = new LegendMatch { TransactionId = Guid.NewGuid().ToString("N") };
+			call.Player.Legend.Matches.Add(match.TransactionId, match);
+			return new JsonObject { ["transaction_id"] = match.TransactionId };
+		}
+
+		/// <summary>
+		/// MessageStartLegendMatch: body legend_schedule_id, transaction_id. LEGEND_NOT_OPEN unless the schedule is the open one the
+		/// user entered; takes the current circle's legend_point_cost (NOT_ENOUGH_LEGEND_POINT when the user has less).
+		/// </summary>
+		[Command("start_legend_match")]
+		static JsonObject StartLegendMatch(Call call)
+		{
+			LegendMatch match = FindMatch(call);
+			if (match.Started)
+			{
+				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
+			}
+			LegendCircleEntry circle = OpenCircle(call);
+			UserData user = call.Player.User;
+			int cost = CircleInt(call, circle.legend_circle_id, "legend_point_cost");
+			if (user.legend_point < cost)
+			{
+				throw new ApiError(NOT_ENOUGH_LEGEND_POINT);
+			}
+			user.legend_point -= cost;
+			match.Started = true;
+			return new JsonObject();
+		}
+
+		/// <summary>
+		/// MessageSaveLegendMatch: body transaction_id, legend_schedule_id, legend_mission_result, formation_id, rarity_sum,
+		/// finish_pattern_ids, skill_ids, user_score, opponent_score, experiences, legend_level. legend_mission_result is the
+		/// SHA-256 of the cleared mission's id (0 for none) followed by the match's figures in the game's text (LegendInfo.
+		/// GetMissionResultHash); any other value is INVALID_REQUEST_PARAMETER. The current mission counts a challenge, and a
+		/// success when cleared; at its achivement_number it gives its item and the next mission opens, or after the circle's last
+		/// one the circle's skill slot (slot_flg 1). The circle counts the result; the circle's awards are given.
+		/// Answers user, user_footballers.
+		/// </summary>
+		[Command("save_legend_match")]
+		static JsonObject SaveLegendMatch(Call call)
+		{
+			LegendMatch match = FindMatch(call);
+			if (match.Saved)
+			{
+				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
+			}
+			if (!match.Started)
+			{
+				throw new ApiError(INVALID_TRANSACTION_STATE);
+			}
+			Player player = call.Player;
+			LegendCircleEntry circle = OpenCircle(call);
+			LegendMissionEntry mission = player.Legend.Missions.Last(m => m.legend_circle_id == circle.legend_circle_id);
+			match.UserScore = call.Int("user_score");
+			match.OpponentScore = call.Int("opponent_score");
+			string figures = "{\"formation_id\":" + call.Int("formation_id") + ",\"rarity_sum\":" + call.Int("rarity_sum")
+				+ ",\"finish_pattern_ids\":[" + string.Join(",", Longs(call.Body["finish_pattern_ids"])) + "],\"skill_ids\":["
+				+ string.Join(",", Longs(call.Body["skill_ids"])) + "],\"user_score\":" + match.UserScore + ",\"opponent_score\":"
+				+ match.OpponentScore + "}";
+			string hash = call.Str("legend_mission_result");
+			if (hash == Sha256(mission.legend_mission_id + figures))
+			{
+				match.ClearedMissionId = mission.legend_mission_id;
+			}
+			else if (hash != Sha256("0" + figures))
+			{
+				throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
+			}
+			match.Saved = true;
+
+			UserData user = player.User;
+			string outcome = match.UserScore > match.OpponentScore ? "win" : match.UserScore < match.OpponentScore ? "lose" : "draw";
+			if (outcome == "win") circle.win++; else if (outcome == "lose") circle.lose++; else circle.draw++;
+			circle.goal_diff += match.UserScore - match.OpponentScore;
+			circle.legend_level = call.Int("legend_level");
+			user.supporter_cnt += CircleInt(call, circle.legend_circle_id, "award_" + outcome + "_supporter_cnt");
+			user.game_point += CircleInt(call, circle.legend_circle_id, "award_game_point");
+			int experience = CircleInt(call, circle.legend_circle_id, "award_" + outcome + "_exp");
+			foreach (JsonObject gained in (call.Body["experiences"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+			{
+				long id;
+				OwnedFootballer owned = Json.TryLong(gained, "user_footballer_id", out id) ? player.Footballers.FirstOrDefault(f => f.id == id) : null;
+				if (owned != null)
+				{
+					owned.experience += experience;
+				}
+			}
+
+			mission.challenge_cnt++;
+			if (match.ClearedMissionId != 0)
+			{
+				mission.success_cnt++;
+				Masters.Table missions = call.Masters["legend_missions"];
+				string[] row = missions.Find("id", mission.legend_mission_id.ToString());
+				if (mission.success_cnt == missions.GetInt(row, "achivement_number"))
+				{
+					player.AddItem(missions.GetInt(row, "item_id"), missions.GetInt(row, "cnt"));
+					string[] next = missions.Rows.FirstOrDefault(r => missions.GetInt(r, "legend_circle_id") == circle.legend_circle_id
+						&& missions.GetInt(r, "mission_number") == mission.mission_number + 1);
+					if (next != null)
+					{
+						player.Legend.Missions.Add(new LegendMissionEntry
+						{
+							legend_schedule_id = circle.legend_schedule_id,
+							legend_circle_id = circle.legend_circle_id,
+							legend_mission_id = missions.GetInt(next, "id"),
+							circle_number = circle.circle_number,
+							mission_number = mission.mission_number + 1,
+						});
+					}
+					else
+					{
+						circle.slot_flg = 1;
+					}
+				}
+			}
+			return new JsonObject
+			{
+				["user"] = Json.From(user),
+				["user_footballers"] = Json.Array(player.Footballers),
+			};
+		}
+
+		/// <summary>
+		/// MessageGetLegendSkillSlot: body legend_circle_id, a circle of the user's whose skill slot is pending (slot_flg 1; else
+		/// INVALID_REQUEST_PARAMETER). Draws one of the circle's three skills by their ratios, and a title: one of the four mission
+		/// types of the circle's last mission by the mission's nickname ratios, its nickname_id in legend_nicknames. The user holds
+		/// the title from then on and the circle is done (slot_flg 2). Answers skill_id, nickname.
+		/// </summary>
+		[Command("play_skill_slot")]
+		static JsonObject PlaySkillSlot(Call call)
+		{
+			int circleId = call.Int("legend_circle_id");
+			LegendRecord record = call.Player.Legend;
+			LegendCircleEntry circle = record.Circles.LastOrDefault(c => c.legend_circle_id == circleId && c.slot_flg == 1)
+				?? throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
+			Masters.Table circles = call.Masters["legend_circles"];
+			string[] circleRow = circles.Find("id", circleId.ToString());
+			int skill = Draw(circles, circleRow, "skill_id{0}", "skill_id{0}_ratio", 3);
+
+			Masters.Table missions = call.Masters["legend_missions"];
+			string[] last = missions.Rows.Where(r => missions.GetInt(r, "legend_circle_id") == circleId)
+				.OrderBy(r => missions.GetInt(r, "mission_number")).Last();
+			int type = Draw(missions, last, "mission_type_id{0}", "nickname_id{0}_ratio", 4);
+			Masters.Table types = call.Masters["legend_mission_types"];
+			int nicknameId = types.GetInt(types.Find("id", type.ToString()), "nickname_id");
+			Masters.Table nicknames = call.Masters["legend_nicknames"];
+			string nickname = nicknames.Get(nicknames.Find("id", nicknameId.ToString()), "nickname");
+			if (!record.Nicknames.Any(n => n.id == nicknameId))
+			{
+				record.Nicknames.Add(new Nickname { id = nicknameId, nickname = nickname, updated_at = call.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+			}
+			circle.SlotSkillId = skill;
+			circle.slot_flg = 2;
+			return new JsonObject { ["skill_id"] = skill, ["nickname"] = nickname };
+		}
+
+		static readonly Random random = new Random();
+
+		/// <summary>One of a row's values (columns VALUE with {0} = 1..count) drawn by the weights in the columns WEIGHT.</summary>
+		static int Draw(Masters.Table table, string[] row, string value, string weight, int count)
+		{
+			int total = Enumerable.Range(1, count).Sum(i => table.GetInt(row, string.Format(weight, i)));
+			int pick = random.Next(Math.Max(total, 1));
+			for (int i = 1; i <= count; i++)
+			{
+				pick -= table.GetInt(row, string.Format(weight, i));
+				if (pick < 0)
+				{
+					return table.GetInt(row, string.Format(value, i));
+				}
+			}
+			return table.GetInt(row, string.Format(value, 1));
+		}
+
+		static LegendMatch FindMatch(Call call)
+		{
+			LegendMatch match;
+			string transactionId = call.Str("transaction_id");
+			if (transactionId == null || !call.Player.Legend.Matches.TryGetValue(transactionId, out match))
+			{
+				throw new ApiError(TRANSACTION_NOT_FOUND);
+			}
+			return match;
+		}
+
+		/// <summary>The user's latest circle of the body's legend_schedule_id, when that schedule is open (else LEGEND_NOT_OPEN).</summary>
+		static LegendCircleEntry OpenCircle(Call call)
+		{
+			int scheduleId = call.Int("legend_schedule_id");
+			LegendCircleEntry circle = call.Player.Legend.Circles.LastOrDefault(c => c.legend_schedule_id == scheduleId);
+			if (scheduleId == 0 || circle == null || Info(call)["current_legend_schedule_id"].GetValue<int>() != scheduleId)
+			{
+				throw new ApiError(LEGEND_NOT_OPEN);
+			}
+			return circle;
+		}
+
+		static int CircleInt(Call call, int circleId, string column)
+		{
+			Masters.Table circles = call.Masters["legend_circles"];
+			string[] row = circles?.Find("id", circleId.ToString());
+			return row != null ? circles.GetInt(row, column) : 0;
+		}
+
+		static IEnumerable<long> Longs(JsonNode node)
+		{
+			return (node as JsonArray ?? new JsonArray()).Select(n => Json.ToLong(n));
+		}
+
+		static string Sha256(string text)
+		{
+			return Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+		}
+
 		static DateTime At(string text)
 		{
 			return DateTime.Parse(text, CultureInfo.InvariantCulture);
 		}
 
+		const int LEGEND_NOT_OPEN = 2000;
 		const int LEGEND_NOT_PARTICIPATION = 2004;
+		/// <summary>The game has no code of its own for legend points short; the match points' one answers.</summary>
+		const int NOT_ENOUGH_LEGEND_POINT = 11;
+		const int TRANSACTION_NOT_FOUND = 30;
+		const int TRANSACTION_ALREADY_COMMITTED = 31;
+		const int INVALID_TRANSACTION_STATE = 32;
 		const int USER_FOOTBALLER_NOT_FOUND = 8;
 	}
 }
