@@ -26,6 +26,12 @@ namespace Game.Tests
 				rival.User.hometown_id = player.User.hometown_id;
 				rival.User.level = 5;
 				rival.Cup.Registered.Add(1);
+						rival.User.field_uniform_items = player.User.field_uniform_items;
+						rival.User.keeper_uniform_items = player.User.keeper_uniform_items;
+						rival.User.emblem_id = player.User.emblem_id;
+						rival.User.domain_id = player.User.domain_id;
+						rival.Team = player.Team;
+						rival.Footballers = player.Footballers;
 			}
 		}
 

@@ -55,7 +55,7 @@ namespace GameServer.Commands
 		/// <summary>
 		/// MessageSaveUserTeam (TeamManager's save, &amp;cup_number= for a cup team): body the game's TeamData (formation_id,
 		/// user_footballer_id1..10, _keeper, _bench1..5). Each place must hold one of the user's footballers or nothing, no
-		/// footballer twice, a formation the user has. Answers user.
+		/// footballer twice, a formation the user has; with cup_number it is the team registered for that cup. Answers user.
 		/// </summary>
 		[Command("save_user_team")]
 		static JsonObject SaveUserTeam(Call call)
@@ -82,7 +82,7 @@ namespace GameServer.Commands
 					places[i] = id;
 				}
 			}
-			TeamData team = player.Team;
+			TeamData team = call.Int("cup_number") != 0 ? Cup.Register(call, player, call.Int("cup_number")) : player.Team;
 			team.formation_id = formation;
 			SetField(team, places);
 			team.user_footballer_id_keeper = places[10];

@@ -1,5 +1,5 @@
 // Game server stand-in: the cup (get_cup_info, get_cup_calculated_flags, get_cup_rank_users, get_user_cup_results,
-// get_cup_helpers). A cup (cup_schedules) runs its four phases (cup_schedule_phases of its phase group) from each phase's
+// get_cup_helpers, get_cup_match_opponent, begin_cup_match_transaction, start_cup_match, save_cup_match, save_cup_result_viewed). A cup (cup_schedules) runs its four phases (cup_schedule_phases of its phase group) from each phase's
 // start_at to its end_at by the server's clock. Users whose team is registered for a cup are put in groups of the phase's
 // group_user_count, in the order of their ids, when the phase is first asked about while open; those ranked within
 // next_phase_ranking of their group when a phase ends go on to the next phase.
@@ -19,6 +19,13 @@ namespace GameServer
 
 		/// <summary>The user's entries by cup_number.</summary>
 		public SortedDictionary<int, CupEntry> Entries = new SortedDictionary<int, CupEntry>();
+
+		/// <summary>The team the user registered for the cups (save_user_team &amp;cup_number=); null before.</summary>
+		public TeamData Team;
+
+		/// <summary>Cup matches begun: transaction id -> started; and those saved.</summary>
+		public Dictionary<string, bool> Transactions = new Dictionary<string, bool>();
+		public HashSet<string> Saved = new HashSet<string>();
 	}
 
 	/// <summary>One cup's results of a user (the game's ResCupResultInfo); arrays by phase - 1.</summary>
@@ -32,6 +39,7 @@ namespace GameServer
 		public int[] draw = new int[4];
 		public int[] goal_diff = new int[4];
 		public bool[] result_viewed = new bool[4];
+
 
 		public int Point(int index)
 		{
@@ -50,6 +58,12 @@ namespace GameServer.Commands
 		const int PASSED_WIN = 2;
 		const int CUP_NOT_OPEN = 120;
 		const int USER_NOT_JOINED_CUP = 121;
+		const int USER_NOT_REACHED_PHASE = 122;
+		const int USER_PASSED_BY_DEFAULT = 123;
+		const int NOT_ENOUGH_MATCH_POINT = 11;
+		const int TRANSACTION_NOT_FOUND = 30;
+		const int TRANSACTION_ALREADY_COMMITTED = 31;
+		const int INVALID_TRANSACTION_STATE = 32;
 
 		/// <summary>A cup's schedule row and its phase rows (1..4) by the master tables.</summary>
 		sealed class Schedule
@@ -154,6 +168,26 @@ namespace GameServer.Commands
 				["next_cup_schedule_registration_state"] = next != null ? State(call.Player, next) : 0,
 				["user"] = Json.From(call.Player.User),
 			};
+		}
+
+		/// <summary>save_user_team &amp;cup_number=: registers the user's team for that cup; returns the cup team to fill.</summary>
+		public static TeamData Register(Call call, Player player, int cupNumber)
+		{
+			Schedule schedule = OfCup(call, cupNumber);
+			if (schedule == null)
+			{
+				throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
+			}
+			player.Cup.Registered.Add(schedule.Id);
+			player.Cup.Team = player.Cup.Team ?? new TeamData { user_id = player.Id };
+			return player.Cup.Team;
+		}
+
+		/// <summary>get_user_team &amp;cup_number=: the team the user registered for that cup, else null.</summary>
+		public static TeamData TeamOf(Call call, Player player, int cupNumber)
+		{
+			Schedule schedule = OfCup(call, cupNumber);
+			return schedule != null && player.Cup.Registered.Contains(schedule.Id) ? player.Cup.Team ?? player.Team : null;
 		}
 
 		/// <summary>REGIST_STATE_TEAM when the team is registered; REGIST_STATE_GROUPED once the user is in a group of the cup.</summary>
@@ -354,6 +388,193 @@ namespace GameServer.Commands
 				throw new ApiError(USER_NOT_JOINED_CUP);
 			}
 			return new JsonObject { ["helpers"] = new JsonArray() };
+		}
+
+		/// <summary>
+		/// The open phase the request names (&amp;cup_schedule_id=, cup_schedule_phase_id=) and the user's entry with a group in it:
+		/// CUP_NOT_OPEN when that phase is not open; USER_NOT_JOINED_CUP when the user has no entry of the cup; USER_NOT_REACHED_PHASE
+		/// when the entry has no group in the phase.
+		/// </summary>
+		static CupEntry Joined(Call call, out Schedule open, out int phase)
+		{
+			open = Open(call, out phase);
+			if (open == null || open.Id != call.Int("cup_schedule_id") || open.Phases.GetInt(open.Phase(phase), "id") != call.Int("cup_schedule_phase_id"))
+			{
+				throw new ApiError(CUP_NOT_OPEN);
+			}
+			Group(call, open, phase);
+			CupEntry mine;
+			if (!call.Player.Cup.Entries.TryGetValue(open.CupNumber, out mine))
+			{
+				throw new ApiError(USER_NOT_JOINED_CUP);
+			}
+			if (mine.group[phase - 1] == 0)
+			{
+				throw new ApiError(USER_NOT_REACHED_PHASE);
+			}
+			return mine;
+		}
+
+		/// <summary>
+		/// MessageGetCupMatchOpponent (&amp;cup_schedule_id=&amp;cup_schedule_phase_id=): opponent {user, user_team, user_footballers,
+		/// barcode_footballers}, the next of the group's other users in id order, turn by turn with the games played; the opponent's
+		/// ranking, win_count, lose_count, draw_count, goal_diff in the phase; user. USER_PASSED_BY_DEFAULT (with user) when the group
+		/// has no one else; the errors of Joined.
+		/// </summary>
+		[Command("get_cup_match_opponent")]
+		static JsonObject GetCupMatchOpponent(Call call)
+		{
+			Schedule open;
+			int phase;
+			CupEntry mine = Joined(call, out open, out phase);
+			int index = phase - 1;
+			List<Player> group = GroupOf(call, open, phase, mine.group[index]);
+			List<Player> others = group.Where(p => p != call.Player).OrderBy(p => p.Id).ToList();
+			if (others.Count == 0)
+			{
+				throw new ApiError(USER_PASSED_BY_DEFAULT) { Payload = new JsonObject { ["user"] = Json.From(call.Player.User) } };
+			}
+			Player other = others[(mine.win[index] + mine.lose[index] + mine.draw[index]) % others.Count];
+			CupEntry theirs = other.Cup.Entries[open.CupNumber];
+			var barcodes = new JsonArray();
+			foreach (OwnedFootballer owned in other.Footballers.Where(f => f.footballer_type == 2))
+			{
+				JsonObject barcode;
+				if (call.State.BarcodeFootballers.TryGetValue(owned.footballer_id, out barcode))
+				{
+					barcodes.Add(barcode.DeepClone());
+				}
+			}
+			return new JsonObject
+			{
+				["opponent"] = new JsonObject
+				{
+					["user"] = Json.From(other.User),
+					["user_team"] = Json.From(other.Team),
+					["user_footballers"] = Json.Array(other.Footballers),
+					["barcode_footballers"] = barcodes,
+				},
+				["ranking"] = group.IndexOf(other) + 1,
+				["win_count"] = theirs.win[index],
+				["lose_count"] = theirs.lose[index],
+				["draw_count"] = theirs.draw[index],
+				["goal_diff"] = theirs.goal_diff[index],
+				["user"] = Json.From(call.Player.User),
+			};
+		}
+
+		/// <summary>MessageBeginCupMatchTransaction: transaction_id of a new cup match.</summary>
+		[Command("begin_cup_match_transaction")]
+		static JsonObject BeginCupMatchTransaction(Call call)
+		{
+			string id = Guid.NewGuid().ToString("N");
+			call.Player.Cup.Transactions.Add(id, false);
+			return new JsonObject { ["transaction_id"] = id };
+		}
+
+		/// <summary>The cup regulation's column for the schedule (master_cup_regulations).</summary>
+		static int Regulation(Call call, Schedule schedule, string column)
+		{
+			Masters.Table schedules = call.Masters["cup_schedules"];
+			Masters.Table regulations = call.Masters["master_cup_regulations"];
+			string[] row = regulations?.Find("id", schedules.Get(schedules.Find("id", schedule.Id.ToString(CultureInfo.InvariantCulture)), "cup_regulation_id"));
+			return row != null ? regulations.GetInt(row, column) : 0;
+		}
+
+		static bool Transaction(Call call)
+		{
+			bool started;
+			string id = call.Str("transaction_id");
+			if (id == null || !call.Player.Cup.Transactions.TryGetValue(id, out started))
+			{
+				throw new ApiError(TRANSACTION_NOT_FOUND);
+			}
+			return started;
+		}
+
+		/// <summary>
+		/// MessageStartCupMatch: body transaction_id, cup_schedule_id, cup_schedule_phase_id. Takes the regulation's match_point_cost
+		/// (NOT_ENOUGH_MATCH_POINT when the user has less); TRANSACTION_NOT_FOUND, TRANSACTION_ALREADY_COMMITTED; the errors of Joined.
+		/// </summary>
+		[Command("start_cup_match")]
+		static JsonObject StartCupMatch(Call call)
+		{
+			if (Transaction(call))
+			{
+				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
+			}
+			Schedule open;
+			int phase;
+			Joined(call, out open, out phase);
+			int cost = Regulation(call, open, "match_point_cost");
+			UserData user = call.Player.User;
+			if (user.match_point < cost)
+			{
+				throw new ApiError(NOT_ENOUGH_MATCH_POINT);
+			}
+			user.match_point -= cost;
+			call.Player.Cup.Transactions[call.Str("transaction_id")] = true;
+			return new JsonObject();
+		}
+
+		/// <summary>
+		/// MessageSaveCupMatch: body transaction_id, cup_schedule_id, cup_schedule_phase_id, opponent_id, user_score, opponent_score ...
+		/// Counts the result in the user's entry of the phase and gives the regulation's supporters; answers user, user_footballers.
+		/// TRANSACTION_ALREADY_COMMITTED once saved, INVALID_TRANSACTION_STATE before it started; the errors of Joined.
+		/// </summary>
+		[Command("save_cup_match")]
+		static JsonObject SaveCupMatch(Call call)
+		{
+			string id = call.Str("transaction_id");
+			if (!Transaction(call))
+			{
+				throw new ApiError(INVALID_TRANSACTION_STATE);
+			}
+			if (call.Player.Cup.Saved.Contains(id))
+			{
+				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
+			}
+			Schedule open;
+			int phase;
+			CupEntry mine = Joined(call, out open, out phase);
+			int index = phase - 1;
+			int score = call.Int("user_score");
+			int against = call.Int("opponent_score");
+			string outcome = score > against ? "win" : score < against ? "lose" : "draw";
+			if (score > against) mine.win[index]++;
+			else if (score < against) mine.lose[index]++;
+			else mine.draw[index]++;
+			mine.goal_diff[index] += score - against;
+			call.Player.Cup.Saved.Add(id);
+			UserData user = call.Player.User;
+			user.supporter_cnt += Regulation(call, open, "award_" + outcome + "_supporter_cnt");
+			return new JsonObject
+			{
+				["user"] = Json.From(user),
+				["user_footballers"] = Json.Array(call.Player.Footballers),
+			};
+		}
+
+		/// <summary>MessageSaveCupResultViewed: body cup_schedule_id, cup_schedule_phase_id; marks the user's result of that phase viewed; answers user.</summary>
+		[Command("save_cup_result_viewed")]
+		static JsonObject SaveCupResultViewed(Call call)
+		{
+			Schedule schedule = Schedules(call).FirstOrDefault(s => s.Id == call.Int("cup_schedule_id"));
+			int phase = 0;
+			for (int number = 1; schedule != null && number <= schedule.PhaseRows.Count; number++)
+			{
+				if (schedule.Int(number, "id") == call.Int("cup_schedule_phase_id"))
+				{
+					phase = number;
+				}
+			}
+			CupEntry entry;
+			if (phase == 0 || !call.Player.Cup.Entries.TryGetValue(schedule.CupNumber, out entry) || entry.group[phase - 1] == 0)
+			{
+				throw new ApiError(USER_NOT_JOINED_CUP);
+			}
+			entry.result_viewed[phase - 1] = true;
+			return new JsonObject { ["user"] = Json.From(call.Player.User) };
 		}
 
 		static DateTime At(string text)

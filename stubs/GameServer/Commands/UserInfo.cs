@@ -43,14 +43,14 @@ namespace GameServer.Commands
 			return new JsonObject { ["user"] = Json.From(user) };
 		}
 
-		/// <summary>MessageGetUserTeam (&amp;user_id=, &amp;cup_number=): user_team, user_footballers, formation_ids.</summary>
+		/// <summary>MessageGetUserTeam (&amp;user_id=, &amp;cup_number=): user_team (with cup_number the team registered for that cup, null when none), user_footballers, formation_ids.</summary>
 		[Command("get_user_team")]
 		static JsonObject GetUserTeam(Call call)
 		{
 			Player player = call.TargetPlayer();
 			return new JsonObject
 			{
-				["user_team"] = Json.From(player.Team),
+				["user_team"] = call.Int("cup_number") != 0 ? Json.From(Cup.TeamOf(call, player, call.Int("cup_number"))) : Json.From(player.Team),
 				["user_footballers"] = Json.Array(player.Footballers),
 				["formation_ids"] = Json.Array(player.Formations),
 			};
