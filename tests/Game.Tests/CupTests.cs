@@ -10,7 +10,19 @@ namespace Game.Tests
 		const string ToTop = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
 		const string ToCup = ToTop + "tap menuList TapItem 4\nwait 60\n";
 
+		const string ToMatch = ToCup + "tap RepresentationGameScene OnClickNextButton\nwait 60\ntap RepresentationGameScene OnClickNextButton\nwait 60\n";
+		const string Match = "tap RepresentationGameScene OnClickMatchStart\nwait 100\ntap GameStartButton StartTheGame\nwait 100\n"
+			+ "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+			+ "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 60\n";
+		const string Again = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\ntap SystemDialog OnButtonClickOk\ntap menuList TapItem 4\nwait 60\n";
+
+		static readonly DateTime BeforeCup = new DateTime(2023, 5, 31, 12, 0, 0);
 		static readonly DateTime Phase1 = new DateTime(2023, 6, 1, 10, 0, 0);
+		static readonly DateTime Phase1End = new DateTime(2023, 6, 3, 0, 0, 0);
+		static readonly DateTime Phase2 = new DateTime(2023, 6, 3, 1, 0, 0);
+
+		/// <summary>The server's clock.</summary>
+		DateTime now;
 
 		readonly ITestOutputHelper log;
 
@@ -18,6 +30,12 @@ namespace Game.Tests
 		static void Registered(PlayerRun run, GameServer.Player player)
 		{
 			player.Cup.Registered.Add(1);
+			Rivals(run, player);
+		}
+
+		/// <summary>Three other clubs of the user's hometown, registered for cup schedule 1, with the user's squad.</summary>
+		static void Rivals(PlayerRun run, GameServer.Player player)
+		{
 			string[] names = { "北風FC", "南海SC", "東雲ユナイテッド" };
 			foreach (string name in names)
 			{
@@ -41,9 +59,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>A run whose new user is past the tutorials and gets what the test gives it.</summary>
-		PlayerRun NewRun(DateTime now, Action<PlayerRun, GameServer.Player> give = null)
+		PlayerRun NewRun(DateTime start, Action<PlayerRun, GameServer.Player> give = null)
 		{
 			var run = new PlayerRun();
+			now = start;
 			run.Server.Clock = () => now;
 			run.Server.Log = line =>
 			{
@@ -66,19 +85,80 @@ namespace Game.Tests
 			return output;
 		}
 
+		GameServer.Player Me(PlayerRun run)
+		{
+			return run.Server.State.Players.OrderBy(p => p.Id).First();
+		}
+
 		// Job 1: the menu's cup entry opens the cup screen; with phase 1 of cup 1 open and the team registered, get_cup_info
 		// answers the open cup and phase and puts the registered clubs in a group; the awards window shows the top prize
-		// (the first-place footballer of the phase's base awards).
+		// (the first-place footballer of the phase's base awards). Next shows my page: the group's ranking (get_cup_rank_users)
+		// and my record in the phase; the record button lists my cups (get_user_cup_results) and a cup's phases match by match.
 		[Fact]
-		public void CupMenuOpensTheCupScreenWithTheOpenCupAndItsTopPrize()
+		public void CupScreenShowsTheOpenCupItsTopPrizeTheGroupRankingAndMyRecords()
 		{
 			var run = NewRun(Phase1, Registered);
-			string output = Play(run, ToCup + "look\n");
+			string output = Play(run, ToCup + "look\ntap RepresentationGameScene OnClickNextButton\nwait 60\nlook\n"
+				+ "tap RepresentationGameScene OnClickRecord\nwait 60\ntap ListGame TapItem 0\nwait 30\nlook\n");
 
-			Assert.Contains("== scene RepresentationGame", output);
-			Assert.Contains("label_Name[0]: ユウキ", output);
-			GameServer.Player me = run.Server.State.Players.OrderBy(p => p.Id).First();
-			Assert.Equal(1, me.Cup.Entries[1].group[0]);
+			string[] looks = output.Split("scene: RepresentationGame");
+			Assert.Contains("label_Name[0]: ユウキ", looks[1]);
+			Assert.Contains("LabelBar:  千代田区大会", looks[1]);
+			Assert.Contains("labelName: 東雲ユナイテッド", looks[2]);
+			Assert.Contains("labelRank: 1位", looks[2]);
+			Assert.Contains("LabelCountGame: 000/003", looks[2]);
+			Assert.Contains("LabelListName: 第1回 全国大会", looks[3]);
+			Assert.Contains("labelName:  千代田区大会\n  labelRank: 1位\n  labelRecord: 0勝0敗0分\n  labelRecord2: 勝ち点0 得失点差0", looks[3]);
+			Assert.Contains("labelName:  全国大会\n  labelRank: 不参加", looks[3]);
+			Assert.Equal(1, Me(run).Cup.Entries[1].group[0]);
+		}
+
+		// Job 2: before cup 1 opens the team is signed up (the team screen saves it with the cup number); once phase 1 is open the
+		// server picks a group rival as the opponent and the match is played and saved; after phase 1 ends the cup screen shows
+		// the result dialog with the rank and the result is marked viewed.
+		[Fact]
+		public void TeamSignsUpPlaysACupMatchAndSeesItsRank()
+		{
+			var run = NewRun(BeforeCup, Rivals);
+			string signUp = Play(run, ToCup + "tap RepresentationGameScene OnClickTeamSignUpButton\nwait 100\n"
+				+ "tap ScoutButton ScoutOpponent\nwait 60\n");
+			Assert.Contains("labelMessage: チームを登録しました", signUp);
+			GameServer.Player me = Me(run);
+			Assert.Contains(1, me.Cup.Registered);
+
+			now = Phase1;
+			string match = Play(run, Again + "tap RepresentationGameScene OnClickNextButton\nwait 60\n"
+				+ "tap RepresentationGameScene OnClickNextButton\nwait 60\nlook\n" + Match);
+			Assert.Contains("LabelOpponentCulbName: 北風FC", match);
+			Assert.Contains("== scene Result_", match);
+			GameServer.CupEntry entry = me.Cup.Entries[1];
+			Assert.Equal(1, entry.win[0] + entry.lose[0] + entry.draw[0]);
+
+			now = Phase2;
+			foreach (GameServer.Player rival in run.Server.State.Players.Where(p => p != me))
+			{
+				rival.Cup.Entries[1].win[0] = 1;
+			}
+			string result = Play(run, Again + "look\n");
+			Assert.Contains("labelCupNumber: 第1回", result);
+			Assert.True(entry.result_viewed[0]);
+		}
+
+		// Job 2 and the phase's time checks: with under ten minutes of phase 1 left the game asks before the match; phase 1 ends
+		// while the team is in the locker room, so start_cup_match answers CUP_NOT_OPEN and the game says the match cannot start.
+		[Fact]
+		public void MatchAfterThePhaseClosedIsRefused()
+		{
+			var run = NewRun(Phase1End.AddMinutes(-5), Registered);
+			string output = run.StartInParts(new[] { ToMatch + "tap RepresentationGameScene OnClickMatchStart\nwait 30\n",
+				"tap SystemDialog OnButtonClickYes\nwait 100\n", "tap GameStartButton StartTheGame\nwait 100\n" },
+				part => now = part == 2 ? Phase1End.AddSeconds(30) : now);
+			log.WriteLine(output);
+
+			Assert.Contains("labelMessage: 大会の終了まで10分を切っています。試合を開始しますか？", output);
+			Assert.Contains("labelMessage: 大会の開催期間外のため試合を開始できません", output);
+			GameServer.CupEntry entry = Me(run).Cup.Entries[1];
+			Assert.Equal(0, entry.win[0] + entry.lose[0] + entry.draw[0]);
 		}
 	}
 }
