@@ -160,5 +160,37 @@ namespace Game.Tests
 			GameServer.CupEntry entry = Me(run).Cup.Entries[1];
 			Assert.Equal(0, entry.win[0] + entry.lose[0] + entry.draw[0]);
 		}
+
+		// Job 4: the friends' status tab lists the cup standing of the user's friends, thirty a page (get_friend_cup_info with
+		// limit and offset); the page button shows the next page.
+		[Fact]
+		public void FriendsCupStatusPageByPage()
+		{
+			var run = NewRun(Phase1, (r, player) =>
+			{
+				Registered(r, player);
+				for (int i = 1; i <= 31; i++)
+				{
+					GameServer.Player friend = r.Server.State.Add(Guid.NewGuid().ToString("N"));
+					friend.User.club_name = "友達" + i;
+					friend.User.hometown_id = player.User.hometown_id;
+					friend.User.level = 3;
+					friend.Team = player.Team;
+					friend.Cup.Registered.Add(1);
+					r.Server.State.Friendships.Befriend(player.Id, friend.Id, now);
+				}
+			});
+			string output = Play(run, ToCup + "tap RepresentationGameScene OnClickFriendStatus\nwait 30\nlook\n"
+				+ "tap RepGamePanel8 OnClickPanel8PageUpButton\nwait 30\nlook\n");
+
+			string[] looks = output.Split("scene: RepresentationGame");
+			Assert.Contains("labelNumberOfRecords: 30件", looks[1]);
+			Assert.Contains("labelNumberOfPages: 1/2ページ", looks[1]);
+			Assert.Contains("labelClubName: 友達1\n", looks[1]);
+			Assert.Contains("labelVictoryOrDefeat: 0勝0敗0分", looks[1]);
+			Assert.Contains("labelNumberOfRecords: 1件", looks[2]);
+			Assert.Contains("labelNumberOfPages: 2/2ページ", looks[2]);
+			Assert.Contains("labelClubName: 友達31", looks[2]);
+		}
 	}
 }

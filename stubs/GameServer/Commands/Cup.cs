@@ -1,5 +1,6 @@
 // Game server stand-in: the cup (get_cup_info, get_cup_calculated_flags, get_cup_rank_users, get_user_cup_results,
-// get_cup_helpers, get_cup_match_opponent, begin_cup_match_transaction, start_cup_match, save_cup_match, save_cup_result_viewed). A cup (cup_schedules) runs its four phases (cup_schedule_phases of its phase group) from each phase's
+// get_cup_helpers, get_cup_match_opponent, begin_cup_match_transaction, start_cup_match, save_cup_match, save_cup_result_viewed,
+// get_friend_cup_info). A cup (cup_schedules) runs its four phases (cup_schedule_phases of its phase group) from each phase's
 // start_at to its end_at by the server's clock. Users whose team is registered for a cup are put in groups of the phase's
 // group_user_count, in the order of their ids, when the phase is first asked about while open; those ranked within
 // next_phase_ranking of their group when a phase ends go on to the next phase.
@@ -575,6 +576,63 @@ namespace GameServer.Commands
 			}
 			entry.result_viewed[phase - 1] = true;
 			return new JsonObject { ["user"] = Json.From(call.Player.User) };
+		}
+
+		/// <summary>
+		/// MessageGetFriendCupInfo (&amp;limit=&amp;offset=): total_count, the user's friends with a cup entry; cup_info [FriendCupInfo] of
+		/// limit of them from offset, furthest phase first: the friend's latest cup, the last phase with a group (phase), the phase
+		/// open now (current_phase), the standing in that phase (ranking null until the phase is over).
+		/// </summary>
+		[Command("get_friend_cup_info")]
+		static JsonObject GetFriendCupInfo(Call call)
+		{
+			int open;
+			Schedule current = Open(call, out open);
+			var infos = new List<JsonObject>();
+			foreach (KeyValuePair<int, DateTime> friend in call.State.Friendships.FriendsOf(call.Player.Id))
+			{
+				Player other = call.State.FindUser(friend.Key);
+				CupEntry entry = other?.Cup.Entries.Values.LastOrDefault();
+				Schedule schedule = entry != null ? OfCup(call, entry.cup_number) : null;
+				if (schedule == null)
+				{
+					continue;
+				}
+				int phase = Enumerable.Range(1, 4).Last(number => number == 1 || entry.group[number - 1] != 0);
+				int index = phase - 1;
+				JsonObject result = Result(call, other, entry);
+				infos.Add(new JsonObject
+				{
+					["club_name"] = other.User.club_name,
+					["emblem_id"] = other.User.emblem_id,
+					["domain_id"] = other.User.domain_id,
+					["level"] = other.User.level,
+					["formation_id"] = other.Team.formation_id,
+					["hometown_id"] = other.User.hometown_id,
+					["area_id"] = result["area_id"]?.DeepClone(),
+					["block_id"] = result["block_id"]?.DeepClone(),
+					["region_id"] = result["region_id"]?.DeepClone(),
+					["phase"] = phase,
+					["current_phase"] = current == schedule ? open : 0,
+					["regulation_id"] = Regulation(call, schedule, "id"),
+					["league_ranking"] = 0,
+					["point"] = entry.Point(index),
+					["goal_diff"] = entry.goal_diff[index],
+					["ranking"] = call.Now < schedule.End(phase) ? null : Ranking(call, other, schedule, phase),
+					["win"] = entry.win[index],
+					["lose"] = entry.lose[index],
+					["draw"] = entry.draw[index],
+					["updated_at"] = call.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
+				});
+			}
+			int offset = Math.Max(0, call.Int("offset"));
+			int limit = call.Int("limit");
+			var page = new JsonArray();
+			foreach (JsonObject info in infos.OrderByDescending(i => (int)i["phase"]).Skip(offset).Take(limit > 0 ? limit : infos.Count))
+			{
+				page.Add(info);
+			}
+			return new JsonObject { ["total_count"] = infos.Count, ["cup_info"] = page };
 		}
 
 		static DateTime At(string text)
