@@ -192,5 +192,29 @@ namespace Game.Tests
 			Assert.Contains("labelNumberOfPages: 2/2ページ", looks[2]);
 			Assert.Contains("labelClubName: 友達31", looks[2]);
 		}
+
+		// Job 3: the friend tab of the cup screen opens the helper selection with the user's friends; tapping a friend saves
+		// that friend as the cup helper; the dispatch tab lists the user's footballers and one is sent as the user's helper.
+		[Fact]
+		public void HelperChosenFromAFriendAndOneOfMineDispatched()
+		{
+			GameServer.Player friend = null;
+			var run = NewRun(Phase1, (r, player) =>
+			{
+				Registered(r, player);
+				friend = r.Server.State.Players.First(p => p.User.club_name == "北風FC");
+				r.Server.State.Friendships.Befriend(player.Id, friend.Id, now);
+			});
+			string output = Play(run, ToCup + "tap RepresentationGameScene ClickFriendSelectTab\nwait 60\nlook\ntap CupFriendPanel OnClickButton2\nwait 30\n"
+				+ "tap RepresentationFriendSelectScene OnClickBackButton\nwait 60\ntap RepresentationGameScene ClickDispatchTab\nwait 60\nlook\n"
+				+ "tap CupPlayerListPanel onClickDisPatch\nwait 30\n");
+
+			string[] looks = output.Split("scene: RepresentationFriendSelect");
+			Assert.Contains("labelName: 北風FC", looks[1]);
+			Assert.Contains("nameLabel: ", looks[2]);
+			GameServer.Player me = Me(run);
+			Assert.Equal(friend.Id, me.CupHelpers.UserIds[0]);
+			Assert.Equal(1, me.Footballers.Count(f => f.is_cup_helper == 1));
+		}
 	}
 }
