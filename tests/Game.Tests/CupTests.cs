@@ -216,5 +216,46 @@ namespace Game.Tests
 			Assert.Equal(friend.Id, me.CupHelpers.UserIds[0]);
 			Assert.Equal(1, me.Footballers.Count(f => f.is_cup_helper == 1));
 		}
+
+		// The sign-up time check: registration for a cup closes CUP_TEAM_SIGNUP_TIME_LIMIT (an hour) before its first phase
+		// opens; two hours before, the cup screen counts down to the deadline, half an hour before it says registration is over.
+		[Fact]
+		public void SignUpClosesAnHourBeforeTheCupOpens()
+		{
+			DateTime opens = new DateTime(2023, 6, 1, 0, 0, 0);
+			string open = Play(NewRun(opens.AddHours(-2), Rivals), ToCup + "look\n");
+			string closed = Play(NewRun(opens.AddMinutes(-30), Rivals), ToCup + "look\n");
+
+			Assert.Contains("LabelTeamSignUpLeftTime: 登録締め切りまで0時間59分", open);
+			Assert.Contains("TeamSignUpButton: 次戦登録", open);
+			Assert.Contains("LabelTeamSignUpDone: 登録受付は終了しました", closed);
+			Assert.Contains("TeamSignUpButton: 登録できません", closed);
+		}
+
+		// Job 5: the menu's night-cup entry opens the night cup: its name (get_night_cup_info) and the ranking of the user's group
+		// (get_night_cup_rank_users); the match button plays the next group rival (get_night_cup_match_opponent) and the result is
+		// saved (save_night_cup_match): the result screen, then the ranking with the draw counted.
+		[Fact]
+		public void NightCupShowsItsRankingAndPlaysAMatch()
+		{
+			var run = NewRun(new DateTime(2023, 6, 10, 20, 30, 0), (r, player) =>
+			{
+				Rivals(r, player);
+				foreach (GameServer.Player club in r.Server.State.Players)
+				{
+					club.NightCup.Registered.Add(1);
+				}
+			});
+			string output = Play(run, ToTop + "tap menuList TapItem 5\nwait 60\nlook\ntap NightRepresentationGameScene OnClickMatchButton\nwait 60\n"
+				+ Match.Substring(Match.IndexOf("tap GameStartButton")) + "look\n");
+
+			string[] looks = output.Split("scene: NightRepresentationGame");
+			Assert.Contains("LabelCupName: 第1回 ナイトカップ", looks[1]);
+			Assert.Contains("labelName: 南海SC", looks[1]);
+			Assert.Contains("opponentName: 北風FC", looks[2]);
+			Assert.Contains("labelName: BFB\n  labelLevel: 5\n  labelPoint: 1\n  labelRecord: 0勝0敗1分", looks[3]);
+			GameServer.NightCupEntry entry = Me(run).NightCup.Entries[1];
+			Assert.Equal(1, entry.Games);
+		}
 	}
 }

@@ -1,5 +1,6 @@
 // Game server stand-in: the night cup (get_night_cup_info, get_night_cup_calculated_flags, get_night_cup_match_opponent,
-// get_night_cup_rank_users, get_user_night_cup_results, save_night_cup_result_viewed, get_night_cup_user_team). A night cup
+// get_night_cup_rank_users, get_user_night_cup_results, save_night_cup_result_viewed, get_night_cup_user_team,
+// begin_night_cup_match_transaction, start_night_cup_match, save_night_cup_match). A night cup
 // (night_cup_schedules) is open from its start_at to its end_at by the server's clock. Users whose team is registered for it are
 // put in groups of its regulation's group_user_count (master_night_cup_regulations), in the order of their ids, when it is first
 // asked about while open; once it is over, the first of each group has won it.
@@ -19,6 +20,10 @@ namespace GameServer
 
 		/// <summary>The user's entries by night_cup_schedule_id.</summary>
 		public SortedDictionary<int, NightCupEntry> Entries = new SortedDictionary<int, NightCupEntry>();
+
+		/// <summary>Night-cup matches begun: transaction id -> started; and those saved.</summary>
+		public Dictionary<string, bool> Transactions = new Dictionary<string, bool>();
+		public HashSet<string> Saved = new HashSet<string>();
 	}
 
 	/// <summary>One night cup's results of a user (the game's ResNightCupResultInfo).</summary>
@@ -48,6 +53,10 @@ namespace GameServer.Commands
 		const int CUP_NOT_OPEN = 120;
 		const int USER_NOT_JOINED_CUP = 121;
 		const int USER_PASSED_BY_DEFAULT = 123;
+		const int NOT_ENOUGH_MATCH_POINT = 11;
+		const int TRANSACTION_NOT_FOUND = 30;
+		const int TRANSACTION_ALREADY_COMMITTED = 31;
+		const int INVALID_TRANSACTION_STATE = 32;
 
 		/// <summary>A night cup's schedule row and its regulation row by the master tables.</summary>
 		sealed class Schedule
@@ -55,6 +64,7 @@ namespace GameServer.Commands
 			public int Id;
 			public DateTime Start, End;
 			public int GroupUserCount;
+			public string[] Regulation;
 		}
 
 		static List<Schedule> Schedules(Call call)
@@ -75,6 +85,7 @@ namespace GameServer.Commands
 					Start = At(schedules.Get(row, "start_at")),
 					End = At(schedules.Get(row, "end_at")),
 					GroupUserCount = regulation != null ? regulations.GetInt(regulation, "group_user_count") : 0,
+					Regulation = regulation,
 				});
 			}
 			return list;
@@ -311,6 +322,108 @@ namespace GameServer.Commands
 				["user_team"] = Json.From(player.Team),
 				["user_footballers"] = Json.Array(player.Footballers),
 				["formation_ids"] = Json.Array(player.Formations),
+			};
+		}
+
+		/// <summary>The open night cup the request names (night_cup_schedule_id) and the user's entry in it; CUP_NOT_OPEN, USER_NOT_JOINED_CUP.</summary>
+		static NightCupEntry Joined(Call call, out Schedule schedule)
+		{
+			schedule = Find(call, call.Int("night_cup_schedule_id"));
+			if (!IsOpen(call, schedule))
+			{
+				throw new ApiError(CUP_NOT_OPEN);
+			}
+			Group(call, schedule);
+			NightCupEntry mine;
+			if (!call.Player.NightCup.Entries.TryGetValue(schedule.Id, out mine) || mine.group_no == 0)
+			{
+				throw new ApiError(USER_NOT_JOINED_CUP);
+			}
+			return mine;
+		}
+
+		static int RegulationInt(Call call, Schedule schedule, string column)
+		{
+			return schedule.Regulation != null ? call.Masters["master_night_cup_regulations"].GetInt(schedule.Regulation, column) : 0;
+		}
+
+		static bool Transaction(Call call)
+		{
+			bool started;
+			string id = call.Str("transaction_id");
+			if (id == null || !call.Player.NightCup.Transactions.TryGetValue(id, out started))
+			{
+				throw new ApiError(TRANSACTION_NOT_FOUND);
+			}
+			return started;
+		}
+
+		/// <summary>MessageBeginNightCupMatchTransaction: transaction_id of a new night-cup match.</summary>
+		[Command("begin_night_cup_match_transaction")]
+		static JsonObject BeginNightCupMatchTransaction(Call call)
+		{
+			string id = Guid.NewGuid().ToString("N");
+			call.Player.NightCup.Transactions.Add(id, false);
+			return new JsonObject { ["transaction_id"] = id };
+		}
+
+		/// <summary>
+		/// MessageStartNightCupMatch: body transaction_id, night_cup_schedule_id. Takes the regulation's match_point_cost
+		/// (NOT_ENOUGH_MATCH_POINT when the user has less); TRANSACTION_NOT_FOUND, TRANSACTION_ALREADY_COMMITTED; the errors of Joined.
+		/// </summary>
+		[Command("start_night_cup_match")]
+		static JsonObject StartNightCupMatch(Call call)
+		{
+			if (Transaction(call))
+			{
+				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
+			}
+			Schedule schedule;
+			Joined(call, out schedule);
+			int cost = RegulationInt(call, schedule, "match_point_cost");
+			UserData user = call.Player.User;
+			if (user.match_point < cost)
+			{
+				throw new ApiError(NOT_ENOUGH_MATCH_POINT);
+			}
+			user.match_point -= cost;
+			call.Player.NightCup.Transactions[call.Str("transaction_id")] = true;
+			return new JsonObject();
+		}
+
+		/// <summary>
+		/// MessageSaveNightCupMatch: body transaction_id, night_cup_schedule_id, opponent_id, user_score, opponent_score ... Counts the
+		/// result in the user's entry and gives the regulation's supporters; answers user, user_footballers. TRANSACTION_ALREADY_COMMITTED
+		/// once saved, INVALID_TRANSACTION_STATE before it started; the errors of Joined.
+		/// </summary>
+		[Command("save_night_cup_match")]
+		static JsonObject SaveNightCupMatch(Call call)
+		{
+			string id = call.Str("transaction_id");
+			if (!Transaction(call))
+			{
+				throw new ApiError(INVALID_TRANSACTION_STATE);
+			}
+			if (call.Player.NightCup.Saved.Contains(id))
+			{
+				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
+			}
+			Schedule schedule;
+			NightCupEntry mine = Joined(call, out schedule);
+			int score = call.Int("user_score");
+			int against = call.Int("opponent_score");
+			string outcome = score > against ? "win" : score < against ? "lose" : "draw";
+			if (score > against) mine.win++;
+			else if (score < against) mine.lose++;
+			else mine.draw++;
+			mine.goal_diff += score - against;
+			call.Player.NightCup.Saved.Add(id);
+			UserData user = call.Player.User;
+			user.supporter_cnt += RegulationInt(call, schedule, "award_" + outcome + "_supporter_cnt");
+			return new JsonObject
+			{
+				["user"] = Json.From(user),
+				["user_footballers"] = Json.Array(call.Player.Footballers),
 			};
 		}
 

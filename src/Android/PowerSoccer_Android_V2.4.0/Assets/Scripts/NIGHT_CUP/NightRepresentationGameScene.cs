@@ -9,6 +9,13 @@ public class NightRepresentationGameScene : MonoBehaviour
 	public UIPanelManager	panelManager;				// パネルマネージャー
 	public GameResultScreen	resultPrefab = null;		// リザルト画面プレハブ
 	public bool				isOpenResult = false;		// リザルトが開かれている最中
+	public Label			LabelCupName = null;		// 開催中のナイトカップ名
+	public ScrollList		ListRank = null;			// 順位一覧 (NightCupRecordListGenerator)
+	public GameObject		theGame = null;				// 試合プレハブ
+
+	private int				currentScheduleID = 0;		// 開催中のナイトカップのスケジュールID
+	private OpponentData	opponent = null;			// 対戦相手
+	private bool			isPushButton = true;
 
 	void Awake()
 	{
@@ -48,5 +55,80 @@ public class NightRepresentationGameScene : MonoBehaviour
 			panelManager.gameObject.SetActiveRecursively(true);
 			panelManager.BringIn(0);
 		}
+
+		// ナイトカップ情報
+		new Network.MessageGetNightCupInfo(CallbackGetNightCupInfo).Send();
+	}
+
+	/// ナイトカップ情報を受け取ったら、開催中の大会の順位を取得
+	private bool CallbackGetNightCupInfo(Network.Message _message)
+	{
+		if (_message.IsSuccess == false) {
+			return false;
+		}
+		Network.MessageGetNightCupInfo msg = (Network.MessageGetNightCupInfo)_message;
+		GameStateManager.NightCupInfo.UpdateData(msg.InfoData);
+		currentScheduleID = msg.InfoData.current_night_cup_schedule_id;
+		if (currentScheduleID > 0) {
+			NightCupScheduleData schedule = NightCupScheduleDataManager.GetData(msg.InfoData.current_night_cup_result.cup_number);
+			if (schedule != null) {
+				LabelCupName.Text = schedule.name.Replace("$disp_cup_number", schedule.disp_night_cup_number.ToString());
+			}
+			new Network.MessageGetNightCupRankUsers(currentScheduleID, CallbackGetNightCupRankUsers).Send();
+		}
+		return true;
+	}
+
+	/// 順位一覧を表示
+	private bool CallbackGetNightCupRankUsers(Network.Message _message)
+	{
+		if (_message.IsSuccess == false) {
+			return false;
+		}
+		Network.MessageGetNightCupRankUsers msg = (Network.MessageGetNightCupRankUsers)_message;
+		ListRank.GetComponent<NightCupRecordListGenerator>().SetupList(msg.RankingList.ToArray(), currentScheduleID);
+		isPushButton = false;
+		return true;
+	}
+
+	/// 試合ボタン: 対戦相手を取得して試合を始める
+	public void OnClickMatchButton()
+	{
+		if (isPushButton || currentScheduleID == 0) {
+			return;
+		}
+		isPushButton = true;
+		new Network.MessageGetNightCupMatchOpponent(currentScheduleID, CallbackGetOpponent).Send();
+	}
+
+	/// 対戦相手を受け取ったら試合を始める
+	private bool CallbackGetOpponent(Network.Message _message)
+	{
+		if (_message.IsSuccess == false) {
+			isPushButton = false;
+			return false;
+		}
+		opponent = ((Network.MessageGetNightCupMatchOpponent)_message).Opponent;
+
+		NightCupScheduleData schedule = NightCupScheduleDataManager.GetData(GameStateManager.NightCupInfo.Value.current_night_cup_result.cup_number);
+		NightCupRegulationData regulation = NightCupRegulationDataManager.Get(schedule.night_cup_regulation_id);
+		GameObject newGame = Instantiate(theGame, Vector3.zero, Quaternion.identity) as GameObject;
+		TheGame game = newGame.GetComponent<TheGame>();
+		game.gameCost = regulation.match_point_cost;
+		game.matchType = TheGame.MatchType.NightRepresentationGame;
+		game.isHomeGame = true;
+		game.isYaocho = false;
+		game.cup_schedule_id = currentScheduleID;
+
+		Team opposingTeam = OpposingTeamManager.InstantiateOpposingTeam(opponent).GetComponent<Team>();
+		GameResult.opponentEmblemID = opponent.user.emblem_id;
+		GameResult.opponentDomainID = opponent.user.domain_id;
+		if (opposingTeam != null) {
+			GameStateManager.LoadLevelAndEffect("Blank");
+		}
+		else {
+			isPushButton = false;
+		}
+		return true;
 	}
 }
