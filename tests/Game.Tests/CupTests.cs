@@ -257,5 +257,17 @@ namespace Game.Tests
 			GameServer.NightCupEntry entry = Me(run).NightCup.Entries[1];
 			Assert.Equal(1, entry.Games);
 		}
+
+		// The opponent check: a team alone in its group has no one to play; get_cup_match_opponent answers USER_PASSED_BY_DEFAULT
+		// and the game says there is no opponent instead of opening the match panel.
+		[Fact]
+		public void TeamAloneInItsGroupHasNoOpponent()
+		{
+			var run = NewRun(Phase1, (r, player) => player.Cup.Registered.Add(1));
+			string output = Play(run, ToMatch + "look\n");
+
+			Assert.Contains("labelMessage: 対戦相手がいません", output);
+			Assert.DoesNotContain("LabelOpponentCulbName", output);
+		}
 	}
 }
