@@ -1,5 +1,6 @@
 // The start: boots scene Initial and runs frames as Unity's player would; typed lines on standard input stand in for the touch screen.
-//   tap NAME METHOD [ARG]   SendMessage(METHOD, ARG) on the active object named NAME (or holding a component of type NAME);
+//   tap NAME METHOD [ARG]   SendMessage(METHOD, ARG) on the active object named NAME (or holding a component of type NAME;
+//                           NAME#N: the N-th such object in creation order, as among several plates or buttons of one kind);
 //                           when no script there has METHOD but one draws a GUI (OnGUI), presses its control labelled "METHOD [ARG]"
 //   type NAME TEXT          sets the text of the text field NAME, as the keyboard would
 //   wait N                  runs N frames
@@ -98,6 +99,9 @@ namespace Player
         // Objects the user can see and name: active scene objects matching NAME by object name or by component type name.
         static GameObject Find(string name)
         {
+            int hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int nth))
+                return EngineLoop.Objects.Where(g => g.activeInHierarchy && (g.name == name.Substring(0, hash) || g.GetComponents<Component>().Any(c => c.GetType().Name == name.Substring(0, hash)))).ElementAtOrDefault(nth - 1);
             return EngineLoop.Objects.LastOrDefault(g => g.activeInHierarchy && g.name == name)
                 ?? EngineLoop.Objects.LastOrDefault(g => g.activeInHierarchy && g.GetComponents<Component>().Any(c => c.GetType().Name == name));
         }

@@ -11,7 +11,7 @@
 //     parent object, holds the prefab at that Resources path (or the component of the field's type on that prefab's root).
 //     A prefab field starting with '=' gives instead the value the scene saved for that field: =@PATH the object at that path of
 //     the same scene/prefab (or its component of the field's type), =null a field the scene left empty (not filled below), else a
-//     number, boolean, enum name or string. A path ending
+//     number, boolean, enum name, Vector2 as "X Y" or string. A path ending
 //     in SCRIPT.FIELD sets the field of that script only (several scripts of one object may have a field of the same name);
 //     one ending in FIELD[i] sets element i of an array field (kept as saved unless the table lists FIELD[0] ... children).
 //   The order of the distinct scene names is the build index (Application.loadedLevel, LoadLevel(int)).
@@ -20,7 +20,7 @@
 // [NonSerialized], of GameObject, a concrete Component type, or an asset type) that is still null gets: the prefab the table names;
 // else the child object named after the field (gaining the component if it lacks it); else a fresh child GameObject named after the
 // field (holding a new component of the field's type, whose own fields are filled the same way, three levels deep); else, for assets,
-// a blank asset. An array of objects or components holds the child objects named FIELD[0], FIELD[1] ... that the table lists, as the
+// a blank asset. An array (or List) of objects or components holds the child objects named FIELD[0], FIELD[1] ... that the table lists, as the
 // scene's array would (an array of assets: a blank asset for each such row); other arrays and lists stay empty (not null); null strings become "" and [Serializable] objects are made, as Unity's loading does. Then the scene's roots are activated: Awake and OnEnable run.
 using System;
 using System.Collections.Generic;
@@ -150,6 +150,7 @@ namespace UnityEngine
                     v = t == typeof(GameObject) ? target : (object)target.GetComponent(t);
                 }
                 else if (t.IsEnum) v = Enum.Parse(t, value);
+                else if (t == typeof(Vector2)) { float[] xy = value.Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); v = new Vector2(xy[0], xy[1]); }
                 else v = Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
                 if (index >= 0)
                 {
@@ -215,11 +216,17 @@ namespace UnityEngine
                         Array listed = MakeArray(c.gameObject, f.Name, t.GetElementType(), depth, refs);
                         if (listed.Length > 0) f.SetValue(c, listed);
                     }
+                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(t.GetGenericArguments()[0]))
+                    {
+                        Array listed = MakeArray(c.gameObject, f.Name, t.GetGenericArguments()[0], depth, refs);
+                        if (listed.Length > 0) f.SetValue(c, Activator.CreateInstance(t, listed));
+                    }
                     continue;
                 }
                 if (t == typeof(string)) f.SetValue(c, "");
                 else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, MakeArray(c.gameObject, f.Name, t.GetElementType(), depth, refs));
-                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                    f.SetValue(c, typeof(Object).IsAssignableFrom(t.GetGenericArguments()[0]) ? Activator.CreateInstance(t, MakeArray(c.gameObject, f.Name, t.GetGenericArguments()[0], depth, refs)) : Activator.CreateInstance(t));
                 else if (!typeof(Object).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
                     && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                     try { f.SetValue(c, Activator.CreateInstance(t, true)); } catch (Exception) { }

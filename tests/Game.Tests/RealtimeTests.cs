@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 using Xunit.Abstractions;
+using RealtimeRoom = GameServer.RealtimeRoom;
 
 namespace Game.Tests
 {
@@ -31,6 +32,7 @@ namespace Game.Tests
 						{
 							player.User.tutorial = -1;
 							player.User.tutorial2.progress = 2;
+							player.User.club_name = "Club" + player.Id;
 							give?.Invoke(player);
 						}
 					}
@@ -39,9 +41,9 @@ namespace Game.Tests
 			return run;
 		}
 
-		string Play(PlayerRun run, string input, string device = null)
+		string Play(PlayerRun run, string input, string device = null, bool firstStart = true)
 		{
-			string output = run.Start(ToTop + input, device);
+			string output = run.Start((firstStart ? ToTop : SecondStart) + input, device);
 			log.WriteLine(output);
 			return output;
 		}
@@ -60,7 +62,7 @@ namespace Game.Tests
 			string after = output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal));
 			Assert.Contains("labelPossessionItemCount: 12", after);
 		}
-		// Job 2: the lobby's create button opens the regulation panel; an empty name warns; a name and the create button ask
+		// Job 2: the lobby's create button opens the regulation panel; an empty name and an NG word (ng_words) warn; a name and the create button ask
 		// whether the owner plays, then the room is made (create_realtime_match_room) and its waiting room shows its key.
 		[Fact]
 		public void CreateRoomWarnsOnAnEmptyNameAndShowsTheKey()
@@ -68,9 +70,11 @@ namespace Game.Tests
 			var run = NewRun(p => p.AddItem(Coin, 12));
 			string output = Play(run, ToLobby + "tap RtmPanelTop OnClickCreateTournament\nwait 10\n"
 				+ "type inputFieldTournamentName \ntap RtmPanelRegulation OnClickCreate\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
+				+ "type inputFieldTournamentName fuck\ntap RtmPanelRegulation OnClickCreate\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
 				+ "type inputFieldTournamentName Cup\ntap RtmPanelRegulation OnClickCreate\nwait 10\nlook\ntap SystemDialog OnButtonClickYes\nwait 60\nlook\n"
 				+ "tap SystemDialog OnButtonClickOk\nwait 120\nlook\n");
 			Assert.Contains("labelMessage: C_REALTIME_MATCH_REGULATION_WARNING_MESSAGE_1", output);
+			Assert.Contains("labelMessage: C_REALTIME_MATCH_REGULATION_WARNING_MESSAGE_2", output);
 			GameServer.RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
 			Assert.Equal("Cup", room.Name);
 			Assert.Contains(room.Key.ToString("D7"), output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
@@ -93,6 +97,75 @@ namespace Game.Tests
 			Assert.Contains("labelMessage: C_REALTIME_MATCH_JOIN_TOURNAMENT_WARNING_MESSAGE_2", output);
 			Assert.Equal(2, room.Entries.Count(e => e.HasValue));
 			Assert.Contains("mLabelRoomName: Cup", output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
+		}
+
+		// Job 3: the room browser (key input's room browser button) lists the public rooms (browse_realtime_match_rooms, shown
+		// once REALTIME_MATCH_ROOMBROWSER_PUSH_BUTTON_LIMIT_TIME seconds have passed); the list's enter button enters the room.
+		[Fact]
+		public void SecondUserEntersFromTheRoomBrowser()
+		{
+			var run = NewRun(p => p.AddItem(Coin, 12));
+			Play(run, CreateCup);
+			GameServer.RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
+			string output = run.StartInParts(new[]
+			{
+				ToTop + ToLobby + "tap RtmPanelTop OnClickJoinTournament\nwait 10\ntap RtmPanelKeyInput OnClickRoomBrowser\nwait 10\n",
+				"wait 10\n",
+				"tap Button_Alias OnClickEnterButton\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 400\n",
+			}, i => System.Threading.Thread.Sleep(i == 1 ? 3500 : 0), PlayerRun.NewDevice());
+			log.WriteLine(output);
+			Assert.Contains("roomName: Cup", output);
+			Assert.Equal(2, room.Entries.Count(e => e.HasValue));
+			Assert.Contains("mLabelRoomName: Cup", output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
+		}
+
+		const string SecondStart = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\nwait 10\n";
+
+		static string JoinByKey(RealtimeRoom room)
+		{
+			return ToLobby + "tap RtmPanelTop OnClickJoinTournament\nwait 10\ntype inputFieldTournamentKey " + room.Key.ToString("D7")
+				+ "\ntap RtmPanelKeyInput OnClickNext\nwait 60\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 400\n";
+		}
+
+		/// <summary>A user of another device already in the room.</summary>
+		static GameServer.Player Enter(PlayerRun run, RealtimeRoom room, string club)
+		{
+			GameServer.Player player = run.Server.State.Add(Guid.NewGuid().ToString());
+			GameServer.Player owner = run.Server.State.FindUser(room.OwnerId);
+			int id = player.Id;
+			player.User = System.Text.Json.JsonSerializer.Deserialize<GameServer.UserData>(System.Text.Json.JsonSerializer.Serialize(owner.User, GameServer.Json.Options), GameServer.Json.Options);
+			player.User.id = id;
+			player.User.club_name = club;
+			room.Entries[Array.IndexOf(room.Entries, null)] = player.Id;
+			return player;
+		}
+
+		// Job 4: the waiting room (RtmPanelRoom, polling get_realtime_match_room_info) lists the teams; a joined user leaves
+		// (leave_realtime_match_room); the owner, on the next start, kicks a team (its plate, kick_user_from_realtime_match_room)
+		// and with two teams ready starts the tournament (start_realtime_match_tournament), which brings in the bracket.
+		[Fact]
+		public void WaitingRoomListsKicksLeavesAndStarts()
+		{
+			var run = NewRun(p => p.AddItem(Coin, 12));
+			Play(run, CreateCup);
+			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
+			Enter(run, room, "Dragons");
+			GameServer.Player eagles = Enter(run, room, "Eagles");
+			string joined = Play(run, JoinByKey(room) + "look\ntap RtmPanelRoom OnClickBack\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 100\nlook\n",
+				PlayerRun.NewDevice());
+			string owner = Play(run, ToLobby + "look\ntap RtmTemaPlate#3 OnClickHidden\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 200\nlook\n"
+				+ "tap RtmPanelRoom OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 300\nlook\n", null, false);
+			GameServer.Player joiner = run.Server.State.Players.Last(p => p.User.club_name.StartsWith("Club"));
+			Assert.Contains("mTeamName: Eagles", joined);
+			Assert.Contains("mTeamName: " + joiner.User.club_name, joined);
+			Assert.Equal(12, joiner.Items[Coin]);
+			string[] looks = owner.Split("scene: RealtimeMatch");
+			Assert.Contains("mTeamName: Eagles", looks[1]);
+			Assert.DoesNotContain("mTeamName: Eagles", looks[2]);
+			Assert.DoesNotContain("mTeamName: " + joiner.User.club_name, looks[1]);
+			Assert.Contains(eagles.Id, room.Kicked);
+			Assert.Equal(2, room.State);
+			Assert.Contains("mTeamName: Dragons", looks[3]);
 		}
 	}
 }

@@ -30,12 +30,36 @@ namespace GameServer
 		/// <summary>The entered users' ids by position (0-based), null for an empty slot.</summary>
 		public int?[] Entries = new int?[8];
 		public HashSet<int> Kicked = new HashSet<int>();
-		/// <summary>The bracket: slot i of the 15 (8 first-round, 4, 2, 1) holds a user id or null.</summary>
-		public int?[] Bracket = new int?[15];
-		public int Phase;
+		/// <summary>The bracket: slot i of the 15 (8 first-round, 4, 2, 1) holds a team or null.</summary>
+		public RealtimeFixture[] Bracket = new RealtimeFixture[15];
 		public int Version;
 
 		public int TeamCount { get { return 1 << TournamentType; } }
+	}
+}
+
+namespace GameServer
+{
+	/// <summary>A team on one slot of a tournament bracket (the game's TournamentFixture).</summary>
+	public sealed class RealtimeFixture
+	{
+		public int UserId;
+		/// <summary>OpponentType: 0 a user's team, 1 an NPC team (UserId: its league_npc_matches id).</summary>
+		public int OpponentType;
+		public string ClubName = "";
+		public int Level;
+		public int EmblemId;
+		public int? UserScore;
+		public int? OpponentScore;
+		/// <summary>MatchState: 0 waiting, 1 playing, 2 playing a rematch, 3 won, 4 lost, 5 quit, 6 ended (played, the opponent not yet).</summary>
+		public int MatchState;
+		public bool Rematch;
+		public bool Reward;
+
+		public RealtimeFixture Copy()
+		{
+			return new RealtimeFixture { UserId = UserId, OpponentType = OpponentType, ClubName = ClubName, Level = Level, EmblemId = EmblemId };
+		}
 	}
 }
 
@@ -315,6 +339,470 @@ namespace GameServer.Commands
 				["tournament_type"] = room == null ? 0 : room.TournamentType,
 				["rtcoin_upper_limit_flag"] = 0,
 			};
+		}
+
+		/// <summary>
+		/// MessageBrowseRealtimeMatchRooms (target_type 1 all, 2 without a bet, 3 with a bet): the public rooms still taking
+		/// entries, newest first.
+		/// </summary>
+		[Command("browse_realtime_match_rooms")]
+		static JsonObject BrowseRooms(Call call)
+		{
+			int target = call.Int("target_type", 1);
+			var rooms = new JsonArray();
+			lock (Gate)
+			{
+				foreach (RealtimeRoom room in Enumerable.Reverse(RoomsOf(call.State)))
+				{
+					if (room.IsPrivate != 0 || room.RoomType != 1 || RoomStateFor(room) != 0 || (target == 2 && room.BetItemCount > 0) || (target == 3 && room.BetItemCount <= 0))
+					{
+						continue;
+					}
+					rooms.Add(new JsonObject
+					{
+						["room_key"] = room.Key,
+						["tournament_name"] = room.Name,
+						["regulation_type"] = room.RegulationType,
+						["entry"] = room.Entries.Count(e => e.HasValue),
+						["capacity"] = room.TeamCount,
+						["bet_count"] = room.BetItemCount,
+					});
+				}
+			}
+			return new JsonObject { ["public_rooms"] = rooms };
+		}
+
+		const int NotEnoughNumToStart = 905;
+		const int TournamentNotFound = 910;
+
+		/// <summary>The room the session user is in by its room_session_id; TOURNAMENT_NOT_FOUND without one.</summary>
+		static RealtimeRoom RequireRoom(Call call)
+		{
+			RealtimeRoom room = RoomOf(call, call.Str("room_session_id"));
+			if (room == null)
+			{
+				throw new ApiError(TournamentNotFound);
+			}
+			return room;
+		}
+
+		/// <summary>Takes the user out of a room still preparing and gives the bet back.</summary>
+		static void Remove(Call call, RealtimeRoom room, int userId)
+		{
+			int at = Array.IndexOf(room.Entries, (int?)userId);
+			Player player = call.State.FindUser(userId);
+			if (at >= 0)
+			{
+				room.Entries[at] = null;
+				room.Version++;
+				player?.AddItem(CoinItem(call), room.BetItemCount);
+			}
+			if (player != null && player.RoomSessionId == room.SessionId)
+			{
+				player.RoomSessionId = "";
+			}
+		}
+
+		/// <summary>MessageKickUserFromRealtimeMatchRoom (room_session_id, target_user_id): the owner sends a team out; its bet goes back.</summary>
+		[Command("kick_user_from_realtime_match_room")]
+		static JsonObject KickUser(Call call)
+		{
+			RealtimeRoom room = RequireRoom(call);
+			int target = call.Int("target_user_id");
+			lock (Gate)
+			{
+				if (room.OwnerId == call.Player.Id && target != call.Player.Id && room.State == 1)
+				{
+					Remove(call, room, target);
+					room.Kicked.Add(target);
+				}
+			}
+			return new JsonObject();
+		}
+
+		/// <summary>
+		/// MessageLeaveRealtimeMatchRoom (room_session_id): before the tournament the user's team leaves and its bet goes back (the
+		/// owner leaving breaks the room up: every bet goes back); during it the user withdraws (quit) and the opponent goes on.
+		/// </summary>
+		[Command("leave_realtime_match_room")]
+		static JsonObject LeaveRoom(Call call)
+		{
+			Player player = call.Player;
+			RealtimeRoom room = RoomOf(call, call.Str("room_session_id"));
+			lock (Gate)
+			{
+				if (room != null && room.State == 1)
+				{
+					if (room.OwnerId == player.Id)
+					{
+						foreach (int userId in room.Entries.Where(e => e.HasValue).Select(e => e.Value).ToList())
+						{
+							Remove(call, room, userId);
+						}
+						room.State = 9;
+						room.Version++;
+					}
+					Remove(call, room, player.Id);
+				}
+				else if (room != null && room.State == 2)
+				{
+					int slot = CurrentSlot(room, player.Id);
+					if (slot >= 0 && slot != ChampionSlot(room) && room.Bracket[slot].MatchState != 4)
+					{
+						room.Bracket[slot].MatchState = 5;
+						RealtimeFixture partner = room.Bracket[slot ^ 1];
+						if (partner != null)
+						{
+							Advance(call, room, slot ^ 1, slot);
+						}
+					}
+				}
+			}
+			if (room != null && player.RoomSessionId == room.SessionId)
+			{
+				player.RoomSessionId = "";
+			}
+			return new JsonObject();
+		}
+
+		/// <summary>The slot a bracket moves its winner of slot i to (8 first-round slots, 4, 2, 1).</summary>
+		public static int NextSlot(int slot)
+		{
+			return slot < 8 ? 8 + slot / 2 : slot < 12 ? 12 + (slot - 8) / 2 : 14;
+		}
+
+		/// <summary>The champion's slot of a tournament of the room's team count (2: 8, 4: 12, 8: 14).</summary>
+		static int ChampionSlot(RealtimeRoom room)
+		{
+			return room.TeamCount == 2 ? 8 : room.TeamCount == 4 ? 12 : 14;
+		}
+
+		static int PhaseOf(int slot)
+		{
+			return slot < 8 ? 1 : slot < 12 ? 2 : slot < 14 ? 3 : 4;
+		}
+
+		/// <summary>The furthest slot the user's team has reached, or -1.</summary>
+		static int CurrentSlot(RealtimeRoom room, int userId)
+		{
+			for (int i = room.Bracket.Length - 1; i >= 0; i--)
+			{
+				if (room.Bracket[i] != null && room.Bracket[i].OpponentType == 0 && room.Bracket[i].UserId == userId)
+				{
+					return i;
+				}
+			}
+			return -1;
+		}
+
+		/// <summary>
+		/// The team on slot winner goes on, the one on slot loser is out. At the champion's slot the tournament ends and the champion
+		/// takes the pot: every entered team's bet. An NPC team meeting another NPC team wins at once.
+		/// </summary>
+		public static void Advance(Call call, RealtimeRoom room, int winner, int loser)
+		{
+			room.Bracket[winner].MatchState = 3;
+			if (room.Bracket[loser].MatchState != 5)
+			{
+				room.Bracket[loser].MatchState = 4;
+			}
+			int next = NextSlot(winner);
+			room.Bracket[next] = room.Bracket[winner].Copy();
+			room.Version++;
+			if (next == ChampionSlot(room))
+			{
+				RealtimeFixture champion = room.Bracket[next];
+				champion.MatchState = 3;
+				champion.Reward = true;
+				room.State = 3;
+				Player player = champion.OpponentType == 0 ? call.State.FindUser(champion.UserId) : null;
+				int teams = room.Bracket.Take(room.TeamCount).Count(f => f != null && f.OpponentType == 0);
+				player?.AddItem(CoinItem(call), room.BetItemCount * teams);
+				return;
+			}
+			RealtimeFixture partner = room.Bracket[next ^ 1];
+			if (partner != null && partner.OpponentType == 1 && room.Bracket[next].OpponentType == 1)
+			{
+				Advance(call, room, Math.Min(next, next ^ 1), Math.Max(next, next ^ 1));
+			}
+		}
+
+		/// <summary>
+		/// Decides the match of slot and its partner once both have played: against an NPC team the user's own game counts; between
+		/// two users each plays the other's team and the goals of both games add up. A draw is replayed (a rematch).
+		/// </summary>
+		public static void Decide(Call call, RealtimeRoom room, int slot)
+		{
+			RealtimeFixture own = room.Bracket[slot];
+			RealtimeFixture partner = room.Bracket[slot ^ 1];
+			if (partner == null || own.MatchState != 6)
+			{
+				return;
+			}
+			int ownTotal, partnerTotal;
+			if (partner.OpponentType == 1)
+			{
+				ownTotal = own.UserScore ?? 0;
+				partnerTotal = own.OpponentScore ?? 0;
+			}
+			else if (partner.MatchState == 6)
+			{
+				ownTotal = (own.UserScore ?? 0) + (partner.OpponentScore ?? 0);
+				partnerTotal = (partner.UserScore ?? 0) + (own.OpponentScore ?? 0);
+			}
+			else
+			{
+				return;
+			}
+			if (ownTotal == partnerTotal)
+			{
+				foreach (RealtimeFixture fixture in new[] { own, partner }.Where(f => f.OpponentType == 0))
+				{
+					fixture.MatchState = 0;
+					fixture.Rematch = true;
+					fixture.UserScore = fixture.OpponentScore = null;
+				}
+				room.Version++;
+				return;
+			}
+			if (ownTotal > partnerTotal)
+			{
+				Advance(call, room, slot, slot ^ 1);
+			}
+			else
+			{
+				Advance(call, room, slot ^ 1, slot);
+			}
+		}
+
+		/// <summary>
+		/// MessageStartRealtimeMatchTournament (room_session_id): the owner starts; the entered teams take the first-round slots in
+		/// order, NPC teams (league_npc_matches) fill the rest. NOT_ENOUGH_NUM_TO_START_TOURNAMENT with fewer than two teams.
+		/// </summary>
+		[Command("start_realtime_match_tournament")]
+		static JsonObject StartTournament(Call call)
+		{
+			RealtimeRoom room = RequireRoom(call);
+			lock (Gate)
+			{
+				List<int> teams = room.Entries.Where(e => e.HasValue).Select(e => e.Value).ToList();
+				if (room.State == 1)
+				{
+					if (teams.Count < 2)
+					{
+						throw new ApiError(NotEnoughNumToStart);
+					}
+					Masters.Table npcMatches = call.Masters["league_npc_matches"];
+					Masters.Table npcClubs = call.Masters["npc_clubs"];
+					for (int i = 0; i < room.TeamCount; i++)
+					{
+						if (i < teams.Count)
+						{
+							UserData user = call.State.FindUser(teams[i]).User;
+							room.Bracket[i] = new RealtimeFixture { UserId = user.id, ClubName = user.club_name, Level = user.level, EmblemId = user.emblem_id };
+							continue;
+						}
+						int npcId = i - teams.Count + 1;
+						string[] match = npcMatches?.Find("id", npcId.ToString()) ?? npcMatches?.Find("id", "1");
+						string[] club = match == null ? null : npcClubs?.Find("id", npcMatches.Get(match, "npc_club_id"));
+						room.Bracket[i] = new RealtimeFixture
+						{
+							UserId = npcId,
+							OpponentType = 1,
+							ClubName = club == null ? "" : npcClubs.Get(club, "name"),
+							Level = club == null ? 1 : npcClubs.GetInt(club, "level"),
+							EmblemId = club == null ? 0 : npcClubs.GetInt(club, "emblem_id"),
+						};
+					}
+					room.State = 2;
+					room.Version++;
+					for (int i = 0; i < room.TeamCount; i += 2)
+					{
+						if (room.Bracket[i].OpponentType == 1 && room.Bracket[i + 1].OpponentType == 1)
+						{
+							Advance(call, room, i, i + 1);
+						}
+					}
+				}
+			}
+			return new JsonObject { ["user"] = Json.From(call.Player.User), ["tournament_type"] = room.TournamentType };
+		}
+
+		static JsonObject Opponent(Call call, Player other)
+		{
+			var barcodes = new JsonArray();
+			foreach (OwnedFootballer owned in other.Footballers.Where(f => f.footballer_type == 2))
+			{
+				JsonObject barcode;
+				if (call.State.BarcodeFootballers.TryGetValue(owned.footballer_id, out barcode))
+				{
+					barcodes.Add(barcode.DeepClone());
+				}
+			}
+			return new JsonObject
+			{
+				["user"] = Json.From(other.User),
+				["user_team"] = Json.From(other.Team),
+				["user_footballers"] = Json.Array(other.Footballers),
+				["barcode_footballers"] = barcodes,
+			};
+		}
+
+		/// <summary>
+		/// MessageGetRealtimeMatchTournamentInfo (room_session_id): the bracket's 15 slots, the user's phase, and the opponent the user
+		/// meets next (a user's team, or npc_id) while the user's match waits to be played.
+		/// </summary>
+		[Command("get_realtime_match_tournament_info")]
+		static JsonObject GetTournamentInfo(Call call)
+		{
+			RealtimeRoom room = RequireRoom(call);
+			var reply = new JsonObject
+			{
+				["room_hash_value"] = Hash(room),
+				["tournament_type"] = room.TournamentType,
+				["tournament_state"] = room.State,
+			};
+			lock (Gate)
+			{
+				int slot = CurrentSlot(room, call.Player.Id);
+				reply["current_phase"] = slot < 0 ? 0 : PhaseOf(slot);
+				RealtimeFixture own = slot < 0 ? null : room.Bracket[slot];
+				RealtimeFixture partner = slot < 0 || slot == ChampionSlot(room) ? null : room.Bracket[slot ^ 1];
+				if (room.State == 2 && own != null && own.MatchState == 0 && partner != null)
+				{
+					if (partner.OpponentType == 1)
+					{
+						reply["npc_id"] = partner.UserId;
+					}
+					else
+					{
+						reply["current_opponent_user"] = Opponent(call, call.State.FindUser(partner.UserId));
+					}
+				}
+				reply["is_rematch"] = own != null && own.Rematch ? 1 : 0;
+				var arrangement = new JsonObject();
+				for (int i = 0; i < room.Bracket.Length; i++)
+				{
+					RealtimeFixture f = room.Bracket[i];
+					if (f == null)
+					{
+						continue;
+					}
+					int phase = PhaseOf(i);
+					int position = i - (phase == 1 ? 0 : phase == 2 ? 8 : phase == 3 ? 12 : 14) + 1;
+					arrangement["phase_" + phase + "_position_" + position + "_user_info"] = new JsonObject
+					{
+						["user_id"] = f.UserId,
+						["opponent_type"] = f.OpponentType,
+						["club_name"] = f.ClubName,
+						["level"] = f.Level,
+						["emblem_id"] = f.EmblemId,
+						["user_score"] = f.UserScore?.ToString() ?? "",
+						["opponent_score"] = f.OpponentScore?.ToString() ?? "",
+						["match_state"] = f.MatchState,
+						["limit_time"] = "",
+						["time_out_flag"] = 0,
+						["time_out_check_flag"] = 0,
+						["leave_flag"] = f.MatchState == 5 ? 1 : 0,
+						["reward_flag"] = f.Reward ? 1 : 0,
+					};
+				}
+				reply["realtime_match_tournament_info"] = arrangement;
+			}
+			return reply;
+		}
+
+		static string[] BetRow(Call call, RealtimeRoom room)
+		{
+			Masters.Table table = call.Masters["master_realtime_bet_items"];
+			return table?.Rows.FirstOrDefault(r => table.GetInt(r, "regulation_type") == room.RegulationType && table.GetInt(r, "bet_item_cnt") == room.BetItemCount);
+		}
+
+		/// <summary>
+		/// MessageStartRealtimeMatch (room_session_id, opponent_type, opponent_id): the user's match begins (a transaction); it takes
+		/// the bet row's match_point_cost, except on a rematch.
+		/// </summary>
+		[Command("start_realtime_match")]
+		static JsonObject StartMatch(Call call)
+		{
+			RealtimeRoom room = RequireRoom(call);
+			UserData user = call.Player.User;
+			lock (Gate)
+			{
+				int slot = CurrentSlot(room, user.id);
+				if (room.State != 2 || slot < 0 || room.Bracket[slot].MatchState != 0)
+				{
+					throw new ApiError(TournamentNotFound);
+				}
+				RealtimeFixture own = room.Bracket[slot];
+				string[] row = BetRow(call, room);
+				if (!own.Rematch && row != null)
+				{
+					user.match_point = Math.Max(0, user.match_point - call.Masters["master_realtime_bet_items"].GetInt(row, "match_point_cost"));
+				}
+				own.MatchState = own.Rematch ? 2 : 1;
+				room.Version++;
+			}
+			return new JsonObject { ["transaction_id"] = Guid.NewGuid().ToString("N") };
+		}
+
+		/// <summary>
+		/// MessageSaveRealtimeMatch (transaction_id, room_session_id, opponent_type, opponent_id, user_score, opponent_score ...): keeps the
+		/// user's game on the bracket, decides the match when both have played, and gives the bet row's supporters and game points.
+		/// </summary>
+		[Command("save_realtime_match")]
+		static JsonObject SaveMatch(Call call)
+		{
+			RealtimeRoom room = RequireRoom(call);
+			Player player = call.Player;
+			lock (Gate)
+			{
+				int slot = CurrentSlot(room, player.Id);
+				if (slot < 0 || (room.Bracket[slot].MatchState != 1 && room.Bracket[slot].MatchState != 2))
+				{
+					throw new ApiError(TournamentNotFound);
+				}
+				RealtimeFixture own = room.Bracket[slot];
+				own.UserScore = call.Int("user_score");
+				own.OpponentScore = call.Int("opponent_score");
+				own.MatchState = 6;
+				room.Version++;
+				string[] row = BetRow(call, room);
+				if (row != null)
+				{
+					Masters.Table table = call.Masters["master_realtime_bet_items"];
+					string outcome = own.UserScore > own.OpponentScore ? "win" : own.UserScore < own.OpponentScore ? "lose" : "draw";
+					player.User.supporter_cnt += table.GetInt(row, "award_" + outcome + "_supporter_cnt");
+					player.User.game_point += table.GetInt(row, "award_game_point");
+				}
+				Decide(call, room, slot);
+			}
+			return new JsonObject { ["user"] = Json.From(player.User), ["user_footballers"] = Json.Array(player.Footballers) };
+		}
+
+		/// <summary>MessageReflectTournamentResults (room_session_id): after a match the game shows its result; nothing is answered.</summary>
+		[Command("reflect_tournament_results")]
+		static JsonObject ReflectResults(Call call)
+		{
+			return new JsonObject();
+		}
+
+		/// <summary>
+		/// MessageGetRealtimeQuickMatchInfo: the key of a quick-match room still taking teams (not one the user is in);
+		/// NO_QUICK_MATCH_ROOMS without one (the game then makes one).
+		/// </summary>
+		[Command("get_realtime_quick_match_info")]
+		static JsonObject GetQuickMatchInfo(Call call)
+		{
+			lock (Gate)
+			{
+				RealtimeRoom room = RoomsOf(call.State).FirstOrDefault(r => r.RoomType == 2 && RoomStateFor(r) == 0 && !r.Entries.Contains(call.Player.Id));
+				if (room == null)
+				{
+					throw new ApiError(NoQuickMatchRooms);
+				}
+				return new JsonObject { ["room_key"] = room.Key };
+			}
 		}
 
 		/// <summary>A hash of the room's state that changes whenever its entries or progress do (the game shows its first 7 letters).</summary>
