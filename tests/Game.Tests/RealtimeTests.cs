@@ -167,5 +167,49 @@ namespace Game.Tests
 			Assert.Equal(2, room.State);
 			Assert.Contains("mTeamName: Dragons", looks[3]);
 		}
+
+		const string CreateBetCup = ToLobby + "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
+			+ "tap RtmPanelRegulation onRButtonClickClubs2P\ntap RtmPanelRegulation OnClickNext\nwait 10\ntap RtmPanelBetItem OnClickBet2\n"
+			+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\n";
+
+		// Job 5: the bracket (RtmPanelTournament, get_realtime_match_tournament_info) shows both teams; the owner plays the
+		// realtime match against the other user's team (start_realtime_match, save_realtime_match); with the other user's game
+		// already played the match is decided on both games' goals, the tournament ends and the winner takes the RT coins staked.
+		[Fact]
+		public void TournamentMatchEndsWithTheWinnerTakingTheCoins()
+		{
+			var run = NewRun(p => p.AddItem(Coin, 12));
+			Play(run, CreateBetCup);
+			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
+			Play(run, JoinByKey(room), PlayerRun.NewDevice());
+			string output = run.StartInParts(new[]
+			{
+				SecondStart + ToLobby + "tap RtmPanelRoom OnClickNext\nwait 300\n",
+				"tap RtmPanelTournament OnClickNext\nwait 30\nlook\ntap RtmPanelMatch OnClickMatchStart\nwait 100\ntap GameStartButton StartTheGame\nwait 100\n"
+					+ "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+					+ "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 300\n",
+				"tap SystemDialog OnButtonClickOk\nwait 300\n",
+			}, i =>
+			{
+				GameServer.RealtimeFixture other = room.Bracket[1];
+				other.MatchState = 6;
+				other.UserScore = 0;
+				other.OpponentScore = 9;
+			}, null, 300);
+			log.WriteLine(output);
+			GameServer.Player owner = run.Server.State.FindUser(room.OwnerId);
+			GameServer.Player other = run.Server.State.FindUser(room.Bracket[1].UserId);
+			string bracket = output.Split("scene: RealtimeMatch")[1];
+			Assert.Contains("mTeamName: " + owner.User.club_name, bracket);
+			Assert.Contains("mTeamName: " + other.User.club_name, bracket);
+			Assert.Contains("mEnemyClubName: " + other.User.club_name, output);
+			Assert.Matches("== scene Result_(Win|Loss|Draw)", output);
+			Assert.Contains("C_REALTIME_MATCH_TOURNAMENT_FINISH_MESSAGE", output);
+			Assert.Equal(3, room.State);
+			Assert.Equal(owner.Id, room.Bracket[8].UserId);
+			Assert.Equal(12 - 3 + 2 * 3, owner.Items[Coin]);
+			Assert.Equal(12 - 3, other.Items[Coin]);
+			Assert.Contains("labelPossessionItemCount: 15", output.Substring(output.IndexOf("== scene Result_", StringComparison.Ordinal)));
+		}
 	}
 }
