@@ -211,5 +211,25 @@ namespace Game.Tests
 			Assert.Equal(12 - 3, other.Items[Coin]);
 			Assert.Contains("labelPossessionItemCount: 15", output.Substring(output.IndexOf("== scene Result_", StringComparison.Ordinal)));
 		}
+
+		const string QuickMatch = ToLobby + "tap RtmPanelTop OnClickQuickMatch\nwait 200\nlook\n";
+
+		// Job 6: quick match (get_realtime_quick_match_info): with no quick-match room the first user makes one (its waiting
+		// room opens); the second user finds it and enters; full, its tournament starts and both see the bracket.
+		[Fact]
+		public void QuickMatchMakesARoomThenFindsIt()
+		{
+			var run = NewRun(p => p.AddItem(Coin, 12));
+			string first = Play(run, QuickMatch);
+			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
+			Assert.Equal(2, room.RoomType);
+			Assert.Contains("mLabelRoomName: " + run.Server.State.FindUser(room.OwnerId).User.club_name, first);
+			string second = Play(run, QuickMatch + "tap SystemDialog OnButtonClickOk\nwait 300\nlook\n", PlayerRun.NewDevice());
+			Assert.Single(GameServer.Commands.Realtime.RoomsOf(run.Server.State));
+			Assert.Equal(2, room.Entries.Count(e => e.HasValue));
+			Assert.Equal(2, room.State);
+			Assert.Contains("C_REALTIME_MATCH_ROOM_START_MESSAGE", second);
+			Assert.Contains("mTeamName: " + run.Server.State.FindUser(room.OwnerId).User.club_name, second.Substring(second.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
+		}
 	}
 }

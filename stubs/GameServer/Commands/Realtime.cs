@@ -302,7 +302,7 @@ namespace GameServer.Commands
 		/// <summary>
 		/// MessageEnterRealtimeMatchRoom (room_key): the user takes the first free position and stakes the room's bet
 		/// (NOT_ENOUGH_ITEMS_TO_BET without it); a user already in the room keeps its place. room_state tells a full,
-		/// fixed or missing room.
+		/// fixed or missing room. A quick-match room starts its tournament once full.
 		/// </summary>
 		[Command("enter_realtime_match_room")]
 		static JsonObject EnterRoom(Call call)
@@ -325,6 +325,10 @@ namespace GameServer.Commands
 					room.Version++;
 					player.AddItem(CoinItem(call), -room.BetItemCount);
 					inside = true;
+					if (room.RoomType == 2 && RoomStateFor(room) == 2)
+					{
+						Start(call, room);
+					}
 				}
 				if (inside)
 				{
@@ -585,47 +589,53 @@ namespace GameServer.Commands
 			RealtimeRoom room = RequireRoom(call);
 			lock (Gate)
 			{
-				List<int> teams = room.Entries.Where(e => e.HasValue).Select(e => e.Value).ToList();
 				if (room.State == 1)
 				{
-					if (teams.Count < 2)
-					{
-						throw new ApiError(NotEnoughNumToStart);
-					}
-					Masters.Table npcMatches = call.Masters["league_npc_matches"];
-					Masters.Table npcClubs = call.Masters["npc_clubs"];
-					for (int i = 0; i < room.TeamCount; i++)
-					{
-						if (i < teams.Count)
-						{
-							UserData user = call.State.FindUser(teams[i]).User;
-							room.Bracket[i] = new RealtimeFixture { UserId = user.id, ClubName = user.club_name, Level = user.level, EmblemId = user.emblem_id };
-							continue;
-						}
-						int npcId = i - teams.Count + 1;
-						string[] match = npcMatches?.Find("id", npcId.ToString()) ?? npcMatches?.Find("id", "1");
-						string[] club = match == null ? null : npcClubs?.Find("id", npcMatches.Get(match, "npc_club_id"));
-						room.Bracket[i] = new RealtimeFixture
-						{
-							UserId = npcId,
-							OpponentType = 1,
-							ClubName = club == null ? "" : npcClubs.Get(club, "name"),
-							Level = club == null ? 1 : npcClubs.GetInt(club, "level"),
-							EmblemId = club == null ? 0 : npcClubs.GetInt(club, "emblem_id"),
-						};
-					}
-					room.State = 2;
-					room.Version++;
-					for (int i = 0; i < room.TeamCount; i += 2)
-					{
-						if (room.Bracket[i].OpponentType == 1 && room.Bracket[i + 1].OpponentType == 1)
-						{
-							Advance(call, room, i, i + 1);
-						}
-					}
+					Start(call, room);
 				}
 			}
 			return new JsonObject { ["user"] = Json.From(call.Player.User), ["tournament_type"] = room.TournamentType };
+		}
+
+		/// <summary>The room's tournament begins (see start_realtime_match_tournament).</summary>
+		static void Start(Call call, RealtimeRoom room)
+		{
+			List<int> teams = room.Entries.Where(e => e.HasValue).Select(e => e.Value).ToList();
+			if (teams.Count < 2)
+			{
+				throw new ApiError(NotEnoughNumToStart);
+			}
+			Masters.Table npcMatches = call.Masters["league_npc_matches"];
+			Masters.Table npcClubs = call.Masters["npc_clubs"];
+			for (int i = 0; i < room.TeamCount; i++)
+			{
+				if (i < teams.Count)
+				{
+					UserData user = call.State.FindUser(teams[i]).User;
+					room.Bracket[i] = new RealtimeFixture { UserId = user.id, ClubName = user.club_name, Level = user.level, EmblemId = user.emblem_id };
+					continue;
+				}
+				int npcId = i - teams.Count + 1;
+				string[] match = npcMatches?.Find("id", npcId.ToString()) ?? npcMatches?.Find("id", "1");
+				string[] club = match == null ? null : npcClubs?.Find("id", npcMatches.Get(match, "npc_club_id"));
+				room.Bracket[i] = new RealtimeFixture
+				{
+					UserId = npcId,
+					OpponentType = 1,
+					ClubName = club == null ? "" : npcClubs.Get(club, "name"),
+					Level = club == null ? 1 : npcClubs.GetInt(club, "level"),
+					EmblemId = club == null ? 0 : npcClubs.GetInt(club, "emblem_id"),
+				};
+			}
+			room.State = 2;
+			room.Version++;
+			for (int i = 0; i < room.TeamCount; i += 2)
+			{
+				if (room.Bracket[i].OpponentType == 1 && room.Bracket[i + 1].OpponentType == 1)
+				{
+					Advance(call, room, i, i + 1);
+				}
+			}
 		}
 
 		static JsonObject Opponent(Call call, Player other)
