@@ -73,8 +73,8 @@ namespace Game.Tests
 				+ "type inputFieldTournamentName fuck\ntap RtmPanelRegulation OnClickCreate\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
 				+ "type inputFieldTournamentName Cup\ntap RtmPanelRegulation OnClickCreate\nwait 10\nlook\ntap SystemDialog OnButtonClickYes\nwait 60\nlook\n"
 				+ "tap SystemDialog OnButtonClickOk\nwait 120\nlook\n");
-			Assert.Contains("labelMessage: C_REALTIME_MATCH_REGULATION_WARNING_MESSAGE_1", output);
-			Assert.Contains("labelMessage: C_REALTIME_MATCH_REGULATION_WARNING_MESSAGE_2", output);
+			Assert.Contains("labelMessage: 大会名を入力してください。", output);
+			Assert.Contains("labelMessage: 大会名に使用できない言葉が含まれています。", output);
 			GameServer.RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
 			Assert.Equal("Cup", room.Name);
 			Assert.Contains(room.Key.ToString("D7"), output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
@@ -94,7 +94,7 @@ namespace Game.Tests
 				+ "type inputFieldTournamentKey 12a4\ntap RtmPanelKeyInput OnClickNext\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
 				+ "type inputFieldTournamentKey " + room.Key.ToString("D7") + "\ntap RtmPanelKeyInput OnClickNext\nwait 60\nlook\n"
 				+ "tap SystemDialog OnButtonClickYes\nwait 60\nlook\ntap SystemDialog OnButtonClickOk\nwait 400\nlook\n", PlayerRun.NewDevice());
-			Assert.Contains("labelMessage: C_REALTIME_MATCH_JOIN_TOURNAMENT_WARNING_MESSAGE_2", output);
+			Assert.Contains("labelMessage: ルームキーは数字で入力してください。", output);
 			Assert.Equal(2, room.Entries.Count(e => e.HasValue));
 			Assert.Contains("mLabelRoomName: Cup", output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
 		}
@@ -204,7 +204,7 @@ namespace Game.Tests
 			Assert.Contains("mTeamName: " + other.User.club_name, bracket);
 			Assert.Contains("mEnemyClubName: " + other.User.club_name, output);
 			Assert.Matches("== scene Result_(Win|Loss|Draw)", output);
-			Assert.Contains("C_REALTIME_MATCH_TOURNAMENT_FINISH_MESSAGE", output);
+			Assert.Contains("labelMessage: 大会が終了しました。", output);
 			Assert.Equal(3, room.State);
 			Assert.Equal(owner.Id, room.Bracket[8].UserId);
 			Assert.Equal(12 - 3 + 2 * 3, owner.Items[Coin]);
@@ -223,12 +223,12 @@ namespace Game.Tests
 			string first = Play(run, QuickMatch);
 			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
 			Assert.Equal(2, room.RoomType);
-			Assert.Contains("mLabelRoomName: " + run.Server.State.FindUser(room.OwnerId).User.club_name, first);
+			Assert.Contains("mLabelRoomName: " + run.Server.State.FindUser(room.OwnerId).User.club_name + "杯", first);
 			string second = Play(run, QuickMatch + "tap SystemDialog OnButtonClickOk\nwait 300\nlook\n", PlayerRun.NewDevice());
 			Assert.Single(GameServer.Commands.Realtime.RoomsOf(run.Server.State));
 			Assert.Equal(2, room.Entries.Count(e => e.HasValue));
 			Assert.Equal(2, room.State);
-			Assert.Contains("C_REALTIME_MATCH_ROOM_START_MESSAGE", second);
+			Assert.Contains("labelMessage: 大会が始まりました！", second);
 			Assert.Contains("mTeamName: " + run.Server.State.FindUser(room.OwnerId).User.club_name, second.Substring(second.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
 		}
 	}
