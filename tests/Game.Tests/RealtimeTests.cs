@@ -231,5 +231,60 @@ namespace Game.Tests
 			Assert.Contains("labelMessage: 大会が始まりました！", second);
 			Assert.Contains("mTeamName: " + run.Server.State.FindUser(room.OwnerId).User.club_name, second.Substring(second.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
 		}
+
+		// The create checks (RtmPanelBetItem.OnClickNext / checkBeforeCreateRoom): a bet whose match cost is above the user's
+		// max_match_point warns; an owner above the Under20 regulation's level cap warns; a bet above the RT coins the user has is
+		// refused by the server (NOT_ENOUGH_ITEMS_TO_BET) and warns. No room is made.
+		[Fact]
+		public void CreateChecksTheBetAndTheRegulation()
+		{
+			var run = NewRun(p =>
+			{
+				p.AddItem(Coin, 2);
+				p.User.level = 25;
+			});
+			string output = Play(run, ToLobby + "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
+				+ "tap RtmPanelRegulation OnRButtonClickPreset4\ntap RtmPanelRegulation OnClickNext\nwait 60\n"
+				+ "tap RtmPanelBetItem OnClickBet6\ntap RtmPanelBetItem OnClickNext\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
+				+ "tap RtmPanelBetItem OnClickBet2\ntap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 10\nlook\n"
+				+ "tap SystemDialog OnButtonClickOk\nwait 10\ntap RtmPanelBetItem OnClickBack\nwait 60\ntap RtmPanelRegulation OnRButtonClickUnlimited\n"
+				+ "tap RtmPanelRegulation OnClickNext\nwait 60\ntap RtmPanelBetItem OnClickBet2\ntap RtmPanelBetItem OnClickNext\nwait 10\n"
+				+ "tap SystemDialog OnButtonClickYes\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 60\nlook\n");
+			Assert.Contains("labelMessage: 試合コストの上限が足りないためこのベット数では大会を作成できません。", output);
+			Assert.Contains("labelMessage: チームのレベルが参加条件を超えています。", output);
+			Assert.Contains("labelMessage: RTコインが足りません。", output);
+			Assert.Empty(GameServer.Commands.Realtime.RoomsOf(run.Server.State));
+			Assert.Equal(2, run.Server.State.Players.Single().Items[Coin]);
+		}
+
+		// The bracket's progress as the tournament panel reads it: once the first round is decided the winner's next opponent
+		// is the NPC team that came through the other side (npc_id, league_npc_matches), and a drawn match is played again
+		// (is_rematch) without its match cost.
+		[Fact]
+		public void BracketMovesTheWinnerOnAndReplaysADraw()
+		{
+			var run = NewRun();
+			Play(run, CreateCup);
+			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
+			Enter(run, room, "Dragons");
+			string output = run.StartInParts(new[]
+			{
+				SecondStart + ToLobby + "tap RtmPanelRoom OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 300\n",
+				"wait 300\ntap RtmPanelTournament OnClickNext\nwait 30\n",
+			}, i =>
+			{
+				room.Bracket[0].MatchState = 3;
+				room.Bracket[1].MatchState = 4;
+				room.Bracket[8] = room.Bracket[0].Copy();
+				room.Bracket[8].Rematch = true;
+				room.Version++;
+			}, null, 120);
+			log.WriteLine(output);
+			Assert.Equal(1, room.Bracket[9].OpponentType);
+			string[] looks = output.Split("scene: RealtimeMatch");
+			Assert.Contains("mTeamName: Dragons", looks[1]);
+			Assert.Contains("mEnemyClubName: ルーキーズFC", looks[2]);
+			Assert.Contains("mLabelNeededGameCost: 再戦のため試合コストは不要です", looks[2]);
+		}
 	}
 }
