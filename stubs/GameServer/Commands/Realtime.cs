@@ -1,7 +1,8 @@
 // Game server stand-in: realtime matches (the swagger-based Miladex.Bfb.Network messages): the user's realtime team and RT
 // coins (the item REALTIME_MATCH_BET_ITEM_ID), rooms made by one user and entered by others by their key, the room browser,
-// the waiting room (kick, leave), and the tournament bracket a started room becomes. Rooms live in memory, keyed by the
-// 7-digit room key and the room session id the game keeps.
+// quick-match rooms, the waiting room (kick, leave), and the tournament bracket a started room becomes: NPC teams fill the
+// empty first-round slots, each match is decided once both sides have played (a draw is replayed), and the champion takes
+// every entered team's bet. Rooms live in memory, keyed by the 7-digit room key and the room session id the game keeps.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -470,7 +471,7 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>The slot a bracket moves its winner of slot i to (8 first-round slots, 4, 2, 1).</summary>
-		public static int NextSlot(int slot)
+		static int NextSlot(int slot)
 		{
 			return slot < 8 ? 8 + slot / 2 : slot < 12 ? 12 + (slot - 8) / 2 : 14;
 		}
@@ -503,7 +504,7 @@ namespace GameServer.Commands
 		/// The team on slot winner goes on, the one on slot loser is out. At the champion's slot the tournament ends and the champion
 		/// takes the pot: every entered team's bet. An NPC team meeting another NPC team wins at once.
 		/// </summary>
-		public static void Advance(Call call, RealtimeRoom room, int winner, int loser)
+		static void Advance(Call call, RealtimeRoom room, int winner, int loser)
 		{
 			room.Bracket[winner].MatchState = 3;
 			if (room.Bracket[loser].MatchState != 5)
@@ -535,7 +536,7 @@ namespace GameServer.Commands
 		/// Decides the match of slot and its partner once both have played: against an NPC team the user's own game counts; between
 		/// two users each plays the other's team and the goals of both games add up. A draw is replayed (a rematch).
 		/// </summary>
-		public static void Decide(Call call, RealtimeRoom room, int slot)
+		static void Decide(Call call, RealtimeRoom room, int slot)
 		{
 			RealtimeFixture own = room.Bracket[slot];
 			RealtimeFixture partner = room.Bracket[slot ^ 1];
