@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 using Xunit.Abstractions;
+using RealtimeRoom = GameServer.RealtimeRoom;
 
 namespace Game.Tests
 {
@@ -31,6 +32,7 @@ namespace Game.Tests
 						{
 							player.User.tutorial = -1;
 							player.User.tutorial2.progress = 2;
+							player.User.club_name = "Club" + player.Id;
 							give?.Invoke(player);
 						}
 					}
@@ -39,9 +41,9 @@ namespace Game.Tests
 			return run;
 		}
 
-		string Play(PlayerRun run, string input, string device = null)
+		string Play(PlayerRun run, string input, string device = null, bool firstStart = true)
 		{
-			string output = run.Start(ToTop + input, device);
+			string output = run.Start((firstStart ? ToTop : SecondStart) + input, device);
 			log.WriteLine(output);
 			return output;
 		}
@@ -60,7 +62,7 @@ namespace Game.Tests
 			string after = output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal));
 			Assert.Contains("labelPossessionItemCount: 12", after);
 		}
-		// Job 2: the lobby's create button opens the regulation panel; an empty name warns; a name and the create button ask
+		// Job 2: the lobby's create button opens the regulation panel; an empty name and an NG word (ng_words) warn; a name and the create button ask
 		// whether the owner plays, then the room is made (create_realtime_match_room) and its waiting room shows its key.
 		[Fact]
 		public void CreateRoomWarnsOnAnEmptyNameAndShowsTheKey()
@@ -68,9 +70,11 @@ namespace Game.Tests
 			var run = NewRun(p => p.AddItem(Coin, 12));
 			string output = Play(run, ToLobby + "tap RtmPanelTop OnClickCreateTournament\nwait 10\n"
 				+ "type inputFieldTournamentName \ntap RtmPanelRegulation OnClickCreate\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
+				+ "type inputFieldTournamentName fuck\ntap RtmPanelRegulation OnClickCreate\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
 				+ "type inputFieldTournamentName Cup\ntap RtmPanelRegulation OnClickCreate\nwait 10\nlook\ntap SystemDialog OnButtonClickYes\nwait 60\nlook\n"
 				+ "tap SystemDialog OnButtonClickOk\nwait 120\nlook\n");
-			Assert.Contains("labelMessage: C_REALTIME_MATCH_REGULATION_WARNING_MESSAGE_1", output);
+			Assert.Contains("labelMessage: 大会名を入力してください。", output);
+			Assert.Contains("labelMessage: 大会名に使用できない言葉が含まれています。", output);
 			GameServer.RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
 			Assert.Equal("Cup", room.Name);
 			Assert.Contains(room.Key.ToString("D7"), output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
@@ -90,9 +94,197 @@ namespace Game.Tests
 				+ "type inputFieldTournamentKey 12a4\ntap RtmPanelKeyInput OnClickNext\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
 				+ "type inputFieldTournamentKey " + room.Key.ToString("D7") + "\ntap RtmPanelKeyInput OnClickNext\nwait 60\nlook\n"
 				+ "tap SystemDialog OnButtonClickYes\nwait 60\nlook\ntap SystemDialog OnButtonClickOk\nwait 400\nlook\n", PlayerRun.NewDevice());
-			Assert.Contains("labelMessage: C_REALTIME_MATCH_JOIN_TOURNAMENT_WARNING_MESSAGE_2", output);
+			Assert.Contains("labelMessage: ルームキーは数字で入力してください。", output);
 			Assert.Equal(2, room.Entries.Count(e => e.HasValue));
 			Assert.Contains("mLabelRoomName: Cup", output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
+		}
+
+		// Job 3: the room browser (key input's room browser button) lists the public rooms (browse_realtime_match_rooms, shown
+		// once REALTIME_MATCH_ROOMBROWSER_PUSH_BUTTON_LIMIT_TIME seconds have passed); the list's enter button enters the room.
+		[Fact]
+		public void SecondUserEntersFromTheRoomBrowser()
+		{
+			var run = NewRun(p => p.AddItem(Coin, 12));
+			Play(run, CreateCup);
+			GameServer.RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
+			string output = run.StartInParts(new[]
+			{
+				ToTop + ToLobby + "tap RtmPanelTop OnClickJoinTournament\nwait 10\ntap RtmPanelKeyInput OnClickRoomBrowser\nwait 10\n",
+				"wait 10\n",
+				"tap Button_Alias OnClickEnterButton\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 400\n",
+			}, i => System.Threading.Thread.Sleep(i == 1 ? 3500 : 0), PlayerRun.NewDevice());
+			log.WriteLine(output);
+			Assert.Contains("roomName: Cup", output);
+			Assert.Equal(2, room.Entries.Count(e => e.HasValue));
+			Assert.Contains("mLabelRoomName: Cup", output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
+		}
+
+		const string SecondStart = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\nwait 10\n";
+
+		static string JoinByKey(RealtimeRoom room)
+		{
+			return ToLobby + "tap RtmPanelTop OnClickJoinTournament\nwait 10\ntype inputFieldTournamentKey " + room.Key.ToString("D7")
+				+ "\ntap RtmPanelKeyInput OnClickNext\nwait 60\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 400\n";
+		}
+
+		/// <summary>A user of another device already in the room.</summary>
+		static GameServer.Player Enter(PlayerRun run, RealtimeRoom room, string club)
+		{
+			GameServer.Player player = run.Server.State.Add(Guid.NewGuid().ToString());
+			GameServer.Player owner = run.Server.State.FindUser(room.OwnerId);
+			int id = player.Id;
+			player.User = System.Text.Json.JsonSerializer.Deserialize<GameServer.UserData>(System.Text.Json.JsonSerializer.Serialize(owner.User, GameServer.Json.Options), GameServer.Json.Options);
+			player.User.id = id;
+			player.User.club_name = club;
+			room.Entries[Array.IndexOf(room.Entries, null)] = player.Id;
+			return player;
+		}
+
+		// Job 4: the waiting room (RtmPanelRoom, polling get_realtime_match_room_info) lists the teams; a joined user leaves
+		// (leave_realtime_match_room); the owner, on the next start, kicks a team (its plate, kick_user_from_realtime_match_room)
+		// and with two teams ready starts the tournament (start_realtime_match_tournament), which brings in the bracket.
+		[Fact]
+		public void WaitingRoomListsKicksLeavesAndStarts()
+		{
+			var run = NewRun(p => p.AddItem(Coin, 12));
+			Play(run, CreateCup);
+			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
+			Enter(run, room, "Dragons");
+			GameServer.Player eagles = Enter(run, room, "Eagles");
+			string joined = Play(run, JoinByKey(room) + "look\ntap RtmPanelRoom OnClickBack\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 100\nlook\n",
+				PlayerRun.NewDevice());
+			string owner = Play(run, ToLobby + "look\ntap RtmTemaPlate#3 OnClickHidden\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 200\nlook\n"
+				+ "tap RtmPanelRoom OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 300\nlook\n", null, false);
+			GameServer.Player joiner = run.Server.State.Players.Last(p => p.User.club_name.StartsWith("Club"));
+			Assert.Contains("mTeamName: Eagles", joined);
+			Assert.Contains("mTeamName: " + joiner.User.club_name, joined);
+			Assert.Equal(12, joiner.Items[Coin]);
+			string[] looks = owner.Split("scene: RealtimeMatch");
+			Assert.Contains("mTeamName: Eagles", looks[1]);
+			Assert.DoesNotContain("mTeamName: Eagles", looks[2]);
+			Assert.DoesNotContain("mTeamName: " + joiner.User.club_name, looks[1]);
+			Assert.Contains(eagles.Id, room.Kicked);
+			Assert.Equal(2, room.State);
+			Assert.Contains("mTeamName: Dragons", looks[3]);
+		}
+
+		const string CreateBetCup = ToLobby + "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
+			+ "tap RtmPanelRegulation onRButtonClickClubs2P\ntap RtmPanelRegulation OnClickNext\nwait 10\ntap RtmPanelBetItem OnClickBet2\n"
+			+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\n";
+
+		// Job 5: the bracket (RtmPanelTournament, get_realtime_match_tournament_info) shows both teams; the owner plays the
+		// realtime match against the other user's team (start_realtime_match, save_realtime_match); with the other user's game
+		// already played the match is decided on both games' goals, the tournament ends and the winner takes the RT coins staked.
+		[Fact]
+		public void TournamentMatchEndsWithTheWinnerTakingTheCoins()
+		{
+			var run = NewRun(p => p.AddItem(Coin, 12));
+			Play(run, CreateBetCup);
+			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
+			Play(run, JoinByKey(room), PlayerRun.NewDevice());
+			string output = run.StartInParts(new[]
+			{
+				SecondStart + ToLobby + "tap RtmPanelRoom OnClickNext\nwait 300\n",
+				"tap RtmPanelTournament OnClickNext\nwait 30\nlook\ntap RtmPanelMatch OnClickMatchStart\nwait 100\ntap GameStartButton StartTheGame\nwait 100\n"
+					+ "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+					+ "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 300\n",
+				"tap SystemDialog OnButtonClickOk\nwait 300\n",
+			}, i =>
+			{
+				GameServer.RealtimeFixture other = room.Bracket[1];
+				other.MatchState = 6;
+				other.UserScore = 0;
+				other.OpponentScore = 9;
+			}, null, 300);
+			log.WriteLine(output);
+			GameServer.Player owner = run.Server.State.FindUser(room.OwnerId);
+			GameServer.Player other = run.Server.State.FindUser(room.Bracket[1].UserId);
+			string bracket = output.Split("scene: RealtimeMatch")[1];
+			Assert.Contains("mTeamName: " + owner.User.club_name, bracket);
+			Assert.Contains("mTeamName: " + other.User.club_name, bracket);
+			Assert.Contains("mEnemyClubName: " + other.User.club_name, output);
+			Assert.Matches("== scene Result_(Win|Loss|Draw)", output);
+			Assert.Contains("labelMessage: 大会が終了しました。", output);
+			Assert.Equal(3, room.State);
+			Assert.Equal(owner.Id, room.Bracket[8].UserId);
+			Assert.Equal(12 - 3 + 2 * 3, owner.Items[Coin]);
+			Assert.Equal(12 - 3, other.Items[Coin]);
+			Assert.Contains("labelPossessionItemCount: 15", output.Substring(output.IndexOf("== scene Result_", StringComparison.Ordinal)));
+		}
+
+		const string QuickMatch = ToLobby + "tap RtmPanelTop OnClickQuickMatch\nwait 200\nlook\n";
+
+		// Job 6: quick match (get_realtime_quick_match_info): with no quick-match room the first user makes one (its waiting
+		// room opens); the second user finds it and enters; full, its tournament starts and both see the bracket.
+		[Fact]
+		public void QuickMatchMakesARoomThenFindsIt()
+		{
+			var run = NewRun(p => p.AddItem(Coin, 12));
+			string first = Play(run, QuickMatch);
+			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
+			Assert.Equal(2, room.RoomType);
+			Assert.Contains("mLabelRoomName: " + run.Server.State.FindUser(room.OwnerId).User.club_name + "杯", first);
+			string second = Play(run, QuickMatch + "tap SystemDialog OnButtonClickOk\nwait 300\nlook\n", PlayerRun.NewDevice());
+			Assert.Single(GameServer.Commands.Realtime.RoomsOf(run.Server.State));
+			Assert.Equal(2, room.Entries.Count(e => e.HasValue));
+			Assert.Equal(2, room.State);
+			Assert.Contains("labelMessage: 大会が始まりました！", second);
+			Assert.Contains("mTeamName: " + run.Server.State.FindUser(room.OwnerId).User.club_name, second.Substring(second.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
+		}
+
+		// The create checks (RtmPanelBetItem.OnClickNext / checkBeforeCreateRoom): a bet whose match cost is above the user's
+		// max_match_point warns; an owner above the Under20 regulation's level cap warns; a bet above the RT coins the user has is
+		// refused by the server (NOT_ENOUGH_ITEMS_TO_BET) and warns. No room is made.
+		[Fact]
+		public void CreateChecksTheBetAndTheRegulation()
+		{
+			var run = NewRun(p =>
+			{
+				p.AddItem(Coin, 2);
+				p.User.level = 25;
+			});
+			string output = Play(run, ToLobby + "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
+				+ "tap RtmPanelRegulation OnRButtonClickPreset4\ntap RtmPanelRegulation OnClickNext\nwait 60\n"
+				+ "tap RtmPanelBetItem OnClickBet6\ntap RtmPanelBetItem OnClickNext\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
+				+ "tap RtmPanelBetItem OnClickBet2\ntap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 10\nlook\n"
+				+ "tap SystemDialog OnButtonClickOk\nwait 10\ntap RtmPanelBetItem OnClickBack\nwait 60\ntap RtmPanelRegulation OnRButtonClickUnlimited\n"
+				+ "tap RtmPanelRegulation OnClickNext\nwait 60\ntap RtmPanelBetItem OnClickBet2\ntap RtmPanelBetItem OnClickNext\nwait 10\n"
+				+ "tap SystemDialog OnButtonClickYes\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 60\nlook\n");
+			Assert.Contains("labelMessage: 試合コストの上限が足りないためこのベット数では大会を作成できません。", output);
+			Assert.Contains("labelMessage: チームのレベルが参加条件を超えています。", output);
+			Assert.Contains("labelMessage: RTコインが足りません。", output);
+			Assert.Empty(GameServer.Commands.Realtime.RoomsOf(run.Server.State));
+			Assert.Equal(2, run.Server.State.Players.Single().Items[Coin]);
+		}
+
+		// The bracket's progress as the tournament panel reads it: once the first round is decided the winner's next opponent
+		// is the NPC team that came through the other side (npc_id, league_npc_matches), and a drawn match is played again
+		// (is_rematch) without its match cost.
+		[Fact]
+		public void BracketMovesTheWinnerOnAndReplaysADraw()
+		{
+			var run = NewRun();
+			Play(run, CreateCup);
+			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
+			Enter(run, room, "Dragons");
+			string output = run.StartInParts(new[]
+			{
+				SecondStart + ToLobby + "tap RtmPanelRoom OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 300\n",
+				"wait 300\ntap RtmPanelTournament OnClickNext\nwait 30\n",
+			}, i =>
+			{
+				room.Bracket[0].MatchState = 3;
+				room.Bracket[1].MatchState = 4;
+				room.Bracket[8] = room.Bracket[0].Copy();
+				room.Bracket[8].Rematch = true;
+				room.Version++;
+			}, null, 120);
+			log.WriteLine(output);
+			Assert.Equal(1, room.Bracket[9].OpponentType);
+			string[] looks = output.Split("scene: RealtimeMatch");
+			Assert.Contains("mTeamName: Dragons", looks[1]);
+			Assert.Contains("mEnemyClubName: ルーキーズFC", looks[2]);
+			Assert.Contains("mLabelNeededGameCost: 再戦のため試合コストは不要です", looks[2]);
 		}
 	}
 }
