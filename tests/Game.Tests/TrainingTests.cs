@@ -92,7 +92,7 @@ namespace Game.Tests
 			Assert.Contains("== scene Training", output);
 			string prompt = output.Substring(output.IndexOf("== scene Training", StringComparison.Ordinal));
 			Assert.Contains("== dialog SystemDialog", prompt);
-			Assert.Contains("labelMessage: C_LACKCOST_MESSAGE_CONFIRM_BUY_TRAINING", prompt);
+			Assert.Contains("labelMessage: 練習ポイントが足りません。ショップで", prompt);
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.Equal(2, player.User.training_point);
 			Assert.Equal(0, Menu(run, 1).supporter_cnt);
@@ -148,8 +148,8 @@ namespace Game.Tests
 
 			Assert.Contains("== scene Result_Win", output);
 			string back = output.Substring(output.LastIndexOf("== scene Training", StringComparison.Ordinal));
-			Assert.Contains("closeButton: C_LEAGUE_LABEL_RETURNTRAINING", back);
-			Assert.Contains("labelMessage: C_LEVELUP_MESSAGE_MASTERED_FORMATION", back);
+			Assert.Contains("closeButton: 練習へ戻る", back);
+			Assert.Contains("labelMessage: フォーメーション「", back);
 			Assert.Contains("teamLabelFormation: 4-3-3F", back.Substring(back.LastIndexOf("scene: Training", StringComparison.Ordinal)));
 			Assert.Equal(GameServer.Commands.Training.Master, Menu(run, 1).status);
 			Assert.Equal(GameServer.Commands.Training.Unlock, Menu(run, 3).status);
