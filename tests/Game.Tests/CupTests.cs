@@ -234,9 +234,11 @@ namespace Game.Tests
 
 		// Job 5: the menu's night-cup entry opens the night cup: its name (get_night_cup_info) and the ranking of the user's group
 		// (get_night_cup_rank_users); the match button plays the next group rival (get_night_cup_match_opponent) and the result is
-		// saved (save_night_cup_match): the result screen, then the ranking with the draw counted.
+		// saved (save_night_cup_match): the result screen, then the ranking with the draw counted. Once the night cup is over, the
+		// screen shows the user's rank and the first-place prize (NightAwardWindow); closing it saves the result viewed
+		// (save_night_cup_result_viewed) and the next visit shows it no more.
 		[Fact]
-		public void NightCupShowsItsRankingAndPlaysAMatch()
+		public void NightCupShowsItsRankingPlaysAMatchAndShowsItsResult()
 		{
 			var run = NewRun(new DateTime(2023, 6, 10, 20, 30, 0), (r, player) =>
 			{
@@ -256,6 +258,14 @@ namespace Game.Tests
 			Assert.Contains("labelName: BFB\n  labelLevel: 5\n  labelPoint: 1\n  labelRecord: 0勝0敗1分", looks[3]);
 			GameServer.NightCupEntry entry = Me(run).NightCup.Entries[1];
 			Assert.Equal(1, entry.Games);
+
+			now = new DateTime(2023, 6, 10, 23, 0, 0);
+			string result = Play(run, "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\ntap menuList TapItem 5\nwait 60\nlook\n"
+				+ "tap NightRepresentationGameScene OnClickResultCloseButton\nwait 30\ntap menuList TapItem 5\nwait 60\nlook\n");
+			looks = result.Split("scene: NightRepresentationGame");
+			Assert.Contains("LabelResultRank: 1位\n  m_labelName: ユウキ", looks[1]);
+			Assert.True(entry.result_viewed);
+			Assert.DoesNotContain("LabelResultRank", looks[2]);
 		}
 
 		// The opponent check: a team alone in its group has no one to play; get_cup_match_opponent answers USER_PASSED_BY_DEFAULT

@@ -12,8 +12,11 @@ public class NightRepresentationGameScene : MonoBehaviour
 	public Label			LabelCupName = null;		// 開催中のナイトカップ名
 	public ScrollList		ListRank = null;			// 順位一覧 (NightCupRecordListGenerator)
 	public GameObject		theGame = null;				// 試合プレハブ
+	public NightAwardWindow	awardWindow = null;			// 終了したナイトカップの結果 (賞品)
+	public Label			LabelResultRank = null;		// 終了したナイトカップの順位
 
 	private int				currentScheduleID = 0;		// 開催中のナイトカップのスケジュールID
+	private int				resultScheduleID = 0;		// 結果を表示中のナイトカップのスケジュールID
 	private OpponentData	opponent = null;			// 対戦相手
 	private bool			isPushButton = true;
 
@@ -68,6 +71,14 @@ public class NightRepresentationGameScene : MonoBehaviour
 		}
 		Network.MessageGetNightCupInfo msg = (Network.MessageGetNightCupInfo)_message;
 		GameStateManager.NightCupInfo.UpdateData(msg.InfoData);
+		// 終了したナイトカップの結果を見ていなければ、順位と賞品を表示する
+		NightCupResultInfo previous = msg.InfoData.previous_night_cup_result;
+		resultScheduleID = (previous.group_number != 0 && previous.result_viewed == false) ? previous.cup_number : 0;
+		awardWindow.gameObject.SetActive(resultScheduleID != 0);
+		if (resultScheduleID != 0) {
+			awardWindow.startChange(resultScheduleID);
+			LabelResultRank.Text = string.Format(TextDataManager.Change("C_CUP_VALUE_RANK"), previous.ranking);
+		}
 		currentScheduleID = msg.InfoData.current_night_cup_schedule_id;
 		if (currentScheduleID > 0) {
 			NightCupScheduleData schedule = NightCupScheduleDataManager.GetData(msg.InfoData.current_night_cup_result.cup_number);
@@ -89,6 +100,17 @@ public class NightRepresentationGameScene : MonoBehaviour
 		ListRank.GetComponent<NightCupRecordListGenerator>().SetupList(msg.RankingList.ToArray(), currentScheduleID);
 		isPushButton = false;
 		return true;
+	}
+
+	/// 結果の閉じるボタン: 結果を表示済みとしてサーバーに保存する
+	public void OnClickResultCloseButton()
+	{
+		if (resultScheduleID == 0) {
+			return;
+		}
+		new Network.MessageSaveNightCupResultViewed(resultScheduleID, null).Send();
+		resultScheduleID = 0;
+		awardWindow.gameObject.SetActive(false);
 	}
 
 	/// 試合ボタン: 対戦相手を取得して試合を始める
