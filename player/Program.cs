@@ -5,6 +5,8 @@
 //   type NAME TEXT          sets the text of the text field NAME, as the keyboard would
 //   touch NAME              touches the screen where the active object NAME shows (through the camera of the highest depth that
 //                           draws its layer) and runs the frame that sees the touch
+//   drag NAME TO_NAME       presses over the active object NAME (the middle of its collider, if it has one), holds the button while
+//                           moving over 10 frames to over TO_NAME, and releases it there (the frame after), as a finger drags
 //   wait N                  runs N frames
 //   look                    prints the loaded scene, the open dialogs and windows and the text of every active label
 //   pause / resume          the user leaves the app (home button) / comes back to it: OnApplicationFocus and OnApplicationPause
@@ -56,7 +58,8 @@ namespace Player
                     case "tap": Tap(w); break;
                     case "type": TypeText(w); break;
                     case "touch": Touch(w); ReportUrls(); ReportDialogs(); continue;
-                    default: Console.WriteLine("? tap NAME METHOD [ARG] | type NAME TEXT | touch NAME | wait N | look | pause | resume | quit"); continue;
+                    case "drag": Drag(w); break;
+                    default: Console.WriteLine("? tap NAME METHOD [ARG] | type NAME TEXT | touch NAME | drag NAME TO_NAME | wait N | look | pause | resume | quit"); continue;
                 }
                 RunUntilWaiting();
             }
@@ -129,10 +132,40 @@ namespace Player
         {
             GameObject go = w.Length > 1 ? Find(w[1]) : null;
             if (go == null) { Console.WriteLine("no active object " + (w.Length > 1 ? w[1] : "")); return; }
-            Camera camera = Camera.allCameras.Where(c => (c.cullingMask & (1 << go.layer)) != 0 && c.WorldToViewportPoint(go.transform.position).z > 0f)
-                .OrderByDescending(c => c.depth).FirstOrDefault();
+            Camera camera = CameraShowing(go, go.transform.position);
             if (camera == null) { Console.WriteLine("not on screen " + w[1]); return; }
             Input.PressAt(camera.WorldToScreenPoint(go.transform.position));
+            EngineLoop.Step();
+        }
+
+        // The camera of the highest depth that draws the object's layer and has the point in front of it.
+        static Camera CameraShowing(GameObject go, Vector3 point)
+        {
+            return Camera.allCameras.Where(c => (c.cullingMask & (1 << go.layer)) != 0 && c.WorldToViewportPoint(point).z > 0f)
+                .OrderByDescending(c => c.depth).FirstOrDefault();
+        }
+
+        const int DragFrames = 10;
+
+        static void Drag(string[] w)
+        {
+            GameObject from = w.Length > 2 ? Find(w[1]) : null, to = w.Length > 2 ? Find(w[2]) : null;
+            if (from == null || to == null) { Console.WriteLine(w.Length > 2 ? "no active object " + (from == null ? w[1] : w[2]) : "? drag NAME TO_NAME"); return; }
+            Collider fromCollider = from.GetComponent<Collider>(), toCollider = to.GetComponent<Collider>();
+            Vector3 fromPoint = fromCollider != null ? fromCollider.bounds.center : from.transform.position;
+            Vector3 toPoint = toCollider != null ? toCollider.bounds.center : to.transform.position;
+            Camera camera = CameraShowing(from, fromPoint);
+            if (camera == null) { Console.WriteLine("not on screen " + w[1]); return; }
+            Vector3 start = camera.WorldToScreenPoint(fromPoint), end = camera.WorldToScreenPoint(toPoint);
+            start.z = end.z = 0f;
+            Input.Hold(start);
+            EngineLoop.Step();
+            for (int i = 1; i <= DragFrames; i++)
+            {
+                Input.mousePosition = Vector3.Lerp(start, end, (float)i / DragFrames);
+                EngineLoop.Step();
+            }
+            Input.Release();
             EngineLoop.Step();
         }
 

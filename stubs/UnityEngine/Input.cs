@@ -1,5 +1,6 @@
 // Stand-ins for Unity's Input, Touch, TouchScreenKeyboard, SystemInfo, LayerMask and Handheld: no device, nothing pressed or touched
-// but the user's touch that the player gives (PressAt): button 0 down at that screen point in the next frame, as Unity reports a touch.
+// but the user's touch that the player gives (PressAt): button 0 down at that screen point in the next frame and up in the frame after,
+// as Unity reports a tap; or held (Hold, then mousePosition moved, then Release): down in the next frame, held until it comes up.
 using System;
 using System.Collections.Generic;
 
@@ -32,18 +33,20 @@ namespace UnityEngine
         public static Vector3 acceleration { get { return new Vector3(0, -1, 0); } }
         public static string inputString { get { return ""; } }
         public static string compositionString { get { return ""; } }
-        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButton(int button) { return button == 0 && s_PressedFrame >= 0 && Time.frameCount >= s_PressedFrame && (s_ReleasedFrame < 0 || Time.frameCount < s_ReleasedFrame); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == s_PressedFrame; }
-        static int s_PressedFrame = -1;
-        public static void PressAt(Vector3 screenPoint) { mousePosition = screenPoint; s_PressedFrame = Time.frameCount + 1; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        static int s_PressedFrame = -1, s_ReleasedFrame = -1;
+        public static void PressAt(Vector3 screenPoint) { mousePosition = screenPoint; s_PressedFrame = Time.frameCount + 1; s_ReleasedFrame = s_PressedFrame + 1; }
+        public static void Hold(Vector3 screenPoint) { mousePosition = screenPoint; s_PressedFrame = Time.frameCount + 1; s_ReleasedFrame = -1; }
+        public static void Release() { s_ReleasedFrame = Time.frameCount + 1; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == s_ReleasedFrame; }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKey(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetKeyUp(string name) { return false; }
-        public static bool GetButton(string name) { return false; }
+        public static bool GetButton(string name) { return name == "Fire1" && GetMouseButton(0); }   // Unity's default input: Fire1 is mouse button 0
         public static bool GetButtonDown(string name) { return false; }
         public static bool GetButtonUp(string name) { return false; }
         public static float GetAxis(string name) { return 0f; }

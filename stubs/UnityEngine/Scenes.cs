@@ -11,7 +11,8 @@
 //     parent object, holds the prefab at that Resources path (or the component of the field's type on that prefab's root).
 //     A prefab field starting with '=' gives instead the value the scene saved for that field: =@PATH the object at that path of
 //     the same scene/prefab (or its component of the field's type), =null a field the scene left empty (not filled below), else a
-//     number, boolean, enum name, Vector2 as "X Y" or string. A path ending
+//     number, boolean, enum name, Vector2 as "X Y", LayerMask as its layer names joined by '|', or string. A name that no script of the
+//     object has as a field may be a property of its engine component that the scene saved too (a Camera's orthographic). A path ending
 //     in SCRIPT.FIELD sets the field of that script only (several scripts of one object may have a field of the same name);
 //     one ending in FIELD[i] sets element i of an array field (kept as saved unless the table lists FIELD[0] ... children).
 //   The order of the distinct scene names is the build index (Application.loadedLevel, LoadLevel(int)).
@@ -149,9 +150,7 @@ namespace UnityEngine
                     if (!byPath.TryGetValue(value.Substring(1), out GameObject target)) { EngineLoop.Diagnostic("no object '" + value + "' for field " + field); return; }
                     v = t == typeof(GameObject) ? target : (object)target.GetComponent(t);
                 }
-                else if (t.IsEnum) v = Enum.Parse(t, value);
-                else if (t == typeof(Vector2)) { float[] xy = value.Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); v = new Vector2(xy[0], xy[1]); }
-                else v = Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
+                else v = Value(t, value);
                 if (index >= 0)
                 {
                     Array array = (Array)f.GetValue(c);
@@ -167,7 +166,23 @@ namespace UnityEngine
                 f.SetValue(c, v);
                 set = true;
             }
+            if (!set && script == null && index < 0)
+                foreach (Component c in owner.m_Components)
+                {
+                    PropertyInfo p = c.GetType().Assembly == typeof(Component).Assembly ? c.GetType().GetProperty(field) : null;
+                    if (p == null || !p.CanWrite) continue;
+                    p.SetValue(c, Value(p.PropertyType, value));
+                    set = true;
+                }
             if (!set) EngineLoop.Diagnostic("no field '" + field + "' on " + owner.name);
+        }
+
+        static object Value(Type t, string value)
+        {
+            if (t.IsEnum) return Enum.Parse(t, value);
+            if (t == typeof(Vector2)) { float[] xy = value.Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); return new Vector2(xy[0], xy[1]); }
+            if (t == typeof(LayerMask)) return (LayerMask)LayerMask.GetMask(value.Split('|'));
+            return Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         static GameObject Ensure(string path, Dictionary<string, GameObject> byPath, List<GameObject> created, List<(GameObject, bool)> roots)

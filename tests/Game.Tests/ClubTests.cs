@@ -107,7 +107,8 @@ namespace Game.Tests
 
         const string ToTeam = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\ntap menuList TapItem 3\n";
 
-        // The Team screen: another formation, a swap by dragging, the team saved; the next start shows it.
+        // The Team screen: another formation, two field players swapped by dragging one onto the other (the member-change window's
+        // OK), the team saved; the next start shows it.
         [Fact]
         public void TeamScreenChangesFormationSwapsAndSaves()
         {
@@ -115,22 +116,64 @@ namespace Game.Tests
             Start(run, FirstStart, "first");
             GameServer.Player player = PastTutorials(run);
             player.Formations.Add(3);
+            long takumi = player.Footballers.Single(f => f.footballer_id == 2).id, souta = player.Footballers.Single(f => f.footballer_id == 6).id;
             string output = Start(run, ToTeam + "look\n" +
                 "tap formationScrollList TapItem 2\n" +
+                "drag タクミ ソウタ\n" +
+                "look\n" +
+                "tap MemberChangeWindow OnClickOKButton\n" +
                 "tap ScoutButton ScoutOpponent\n" +
                 "look\n", "team");
             Assert.Contains("== scene Team", output);
             Assert.Contains("label: 4-2-2-2", output);
             Assert.Contains("keeperLabel: ゴウ", output);
+            Assert.Contains("name_A: ソウタ", output);
+            Assert.Contains("name_B: タクミ", output);
             Assert.Contains("ScountButtonLabel: 選手売却", output);
             Assert.Contains("labelMessage: チームを保存しました。", output);
-            // the formation picked (4-2-2-2, id 3) and the same eleven are what the server keeps for the next start
+            // the formation picked (4-2-2-2, id 3) and the swapped pair are what the server keeps for the next start
             Assert.Equal(3, player.Team.formation_id);
+            Assert.Equal(souta, player.Team.user_footballer_id1);
+            Assert.Equal(takumi, player.Team.user_footballer_id5);
             Assert.Equal(player.Footballers.Single(f => f.footballer_id == 1).id, player.Team.user_footballer_id_keeper);
 
-            string next = Start(run, "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\n", "team-next");
-            Assert.Contains("== scene Top", next);
-            Assert.Equal(3, player.Team.formation_id);
+            string next = Start(run, ToTeam + "look\n", "team-next");
+            Assert.Contains("label: 4-2-2-2", next);
+            Assert.Contains("Field Player Label 1: ソウタ", next);
+            Assert.Contains("Field Player Label 5: タクミ", next);
+        }
+
+        // The swap rule for a keeper and a field player: refused (the red target ring, no member-change window) while either is in the
+        // starting eleven; between the bench's keeper and the bench's field player it goes through.
+        [Fact]
+        public void TeamScreenSwapsAKeeperWithAFieldPlayerOnlyOnTheBench()
+        {
+            var run = new PlayerRun();
+            Start(run, FirstStart, "first");
+            GameServer.Player player = PastTutorials(run);
+            player.Footballers.Add(new GameServer.OwnedFootballer { id = 990301, user_id = player.Id, footballer_type = 1, footballer_id = 104, level = 1 });
+            player.Footballers.Add(new GameServer.OwnedFootballer { id = 990302, user_id = player.Id, footballer_type = 1, footballer_id = 101, level = 1 });
+            player.Team.user_footballer_id_bench1 = 990301;
+            player.Team.user_footballer_id_bench2 = 990302;
+            string output = Start(run, ToTeam +
+                "drag ゴウ ユウキ\n" +
+                "drag マモル タクミ\n" +
+                "look\n" +
+                "drag マモル ユウキ\n" +
+                "look\n" +
+                "tap MemberChangeWindow OnClickOKButton\n" +
+                "look\n", "team-keeper");
+
+            string[] looks = output.Split("scene: Team");
+            Assert.Equal(4, looks.Length);
+            Assert.DoesNotContain("name_A:", looks[1]);
+            Assert.Contains("Sub Member Label 1: マモル", looks[1]);
+            Assert.Contains("name_A: ユウキ", looks[2]);
+            Assert.Contains("name_B: マモル", looks[2]);
+            Assert.Contains("keeperLabel: ゴウ", looks[3]);
+            Assert.Contains("Field Player Label 1: タクミ", looks[3]);
+            Assert.Contains("Sub Member Label 1: ユウキ", looks[3]);
+            Assert.Contains("Sub Member Label 2: マモル", looks[3]);
         }
 
         // A player's information from the Team list: the row picked opens its window (as the row's button does); his bonus points

@@ -20,8 +20,9 @@ public class TeamManager : MonoBehaviour
 	private const string FIELD_PLAYER_TAG = "Field Player";
 	private const string GOALKEEPER_TAG = "Goal Keeper";
 
-	// ピッチ上の配置(フォーメーション座標からの倍率)
+	// ピッチ上の配置(フォーメーション座標からの倍率、GUIカメラからの奥行き: PlayerGenerator と同じ)
 	private const float PITCH_SCALE = 20f;
+	private const float PITCH_DEPTH = 700f;
 
 	/*--- 変数宣言 ----*/
 	// チーム
@@ -575,7 +576,7 @@ public class TeamManager : MonoBehaviour
 	// フォーメーションどおりに選手を置き、ポジションボーナスを計算する
 	private void PlaceTheTeam(Team team)
 	{
-		Vector3 anchor = transform.position;
+		Vector3 anchor = transform.position + new Vector3(0f, 0f, PITCH_DEPTH);
 		Vector2[] places = Formation.formations[team.SelectedFormationID];	// Formationが置かれていなければnull
 		if (team.goalKeeper != null)
 		{
