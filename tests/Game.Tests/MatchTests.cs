@@ -32,67 +32,10 @@ namespace Game.Tests
             return player;
         }
 
-        // League -> team -> start: the league's NPC opponent is met, TheGame begins and starts the match on the server (which takes
-        // the league's match_point_cost), the first half is decided before its cut scenes load, and skipping them returns to the team screen.
-        [Fact]
-        public void LeagueMatchStartsFromTheTeamScreenAndTheServerTakesTheCost()
-        {
-            var run = new PlayerRun();
-            run.Start(FirstStart);
-            GameServer.Player player = PastTutorials(run);
-            int before = player.User.match_point;
-
-            string output = run.Start(ToLeague + "look\ntap LeagueManager GoToLockerRoom\nwait 60\n"
-                + "tap GameStartButton StartTheGame\nwait 100\nlook\ntap SceneSkipButton SkipAll\nwait 100\nlook\n", null, 240);
-            log.WriteLine(output);
-
-            Assert.Contains("== scene League", output);
-            Assert.Contains("opponentNameLabel: ルーキーズFC", output);
-            Assert.Contains("== scene Blank", output);
-            Assert.Contains("== scene Team", output);
-            Assert.Contains("== scene LoadMotion", output);
-            // The first half's chances are decided (each has a pattern of the formation's weights) and its first cut scene loads;
-            // skipping them all leads back to the team screen for the second half.
-            Assert.Contains("== scene CS_", output);
-            Assert.True(output.Split("== scene Team").Length >= 3);
-            GameServer.Commands.LeagueMatch match = GameServer.Commands.Match.LeagueMatches(player).Single();
-            Assert.True(match.Started);
-            Assert.Equal(before - 2, player.User.match_point);
-        }
-    
-        // League -> team -> first half (its cut scenes skipped) -> team -> second half -> the result scene -> back to the league,
-        // where GameResultScreen shows the score, each scorer with the minute and each player's rating; the save carried that
-        // score and the server keeps it.
-        [Fact]
-        public void LeagueMatchIsPlayedToTheResultScreenAndTheServerKeepsTheScore()
-        {
-            var run = new PlayerRun();
-            run.Start(FirstStart);
-            GameServer.Player player = PastTutorials(run);
-
-            string output = run.Start(ToLeague + Match, null, 240);
-            log.WriteLine(output);
-
-            Assert.True(output.Split("== scene Team").Length >= 3);
-            Assert.Matches("== scene Result_(Win|Loss|Draw)", output);
-            string screen = output.Substring(output.LastIndexOf("closeButton: C_LEAGUE_LABEL_NEXTGAME", System.StringComparison.Ordinal));
-            GameServer.Commands.LeagueMatch match = GameServer.Commands.Match.LeagueMatches(player).Single();
-            Assert.True(match.Saved);
-            int shown = int.Parse(Regex.Match(output, @"playerTeamScore: (\d+)\s+opponentScore: (\d+)").Groups[1].Value);
-            int shownOpponent = int.Parse(Regex.Match(output, @"playerTeamScore: (\d+)\s+opponentScore: (\d+)").Groups[2].Value);
-            Assert.Equal(shown, match.UserScore);
-            Assert.Equal(shownOpponent, match.OpponentScore);
-            // One row per goal with the scorer's minute, each scorer a player of the team; then the eleven players' ratings.
-            Assert.Equal(match.UserScore, Regex.Matches(screen, @"viewValue\[0\]: \d+'").Count);
-            Assert.Equal(match.OpponentScore, Regex.Matches(screen, @"viewValue\[1\]: \d+'").Count);
-            Assert.Equal(match.UserScore, match.UserScorers.Count);
-            Assert.True(match.UserScorers.All(id => player.Footballers.Any(f => f.id == id)));
-            Assert.True(Regex.Matches(screen, @"viewValue\[0\]: \d+\.\d").Count >= 11);
-        }
-    
-        // Two league matches in one run: closing the first result screen returns to the league (its next opponent is looked up on
-        // the server), the second match is played through TheGame again, and each result screen shows the score its own simulation
-        // decided, which its save carried; no cut scene of either match fails on the way (the cut-in shot finds its defenders).
+        // Job 1, played twice in one run: league (its NPC opponent) -> team -> first half (its cut scenes skipped) -> team -> second
+        // half -> the result scene -> back to the league, where GameResultScreen shows the score its own simulation decided, which its
+        // save carried, each scorer with the minute and each player's rating; closing it, the second match is played through TheGame
+        // again; no cut scene of either match fails on the way (the cut-in shot finds its defenders).
         [Fact]
         public void TwoLeagueMatchesInOneRunGiveTheirOwnResultsAndBothAreSaved()
         {
@@ -118,6 +61,12 @@ namespace Game.Tests
                 Assert.Equal(int.Parse(shown.Groups[2].Value), matches[n].OpponentScore);
                 Assert.Equal(matches[n].UserScore, matches[n].UserScorers.Count);
             }
+            Assert.Contains("opponentNameLabel: ルーキーズFC", output);
+            string firstScreen = screens[1].Substring(0, screens[1].IndexOf("== scene Blank", System.StringComparison.Ordinal));
+            Assert.Equal(matches[0].UserScore, Regex.Matches(firstScreen, @"viewValue\[0\]: \d+'").Count);
+            Assert.Equal(matches[0].OpponentScore, Regex.Matches(firstScreen, @"viewValue\[1\]: \d+'").Count);
+            Assert.True(matches[0].UserScorers.All(id => player.Footballers.Any(f => f.id == id)));
+            Assert.True(Regex.Matches(firstScreen, @"viewValue\[0\]: \d+\.\d").Count >= 11);
             GameServer.Commands.LeagueMatchState state = GameServer.Commands.Match.State(player, matches[0].LeagueId);
             Assert.Equal(2, state.win_cnt + state.lose_cnt + state.draw_cnt);
         }

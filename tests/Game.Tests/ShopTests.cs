@@ -164,24 +164,7 @@ namespace Game.Tests
 			Assert.Equal(2, player.User.emblem_id);
 		}
 
-		// Job 6: no match points left in the league's locker-room step: with a match drink owned the prompt offers it; yes uses it
-		// (use_item) and the points are full again.
-		[Fact]
-		public void OutOfMatchPointsTheOwnedDrinkIsOfferedAndRestoresThem()
-		{
-			var run = PastTutorials(p => { p.User.match_point = 0; p.AddItem(5002, 1); });
-			var sent = Sent(run);
-			string output = Play(run, ToLockerRoom + "tap SystemDialog OnButtonClickYes\nwait 60\nlook\n");
-
-			Assert.Contains("labelMessage: 試合ポイントが足りません。試合ドリンクを使いますか？（所持数：1）", output);
-			Assert.Contains("試合ドリンクを使いました。", output);
-			Assert.Contains(sent, line => line.Contains("/use_item?"));
-			GameServer.Player player = run.Server.State.Players.Single();
-			Assert.Equal(player.User.max_match_point, player.User.match_point);
-			Assert.False(player.Items.ContainsKey(5002));
-		}
-
-		// Job 6: the same with no drink: the prompt offers the shop; yes opens it.
+		// Job 6: no match points left and no drink: the prompt offers the shop; yes opens it (with a drink owned: MatchTests).
 		[Fact]
 		public void OutOfMatchPointsWithoutADrinkTheShopIsOffered()
 		{
