@@ -40,23 +40,6 @@ namespace Game.Tests
 			return output;
 		}
 
-		// Job 3: the menu bar's training, the self-training button, a player picked: the minigame runs its time and the game
-		// returns to the self-training list with what it scored (no ball tapped: EXP+0); the training points are taken.
-		[Fact]
-		public void SelfTrainingPlaysTheMinigameAndTakesItsPoints()
-		{
-			var run = NewRun(p => { });
-			string output = Play(run, "tap menuList TapItem 2\ntap TrainingScene OnButtonClickCommonSelfTraining\n"
-				+ "tap MemberListItem OnClickButton\nwait 2000\nlook\n");
-
-			int minigame = output.IndexOf("== scene Minigame", StringComparison.Ordinal);
-			Assert.True(minigame > 0);
-			Assert.Contains("== scene SelfTraining", output.Substring(minigame));
-			Assert.Contains("EXP+0", output);
-			GameServer.Player player = run.Server.State.Players.Single();
-			Assert.Equal(player.User.max_training_point - 2, player.User.training_point);
-		}
-
 		static GameServer.Commands.TacticalTrainingState Menu(PlayerRun run, int id)
 		{
 			return GameServer.Commands.Training.States(run.Server.Masters, run.Server.State.Players.Single())[id];
@@ -98,35 +81,9 @@ namespace Game.Tests
 			Assert.Equal(0, Menu(run, 1).supporter_cnt);
 		}
 
-		// Job 2, the start side: a menu whose meter is full offers its training match; confirmed, the game makes TheGame and the
-		// NPC club that training_npc_matches gives the menu and goes to the locker room (scene Team). The menu's cost is taken
-		// only when the match itself starts (start_training_match), so it is still there.
-		[Fact]
-		public void FullMenuStartsItsTrainingMatch()
-		{
-			var run = NewRun(p => { });
-			run.Server.Log += line =>
-			{
-				if (line.Contains("/create_dummy_user?"))
-				{
-					Menu(run, 1).supporter_cnt = 100;
-				}
-			};
-			string output = Play(run, "tap menuList TapItem 2\nlook\ntap TrainingScene OnButtonClickTeamStartGame\nwait 5\nlook\n"
-				+ "tap SystemDialog OnButtonClickOk\nwait 600\nlook\n");
-
-			int training = output.IndexOf("== scene Training", StringComparison.Ordinal);
-			Assert.True(training > 0);
-			int confirm = output.IndexOf("labelMessage: C_TRAINING_TEAM_MESSAGE_START_GAME", training, StringComparison.Ordinal);
-			Assert.True(confirm > 0);
-			Assert.Contains("== scene Team", output.Substring(confirm));
-			GameServer.Player player = run.Server.State.Players.Single();
-			Assert.Equal(player.User.max_training_point, player.User.training_point);
-		}
-
-		// Job 2, the end: the match against the menu's NPC club is played through (its cut scenes skipped); the result screen shows in
-		// Training and closing it returns to the menus. The win masters 4-4-2F and unlocks the next rank's menu (4-3-3F), which
-		// the list, dragged to it, now trains.
+		// Job 2: a full menu's training match against the menu's NPC club is played through (its cut scenes skipped); the result
+		// screen shows in Training and closing it returns to the menus. The win masters 4-4-2F and unlocks the next rank's menu
+		// (4-3-3F), which the list, dragged to it, now trains.
 		[Fact]
 		public void TrainingMatchWonMastersTheMenuAndUnlocksTheNext()
 		{
@@ -158,8 +115,8 @@ namespace Game.Tests
 			Assert.Equal(player.User.max_training_point - 3 - 4, player.User.training_point);
 		}
 
-		// Job 3, the scoring: a ball touched as it comes in, far from the target, is a Miss (nothing); touched as it crosses the
-		// target (the touch on the target marker), an Excellent (SELF_TRANING_EXCELLENT_POINT 3); when the time is up the experience is
+		// Job 3: a player picked for self-training plays the minigame (its training points taken); a ball touched as it comes in,
+		// far from the target, is a Miss (nothing); touched as it crosses the target (the touch on the target marker), an Excellent (SELF_TRANING_EXCELLENT_POINT 3); when the time is up the experience is
 		// the score times the menu's exp_per_save (1) and SELF_TRANING_COEFFICIENT_POINT (10), shown on the list and given on the server.
 		[Fact]
 		public void MinigameTouchesAreScoredAndTheExperienceIsWhatTheyScored()
@@ -176,6 +133,8 @@ namespace Game.Tests
 			Assert.Equal(0, experience % 30);
 			GameServer.OwnedFootballer arata = run.Server.State.Players.Single().Footballers.Single(f => f.footballer_id == 11);
 			Assert.Equal(experience, arata.experience);
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(player.User.max_training_point - 2, player.User.training_point);
 		}
 	}
 }
