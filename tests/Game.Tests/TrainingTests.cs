@@ -116,8 +116,9 @@ namespace Game.Tests
 		}
 
 		// Job 3: a player picked for self-training plays the minigame (its training points taken); a ball touched as it comes in,
-		// far from the target, is a Miss (nothing); touched as it crosses the target (the touch on the target marker), an Excellent (SELF_TRANING_EXCELLENT_POINT 3); when the time is up the experience is
-		// the score times the menu's exp_per_save (1) and SELF_TRANING_COEFFICIENT_POINT (10), shown on the list and given on the server.
+		// far from the target, is a Miss (nothing); touched as it crosses the target (the touch on the target marker), an Excellent
+		// (SELF_TRANING_EXCELLENT_POINT 3); when the time is up the experience is the score times the menu's exp_per_save (1) and
+		// SELF_TRANING_COEFFICIENT_POINT (10), shown on the list and given on the server.
 		[Fact]
 		public void MinigameTouchesAreScoredAndTheExperienceIsWhatTheyScored()
 		{
