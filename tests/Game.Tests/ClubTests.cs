@@ -213,7 +213,8 @@ namespace Game.Tests
         }
 
         // The player list, reached from the Team screen's player-sale button: the club's players in position order (FW, MF, DF,
-        // GK), the rarer first within a position; a row tapped opens that player's information window.
+        // GK), the rarer first within a position, players of one rarity in the order the server sent them; a row tapped opens
+        // that player's information window.
         [Fact]
         public void PlayerListSortsAndOpensAPlayer()
         {
@@ -237,25 +238,6 @@ namespace Game.Tests
             Assert.DoesNotContain("theName:", looks[1]);
             Assert.Contains("theName: ミサキ", looks[2]);
             Assert.Contains("labelYear: 2008", looks[2]);
-        }
-
-        // The list's order rule: position first (FW, MF, DF, GK), then rarity from the highest; players of one rarity keep the
-        // order the server sent them in.
-        [Fact]
-        public void PlayerListOrdersByPositionThenRarity()
-        {
-            var run = new PlayerRun();
-            Start(run, FirstStart, "first");
-            GameServer.Player player = PastTutorials(run);
-            // a rarity-5 keeper, a rarity-2 defender and a rarity-2 midfielder, listed after the commons of their positions
-            player.Footballers.Add(new GameServer.OwnedFootballer { id = 990201, user_id = player.Id, footballer_type = 1, footballer_id = 901, level = 1 });
-            player.Footballers.Add(new GameServer.OwnedFootballer { id = 990202, user_id = player.Id, footballer_type = 1, footballer_id = 103, level = 1 });
-            player.Footballers.Add(new GameServer.OwnedFootballer { id = 990203, user_id = player.Id, footballer_type = 1, footballer_id = 102, level = 1 });
-            string output = Start(run, ToTeam + "tap ScoutButton ScoutOpponent\nlook\n", "player-list-order");
-
-            string[] names = ListedNames(output.Split("scene: PlayerList")[1]);
-            Assert.Equal(new[] { "ヒロト", "アラタ", "ハヤト", "ソウタ", "カイト", "レン", "ユウマ", "ケンジ", "タクミ", "リョウ", "ダイチ", "シュン", "カズ", "ゴウ" },
-                names);
         }
 
         /// <summary>The player names of the list rows in a look, in list order.</summary>

@@ -23,29 +23,11 @@ namespace Game.Tests
             return player;
         }
 
-        // A proposal waits in the other user's Friends list; accepting it there makes the two friends on both sides.
-        [Fact]
-        public void InvitedUserAcceptsInTheFriendList()
-        {
-            var run = new PlayerRun();
-            string deviceB = PlayerRun.NewDevice();
-            GameServer.Player a = NewUser(run, run.Device, "Alpha FC");
-            GameServer.Player b = NewUser(run, deviceB, "Beta FC");
-            run.Server.State.Friendships.Propose(a.Id, b.Id, DateTime.Now);
-
-            string output = run.Start(CloseNews + TapStart + GoFriends + "look\ntap FD_FriendPanel OnClickButton\nwait 30\nlook\n", deviceB);
-
-            Assert.Contains("== scene Friends", output);
-            Assert.Contains("labelName: Alpha FC", output);
-            Assert.True(run.Server.State.Friendships.AreFriends(a.Id, b.Id));
-            Assert.Equal(1, b.User.friend_count);
-            Assert.Equal(1, a.User.friend_count);
-        }
-
         const string SearchTab = "tap FriendScene ClickSearchTab\nwait 5\n";
 
         // Job 1 and 2 from the game: on the Friends scene's search tab the club is found by name, hometown, level and invite code,
-        // and the proposal made from the search result waits in the other user's list, who accepts it there.
+        // and the proposal made from the search result waits in the other user's Friends list, who accepts it there: the two are
+        // friends on both sides.
         [Fact]
         public void SearchFindsTheClubEachWayAndTheProposalFromTheResultIsAccepted()
         {
@@ -70,9 +52,12 @@ namespace Game.Tests
             Assert.True(run.Server.State.Friendships.Proposed(b.Id, a.Id));
             Assert.Equal(1, b.User.friend_inviting_count);
 
-            string accepted = run.Start(CloseNews + TapStart + GoFriends + "tap FD_FriendPanel OnClickButton\nwait 30\nlook\n");
+            string accepted = run.Start(CloseNews + TapStart + GoFriends + "look\ntap FD_FriendPanel OnClickButton\nwait 30\nlook\n");
+            Assert.Contains("== scene Friends", accepted);
             Assert.Contains("labelName: Beta FC", accepted);
             Assert.True(run.Server.State.Friendships.AreFriends(a.Id, b.Id));
+            Assert.Equal(1, a.User.friend_count);
+            Assert.Equal(1, b.User.friend_count);
         }
 
         // The search window's checks: an empty club name, a level out of range and an empty invite code each warn; nothing is asked.

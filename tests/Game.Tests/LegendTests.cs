@@ -59,22 +59,6 @@ namespace Game.Tests
 			Assert.Equal(1, legend.Missions.Single().mission_number);
 		}
 
-		// Job 1: once the entry was seen (save_legend_entry_viewed), the screen shows the circle's three skills, the captain
-		// and the first mission's four texts.
-		[Fact]
-		public void SeenEntryShowsTheCircleSkillsAndTheMissionTexts()
-		{
-			var run = NewRun(p => p.LegendEntriesViewed.Add(1));
-			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\nlook\n");
-
-			Assert.Contains("== scene Legend", output);
-			Assert.Contains("pSkills[0]: ドリブル突破", output);
-			Assert.Contains("pMissionName[0]: 試合に勝利する", output);
-			Assert.Contains("pMissionName[3]: レアリティ合計30以下で挑む", output);
-			Assert.Contains("pLegendName: カズ", output);
-			Assert.Contains("pStageNum: ミッション1", output);
-		}
-
 		// Job 1: a user past the tutorials logging in on a new day gets the login bonus, then the legend's entry dialog
 		// (Top's login chain: StartLoginBonusDialog -> StartBlackListDialog -> getCallLegendDialog); its OK saves the entry
 		// as seen, and the legend screen then shows the circle.
@@ -98,13 +82,21 @@ namespace Game.Tests
 			Assert.Contains("pSkills[0]: ドリブル突破", output);
 		}
 
-		// Job 2: the hub's team sign-up opens the team screen for the legend team; its sign-up saves the team as the legend team.
+		// Job 2: once the entry was seen (save_legend_entry_viewed), the hub shows the circle's three skills, the captain and the
+		// first mission's four texts; its team sign-up opens the team screen for the legend team; its sign-up saves the team as
+		// the legend team.
 		[Fact]
 		public void SignUpSavesTheLegendTeam()
 		{
 			var run = NewRun(p => p.LegendEntriesViewed.Add(1));
-			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\ntap LegendMissionScene OnClickTeamSignUpButton\nwait 60\nlook\n" +
+			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\nlook\ntap LegendMissionScene OnClickTeamSignUpButton\nwait 60\nlook\n" +
 				"tap ScoutButton ScoutOpponent\nwait 30\nlook\n");
+			Assert.Contains("== scene Legend", output);
+			Assert.Contains("pSkills[0]: ドリブル突破", output);
+			Assert.Contains("pMissionName[0]: 試合に勝利する", output);
+			Assert.Contains("pMissionName[3]: レアリティ合計30以下で挑む", output);
+			Assert.Contains("pLegendName: カズ", output);
+			Assert.Contains("pStageNum: ミッション1", output);
 			Assert.Contains("== scene Team", output);
 			Assert.Contains("ScountButtonLabel: 登録する", output);
 			Assert.Contains("labelMessage: レジェンドミッション用のチームを登録しました。", output);
@@ -190,18 +182,6 @@ namespace Game.Tests
 			Assert.DoesNotContain("== scene LoadMotion", output);
 		}
 
-		// Job 2, the team rules: the first mission's team within the rarity cap (eleven rarity-1 players, 11 of 30) and in 4-4-2
-		// passes the checks: no warning, and the start goes on to the server.
-		[Fact]
-		public void TeamWithinTheRulesGetsNoWarning()
-		{
-			var run = NewRun(p => p.LegendEntriesViewed.Add(1));
-			string output = Play(run, ToTop + ToLockerRoomStart);
-
-			Assert.Contains("costLabel: 11/30", output);
-			Assert.DoesNotContain("== window LegendDialog", output);
-		}
-	
 		const string PlayTheMatch = "wait 70\ntap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n" +
 			"tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 100\nlook\n";
 
@@ -214,10 +194,11 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 3: hub -> locker room -> both halves -> result -> hub. The match is won 8-0, which meets the first mission's four
-		// conditions (win, a goal, at most one conceded, rarity 11 of 30): the save's hash names the mission, the server counts the
-		// third success of three, gives the mission's item and opens the second mission; back on the hub the stamp is pressed and
-		// the prize dialog shows.
+		// Job 3: hub -> locker room -> both halves -> result -> hub. The first mission's team within the rarity cap (eleven
+		// rarity-1 players, 11 of 30) and in 4-4-2 passes the team checks: no warning, and the start goes on to the server. The
+		// match is won 8-0, which meets the first mission's four conditions (win, a goal, at most one conceded, rarity 11 of 30):
+		// the save's hash names the mission, the server counts the third success of three, gives the mission's item and opens
+		// the second mission; back on the hub the stamp is pressed and the prize dialog shows.
 		[Fact]
 		public void WonLegendMatchClearsTheMissionAndTheHubStampsIt()
 		{
@@ -230,6 +211,8 @@ namespace Game.Tests
 			});
 			string output = Play(run, ToTop + ToLockerRoomStart + PlayTheMatch);
 
+			Assert.Contains("costLabel: 11/30", output);
+			Assert.DoesNotContain("ミッションの条件を満たしていません", output);
 			Assert.Contains("== scene Result_Win", output);
 			Assert.Contains("== window LegendDialog", output);
 			Assert.Contains("labelText: レジェンドドリンクを1個獲得しました", output);

@@ -28,24 +28,6 @@ namespace Game.Tests
             Assert.Equal(1, player.User.use_agreement);
         }
 
-        // The next start on the same device logs in with the uuid it saved and reaches Top with the same club.
-        [Fact]
-        public void NextStartLogsInWithTheSavedUuidAndReachesTheSameClub()
-        {
-            var run = new PlayerRun();
-            run.Start(TapStart + AcceptTerms);
-            GameServer.Player player = run.Server.State.Players.Single();
-            player.User.club_name = "Riverside FC";
-
-            string output = run.Start(CloseNews + TapStart + "look\n");
-
-            Assert.Contains("== window NewsView", output);
-            Assert.Contains("== scene Top", output);
-            Assert.Same(player, run.Server.State.Players.Single());
-            Assert.Contains("clubNameView: Riverside FC", output);
-            Assert.DoesNotContain("Login_UserPolicyWindow", output);
-        }
-
         // use_agreement 0: the terms of use show and the game waits; accepting them saves the agreement and goes on to Top.
         [Fact]
         public void TermsOfUseShowUntilAcceptedAndAcceptingGoesToTop()
@@ -106,7 +88,9 @@ namespace Game.Tests
             Assert.Equal(1, run.Server.State.Players.Single().User.use_agreement);
         }
 
-        // The day's login bonus on Top: given on the first login of a day only, and the next day's bonus the next day.
+        // The next start on the same device logs in with the uuid it saved and reaches Top with the same club (the news page
+        // first, no terms of use again). The day's login bonus on Top: given on the first login of a day only, and the next
+        // day's bonus the next day.
         [Fact]
         public void LoginBonusShowsOnTheDaysFirstLoginOnly()
         {
@@ -118,10 +102,15 @@ namespace Game.Tests
             // a club past the tutorials (the bonus dialog shows once the tutorial is done, and challenge missions finished)
             player.User.tutorial = -1;
             player.User.tutorial2.progress = 2;
+            player.User.club_name = "Riverside FC";
 
             now = Day1.AddHours(2);
             string sameDay = run.Start(CloseNews + TapStart + "look\n");
+            Assert.Contains("== window NewsView", sameDay);
             Assert.Contains("== scene Top", sameDay);
+            Assert.Same(player, run.Server.State.Players.Single());
+            Assert.Contains("clubNameView: Riverside FC", sameDay);
+            Assert.DoesNotContain("Login_UserPolicyWindow", sameDay);
             Assert.DoesNotContain("ログインボーナス", sameDay);
 
             now = Day1.AddDays(1);
