@@ -143,7 +143,7 @@ namespace Game.Tests
             string back = output.Substring(output.IndexOf("== scene Result_", StringComparison.Ordinal));
             Assert.Contains("== scene FriendMatchList", back);
             Assert.Contains("closeButton: OK", back);
-            GameServer.Commands.FriendMatchRecord match = GameServer.Commands.FriendMatch.Matches(b).Single();
+            GameServer.Commands.LeagueMatch match = GameServer.Commands.FriendMatch.Matches(b).Single();
             Assert.True(match.Saved);
             Assert.Equal(a.Id, match.OpponentId);
             Assert.Matches("playerTeamScore: " + match.UserScore + "\\s+opponentScore: " + match.OpponentScore, output);

@@ -9,20 +9,6 @@ using System.Text.Json.Nodes;
 
 namespace GameServer.Commands
 {
-	/// <summary>One friend match as the server keeps it.</summary>
-	public sealed class FriendMatchRecord
-	{
-		public string TransactionId;
-		public bool Started;
-		public bool Saved;
-		public int OpponentType;
-		public int OpponentId;
-		public int UserScore;
-		public int OpponentScore;
-		public List<long> UserScorers = new List<long>();
-		public DateTime CreatedAt;
-	}
-
 	public static class FriendMatch
 	{
 		const int NOT_ENOUGH_MATCH_POINT = 11;
@@ -33,11 +19,11 @@ namespace GameServer.Commands
 		/// <summary>FriendMatchScene plays friendly_match id 1.</summary>
 		const int MatchId = 1;
 
-		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Player, Dictionary<string, FriendMatchRecord>> s_Matches =
-			new System.Runtime.CompilerServices.ConditionalWeakTable<Player, Dictionary<string, FriendMatchRecord>>();
+		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Player, Dictionary<string, LeagueMatch>> s_Matches =
+			new System.Runtime.CompilerServices.ConditionalWeakTable<Player, Dictionary<string, LeagueMatch>>();
 
 		/// <summary>The user's friend matches, in the order they began.</summary>
-		public static IEnumerable<FriendMatchRecord> Matches(Player player)
+		public static IEnumerable<LeagueMatch> Matches(Player player)
 		{
 			return s_Matches.GetOrCreateValue(player).Values.OrderBy(m => m.CreatedAt);
 		}
@@ -46,7 +32,7 @@ namespace GameServer.Commands
 		[Command("begin_friend_match_transaction")]
 		static JsonObject BeginFriendMatchTransaction(Call call)
 		{
-			var match = new FriendMatchRecord { TransactionId = Guid.NewGuid().ToString("N"), CreatedAt = call.Now };
+			var match = new LeagueMatch { TransactionId = Guid.NewGuid().ToString("N"), CreatedAt = call.Now };
 			s_Matches.GetOrCreateValue(call.Player).Add(match.TransactionId, match);
 			return new JsonObject { ["transaction_id"] = match.TransactionId };
 		}
@@ -55,7 +41,7 @@ namespace GameServer.Commands
 		[Command("start_friend_match")]
 		static JsonObject StartFriendMatch(Call call)
 		{
-			FriendMatchRecord match = Find(call);
+			LeagueMatch match = Find(call);
 			if (match.Started)
 			{
 				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
@@ -78,7 +64,7 @@ namespace GameServer.Commands
 		[Command("save_friend_match")]
 		static JsonObject SaveFriendMatch(Call call)
 		{
-			FriendMatchRecord match = Find(call);
+			LeagueMatch match = Find(call);
 			if (match.Saved)
 			{
 				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
@@ -91,10 +77,7 @@ namespace GameServer.Commands
 			match.OpponentId = call.Int("opponent_id");
 			match.UserScore = call.Int("user_score");
 			match.OpponentScore = call.Int("opponent_score");
-			foreach (JsonNode id in call.Body["user_scorer_footballer_list"] as JsonArray ?? new JsonArray())
-			{
-				match.UserScorers.Add(Json.ToLong(id));
-			}
+			match.UserScorers = Match.Longs(call.Body["user_scorer_footballer_list"]);
 			match.Saved = true;
 
 			Player player = call.Player;
@@ -103,19 +86,7 @@ namespace GameServer.Commands
 			user.supporter_cnt += MatchInt(call, "award_" + outcome + "_supporter_cnt");
 			user.game_point += MatchInt(call, "award_game_point");
 			Match.ReachLevel(call, user);
-			foreach (JsonObject experience in (call.Body["experiences"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
-			{
-				long footballerId;
-				int gained;
-				if (Json.TryLong(experience, "user_footballer_id", out footballerId) && Json.TryInt(experience, "experience", out gained))
-				{
-					OwnedFootballer owned = player.Footballers.FirstOrDefault(f => f.id == footballerId);
-					if (owned != null)
-					{
-						owned.experience += gained;
-					}
-				}
-			}
+			Match.GiveExperiences(player, call.Body["experiences"]);
 			return new JsonObject
 			{
 				["user"] = Json.From(user),
@@ -123,9 +94,9 @@ namespace GameServer.Commands
 			};
 		}
 
-		static FriendMatchRecord Find(Call call)
+		static LeagueMatch Find(Call call)
 		{
-			FriendMatchRecord match;
+			LeagueMatch match;
 			string transactionId = call.Str("transaction_id");
 			if (transactionId == null || !s_Matches.GetOrCreateValue(call.Player).TryGetValue(transactionId, out match))
 			{

@@ -225,23 +225,7 @@ namespace GameServer.Commands
 			user.game_point += LeagueInt(call, match.LeagueId, "award_game_point");
 			ReachLevel(call, user);
 
-			var experiences = body["experiences"] as JsonArray;
-			if (experiences != null)
-			{
-				foreach (JsonObject experience in experiences.OfType<JsonObject>())
-				{
-					long footballerId;
-					int gained;
-					if (Json.TryLong(experience, "user_footballer_id", out footballerId) && Json.TryInt(experience, "experience", out gained))
-					{
-						OwnedFootballer owned = player.Footballers.FirstOrDefault(f => f.id == footballerId);
-						if (owned != null)
-						{
-							owned.experience += gained;
-						}
-					}
-				}
-			}
+			GiveExperiences(player, body["experiences"]);
 
 			return new JsonObject
 			{
@@ -338,7 +322,25 @@ namespace GameServer.Commands
 			return row != null ? leagues.GetInt(row, column) : 0;
 		}
 
-		static List<long> Longs(JsonNode node)
+		/// <summary>A save's experiences [{user_footballer_id, experience}] added to the user's footballers.</summary>
+		internal static void GiveExperiences(Player player, JsonNode experiences)
+		{
+			foreach (JsonObject experience in (experiences as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+			{
+				long footballerId;
+				int gained;
+				if (Json.TryLong(experience, "user_footballer_id", out footballerId) && Json.TryInt(experience, "experience", out gained))
+				{
+					OwnedFootballer owned = player.Footballers.FirstOrDefault(f => f.id == footballerId);
+					if (owned != null)
+					{
+						owned.experience += gained;
+					}
+				}
+			}
+		}
+
+		internal static List<long> Longs(JsonNode node)
 		{
 			var list = new List<long>();
 			var array = node as JsonArray;
