@@ -61,20 +61,9 @@ namespace Game.Tests
 		/// <summary>A run whose new user is past the tutorials and gets what the test gives it.</summary>
 		PlayerRun NewRun(DateTime start, Action<PlayerRun, GameServer.Player> give = null)
 		{
-			var run = new PlayerRun();
+			var run = PlayerRun.PastTutorials((made, player) => { player.User.level = 5; give?.Invoke(made, player); });
 			now = start;
 			run.Server.Clock = () => now;
-			run.Server.Log = line =>
-			{
-				if (line.Contains("/create_dummy_user?"))
-				{
-					GameServer.Player player = run.Server.State.Players.OrderBy(p => p.Id).Last();
-					player.User.tutorial = -1;
-					player.User.tutorial2.progress = 2;
-					player.User.level = 5;
-					give?.Invoke(run, player);
-				}
-			};
 			return run;
 		}
 

@@ -21,18 +21,7 @@ namespace Game.Tests
 		/// <summary>A run whose new user is past the tutorials and gets what the test gives it as the server makes it.</summary>
 		PlayerRun NewRun(Action<PlayerRun, GameServer.Player> give)
 		{
-			var run = new PlayerRun();
-			run.Server.Log = line =>
-			{
-				if (line.Contains("/create_dummy_user?"))
-				{
-					GameServer.Player player = run.Server.State.Players.Last();
-					player.User.tutorial = -1;
-					player.User.tutorial2.progress = 2;
-					give(run, player);
-				}
-			};
-			return run;
+			return PlayerRun.PastTutorials(give);
 		}
 
 		string Play(PlayerRun run, string input, string device = null)

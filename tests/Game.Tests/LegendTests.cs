@@ -22,19 +22,7 @@ namespace Game.Tests
 		/// <summary>A run whose new user is past the tutorials, at the legend's club level, and gets what the test gives it.</summary>
 		PlayerRun NewRun(Action<GameServer.Player> give = null)
 		{
-			var run = new PlayerRun();
-			run.Server.Log = line =>
-			{
-				if (line.Contains("/create_dummy_user?"))
-				{
-					GameServer.Player player = run.Server.State.Players.Single();
-					player.User.tutorial = -1;
-					player.User.tutorial2.progress = 2;
-					player.User.level = 5;
-					give?.Invoke(player);
-				}
-			};
-			return run;
+			return PlayerRun.PastTutorials((run, player) => { player.User.level = 5; give?.Invoke(player); });
 		}
 
 		string Play(PlayerRun run, string input)

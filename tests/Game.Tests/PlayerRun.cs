@@ -25,6 +25,23 @@ namespace Game.Tests
             Device = NewDevice();
         }
 
+        /// <summary>A run whose each new user is past the tutorials (the menu bar without the challenge missions) and gets what the test gives it as the server makes it.</summary>
+        public static PlayerRun PastTutorials(Action<PlayerRun, GameServer.Player> give)
+        {
+            var run = new PlayerRun();
+            run.Server.Log = line =>
+            {
+                if (line.Contains("/create_dummy_user?"))
+                {
+                    GameServer.Player player = System.Linq.Enumerable.Last(run.Server.State.Players);
+                    player.User.tutorial = -1;
+                    player.User.tutorial2.progress = 2;
+                    give(run, player);
+                }
+            };
+            return run;
+        }
+
         public static string NewDevice()
         {
             string dir = Path.Combine(Path.GetTempPath(), "game-device-" + Guid.NewGuid().ToString("N"));

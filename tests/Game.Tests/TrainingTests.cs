@@ -19,18 +19,7 @@ namespace Game.Tests
 		/// <summary>A player run whose new user is past the tutorials and gets what the test gives it as the server makes it.</summary>
 		PlayerRun NewRun(Action<GameServer.Player> give)
 		{
-			var run = new PlayerRun();
-			run.Server.Log = line =>
-			{
-				if (line.Contains("/create_dummy_user?"))
-				{
-					GameServer.Player player = run.Server.State.Players.Single();
-					player.User.tutorial = -1;
-					player.User.tutorial2.progress = 2;
-					give(player);
-				}
-			};
-			return run;
+			return PlayerRun.PastTutorials((run, player) => give(player));
 		}
 
 		string Play(PlayerRun run, string input)
