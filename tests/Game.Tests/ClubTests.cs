@@ -137,7 +137,9 @@ namespace Game.Tests
             Assert.Equal(takumi, player.Team.user_footballer_id5);
             Assert.Equal(player.Footballers.Single(f => f.footballer_id == 1).id, player.Team.user_footballer_id_keeper);
 
-            string next = Start(run, ToTeam + "look\n", "team-next");
+            // the next start: the same team; the screen's help button shows the team help
+            string next = Start(run, ToTeam + "look\ntap TeamHelpButton buttonPushed\nlook\n", "team-next");
+            Assert.Contains("labelMessage: チーム画面では選手の入れ替えやフォーメーションの変更ができます。", next);
             Assert.Contains("label: 4-2-2-2", next);
             Assert.Contains("Field Player Label 1: ソウタ", next);
             Assert.Contains("Field Player Label 5: タクミ", next);
