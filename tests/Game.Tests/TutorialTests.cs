@@ -92,6 +92,21 @@ namespace Game.Tests
             Assert.Equal(1, player.User.use_agreement);
         }
 
+        // A user left in the old long tutorial (its state set, the short one's never begun) has the tutorial restarted at the
+        // start: the server sets it back to 0 and the short tutorial begins with its purpose screen, then the tutorial match.
+        [Fact]
+        public void AUserLeftInTheLongTutorialRestartsTheShortOne()
+        {
+            var run = new PlayerRun();
+            Start(run, FirstStart, "restart-first");
+            GameServer.Player player = run.Server.State.Players.Single();
+            player.User.tutorial = (int)TutorialState.GACHAPON_PLAY_RESULT;
+
+            string output = Start(run, NextStart + "wait 300\ntap maskHit Tap\nwait 100\n", "restart");
+            InOrder(output, "== scene Top", "== scene Blank", "== scene Team", "labelMessage: 試合の後半が始まります。");
+            Assert.Equal(0, player.User.tutorial & 0xffff);
+        }
+
         // Job 2: the challenge tutorial after the short one. Top opens it: the start screen; a tap saves progress 1; the team being
         // full, the first mission is cleared (team established), its dialog, the clear animation, a tap, its award dialog; the
         // award's save keeps effect_status. The next start shows no start screen again (the step saved).

@@ -1,4 +1,4 @@
-// Game server stand-in: the user's own data (get_user, save_user, get_user_team, get_tutorial_team, get_barcode_footballers, get_user_item_stacks).
+// Game server stand-in: the user's own data (get_user, save_user, get_user_team, get_tutorial_team, restart_tutorial, get_barcode_footballers, get_user_item_stacks).
 using System.Text.Json.Nodes;
 
 namespace GameServer.Commands
@@ -123,6 +123,17 @@ namespace GameServer.Commands
 			"skin_id", "hair_shape_id", "hair_color_id", "hair_texture_id", "face_shape_id", "face_all_id", "wrinkle_id",
 			"eye_id", "eyebrow_id", "mouth_id", "beard_id", "body_id",
 		};
+
+		/// <summary>
+		/// MessageRestartTutorial (sent at the start by a user left in the old long tutorial, whose short tutorial never began):
+		/// the tutorial starts again from the short tutorial's first step (both states 0).
+		/// </summary>
+		[Command("restart_tutorial")]
+		static JsonObject RestartTutorial(Call call)
+		{
+			call.Player.User.tutorial = 0;
+			return null;
+		}
 
 		/// <summary>MessageGetBarcodeFootballers (&amp;ids=a,b): barcode_footballers {id: BarcodeFootballerData}, those of the ids made by create_barcode_footballer.</summary>
 		[Command("get_barcode_footballers")]
