@@ -150,6 +150,19 @@ namespace Game.Tests
 			Assert.Equal(0, entry.win[0] + entry.lose[0] + entry.draw[0]);
 		}
 
+		// A cup match with no match points and no drink offers the shop; its Yes records the way there (save_access_history: from
+		// the cup, every menu) before the shop opens.
+		[Fact]
+		public void NoMatchPointsForACupMatchOffersTheShop()
+		{
+			var run = NewRun(Phase1, (r, player) => { Registered(r, player); player.User.match_point = 0; });
+			string output = Play(run, ToMatch + "tap RepresentationGameScene OnClickMatchStart\nwait 30\ntap SystemDialog OnButtonClickYes\nwait 60\n");
+
+			Assert.Contains("labelMessage: 試合ポイントが足りません。ショップで試合ドリンクを購入しますか？", output);
+			Assert.Contains("== scene Shop", output);
+			Assert.Equal(new[] { 1, 0 }, Me(run).AccessHistory.Single());
+		}
+
 		// Job 4: the friends' status tab lists the cup standing of the user's friends, thirty a page (get_friend_cup_info with
 		// limit and offset); the page button shows the next page.
 		[Fact]

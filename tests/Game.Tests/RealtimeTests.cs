@@ -51,16 +51,24 @@ namespace Game.Tests
 		const int Coin = 4004;
 
 		// Job 1: the menu bar's realtime match opens the lobby (RtmPanelTop) with the user's realtime team and the
-		// RT coins the server keeps (get_realtime_match_user_team's rtcoin_cnt, shown a second after the panel wakes).
+		// RT coins the server keeps (get_realtime_match_user_team's rtcoin_cnt, shown a second after the panel wakes). The lobby's
+		// team sign-up opens the Team screen for the realtime team; another formation registered there (save_realtime_match_user_team)
+		// is the realtime team the server keeps, the club's team unchanged.
 		[Fact]
 		public void LobbyShowsTheTeamAndCoins()
 		{
-			var run = NewRun(p => p.AddItem(Coin, 12));
-			string output = Play(run, ToLobby + "look\n");
+			var run = NewRun(p => { p.AddItem(Coin, 12); p.Formations.Add(3); });
+			string output = Play(run, ToLobby + "look\ntap RtmPanelTop OnClickTeamSignUp\nwait 100\n" +
+				"tap formationScrollList TapItem 2\ntap ScoutButton ScoutOpponent\nwait 30\n");
 			int lobby = output.IndexOf("== scene RealtimeMatch", StringComparison.Ordinal);
 			Assert.True(lobby > 0);
 			string after = output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal));
 			Assert.Contains("labelPossessionItemCount: 12", after);
+			Assert.Contains("== scene Team", after);
+			Assert.Contains("labelMessage: チームを参加登録しました。", after);
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(3, player.RealtimeTeam.formation_id);
+			Assert.NotEqual(3, player.Team.formation_id);
 		}
 		// Job 2: the lobby's create button opens the regulation panel; an empty name and an NG word (ng_words) warn; a name and the create button ask
 		// whether the owner plays, then the room is made (create_realtime_match_room) and its waiting room shows its key.

@@ -254,14 +254,24 @@ namespace GameServer.Commands
 			{
 				throw new ApiError(LEGEND_NOT_PARTICIPATION);
 			}
-			var team = new TeamData { user_id = player.Id, formation_id = call.Int("formation_id") };
+			player.Legend.Team = TeamOf(player, name => call.Long(name));
+			return null;
+		}
+
+		/// <summary>
+		/// The TeamData a save sends (value: each of its fields by name, 0 when absent): every footballer must be the user's
+		/// (USER_FOOTBALLER_NOT_FOUND) and the formation one the user holds (INVALID_REQUEST_PARAMETER).
+		/// </summary>
+		public static TeamData TeamOf(Player player, Func<string, long> value)
+		{
+			var team = new TeamData { user_id = player.Id, formation_id = (int)value("formation_id") };
 			if (!player.Formations.Contains(team.formation_id))
 			{
 				throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
 			}
 			foreach (var field in typeof(TeamData).GetFields().Where(f => f.Name.StartsWith("user_footballer_id", StringComparison.Ordinal)))
 			{
-				long id = call.Long(field.Name);
+				long id = value(field.Name);
 				if (id == 0)
 				{
 					continue;
@@ -272,8 +282,7 @@ namespace GameServer.Commands
 				}
 				field.SetValue(team, (long?)id);
 			}
-			player.Legend.Team = team;
-			return null;
+			return team;
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 // Game server stand-in: the commands of messages no scene of the game sends yet (barcodes, spreads, the domain list, device info,
-// campaigns, friend-match opponents, cup and legend helpers, legend viewed flags, bonus points, the active domain, store purchases).
+// campaigns, friend-match opponents, cup and legend helpers, legend viewed flags, bonus points, the active domain, the access
+// history, store purchases).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -542,6 +543,18 @@ namespace GameServer.Commands
 				["user_footballer"] = Json.From(footballer),
 				["user"] = Json.From(call.Player.User),
 			};
+		}
+
+		#endregion
+
+		#region access history
+
+		/// <summary>MessageSaveAccessHistory: body to_id (where the user goes), scene_id (the flow it came from); kept in order; answers user.</summary>
+		[Command("save_access_history")]
+		static JsonObject SaveAccessHistory(Call call)
+		{
+			call.Player.AccessHistory.Add(new[] { call.Int("to_id"), call.Int("scene_id") });
+			return new JsonObject { ["user"] = Json.From(call.Player.User) };
 		}
 
 		#endregion

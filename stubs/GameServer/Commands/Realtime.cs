@@ -1,5 +1,5 @@
-// Game server stand-in: realtime matches (the swagger-based Miladex.Bfb.Network messages): the user's realtime team and RT
-// coins (the item REALTIME_MATCH_BET_ITEM_ID), rooms made by one user and entered by others by their key, the room browser,
+// Game server stand-in: realtime matches (the swagger-based Miladex.Bfb.Network messages): the user's realtime team (the one
+// saved, else the club's) and RT coins (the item REALTIME_MATCH_BET_ITEM_ID), rooms made by one user and entered by others by their key, the room browser,
 // quick-match rooms, the waiting room (kick, leave), and the tournament bracket a started room becomes: NPC teams fill the
 // empty first-round slots, each match is decided once both sides have played (a draw is replayed), and the champion takes
 // every entered team's bet. Rooms live in memory, keyed by the 7-digit room key and the room session id the game keeps.
@@ -111,7 +111,7 @@ namespace GameServer.Commands
 			return new JsonObject
 			{
 				["user"] = Json.From(player.User),
-				["user_team"] = Json.From(player.Team),
+				["user_team"] = Json.From(player.RealtimeTeam ?? player.Team),
 				["user_footballers"] = Json.Array(player.Footballers),
 				["formation_ids"] = Json.Array(player.Formations),
 				["campaign_id"] = 0,
@@ -120,6 +120,18 @@ namespace GameServer.Commands
 				["rtcoin_cnt"] = Coins(call, player),
 			};
 		}
+		/// <summary>
+		/// MessageSaveRealtimeMatchUserTeam (room_session_id, user_team): keeps user_team as the user's realtime team, checked as
+		/// Legend.TeamOf checks a team.
+		/// </summary>
+		[Command("save_realtime_match_user_team")]
+		static JsonObject SaveUserTeam(Call call)
+		{
+			JsonObject team = call.Body["user_team"] as JsonObject;
+			call.Player.RealtimeTeam = Legend.TeamOf(call.Player, name => { long value; return Json.TryLong(team, name, out value) ? value : 0; });
+			return null;
+		}
+
 		static RealtimeRoom RoomOf(Call call, string sessionId)
 		{
 			lock (Gate)
@@ -653,7 +665,7 @@ namespace GameServer.Commands
 			return new JsonObject
 			{
 				["user"] = Json.From(other.User),
-				["user_team"] = Json.From(other.Team),
+				["user_team"] = Json.From(other.RealtimeTeam ?? other.Team),
 				["user_footballers"] = Json.Array(other.Footballers),
 				["barcode_footballers"] = barcodes,
 			};
