@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     public class ClubTests
     {
-        const string FirstStart = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+        const string FirstStart = PlayerRun.FirstStart;
 
         /// <summary>ShortTutorialState.CREATECLUB in the short-tutorial bits (16-29) of UserData.tutorial.</summary>
         const int ShortTutorialCreateClub = 130 << 16;
@@ -105,7 +105,7 @@ namespace Game.Tests
             return player;
         }
 
-        const string ToTeam = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\ntap menuList TapItem 3\n";
+        const string ToTeam = PlayerRun.NextStart + "tap menuList TapItem 3\n";
 
         // The Team screen: another formation, two field players swapped by dragging one onto the other (the member-change window's
         // OK), the team saved; the next start shows it.

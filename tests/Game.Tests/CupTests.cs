@@ -7,14 +7,14 @@ namespace Game.Tests
 {
 	public class CupTests
 	{
-		const string ToTop = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+		const string ToTop = PlayerRun.FirstStart;
 		const string ToCup = ToTop + "tap menuList TapItem 4\nwait 60\n";
 
 		const string ToMatch = ToCup + "tap RepresentationGameScene OnClickNextButton\nwait 60\ntap RepresentationGameScene OnClickNextButton\nwait 60\n";
 		const string Match = "tap RepresentationGameScene OnClickMatchStart\nwait 100\ntap GameStartButton StartTheGame\nwait 100\n"
 			+ "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
 			+ "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 60\n";
-		const string Again = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\ntap SystemDialog OnButtonClickOk\ntap menuList TapItem 4\nwait 60\n";
+		const string Again = PlayerRun.NextStart + "tap SystemDialog OnButtonClickOk\ntap menuList TapItem 4\nwait 60\n";
 
 		static readonly DateTime BeforeCup = new DateTime(2023, 5, 31, 12, 0, 0);
 		static readonly DateTime Phase1 = new DateTime(2023, 6, 1, 10, 0, 0);
@@ -262,7 +262,7 @@ namespace Game.Tests
 			Assert.Equal(1, entry.Games);
 
 			now = new DateTime(2023, 6, 10, 23, 0, 0);
-			string result = Play(run, "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\ntap menuList TapItem 5\nwait 60\nlook\n"
+			string result = Play(run, PlayerRun.NextStart + "tap menuList TapItem 5\nwait 60\nlook\n"
 				+ "tap NightRepresentationGameScene OnClickResultCloseButton\nwait 30\ntap menuList TapItem 5\nwait 60\nlook\n");
 			looks = result.Split("scene: NightRepresentationGame");
 			Assert.Contains("LabelResultRank: 1位\n  m_labelName: ユウキ", looks[1]);

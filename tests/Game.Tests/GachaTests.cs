@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	public class GachaTests
 	{
-		const string ToTop = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+		const string ToTop = PlayerRun.FirstStart;
 
 		// The menu bar's Gachapon item (index 6 with the night cup shown and no barcode item), through PurchaseRecoveryScene.
 		const string ToGacha = "tap menuList TapItem 6\nwait 60\n";

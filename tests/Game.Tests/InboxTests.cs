@@ -8,7 +8,7 @@ namespace Game.Tests
 {
 	public class InboxTests
 	{
-		const string ToTop = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+		const string ToTop = PlayerRun.FirstStart;
 		const string ToInbox = ToTop + "tap menuList TapItem 9\n";
 
 		readonly ITestOutputHelper log;
@@ -89,7 +89,7 @@ namespace Game.Tests
 			Assert.Single(player.Box.Entries);
 		}
 
-		const string Back = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\n";
+		const string Back = PlayerRun.NextStart;
 		const string ToPresent = Back + "tap TopScene OnButtonClickSocial\nwait 30\ntap tmp_Scene onStartPresentScene\nwait 30\n";
 
 		/// <summary>A user made on its own device, past the tutorials.</summary>

@@ -6,11 +6,11 @@ namespace Game.Tests
 {
 	public class LeagueTests
 	{
-		const string FirstStart = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+		const string FirstStart = PlayerRun.FirstStart;
 		// From the second start on: close the news, start, menu League, close the league's first guidance dialog.
-		const string ToLeague = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\nwait 10\ntap menuList TapItem 1\nwait 30\n"
+		internal const string ToLeague = PlayerRun.NextStart + "wait 10\ntap menuList TapItem 1\nwait 30\n"
 			+ "tap SystemDialog OnButtonClickOk\nwait 5\n";
-		const string Match = "tap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+		internal const string Match = "tap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
 			+ "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
 			+ "tap GameResultScreen HideIt\nwait 60\n";
 

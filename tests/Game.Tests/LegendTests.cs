@@ -10,7 +10,7 @@ namespace Game.Tests
 		const string TapStart = "tap LoginScene OnButtonClickStart\n";
 		const string CloseNews = "tap newsView OnButtonClickClose\n";
 		static readonly DateTime Day1 = new DateTime(2024, 4, 1, 10, 0, 0);
-		const string ToTop = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+		const string ToTop = PlayerRun.FirstStart;
 
 		readonly ITestOutputHelper log;
 

@@ -8,7 +8,7 @@ namespace Game.Tests
 {
     public class OptionTests
     {
-        const string FirstStart = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+        const string FirstStart = PlayerRun.FirstStart;
         const string CloseNews = "tap newsView OnButtonClickClose\n";
 
         // Job 1: from the title's option button: BGM, SE and 30/60 fps, the notification quiet hours, help and credits;

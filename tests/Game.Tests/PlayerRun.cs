@@ -15,6 +15,12 @@ namespace Game.Tests
         /// <summary>The repository's data/ folder, which the server stand-in and the player read.</summary>
         public static string DataDirectory { get { return Path.Combine(Root, "data"); } }
 
+        /// <summary>A new device's first start to Top: start, accept the terms of use.</summary>
+        public const string FirstStart = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+
+        /// <summary>A later start on the same device: close the news page, start.</summary>
+        public const string NextStart = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\n";
+
         public readonly GameServer.Server Server;
         public readonly string Device;
 

@@ -8,7 +8,7 @@ namespace Game.Tests
 {
 	public class RealtimeTests
 	{
-		const string ToTop = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+		const string ToTop = PlayerRun.FirstStart;
 		const string ToLobby = "tap menuList TapItem 14\nwait 200\n";
 
 		readonly ITestOutputHelper log;
@@ -127,7 +127,7 @@ namespace Game.Tests
 			Assert.Contains("mLabelRoomName: Cup", output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
 		}
 
-		const string SecondStart = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\nwait 10\n";
+		const string SecondStart = PlayerRun.NextStart + "wait 10\n";
 
 		static string JoinByKey(RealtimeRoom room)
 		{

@@ -6,12 +6,9 @@ namespace Game.Tests
 {
 	public class StatsTests
 	{
-		const string FirstStart = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
-		const string ToLeague = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\nwait 10\ntap menuList TapItem 1\nwait 30\n"
-			+ "tap SystemDialog OnButtonClickOk\nwait 5\n";
-		const string Match = "tap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
-			+ "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
-			+ "tap GameResultScreen HideIt\nwait 60\n";
+		const string FirstStart = PlayerRun.FirstStart;
+		const string ToLeague = LeagueTests.ToLeague;
+		const string Match = LeagueTests.Match;
 
 		readonly ITestOutputHelper log;
 

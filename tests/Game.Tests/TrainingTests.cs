@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	public class TrainingTests
 	{
-		const string ToTop = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
+		const string ToTop = PlayerRun.FirstStart;
 
 		readonly ITestOutputHelper log;
 

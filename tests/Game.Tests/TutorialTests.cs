@@ -7,8 +7,8 @@ namespace Game.Tests
 {
     public class TutorialTests
     {
-        const string FirstStart = "tap LoginScene OnButtonClickStart\ntap Login_UserPolicyWindow OnButtonClickYes\n";
-        const string NextStart = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\n";
+        const string FirstStart = PlayerRun.FirstStart;
+        const string NextStart = PlayerRun.NextStart;
 
         readonly ITestOutputHelper log;
 

@@ -293,18 +293,7 @@ namespace GameServer.Commands
 		[Command("get_user_cup_helper_footballer")]
 		static JsonObject GetUserCupHelperFootballer(Call call)
 		{
-			var list = new JsonArray();
-			foreach (string part in (call.Str("user_id") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				int userId;
-				Player other = int.TryParse(part, out userId) ? call.State.FindUser(userId) : null;
-				OwnedFootballer helper = other?.Footballers.FirstOrDefault(f => f.is_cup_helper != 0);
-				if (helper != null)
-				{
-					list.Add(Messages.HelperEntry(call, other, helper));
-				}
-			}
-			return new JsonObject { ["user_cup_helper_footballer_info"] = list };
+			return new JsonObject { ["user_cup_helper_footballer_info"] = Messages.HelpersOfUsers(call, f => f.is_cup_helper != 0) };
 		}
 
 		/// <summary>MessageGetNickNames: nicknames [{id, nickname, updated_at}], the titles the user holds.</summary>

@@ -432,18 +432,24 @@ namespace GameServer.Commands
 		[Command("get_user_legend_helper_footballer")]
 		static JsonObject GetUserLegendHelperFootballer(Call call)
 		{
+			return new JsonObject { ["user_legend_helper_footballer_info"] = HelpersOfUsers(call, f => f.is_legend_helper != 0) };
+		}
+
+		/// <summary>The HelperEntry of the helper footballer (the first one isHelper picks) of each user the request lists (&amp;user_id=a,b) that has one.</summary>
+		internal static JsonArray HelpersOfUsers(Call call, Func<OwnedFootballer, bool> isHelper)
+		{
 			var list = new JsonArray();
 			foreach (string part in (call.Str("user_id") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
 			{
 				int userId;
 				Player other = int.TryParse(part, out userId) ? call.State.FindUser(userId) : null;
-				OwnedFootballer helper = other?.Footballers.FirstOrDefault(f => f.is_legend_helper != 0);
+				OwnedFootballer helper = other?.Footballers.FirstOrDefault(isHelper);
 				if (helper != null)
 				{
 					list.Add(HelperEntry(call, other, helper));
 				}
 			}
-			return new JsonObject { ["user_legend_helper_footballer_info"] = list };
+			return list;
 		}
 
 		internal static JsonObject HelperEntry(Call call, Player player, OwnedFootballer footballer)
