@@ -31,15 +31,18 @@ namespace GameServer
 
 		public UserData User = new UserData();
 		public TeamData Team = new TeamData();
-
-		/// <summary>The team saved by save_realtime_match_user_team; null until then (Team stands in).</summary>
-		public TeamData RealtimeTeam;
 		public List<OwnedFootballer> Footballers = new List<OwnedFootballer>();
 		public List<int> Formations = new List<int>();
 		public List<int> Emblems = new List<int>();
 
+		/// <summary>The team saved by save_realtime_match_user_team; null until then (Team stands in).</summary>
+		public TeamData RealtimeTeam;
+
 		/// <summary>Item id -> count; counts of 0 are dropped.</summary>
 		public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
+
+		/// <summary>The screens the user was sent to, as [to_id, scene_id] (save_access_history).</summary>
+		public List<int[]> AccessHistory = new List<int[]>();
 
 		/// <summary>The store's failed transactions the game reported (iap_save_failure_transaction), as their JSON bodies.</summary>
 		public List<string> FailedTransactions = new List<string>();
@@ -55,9 +58,6 @@ namespace GameServer
 		public HelperSetting LegendHelpers = new HelperSetting();
 		public HashSet<int> LegendEntriesViewed = new HashSet<int>();
 		public HashSet<int> LegendResultsViewed = new HashSet<int>();
-
-		/// <summary>The screens the user was sent to, as [to_id, scene_id] (save_access_history).</summary>
-		public List<int[]> AccessHistory = new List<int[]>();
 
 		/// <summary>The user's legend entries, legend team and titles (Commands/Legend.cs).</summary>
 		public LegendRecord Legend = new LegendRecord();

@@ -24,9 +24,90 @@ namespace GameServer
 		/// <summary>The team the user registered for the cups (save_user_team &amp;cup_number=); null before.</summary>
 		public TeamData Team;
 
-		/// <summary>Cup matches begun: transaction id -> started; and those saved.</summary>
-		public Dictionary<string, bool> Transactions = new Dictionary<string, bool>();
-		public HashSet<string> Saved = new HashSet<string>();
+		/// <summary>Cup matches begun, started and saved.</summary>
+		public MatchTransactions Matches = new MatchTransactions();
+	}
+
+	/// <summary>
+	/// A user's cup or night-cup matches by transaction id (the request's transaction_id): begun, started (the match points
+	/// taken), saved. TRANSACTION_NOT_FOUND for an id not begun.
+	/// </summary>
+	public sealed class MatchTransactions
+	{
+		const int NOT_ENOUGH_MATCH_POINT = 11;
+		const int TRANSACTION_NOT_FOUND = 30;
+		const int TRANSACTION_ALREADY_COMMITTED = 31;
+		const int INVALID_TRANSACTION_STATE = 32;
+
+		readonly Dictionary<string, bool> started = new Dictionary<string, bool>();
+		readonly HashSet<string> saved = new HashSet<string>();
+
+		/// <summary>A new match's transaction id.</summary>
+		public string Begin()
+		{
+			string id = Guid.NewGuid().ToString("N");
+			started.Add(id, false);
+			return id;
+		}
+
+		bool Started(Call call)
+		{
+			bool value;
+			string id = call.Str("transaction_id");
+			if (id == null || !started.TryGetValue(id, out value))
+			{
+				throw new ApiError(TRANSACTION_NOT_FOUND);
+			}
+			return value;
+		}
+
+		/// <summary>Before a start: TRANSACTION_ALREADY_COMMITTED once started.</summary>
+		public void CheckStart(Call call)
+		{
+			if (Started(call))
+			{
+				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
+			}
+		}
+
+		/// <summary>Starts the match: takes cost match points (NOT_ENOUGH_MATCH_POINT when the user has less).</summary>
+		public void Start(Call call, int cost)
+		{
+			UserData user = call.Player.User;
+			if (user.match_point < cost)
+			{
+				throw new ApiError(NOT_ENOUGH_MATCH_POINT);
+			}
+			user.match_point -= cost;
+			started[call.Str("transaction_id")] = true;
+		}
+
+		/// <summary>Before a save: INVALID_TRANSACTION_STATE before the start, TRANSACTION_ALREADY_COMMITTED once saved.</summary>
+		public void CheckSave(Call call)
+		{
+			if (!Started(call))
+			{
+				throw new ApiError(INVALID_TRANSACTION_STATE);
+			}
+			if (saved.Contains(call.Str("transaction_id")))
+			{
+				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
+			}
+		}
+
+		/// <summary>
+		/// Saves the match: marks it saved, gives the regulation's supporters of its outcome (award_win/lose/draw_supporter_cnt by
+		/// regulation) and answers the outcome ("win", "lose" or "draw") of user_score against opponent_score.
+		/// </summary>
+		public string Save(Call call, Func<string, int> regulation)
+		{
+			saved.Add(call.Str("transaction_id"));
+			int score = call.Int("user_score");
+			int against = call.Int("opponent_score");
+			string outcome = score > against ? "win" : score < against ? "lose" : "draw";
+			call.Player.User.supporter_cnt += regulation("award_" + outcome + "_supporter_cnt");
+			return outcome;
+		}
 	}
 
 	/// <summary>One cup's results of a user (the game's ResCupResultInfo); arrays by phase - 1.</summary>
@@ -61,10 +142,6 @@ namespace GameServer.Commands
 		const int USER_NOT_JOINED_CUP = 121;
 		const int USER_NOT_REACHED_PHASE = 122;
 		const int USER_PASSED_BY_DEFAULT = 123;
-		const int NOT_ENOUGH_MATCH_POINT = 11;
-		const int TRANSACTION_NOT_FOUND = 30;
-		const int TRANSACTION_ALREADY_COMMITTED = 31;
-		const int INVALID_TRANSACTION_STATE = 32;
 
 		/// <summary>A cup's schedule row and its phase rows (1..4) by the master tables.</summary>
 		sealed class Schedule
@@ -468,9 +545,7 @@ namespace GameServer.Commands
 		[Command("begin_cup_match_transaction")]
 		static JsonObject BeginCupMatchTransaction(Call call)
 		{
-			string id = Guid.NewGuid().ToString("N");
-			call.Player.Cup.Transactions.Add(id, false);
-			return new JsonObject { ["transaction_id"] = id };
+			return new JsonObject { ["transaction_id"] = call.Player.Cup.Matches.Begin() };
 		}
 
 		/// <summary>The cup regulation's column for the schedule (master_cup_regulations).</summary>
@@ -482,17 +557,6 @@ namespace GameServer.Commands
 			return row != null ? regulations.GetInt(row, column) : 0;
 		}
 
-		static bool Transaction(Call call)
-		{
-			bool started;
-			string id = call.Str("transaction_id");
-			if (id == null || !call.Player.Cup.Transactions.TryGetValue(id, out started))
-			{
-				throw new ApiError(TRANSACTION_NOT_FOUND);
-			}
-			return started;
-		}
-
 		/// <summary>
 		/// MessageStartCupMatch: body transaction_id, cup_schedule_id, cup_schedule_phase_id. Takes the regulation's match_point_cost
 		/// (NOT_ENOUGH_MATCH_POINT when the user has less); TRANSACTION_NOT_FOUND, TRANSACTION_ALREADY_COMMITTED; the errors of Joined.
@@ -500,21 +564,11 @@ namespace GameServer.Commands
 		[Command("start_cup_match")]
 		static JsonObject StartCupMatch(Call call)
 		{
-			if (Transaction(call))
-			{
-				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
-			}
+			call.Player.Cup.Matches.CheckStart(call);
 			Schedule open;
 			int phase;
 			Joined(call, out open, out phase);
-			int cost = Regulation(call, open, "match_point_cost");
-			UserData user = call.Player.User;
-			if (user.match_point < cost)
-			{
-				throw new ApiError(NOT_ENOUGH_MATCH_POINT);
-			}
-			user.match_point -= cost;
-			call.Player.Cup.Transactions[call.Str("transaction_id")] = true;
+			call.Player.Cup.Matches.Start(call, Regulation(call, open, "match_point_cost"));
 			return new JsonObject();
 		}
 
@@ -526,32 +580,19 @@ namespace GameServer.Commands
 		[Command("save_cup_match")]
 		static JsonObject SaveCupMatch(Call call)
 		{
-			string id = call.Str("transaction_id");
-			if (!Transaction(call))
-			{
-				throw new ApiError(INVALID_TRANSACTION_STATE);
-			}
-			if (call.Player.Cup.Saved.Contains(id))
-			{
-				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
-			}
+			call.Player.Cup.Matches.CheckSave(call);
 			Schedule open;
 			int phase;
 			CupEntry mine = Joined(call, out open, out phase);
 			int index = phase - 1;
-			int score = call.Int("user_score");
-			int against = call.Int("opponent_score");
-			string outcome = score > against ? "win" : score < against ? "lose" : "draw";
-			if (score > against) mine.win[index]++;
-			else if (score < against) mine.lose[index]++;
+			string outcome = call.Player.Cup.Matches.Save(call, column => Regulation(call, open, column));
+			if (outcome == "win") mine.win[index]++;
+			else if (outcome == "lose") mine.lose[index]++;
 			else mine.draw[index]++;
-			mine.goal_diff[index] += score - against;
-			call.Player.Cup.Saved.Add(id);
-			UserData user = call.Player.User;
-			user.supporter_cnt += Regulation(call, open, "award_" + outcome + "_supporter_cnt");
+			mine.goal_diff[index] += call.Int("user_score") - call.Int("opponent_score");
 			return new JsonObject
 			{
-				["user"] = Json.From(user),
+				["user"] = Json.From(call.Player.User),
 				["user_footballers"] = Json.Array(call.Player.Footballers),
 			};
 		}

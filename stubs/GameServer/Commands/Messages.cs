@@ -1,6 +1,5 @@
 // Game server stand-in: the commands of messages no scene of the game sends yet (barcodes, spreads, the domain list, device info,
-// campaigns, friend-match opponents, cup and legend helpers, legend viewed flags, bonus points, the active domain, the access
-// history, store purchases).
+// campaigns, friend-match opponents, cup and legend helpers, legend viewed flags, bonus points, the active domain, store purchases).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -435,7 +434,10 @@ namespace GameServer.Commands
 			return new JsonObject { ["user_legend_helper_footballer_info"] = HelpersOfUsers(call, f => f.is_legend_helper != 0) };
 		}
 
-		/// <summary>The HelperEntry of the helper footballer (the first one isHelper picks) of each user the request lists (&amp;user_id=a,b) that has one.</summary>
+		/// <summary>
+		/// The HelperEntry of the helper footballer (the first one isHelper picks) of each user the request lists (&amp;user_id=a,b)
+		/// that has one.
+		/// </summary>
 		internal static JsonArray HelpersOfUsers(Call call, Func<OwnedFootballer, bool> isHelper)
 		{
 			var list = new JsonArray();
@@ -549,18 +551,6 @@ namespace GameServer.Commands
 				["user_footballer"] = Json.From(footballer),
 				["user"] = Json.From(call.Player.User),
 			};
-		}
-
-		#endregion
-
-		#region access history
-
-		/// <summary>MessageSaveAccessHistory: body to_id (where the user goes), scene_id (the flow it came from); kept in order; answers user.</summary>
-		[Command("save_access_history")]
-		static JsonObject SaveAccessHistory(Call call)
-		{
-			call.Player.AccessHistory.Add(new[] { call.Int("to_id"), call.Int("scene_id") });
-			return new JsonObject { ["user"] = Json.From(call.Player.User) };
 		}
 
 		#endregion

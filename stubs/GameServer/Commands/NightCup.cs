@@ -21,9 +21,8 @@ namespace GameServer
 		/// <summary>The user's entries by night_cup_schedule_id.</summary>
 		public SortedDictionary<int, NightCupEntry> Entries = new SortedDictionary<int, NightCupEntry>();
 
-		/// <summary>Night-cup matches begun: transaction id -> started; and those saved.</summary>
-		public Dictionary<string, bool> Transactions = new Dictionary<string, bool>();
-		public HashSet<string> Saved = new HashSet<string>();
+		/// <summary>Night-cup matches begun, started and saved.</summary>
+		public MatchTransactions Matches = new MatchTransactions();
 	}
 
 	/// <summary>One night cup's results of a user (the game's ResNightCupResultInfo).</summary>
@@ -53,10 +52,6 @@ namespace GameServer.Commands
 		const int CUP_NOT_OPEN = 120;
 		const int USER_NOT_JOINED_CUP = 121;
 		const int USER_PASSED_BY_DEFAULT = 123;
-		const int NOT_ENOUGH_MATCH_POINT = 11;
-		const int TRANSACTION_NOT_FOUND = 30;
-		const int TRANSACTION_ALREADY_COMMITTED = 31;
-		const int INVALID_TRANSACTION_STATE = 32;
 
 		/// <summary>A night cup's schedule row and its regulation row by the master tables.</summary>
 		sealed class Schedule
@@ -347,24 +342,11 @@ namespace GameServer.Commands
 			return schedule.Regulation != null ? call.Masters["master_night_cup_regulations"].GetInt(schedule.Regulation, column) : 0;
 		}
 
-		static bool Transaction(Call call)
-		{
-			bool started;
-			string id = call.Str("transaction_id");
-			if (id == null || !call.Player.NightCup.Transactions.TryGetValue(id, out started))
-			{
-				throw new ApiError(TRANSACTION_NOT_FOUND);
-			}
-			return started;
-		}
-
 		/// <summary>MessageBeginNightCupMatchTransaction: transaction_id of a new night-cup match.</summary>
 		[Command("begin_night_cup_match_transaction")]
 		static JsonObject BeginNightCupMatchTransaction(Call call)
 		{
-			string id = Guid.NewGuid().ToString("N");
-			call.Player.NightCup.Transactions.Add(id, false);
-			return new JsonObject { ["transaction_id"] = id };
+			return new JsonObject { ["transaction_id"] = call.Player.NightCup.Matches.Begin() };
 		}
 
 		/// <summary>
@@ -374,20 +356,10 @@ namespace GameServer.Commands
 		[Command("start_night_cup_match")]
 		static JsonObject StartNightCupMatch(Call call)
 		{
-			if (Transaction(call))
-			{
-				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
-			}
+			call.Player.NightCup.Matches.CheckStart(call);
 			Schedule schedule;
 			Joined(call, out schedule);
-			int cost = RegulationInt(call, schedule, "match_point_cost");
-			UserData user = call.Player.User;
-			if (user.match_point < cost)
-			{
-				throw new ApiError(NOT_ENOUGH_MATCH_POINT);
-			}
-			user.match_point -= cost;
-			call.Player.NightCup.Transactions[call.Str("transaction_id")] = true;
+			call.Player.NightCup.Matches.Start(call, RegulationInt(call, schedule, "match_point_cost"));
 			return new JsonObject();
 		}
 
@@ -399,30 +371,17 @@ namespace GameServer.Commands
 		[Command("save_night_cup_match")]
 		static JsonObject SaveNightCupMatch(Call call)
 		{
-			string id = call.Str("transaction_id");
-			if (!Transaction(call))
-			{
-				throw new ApiError(INVALID_TRANSACTION_STATE);
-			}
-			if (call.Player.NightCup.Saved.Contains(id))
-			{
-				throw new ApiError(TRANSACTION_ALREADY_COMMITTED);
-			}
+			call.Player.NightCup.Matches.CheckSave(call);
 			Schedule schedule;
 			NightCupEntry mine = Joined(call, out schedule);
-			int score = call.Int("user_score");
-			int against = call.Int("opponent_score");
-			string outcome = score > against ? "win" : score < against ? "lose" : "draw";
-			if (score > against) mine.win++;
-			else if (score < against) mine.lose++;
+			string outcome = call.Player.NightCup.Matches.Save(call, column => RegulationInt(call, schedule, column));
+			if (outcome == "win") mine.win++;
+			else if (outcome == "lose") mine.lose++;
 			else mine.draw++;
-			mine.goal_diff += score - against;
-			call.Player.NightCup.Saved.Add(id);
-			UserData user = call.Player.User;
-			user.supporter_cnt += RegulationInt(call, schedule, "award_" + outcome + "_supporter_cnt");
+			mine.goal_diff += call.Int("user_score") - call.Int("opponent_score");
 			return new JsonObject
 			{
-				["user"] = Json.From(user),
+				["user"] = Json.From(call.Player.User),
 				["user_footballers"] = Json.Array(call.Player.Footballers),
 			};
 		}

@@ -1,8 +1,9 @@
 // Game server stand-in: realtime matches (the swagger-based Miladex.Bfb.Network messages): the user's realtime team (the one
-// saved, else the club's) and RT coins (the item REALTIME_MATCH_BET_ITEM_ID), rooms made by one user and entered by others by their key, the room browser,
-// quick-match rooms, the waiting room (kick, leave), and the tournament bracket a started room becomes: NPC teams fill the
-// empty first-round slots, each match is decided once both sides have played (a draw is replayed), and the champion takes
-// every entered team's bet. Rooms live in memory, keyed by the 7-digit room key and the room session id the game keeps.
+// saved, else the club's) and RT coins (the item REALTIME_MATCH_BET_ITEM_ID), rooms made by one user and entered by others by
+// their key, the room browser, quick-match rooms, the waiting room (kick, leave), and the tournament bracket a started room
+// becomes: NPC teams fill the empty first-round slots, each match is decided once both sides have played (a draw is replayed),
+// and the champion takes every entered team's bet. Rooms live in memory, keyed by the 7-digit room key and the room session id
+// the game keeps.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -120,6 +121,7 @@ namespace GameServer.Commands
 				["rtcoin_cnt"] = Coins(call, player),
 			};
 		}
+
 		/// <summary>
 		/// MessageSaveRealtimeMatchUserTeam (room_session_id, user_team): keeps user_team as the user's realtime team, checked as
 		/// Legend.TeamOf checks a team.

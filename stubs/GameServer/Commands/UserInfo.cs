@@ -1,4 +1,5 @@
-// Game server stand-in: the user's own data (get_user, save_user, get_user_team, get_tutorial_team, restart_tutorial, get_barcode_footballers, get_user_item_stacks).
+// Game server stand-in: the user's own data (get_user, save_user, get_user_team, get_tutorial_team, restart_tutorial,
+// save_access_history, get_barcode_footballers, get_user_item_stacks).
 using System.Text.Json.Nodes;
 
 namespace GameServer.Commands
@@ -133,6 +134,14 @@ namespace GameServer.Commands
 		{
 			call.Player.User.tutorial = 0;
 			return null;
+		}
+
+		/// <summary>MessageSaveAccessHistory: body to_id (where the user goes), scene_id (the flow it came from); kept in order; answers user.</summary>
+		[Command("save_access_history")]
+		static JsonObject SaveAccessHistory(Call call)
+		{
+			call.Player.AccessHistory.Add(new[] { call.Int("to_id"), call.Int("scene_id") });
+			return new JsonObject { ["user"] = Json.From(call.Player.User) };
 		}
 
 		/// <summary>MessageGetBarcodeFootballers (&amp;ids=a,b): barcode_footballers {id: BarcodeFootballerData}, those of the ids made by create_barcode_footballer.</summary>
