@@ -10,6 +10,7 @@ using DataBase;
 public class UseAgreementData : DataBasis
 {
 	public readonly int id;						// ID
+	public readonly string text;				// 規約本文
 
 	private UseAgreementData() { }
 	protected UseAgreementData(SerializationInfo info, StreamingContext context) {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -25,6 +26,8 @@ public class Login_UserPolicyWindow : MonoBehaviour {
 
 	/// <summary>注意文</summary>
 	public Label labelWarning = null;
+	/// <summary>規約本文</summary>
+	public Label labelTerms = null;
 	private Callback callback = null;
 	private string message = string.Empty;
 	private bool isOpen = false;
@@ -41,6 +44,13 @@ public class Login_UserPolicyWindow : MonoBehaviour {
 		message = _message ?? string.Empty;
 		if( labelWarning != null ){
 			labelWarning.Text = message;
+		}
+		if( labelTerms != null ){
+			// ロビーで破棄されていれば端末から読み直す
+			if( UseAgreementDataManager.Count == 0 ){
+				UseAgreementDataManager.Instance.Load();
+			}
+			labelTerms.Text = string.Join( "\n", UseAgreementDataManager.AllData.Select( data => data.text ).ToArray() );
 		}
 		gameObject.SetActive( true );
 		isOpen = true;

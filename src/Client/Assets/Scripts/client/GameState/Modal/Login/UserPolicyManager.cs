@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class UserPolicyManager : MonoBehaviour {
 
+	private static readonly string PREFAB_WINDOW = "Login/UserPolicyWindow";	// 利用規約ウインドウのプレハブ
+
 	private static UserPolicyManager instance = null;
 	private Login_UserPolicyWindow window = null;
 
@@ -51,9 +53,10 @@ public class UserPolicyManager : MonoBehaviour {
 	public void Show( Login_UserPolicyWindow.Callback _callback, string _message )
 	{
 		if( window == null ){
-			GameObject go = new GameObject( "Login_UserPolicyWindow" );
+			GameObject go = Instantiate( Resources.Load( PREFAB_WINDOW ) ) as GameObject;
+			go.name = "Login_UserPolicyWindow";
 			go.transform.parent = transform;
-			window = go.AddComponent<Login_UserPolicyWindow>();
+			window = go.GetComponent<Login_UserPolicyWindow>();
 		}
 		window.OpenWindow( _callback, _message );
 	}
