@@ -29,6 +29,9 @@ namespace GameServer
 		/// <summary>Set by save_use_agreement2 (the age confirmation).</summary>
 		public bool AgeConfirmed;
 
+		/// <summary>When the training, match and legend point now coming back began to (null while full; Commands/Points.cs).</summary>
+		public DateTime? TrainingRecoverySince, MatchRecoverySince, LegendRecoverySince;
+
 		public UserData User = new UserData();
 		public TeamData Team = new TeamData();
 		public List<OwnedFootballer> Footballers = new List<OwnedFootballer>();

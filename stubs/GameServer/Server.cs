@@ -119,7 +119,16 @@ namespace GameServer
 							throw new ApiError(StatusCode.SESSION_ERROR);
 						}
 					}
-					reply = entry.Handler(new Call(this, now, query, body, sessionId, player)) ?? new JsonObject();
+					var call = new Call(this, now, query, body, sessionId, player);
+					if (player != null)
+					{
+						Commands.Points.Recover(call);
+					}
+					reply = entry.Handler(call) ?? new JsonObject();
+					if (player != null)
+					{
+						Commands.Points.Recover(call);
+					}
 				}
 				catch (ApiError e)
 				{

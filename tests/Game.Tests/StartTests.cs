@@ -45,6 +45,28 @@ namespace Game.Tests
             Assert.Equal(1, run.Server.State.Players.Single().User.use_agreement);
         }
 
+        // Points come back on the server's clock: a training takes 3 training points; 400 seconds on (a point every 300 s,
+        // game_constants RECOVERY_TIME_TRAINING_POINT) the lobby shows one back and the time until full.
+        [Fact]
+        public void SpentPointsComeBackOnTheServersClock()
+        {
+            var run = PlayerRun.PastTutorials((r, p) => { });
+            DateTime now = Day1;
+            run.Server.Clock = () => now;
+            run.Start(TapStart + AcceptTerms + "tap menuList TapItem 2\ntap TrainingScene OnButtonClickTeamStartTraining\nwait 300\n");
+            GameServer.Player player = run.Server.State.Players.Single();
+            int max = player.User.max_training_point;
+            Assert.Equal(max - 3, player.User.training_point);
+            Assert.Equal(900, player.User.seconds_to_recover_training_point);
+
+            now = Day1.AddSeconds(400);
+            string output = run.Start(CloseNews + TapStart + "look\n");
+            Assert.Equal(max - 2, player.User.training_point);
+            Assert.Equal(500, player.User.seconds_to_recover_training_point);
+            Assert.Contains("costTrainingValue: " + (max - 2).ToString("D2") + "/", output);
+            Assert.Contains("healTrainingValue: 0:08:", output);
+        }
+
         // A newer client version on the server: the version dialog, and its button opens the update location.
         [Fact]
         public void NewerClientVersionShowsTheVersionDialogAndOpensTheStore()

@@ -400,6 +400,7 @@ namespace GameServer.Commands
 			user.training_point -= trainingPoint;
 			user.game_point -= gamePoint;
 			training.Started = true;
+			Points.Recover(call);
 			return new JsonObject
 			{
 				["game_point"] = user.game_point,

@@ -1,0 +1,47 @@
+// Game server stand-in: training, match and legend points come back on the server's clock, one point every game_constants
+// RECOVERY_TIME_TRAINING_POINT / RECOVERY_TIME_MATCH_POINT seconds (legend points at the match points' rate, as the lobby counts them).
+using System;
+
+namespace GameServer.Commands
+{
+	static class Points
+	{
+		/// <summary>
+		/// Brings the session user's points up to the server's clock and sets seconds_to_recover_* (the seconds until full).
+		/// Run before and after each command of a session, so that points spent begin to come back when they are spent.
+		/// </summary>
+		internal static void Recover(Call call)
+		{
+			Player player = call.Player;
+			UserData user = player.User;
+			int training = Shop.Constant(call, "RECOVERY_TIME_TRAINING_POINT", 0);
+			int match = Shop.Constant(call, "RECOVERY_TIME_MATCH_POINT", 0);
+			Recover(call.Now, training, user.max_training_point, ref user.training_point, ref user.seconds_to_recover_training_point, ref player.TrainingRecoverySince);
+			Recover(call.Now, match, user.max_match_point, ref user.match_point, ref user.seconds_to_recover_match_point, ref player.MatchRecoverySince);
+			Recover(call.Now, match, user.max_legend_point, ref user.legend_point, ref user.seconds_to_recover_legend_point, ref player.LegendRecoverySince);
+		}
+
+		/// <param name="since">when the point now coming back began to (null while full)</param>
+		static void Recover(DateTime now, int rate, int max, ref int point, ref int seconds, ref DateTime? since)
+		{
+			if (rate <= 0)
+			{
+				return;
+			}
+			if (point < max)
+			{
+				DateTime start = since ?? now;
+				int add = Math.Max(0, (int)((now - start).TotalSeconds / rate));
+				point = Math.Min(max, point + add);
+				since = start.AddSeconds(add * rate);
+			}
+			if (point >= max)
+			{
+				since = null;
+				seconds = 0;
+				return;
+			}
+			seconds = (max - point) * rate - (int)(now - since.Value).TotalSeconds;
+		}
+	}
+}
