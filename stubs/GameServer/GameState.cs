@@ -1,6 +1,7 @@
 // Game server stand-in: everything the server keeps in memory: users by uuid and id, sessions, first boots.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
@@ -9,6 +10,7 @@ namespace GameServer
 		readonly Dictionary<string, Player> byUuid = new Dictionary<string, Player>(StringComparer.Ordinal);
 		readonly Dictionary<int, Player> byId = new Dictionary<int, Player>();
 		readonly Dictionary<string, Player> bySession = new Dictionary<string, Player>(StringComparer.Ordinal);
+		readonly Dictionary<string, int> activeDomains = new Dictionary<string, int>(StringComparer.Ordinal);
 		int nextUserId = 1;
 
 		/// <summary>Devices (uuid) that sent save_first_boot.</summary>
@@ -38,6 +40,31 @@ namespace GameServer
 		{
 			Player player;
 			return uuid != null && byUuid.TryGetValue(uuid, out player) ? player : null;
+		}
+
+		/// <summary>The domain the device chose (save_user_active_domain); null when it chose none.</summary>
+		public int? ActiveDomain(string uuid)
+		{
+			int domain;
+			return activeDomains.TryGetValue(uuid, out domain) ? domain : (int?)null;
+		}
+
+		/// <summary>
+		/// The device plays in the domain: FindUuid gives its user there (each domain keeps its own club of the device's uuid),
+		/// or none until it signs up there.
+		/// </summary>
+		public void SetActiveDomain(string uuid, int domain)
+		{
+			activeDomains[uuid] = domain;
+			Player player = byId.Values.FirstOrDefault(p => p.Uuid == uuid && p.User.domain_id == domain);
+			if (player != null)
+			{
+				byUuid[uuid] = player;
+			}
+			else
+			{
+				byUuid.Remove(uuid);
+			}
 		}
 
 		public Player FindUser(int userId)

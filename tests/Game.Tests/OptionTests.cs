@@ -69,7 +69,7 @@ namespace Game.Tests
             Assert.Contains("labelHometown: 大阪市", output);
             Assert.Contains("labelName: クラブがありません", output);
             Assert.Contains("ドメインを切り替えます。", output);
-            Assert.Equal(2, player.User.domain_id);
+            Assert.Equal(2, run.Server.State.ActiveDomain(player.Uuid));
             Assert.Equal("== scene Login", output.Split('\n').Last(l => l.StartsWith("== scene")).TrimEnd());
         }
 
@@ -112,18 +112,30 @@ namespace Game.Tests
         }
 
         // A: after the domain switch goes back to the title, pressing start again in the same run logs in and reaches Top
-        // (the lobby had let go of some master tables; setting the masters up again must not trip over them).
+        // (the lobby had let go of some master tables; setting the masters up again must not trip over them). Domain 2 has
+        // no club of the device yet: it signs up one there; the list then shows each domain's club, and switching back logs
+        // in to the first club again.
         [Fact]
         public void DomainSwitchLogsInAgainInTheSameRun()
         {
             var run = new PlayerRun();
-            string output = run.Start(FirstStart
-                + "tap GameStatusBar OnButtonClickChangeDivision\ntap button Tap\ntap SystemDialog OnButtonClickYes\n"
+            const string Switch = "tap GameStatusBar OnButtonClickChangeDivision\ntap button Tap\ntap SystemDialog OnButtonClickYes\n";
+            string output = run.Start(FirstStart + Switch + CloseNews + FirstStart
+                + "tap GameStatusBar OnButtonClickChangeDivision\nlook\ntap button Tap\ntap SystemDialog OnButtonClickYes\n"
                 + CloseNews + "tap LoginScene OnButtonClickStart\nlook\n");
             string[] scenes = output.Split('\n').Where(l => l.StartsWith("== scene")).Select(l => l.TrimEnd()).ToArray();
-            Assert.Equal(new[] { "== scene Initial", "== scene Login", "== scene Top", "== scene Option", "== scene Login", "== scene Top" }, scenes);
+            Assert.Equal(new[] { "== scene Initial", "== scene Login", "== scene Top", "== scene Option", "== scene Login", "== scene Top",
+                "== scene Option", "== scene Login", "== scene Top" }, scenes);
             Assert.DoesNotContain("NullReferenceException", output);
-            Assert.Equal(2, run.Server.State.Players.Single().User.domain_id);
+
+            GameServer.Player[] clubs = run.Server.State.Players.OrderBy(p => p.Id).ToArray();
+            Assert.Equal(new[] { 1, 2 }, clubs.Select(p => p.User.domain_id).ToArray());
+            Assert.Equal(clubs[0].Uuid, clubs[1].Uuid);
+            string list = output.Split("scene: Option")[1];
+            Assert.Equal(2, list.Split("labelName: BFB").Length - 1);
+            Assert.DoesNotContain("クラブがありません", list);
+            Assert.Same(clubs[0], run.Server.State.FindUuid(clubs[0].Uuid));
+            Assert.Same(clubs[0], run.Server.State.FindSession(clubs[0].SessionId));
         }
 
         // Job 4: the title's news button opens the news page; the strategy guide asks first, then opens the guide's store page.

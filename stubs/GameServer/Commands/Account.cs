@@ -124,7 +124,7 @@ namespace GameServer.Commands
 			ReadDevice(call, player);
 
 			UserData user = player.User;
-			user.domain_id = call.Settings.DomainId;
+			user.domain_id = call.State.ActiveDomain(uuid) ?? call.Settings.DomainId;
 			user.invitation_id = "U" + user.id.ToString("D7", CultureInfo.InvariantCulture);
 			user.level = 1;
 			user.league_id = 1;

@@ -251,7 +251,10 @@ namespace GameServer.Commands
 			};
 		}
 
-		/// <summary>MessageSaveUserAtiveDomain: body domain_id, one of master_domains; it becomes the user's domain (login answers it).</summary>
+		/// <summary>
+		/// MessageSaveUserAtiveDomain: body domain_id, one of master_domains; the device plays there from its next login: with its
+		/// club of that domain, or a new club it signs up (login answers USER_NOT_FOUND until then).
+		/// </summary>
 		[Command("save_user_active_domain")]
 		static JsonObject SaveUserActiveDomain(Call call)
 		{
@@ -260,7 +263,7 @@ namespace GameServer.Commands
 			{
 				throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
 			}
-			call.Player.User.domain_id = domain;
+			call.State.SetActiveDomain(call.Player.Uuid, domain);
 			return null;
 		}
 
