@@ -205,6 +205,11 @@ public class LocalNotificationManager
         CupScheduleData currentScheduleData = null;
         CupSchedulePhaseData currentSchedulePhaseData = null;
         CupInfo cupInfoData = GameStateManager.CupInfo.Value;
+        // ゲーム開始の途中で通信に失敗した時は大会情報が無い
+        if( cupInfoData == null )
+        {
+            return;
+        }
         
         if( 0 < cupInfoData.current_cup_schedule_id && 0 < cupInfoData.current_cup_phase_number )
         {

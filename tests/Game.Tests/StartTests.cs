@@ -67,6 +67,23 @@ namespace Game.Tests
             Assert.Contains("healTrainingValue: 0:08:", output);
         }
 
+        // The server goes down while it answers the game's start (after the user, at the team): the error dialog and the
+        // title; quitting there ends cleanly, leaving the comeback notifications.
+        [Fact]
+        public void QuittingAtTheTitleAfterAConnectionErrorEndsCleanly()
+        {
+            var run = PlayerRun.PastTutorials((r, p) => { });
+            run.Start(TapStart + AcceptTerms);
+            run.Server.Log = line => { if (line.Contains("/get_user_team?")) run.Server.Stop(); };
+
+            string output = run.Start(CloseNews + TapStart + "look\n");
+            Assert.DoesNotContain("== scene Top", output);
+            Assert.Contains("エラーが発生しました", output);
+            Assert.Contains("scene: Login", output);
+            Assert.DoesNotContain("Exception", output);
+            Assert.Contains("== notifications ", output);
+        }
+
         // A newer client version on the server: the version dialog, and its button opens the update location.
         [Fact]
         public void NewerClientVersionShowsTheVersionDialogAndOpensTheStore()
