@@ -11,13 +11,19 @@ namespace Game.Tests
         const string FirstStart = PlayerRun.FirstStart;
         const string CloseNews = "tap newsView OnButtonClickClose\n";
 
-        // Job 1: from the title's option button: BGM, SE and 30/60 fps, the notification quiet hours, help and credits;
-        // the next start shows the saved settings again.
+        // Job 1: from the title's option button: help and credits on a new device before its first login (the master
+        // tables' local copies); BGM, SE and 30/60 fps, the notification quiet hours; the next start shows the saved settings again.
         [Fact]
         public void OptionsKeepSoundFrameRateAndQuietHoursForTheNextStart()
         {
             var run = new PlayerRun();
-            run.Start(FirstStart);
+            string help = run.Start("tap LoginScene OnButtonClickOption\n"
+                + "tap OptionScene OnButtonClickHelp\ntap HelpMenuList TapItem 2\nlook\ntap helpView ClickCloseButton\n"
+                + "tap OptionScene OnButtonClickCredit\nlook\ntap creditView OnButtonClickCancel\ntap OptionScene OnButtonClickBack\n" + FirstStart);
+            Assert.Contains("機種変更について", help);
+            Assert.Contains("新しい端末のタイトル画面で招待IDとパスワードを入力してください。", help);
+            Assert.Contains("labelMasterDataVersion: DataVer:", help);
+            Assert.Contains("== scene Top", help);
 
             string output = run.Start(CloseNews
                 + "tap LoginScene OnButtonClickOption\ntap OptionScene OnButtonClickSound\n"
@@ -25,17 +31,12 @@ namespace Game.Tests
                 + "tap optionSetView OnButtonClickCancel\ntap OptionScene OnButtonClickNotification\n"
                 + "tap notificationView onRadioButtonOnClick\n"
                 + "tap choiceStartHour OnButtonClick\ntap list TapItem 22\ntap choiceEndHour OnButtonClick\ntap list TapItem 7\n"
-                + "tap notificationView OnButtonClickApply\ntap SystemDialog OnButtonClickOk\ntap notificationView OnButtonClickCancel\n"
-                + "tap OptionScene OnButtonClickHelp\ntap HelpMenuList TapItem 2\nlook\ntap helpView ClickCloseButton\n"
-                + "tap OptionScene OnButtonClickCredit\nlook\n");
+                + "tap notificationView OnButtonClickApply\ntap SystemDialog OnButtonClickOk\ntap notificationView OnButtonClickCancel\n");
             Assert.Contains("== scene Option", output);
             Assert.Contains("buttonBGM: BGM: OFF", output);
             Assert.Contains("buttonSE: SE: OFF", output);
             Assert.Contains("pFrameButton: 30FPS", output);
             Assert.Contains("通知の設定を保存しました。", output);
-            Assert.Contains("機種変更について", output);
-            Assert.Contains("新しい端末のタイトル画面で招待IDとパスワードを入力してください。", output);
-            Assert.Contains("labelMasterDataVersion: DataVer:", output);
 
             // the next start: the saved settings are restored
             string next = run.Start(CloseNews + "tap LoginScene OnButtonClickOption\ntap OptionScene OnButtonClickSound\nlook\n"

@@ -28,13 +28,17 @@ namespace Game.Tests
             Assert.Equal(1, player.User.use_agreement);
         }
 
-        // use_agreement 0: the terms of use show and the game waits; accepting them saves the agreement and goes on to Top.
+        // use_agreement 0: the terms of use show (the warning and the terms of table use_agreements) and the game waits;
+        // accepting them saves the agreement and goes on to Top.
         [Fact]
         public void TermsOfUseShowUntilAcceptedAndAcceptingGoesToTop()
         {
             var run = new PlayerRun();
             string waiting = run.Start(TapStart + "look\n");
             Assert.Contains("== window Login_UserPolicyWindow", waiting);
+            Assert.Contains("labelWarning: 利用規約をお読みのうえ、同意してからゲームを始めてください。", waiting);
+            Assert.Contains("labelTerms: 第1条（適用）本規約は、本ゲームを利用するすべてのお客様に適用されます。", waiting);
+            Assert.Contains("第4条（変更）", waiting);
             Assert.DoesNotContain("== scene Top", waiting);
             Assert.Equal(0, run.Server.State.Players.Single().User.use_agreement);
 

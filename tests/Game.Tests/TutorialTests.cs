@@ -85,7 +85,8 @@ namespace Game.Tests
             InOrder(next, "labelMessage: メニューの「ガチャ」を押して選手を獲得しましょう！", "labelMessage: 「プレミアムガチャ」を選びましょう！",
                 "labelMessage: 次はMFの選手を獲得しましょう！", "labelMessage: 最後にFWの選手を獲得しましょう！", "labelMessage: DF・MF・FWの選手がそろいました！",
                 "labelMessage: いよいよあなたのクラブを発足しましょう！", "== scene CreateClub", "labelMessage: クラブ発足おめでとうございます！",
-                "== window Login_UserPolicyWindow", "== scene Top");
+                "== window Login_UserPolicyWindow", "labelWarning: 利用規約に同意しない場合はタイトルに戻ります。", "labelTerms: 第1条（適用）",
+                "== scene Top");
             Assert.Equal(new[] { 300, 301, 302 }, player.Gacha.LastPlayed.Keys);
             Assert.Equal("青空FC", player.User.club_name);
             Assert.True(player.User.tutorial < 0, "tutorial " + player.User.tutorial);
