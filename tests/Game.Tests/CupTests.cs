@@ -102,16 +102,17 @@ namespace Game.Tests
 			Assert.Equal(1, Me(run).Cup.Entries[1].group[0]);
 		}
 
-		// Job 2: before cup 1 opens the team is signed up (the team screen saves it with the cup number); once phase 1 is open the
-		// server picks a group rival as the opponent and the match is played and saved; after phase 1 ends the cup screen shows
-		// the result dialog with the rank and the result is marked viewed.
+		// Job 2: before cup 1 opens the team is signed up (the team screen saves it with the cup number, and its return button
+		// leads back to Top); once phase 1 is open the server picks a group rival as the opponent and the match is played and
+		// saved; after phase 1 ends the cup screen shows the result dialog with the rank and the result is marked viewed.
 		[Fact]
 		public void TeamSignsUpPlaysACupMatchAndSeesItsRank()
 		{
 			var run = NewRun(BeforeCup, Rivals);
 			string signUp = Play(run, ToCup + "tap RepresentationGameScene OnClickTeamSignUpButton\nwait 100\n"
-				+ "tap ScoutButton ScoutOpponent\nwait 60\n");
+				+ "tap ScoutButton ScoutOpponent\nwait 60\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n");
 			Assert.Contains("labelMessage: チームを登録しました", signUp);
+			Assert.Matches("== scene Team\n(?:(?!== scene).*\n)*== scene Top\n", signUp);
 			GameServer.Player me = Me(run);
 			Assert.Contains(1, me.Cup.Registered);
 

@@ -72,13 +72,13 @@ namespace Game.Tests
 
 		// Job 2: once the entry was seen (save_legend_entry_viewed), the hub shows the circle's three skills, the captain and the
 		// first mission's four texts; its team sign-up opens the team screen for the legend team; its sign-up saves the team as
-		// the legend team.
+		// the legend team, and its return button leads back to Top.
 		[Fact]
 		public void SignUpSavesTheLegendTeam()
 		{
 			var run = NewRun(p => p.LegendEntriesViewed.Add(1));
 			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\nlook\ntap LegendMissionScene OnClickTeamSignUpButton\nwait 60\nlook\n" +
-				"tap ScoutButton ScoutOpponent\nwait 30\nlook\n");
+				"tap ScoutButton ScoutOpponent\nwait 30\nlook\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n");
 			Assert.Contains("== scene Legend", output);
 			Assert.Contains("pSkills[0]: ドリブル突破", output);
 			Assert.Contains("pMissionName[0]: 試合に勝利する", output);
@@ -88,6 +88,7 @@ namespace Game.Tests
 			Assert.Contains("== scene Team", output);
 			Assert.Contains("ScountButtonLabel: 登録する", output);
 			Assert.Contains("labelMessage: レジェンドミッション用のチームを登録しました。", output);
+			Assert.Matches("== scene Team\n(?:(?!== scene).*\n)*== scene Top\n", output);
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.NotNull(player.Legend.Team);
 			Assert.Equal(player.Team.user_footballer_id1, player.Legend.Team.user_footballer_id1);
