@@ -134,6 +134,24 @@ namespace Game.Tests
 			Assert.True(entry.result_viewed[0]);
 		}
 
+		// Job 2, the winner: a club first in its group when phase 1 ends sees the winner's scene (LeaguePromotion) before its
+		// result; tapping it leads back to the cup screen, which then shows the rank and saves the result viewed.
+		[Fact]
+		public void PhaseWinnerSeesTheWinnersSceneThenItsRank()
+		{
+			var run = NewRun(Phase1, Registered);
+			Play(run, ToCup);
+			GameServer.CupEntry entry = Me(run).Cup.Entries[1];
+			entry.win[0] = 1;
+
+			now = Phase2;
+			string output = Play(run, Again + "look\ntap LeaguePromotionScene OnClickScreen\nwait 60\nlook\n");
+			Assert.Contains("== scene RepresentationGame\n== scene LeaguePromotion\n", output);
+			Assert.Contains("scene: LeaguePromotion", output);
+			Assert.Contains("labelCupNumber: 第1回", output.Substring(output.LastIndexOf("== scene RepresentationGame", StringComparison.Ordinal)));
+			Assert.True(entry.result_viewed[0]);
+		}
+
 		// Job 2 and the phase's time checks: with under ten minutes of phase 1 left the game asks before the match; phase 1 ends
 		// while the team is in the locker room, so start_cup_match answers CUP_NOT_OPEN and the game says the match cannot start.
 		[Fact]
