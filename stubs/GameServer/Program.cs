@@ -17,13 +17,15 @@ namespace GameServer
   --redirect-url URL            get_url_redirect's url (default: this server)
   --pending                     application_pending_flag = 1
   --maintenance                 every command answers result_code 100
-  --payment-transaction-type N  login's payment_transaction_type (default 2)";
+  --payment-transaction-type N  login's payment_transaction_type (default 2)
+  --clock-start TIME            the server's clock starts at TIME (yyyy-MM-dd HH:mm, local) and runs on from there";
 
 		public static int Main(string[] args)
 		{
 			int port = Server.DefaultPort;
 			string data = null;
 			var settings = new Settings();
+			DateTime? clockStart = null;
 			try
 			{
 				for (int i = 0; i < args.Length; i++)
@@ -43,6 +45,7 @@ namespace GameServer
 					case "--pending": settings.ApplicationPending = true; break;
 					case "--maintenance": settings.Maintenance = true; break;
 					case "--payment-transaction-type": settings.PaymentTransactionType = Number(args, ++i); break;
+					case "--clock-start": clockStart = Time(args, ++i); break;
 					default:
 						if (arg.StartsWith("-", StringComparison.Ordinal))
 						{
@@ -68,6 +71,11 @@ namespace GameServer
 				server.Settings.ApplicationPending = settings.ApplicationPending;
 				server.Settings.Maintenance = settings.Maintenance;
 				server.Settings.PaymentTransactionType = settings.PaymentTransactionType;
+				if (clockStart.HasValue)
+				{
+					DateTime started = DateTime.Now;
+					server.Clock = () => clockStart.Value + (DateTime.Now - started);
+				}
 				server.Log = line => Console.WriteLine(DateTime.Now.ToString("HH:mm:ss ", CultureInfo.InvariantCulture) + line);
 
 				var stop = new ManualResetEventSlim();
@@ -95,6 +103,17 @@ namespace GameServer
 				throw new ArgumentException("missing value after " + args[i - 1]);
 			}
 			return args[i];
+		}
+
+		static DateTime Time(string[] args, int i)
+		{
+			DateTime time;
+			string value = Value(args, i);
+			if (!DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
+			{
+				throw new ArgumentException("not a time: " + value);
+			}
+			return time;
 		}
 
 		static int Number(string[] args, int i)
