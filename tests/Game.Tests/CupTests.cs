@@ -91,7 +91,7 @@ namespace Game.Tests
 				+ "tap RepresentationGameScene OnClickRecord\nwait 60\ntap ListGame TapItem 0\nwait 30\nlook\n");
 
 			string[] looks = output.Split("scene: RepresentationGame");
-			Assert.Contains("label_Name[0]: ユウキ", looks[1]);
+			Assert.Contains("label_Name[0]: ハヤテ", looks[1]);
 			Assert.Contains("LabelBar:  千代田区大会", looks[1]);
 			Assert.Contains("labelName: 東雲ユナイテッド", looks[2]);
 			Assert.Contains("labelRank: 1位", looks[2]);
