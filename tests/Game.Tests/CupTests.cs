@@ -253,7 +253,8 @@ namespace Game.Tests
 			Assert.Contains("TeamSignUpButton: 登録できません", closed);
 		}
 
-		// Job 5: the menu's night-cup entry opens the night cup: its name (get_night_cup_info) and the ranking of the user's group
+		// Job 5: before the night cup, its screen's sign-up opens the team screen, whose sign-up registers the team for the next
+		// night cup (save_night_cup_user_team). Once it is open, the menu's night-cup entry shows its name (get_night_cup_info) and the ranking of the user's group
 		// (get_night_cup_rank_users); the match button plays the next group rival (get_night_cup_match_opponent) and the result is
 		// saved (save_night_cup_match): the result screen, then the ranking with the draw counted. Once the night cup is over, the
 		// screen shows the user's rank and the first-place prize (NightAwardWindow); closing it saves the result viewed
@@ -261,15 +262,22 @@ namespace Game.Tests
 		[Fact]
 		public void NightCupShowsItsRankingPlaysAMatchAndShowsItsResult()
 		{
-			var run = NewRun(new DateTime(2023, 6, 10, 20, 30, 0), (r, player) =>
+			var run = NewRun(new DateTime(2023, 6, 10, 12, 0, 0), (r, player) =>
 			{
 				Rivals(r, player);
-				foreach (GameServer.Player club in r.Server.State.Players)
+				foreach (GameServer.Player club in r.Server.State.Players.Where(p => p != player))
 				{
 					club.NightCup.Registered.Add(1);
 				}
 			});
-			string output = Play(run, ToTop + "tap menuList TapItem 5\nwait 60\nlook\ntap NightRepresentationGameScene OnClickMatchButton\nwait 60\n"
+			string signUp = Play(run, ToTop + "tap menuList TapItem 5\nwait 60\ntap NightRepresentationGameScene OnClickTeamSignUpButton\nwait 100\n"
+				+ "tap ScoutButton ScoutOpponent\nwait 60\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n");
+			Assert.Contains("== scene Team", signUp);
+			Assert.Contains(1, Me(run).NightCup.Registered);
+
+			now = new DateTime(2023, 6, 10, 20, 30, 0);
+			string output = Play(run, PlayerRun.NextStart + "tap SystemDialog OnButtonClickOk\ntap menuList TapItem 5\nwait 60\nlook\n"
+				+ "tap NightRepresentationGameScene OnClickMatchButton\nwait 60\n"
 				+ Match.Substring(Match.IndexOf("tap GameStartButton")) + "look\n");
 
 			string[] looks = output.Split("scene: NightRepresentationGame");

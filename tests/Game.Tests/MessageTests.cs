@@ -418,17 +418,46 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Registers just these users for night cup 1 (the shared server's users of other tests leave the night cups).</summary>
+		/// <summary>
+		/// Registers just these users for night cup 1 (the shared server's users of other tests leave the night cups); the user
+		/// signs up the day before, as the team screen does.
+		/// </summary>
 		void EnterNightCup(params GameServer.Player[] players)
 		{
 			foreach (GameServer.Player player in server.State.Players)
 			{
 				player.NightCup = new GameServer.NightCupRecord();
 			}
-			foreach (GameServer.Player player in players)
+			foreach (GameServer.Player player in players.Where(p => p != me))
 			{
 				player.NightCup.Registered.Add(1);
 			}
+			AtNight(() => NightCupOpen.AddDays(-1), () => Assert.True(SignUpForNightCup().IsSuccess));
+		}
+
+		MessageSaveNightCupUserTeam SignUpForNightCup()
+		{
+			if (!me.Formations.Contains(1))
+			{
+				me.Formations.Add(1);
+			}
+			return Send(new MessageSaveNightCupUserTeam(Done, new TeamData { formation_id = 1 }));
+		}
+
+		// The sign-up is for the next night cup to open: while night cup 1 is open it registers for night cup 2; after the last
+		// one there is none to join.
+		[Fact]
+		public void NightCupSignUpIsForTheNextNightCup()
+		{
+			DateTime now = NightCupOpen;
+			AtNight(() => now, () =>
+			{
+				Assert.True(SignUpForNightCup().IsSuccess);
+				Assert.Equal(new[] { 2 }, me.NightCup.Registered);
+
+				now = new DateTime(2031, 1, 1);
+				Assert.Equal(StatusCode.CANNOT_JOIN_REGISTRATION_CUP_MATCH, SignUpForNightCup().status_Code);
+			});
 		}
 
 		[Fact]

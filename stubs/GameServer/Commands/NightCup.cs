@@ -1,6 +1,6 @@
 // Game server stand-in: the night cup (get_night_cup_info, get_night_cup_calculated_flags, get_night_cup_match_opponent,
 // get_night_cup_rank_users, get_user_night_cup_results, save_night_cup_result_viewed, get_night_cup_user_team,
-// begin_night_cup_match_transaction, start_night_cup_match, save_night_cup_match). A night cup
+// save_night_cup_user_team, begin_night_cup_match_transaction, start_night_cup_match, save_night_cup_match). A night cup
 // (night_cup_schedules) is open from its start_at to its end_at by the server's clock. Users whose team is registered for it are
 // put in groups of its regulation's group_user_count (master_night_cup_regulations), in the order of their ids, when it is first
 // asked about while open; once it is over, the first of each group has won it.
@@ -20,6 +20,9 @@ namespace GameServer
 
 		/// <summary>The user's entries by night_cup_schedule_id.</summary>
 		public SortedDictionary<int, NightCupEntry> Entries = new SortedDictionary<int, NightCupEntry>();
+
+		/// <summary>The team the user registered for the night cups (save_night_cup_user_team); null before.</summary>
+		public TeamData Team;
 
 		/// <summary>Night-cup matches begun, started and saved.</summary>
 		public MatchTransactions Matches = new MatchTransactions();
@@ -52,6 +55,7 @@ namespace GameServer.Commands
 		const int CUP_NOT_OPEN = 120;
 		const int USER_NOT_JOINED_CUP = 121;
 		const int USER_PASSED_BY_DEFAULT = 123;
+		const int CANNOT_JOIN_REGISTRATION_CUP_MATCH = 124;
 
 		/// <summary>A night cup's schedule row and its regulation row by the master tables.</summary>
 		sealed class Schedule
@@ -307,17 +311,35 @@ namespace GameServer.Commands
 			return null;
 		}
 
-		/// <summary>MessageGetNightCupUserTeam: user_team (the user's team), user_footballers, formation_ids.</summary>
+		/// <summary>MessageGetNightCupUserTeam: user_team (the team registered for the night cups, else the user's team), user_footballers, formation_ids.</summary>
 		[Command("get_night_cup_user_team")]
 		static JsonObject GetNightCupUserTeam(Call call)
 		{
 			Player player = call.Player;
 			return new JsonObject
 			{
-				["user_team"] = Json.From(player.Team),
+				["user_team"] = Json.From(player.NightCup.Team ?? player.Team),
 				["user_footballers"] = Json.Array(player.Footballers),
 				["formation_ids"] = Json.Array(player.Formations),
 			};
+		}
+
+		/// <summary>
+		/// MessageSaveNightCupUserTeam: the body is the TeamData (checked as the legend team's); registers it for the next night cup
+		/// to open. CANNOT_JOIN_REGISTRATION_CUP_MATCH when none is to open.
+		/// </summary>
+		[Command("save_night_cup_user_team")]
+		static JsonObject SaveNightCupUserTeam(Call call)
+		{
+			Player player = call.Player;
+			Schedule next = Schedules(call).Where(s => call.Now < s.Start).OrderBy(s => s.Start).FirstOrDefault();
+			if (next == null)
+			{
+				throw new ApiError(CANNOT_JOIN_REGISTRATION_CUP_MATCH);
+			}
+			player.NightCup.Team = Legend.TeamOf(player, name => call.Long(name));
+			player.NightCup.Registered.Add(next.Id);
+			return null;
 		}
 
 		/// <summary>The open night cup the request names (night_cup_schedule_id) and the user's entry in it; CUP_NOT_OPEN, USER_NOT_JOINED_CUP.</summary>

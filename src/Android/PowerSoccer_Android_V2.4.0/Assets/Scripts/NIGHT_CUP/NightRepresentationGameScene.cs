@@ -87,6 +87,9 @@ public class NightRepresentationGameScene : MonoBehaviour
 			}
 			new Network.MessageGetNightCupRankUsers(currentScheduleID, CallbackGetNightCupRankUsers).Send();
 		}
+		else {
+			isPushButton = false;
+		}
 		return true;
 	}
 
@@ -111,6 +114,17 @@ public class NightRepresentationGameScene : MonoBehaviour
 		new Network.MessageSaveNightCupResultViewed(resultScheduleID, null).Send();
 		resultScheduleID = 0;
 		awardWindow.gameObject.SetActive(false);
+	}
+
+	/// チーム登録ボタン: 次のナイトカップに出るチームを編成画面で登録する
+	public void OnClickTeamSignUpButton()
+	{
+		if (isPushButton) {
+			return;
+		}
+		isPushButton = true;
+		GameStateManager.IsNightCupDeck = true;
+		GameStateManager.LoadLevelAndEffect("Blank");
 	}
 
 	/// 試合ボタン: 対戦相手を取得して試合を始める
