@@ -94,6 +94,38 @@ namespace Game.Tests
 			Assert.Equal(player.Team.user_footballer_id1, player.Legend.Team.user_footballer_id1);
 		}
 
+		// Job 1: the hub's friend tab opens the legend helper selection with the user's friends; tapping a friend saves that
+		// friend as the legend helper; back at the hub, the dispatch tab lists the user's footballers and one is sent as the
+		// user's legend helper.
+		[Fact]
+		public void LegendHelperChosenFromAFriendAndOneOfMineDispatched()
+		{
+			GameServer.Player friend = null;
+			var run = PlayerRun.PastTutorials((r, player) =>
+			{
+				player.User.level = 5;
+				player.LegendEntriesViewed.Add(1);
+				friend = r.Server.State.Add(Guid.NewGuid().ToString("N"));
+				friend.User.club_name = "北風FC";
+				friend.User.level = 5;
+				friend.User.field_uniform_items = player.User.field_uniform_items;
+				friend.User.keeper_uniform_items = player.User.keeper_uniform_items;
+				friend.User.emblem_id = player.User.emblem_id;
+				friend.User.domain_id = player.User.domain_id;
+				r.Server.State.Friendships.Befriend(player.Id, friend.Id, r.Server.Now);
+			});
+			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\ntap LegendMissionScene OnClickFriendTab\nwait 60\nlook\n"
+				+ "tap CupFriendPanel OnClickButton2\nwait 30\ntap LegendFriendSelectScene OnClickBackButton\nwait 60\n"
+				+ "tap LegendMissionScene OnClickDispatchTab\nwait 60\nlook\ntap CupPlayerListPanel onClickDisPatch\nwait 30\n");
+
+			string[] looks = output.Split("scene: LegendFriendSelect");
+			Assert.Contains("labelName: 北風FC", looks[1]);
+			Assert.Contains("nameLabel: ", looks[2]);
+			GameServer.Player me = run.Server.State.Players.First(p => p != friend);
+			Assert.Equal(friend.Id, me.LegendHelpers.UserIds[0]);
+			Assert.Equal(1, me.Footballers.Count(f => f.is_legend_helper == 1));
+		}
+
 		const string ToLockerRoomStart = "tap menuList TapItem 12\nwait 30\ntap LegendMissionScene OnClickNextButton\nwait 10\n" +
 			"tap LegendMissionScene OnClickNextButton\nwait 10\ntap LegendMissionScene GoToLockerRoom\nwait 60\nlook\ntap GameStartButton StartTheGame\nwait 30\nlook\n";
 
