@@ -82,6 +82,7 @@ namespace Game.Tests
 			Assert.Contains("== scene Legend", output);
 			Assert.Contains("pSkills[0]: ドリブル突破", output);
 			Assert.Contains("pMissionName[0]: 試合に勝利する", output);
+			Assert.Contains("pMissionName[2]: 無失点に抑える", output);
 			Assert.Contains("pMissionName[3]: レアリティ合計30以下で挑む", output);
 			Assert.Contains("pLegendName: カズ", output);
 			Assert.Contains("pStageNum: ミッション1", output);
@@ -217,7 +218,7 @@ namespace Game.Tests
 
 		// Job 3: hub -> locker room -> both halves -> result -> hub. The first mission's team within the rarity cap (eleven
 		// rarity-1 players, 11 of 30) and in 4-4-2 passes the team checks: no warning, and the start goes on to the server. The
-		// match is won 8-0, which meets the first mission's four conditions (win, a goal, at most one conceded, rarity 11 of 30):
+		// match is won 8-0, which meets the first mission's four conditions (win, a goal, none conceded, rarity 11 of 30):
 		// the save's hash names the mission, the server counts the third success of three, gives the mission's item and opens
 		// the second mission; back on the hub the stamp is pressed and the prize dialog shows.
 		[Fact]
