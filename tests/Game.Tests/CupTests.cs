@@ -104,11 +104,18 @@ namespace Game.Tests
 
 		// Job 2: before cup 1 opens the team is signed up (the team screen saves it with the cup number, and its return button
 		// leads back to Top); once phase 1 is open the server picks a group rival as the opponent and the match is played and
-		// saved; after phase 1 ends the cup screen shows the result dialog with the rank and the result is marked viewed.
+		// saved, with a footballer of the tutorial's draws in the team (none is a cup prize); after phase 1 ends, the rivals ahead,
+		// the cup screen shows the result dialog with the rank and the result is marked viewed.
 		[Fact]
 		public void TeamSignsUpPlaysACupMatchAndSeesItsRank()
 		{
-			var run = NewRun(BeforeCup, Rivals);
+			var run = NewRun(BeforeCup, (r, player) =>
+			{
+				// ユウキ, as the tutorial's forward draw gives
+				player.Footballers.Add(new GameServer.OwnedFootballer { id = 990101, user_id = player.Id, footballer_type = 1, footballer_id = 101, level = 1 });
+				player.Team.user_footballer_id10 = 990101;
+				Rivals(r, player);
+			});
 			string signUp = Play(run, ToCup + "tap RepresentationGameScene OnClickTeamSignUpButton\nwait 100\n"
 				+ "tap ScoutButton ScoutOpponent\nwait 60\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n");
 			Assert.Contains("labelMessage: チームを登録しました", signUp);
@@ -127,7 +134,7 @@ namespace Game.Tests
 			now = Phase2;
 			foreach (GameServer.Player rival in run.Server.State.Players.Where(p => p != me))
 			{
-				rival.Cup.Entries[1].win[0] = 1;
+				rival.Cup.Entries[1].win[0] = 2;
 			}
 			string result = Play(run, Again + "look\n");
 			Assert.Contains("labelCupNumber: 第1回", result);
