@@ -233,15 +233,15 @@ namespace Game.Tests
 		}
 
 		// Job 4: the mixer's rarity window opens the mixer (2 players); the empty cost list opens the player list (inbox tab);
-		// Start with one player picked warns of the count; with the second picked, the confirm's yes gives both up and the one
-		// player mixed joins the team and shows on the mixer's result.
+		// Start with one player picked warns of the count; with the second picked (the third masked), the confirm's yes gives both up
+		// and the one player mixed joins the team and shows on the mixer's result.
 		[Fact]
 		public void MixerWithTheWrongCountWarnsAndWithTwoPlayersMixesThemIntoOne()
 		{
 			var run = NewRun(p =>
 			{
 				p.User.max_footballer_cnt = 100;
-				foreach (int pcId in new[] { 101, 102 })
+				foreach (int pcId in new[] { 101, 102, 103 })
 				{
 					p.Gacha.Inbox.Add(new GameServer.OwnedFootballer { id = 900000 + pcId, user_id = 0, footballer_type = 1, footballer_id = pcId, level = 1 });
 					p.User.user_box_cnt++;
@@ -250,11 +250,12 @@ namespace Game.Tests
 			string pick = "tap GachaScene onClick_MixerEmpty\nwait 10\ntap CheckBoxOn Tap\nwait 2\n";
 			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 6\nwait 10\ntap GachaMixerRareWindow OnClick_Pos2\nwait 10\nlook\n"
 				+ pick + "look\ntap GachaScene onClick_MixerChoiceSelected\nwait 10\ntap GachaScene onClick_StartMix\nwait 2\nlook\ntap SystemDialog OnButtonClickOk\nwait 2\n"
-				+ pick + "tap GachaScene onClick_MixerChoiceSelected\nwait 10\nlook\ntap GachaScene onClick_StartMix\nwait 2\ntap SystemDialog OnButtonClickYes\nwait 10\n" + ToResult);
+				+ pick + "look\ntap GachaScene onClick_MixerChoiceSelected\nwait 10\nlook\ntap GachaScene onClick_StartMix\nwait 2\ntap SystemDialog OnButtonClickYes\nwait 10\n" + ToResult);
 
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.Contains("labelMessage: 支払う選手を2人選んでください。", output);
-			Assert.Empty(player.Gacha.Inbox.Where(f => f.id == 900101 || f.id == 900102));
+			Assert.Contains("Desctiption: あと0人選んでください", output);
+			Assert.Single(player.Gacha.Inbox.Where(f => f.id > 900100 && f.id <= 900103));
 			GameServer.GachaDraw draw = player.Gacha.Draws.Single();
 			Assert.Equal(7, draw.GachaGroupId);
 			Assert.Contains(player.Footballers, f => f.footballer_id == draw.PcFootballerId);
