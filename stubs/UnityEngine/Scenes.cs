@@ -15,6 +15,8 @@
 //     object has as a field may be a property of its engine component that the scene saved too (a Camera's orthographic). A path ending
 //     in SCRIPT.FIELD sets the field of that script only (several scripts of one object may have a field of the same name);
 //     one ending in FIELD[i] sets element i of an array field (kept as saved unless the table lists FIELD[0] ... children).
+//     A path ending in FIELD[i]/MEMBER, where FIELD is a List of [Serializable] objects on the scripts of the object above it (not an
+//     object the table lists), sets MEMBER of the list's element i (made as needed): =VALUE as above, or the prefab at that path.
 //   The order of the distinct scene names is the build index (Application.loadedLevel, LoadLevel(int)).
 //
 // After the objects exist, each field Unity would fill from the scene (public or [SerializeField], not [HideInInspector] or
@@ -98,6 +100,12 @@ namespace UnityEngine
                 {
                     int slash = r.path.LastIndexOf('/');
                     string leaf = slash >= 0 ? r.path.Substring(slash + 1) : r.path;
+                    int above = slash > 0 && r.prefab != null && r.path[slash - 1] == ']' ? r.path.LastIndexOf('/', slash - 1) : -1;
+                    if (above > 0 && !byPath.ContainsKey(r.path.Substring(0, slash)))
+                    {
+                        values.Add((Ensure(r.path.Substring(0, above), byPath, created, roots), r.path.Substring(above + 1), r.prefab));
+                        continue;
+                    }
                     GameObject parent = slash >= 0 ? Ensure(r.path.Substring(0, slash), byPath, created, roots) : null;
                     if (r.prefab == "=null") { if (parent != null) refs[(parent, leaf)] = null; continue; }
                     if (r.prefab != null && r.prefab.StartsWith("=")) { if (parent != null) values.Add((parent, leaf, r.prefab.Substring(1))); continue; }
@@ -129,6 +137,7 @@ namespace UnityEngine
         // A value the scene saved for a field of the owner's scripts (see the header).
         static void SetSaved(GameObject owner, string field, string value, Dictionary<string, GameObject> byPath)
         {
+            if (field.Contains('/')) { SetElement(owner, field, value, byPath); return; }
             bool set = false;
             // SCRIPT.FIELD names the field of one script when several scripts of the object have a field of that name.
             int dot = field.IndexOf('.');
@@ -175,6 +184,40 @@ namespace UnityEngine
                     set = true;
                 }
             if (!set) EngineLoop.Diagnostic("no field '" + field + "' on " + owner.name);
+        }
+
+        // FIELD[i]/MEMBER: a member of element i of a List of [Serializable] objects; the value is =VALUE or a prefab path.
+        static void SetElement(GameObject owner, string field, string value, Dictionary<string, GameObject> byPath)
+        {
+            int bracket = field.IndexOf('['), slash = field.IndexOf('/');
+            int index = int.Parse(field.Substring(bracket + 1, slash - bracket - 2));
+            string name = field.Substring(0, bracket), member = field.Substring(slash + 1);
+            foreach (Component c in owner.m_Components)
+            {
+                FieldInfo f = Cloner.SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == name);
+                if (f == null || !f.FieldType.IsGenericType || f.FieldType.GetGenericTypeDefinition() != typeof(List<>)) continue;
+                Type t = f.FieldType.GetGenericArguments()[0];
+                System.Collections.IList list = (System.Collections.IList)f.GetValue(c) ?? (System.Collections.IList)Activator.CreateInstance(f.FieldType);
+                f.SetValue(c, list);
+                while (list.Count <= index) list.Add(Activator.CreateInstance(t, true));
+                FieldInfo m = t.GetField(member);
+                if (m == null) break;
+                object v;
+                if (value.StartsWith("=@"))
+                {
+                    byPath.TryGetValue(value.Substring(2), out GameObject target);
+                    v = target == null || m.FieldType == typeof(GameObject) ? target : (object)target.GetComponent(m.FieldType);
+                }
+                else if (value.StartsWith("=")) v = value == "=null" ? null : Value(m.FieldType, value.Substring(1));
+                else
+                {
+                    GameObject prefab = LoadPrefab(value);
+                    v = prefab == null || m.FieldType == typeof(GameObject) ? prefab : (object)prefab.GetComponent(m.FieldType);
+                }
+                m.SetValue(list[index], v);
+                return;
+            }
+            EngineLoop.Diagnostic("no list element '" + field + "' on " + owner.name);
         }
 
         static object Value(Type t, string value)

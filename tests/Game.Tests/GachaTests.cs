@@ -255,7 +255,7 @@ namespace Game.Tests
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.Contains("labelMessage: 支払う選手を2人選んでください。", output);
 			Assert.Contains("Desctiption: あと0人選んでください", output);
-			Assert.Single(player.Gacha.Inbox.Where(f => f.id > 900100 && f.id <= 900103));
+			Assert.Single(player.Gacha.Inbox, f => f.id > 900100 && f.id <= 900103);
 			GameServer.GachaDraw draw = player.Gacha.Draws.Single();
 			Assert.Equal(7, draw.GachaGroupId);
 			Assert.Contains(player.Footballers, f => f.footballer_id == draw.PcFootballerId);
@@ -275,7 +275,7 @@ namespace Game.Tests
 				foreach (var item in p.Items) before[item.Key] = item.Value;
 			});
 			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 10\nwait 10\ntap GachaScene OnClick_PlaySlot\nwait 10\n"
-				+ "tap LeverButton Drag 0,-5\nwait 300\ntap ItemSlotMachine OnClickTouchToExit\nwait 10\nlook\n");
+				+ "tap LeverButton Drag 0,-5\nwait 300\ntap TouchToExitButton(Clone) Tap\nwait 10\nlook\n");
 
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.False(player.Items.ContainsKey(2101));
@@ -361,10 +361,11 @@ namespace Game.Tests
 		public void BonusListShowsTheStepsAndTheirDescriptions()
 		{
 			var run = NewRun(p => p.User.greeting_point = 500);
-			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 1\nwait 10\nlook\ntap AwardWindow Click_ButtonInfo\nwait 10\nlook\n"
+			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap awardInfoWindow OnClickCloseButton\ntap GachaScene onClick_Category 1\nwait 10\nlook\ntap AwardWindow Click_ButtonInfo\nwait 10\nlook\n"
 				+ "tap awardInfoWindow OnClickCloseButton\nwait 10\ntap AwardWindow Click_ButtonAward2\nwait 10\nlook\n");
 
 			string[] looks = output.Split("scene: Gachapon").Skip(1).ToArray();
+			Assert.DoesNotContain("Exception", output);
 			Assert.Contains("labelDescription: 次のボーナスまであと1回", looks[0]);
 			Assert.Contains("labelAwardCounts[1]: x1", looks[0]);
 			Assert.Contains("labelGachaName: フレンドガチャ", looks[1]);

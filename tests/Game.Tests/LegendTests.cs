@@ -253,7 +253,7 @@ namespace Game.Tests
 				p.Legend.Circles[0].slot_flg = 1;
 			});
 			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\nlook\ntap LegendDialog OnButtonClickOk\nwait 30\nlook\n" +
-				"tap LeverButton Drag 0,-5\nwait 300\ntap SkillSlotMachine OnClickTouchToExit\nwait 10\ntap LegendDialog OnButtonClickOk\nwait 30\nlook\n");
+				"tap LeverButton Drag 0,-5\nwait 300\ntap TouchToExitButton(Clone) Tap\nwait 10\ntap LegendDialog OnButtonClickOk\nwait 30\nlook\n");
 
 			Assert.Contains("labelText: スキルスロットへ", output);
 			Assert.Contains("== scene LegendSkillSlot", output);
