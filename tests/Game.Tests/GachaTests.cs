@@ -57,6 +57,9 @@ namespace Game.Tests
 		// After the draw: skips the player-get show, taps the screen to reach the result panel.
 		const string ToResult = "wait 60\ntap PlayerGetScene SkipAction\nwait 10\ntap PlayerGetScene OnClickScreenButton\nwait 60\nlook\n";
 
+		// From the result panel: closes the result dialog and draws again.
+		const string Again = "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_GachaRestart\nwait 10\n" + ToResult;
+
 		static string NameOf(PlayerRun run, int pcFootballerId)
 		{
 			var table = run.Server.Masters["pc_footballers"];
@@ -356,13 +359,16 @@ namespace Game.Tests
 		}
 
 		// Job 6: a gacha with a bonus period shows its bonus window on the candidates; its info button lists the bonus steps
-		// (master_gacha_award_item_groups), and the bonus button shows the step's description.
+		// (master_gacha_award_item_groups), and the bonus button shows the step's description. Three draws later the count is 3
+		// and the third draw's result says the bonus was given.
 		[Fact]
 		public void BonusListShowsTheStepsAndTheirDescriptions()
 		{
 			var run = NewRun(p => p.User.greeting_point = 500);
 			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap awardInfoWindow OnClickCloseButton\ntap GachaScene onClick_Category 1\nwait 10\nlook\ntap AwardWindow Click_ButtonInfo\nwait 10\nlook\n"
-				+ "tap awardInfoWindow OnClickCloseButton\nwait 10\ntap AwardWindow Click_ButtonAward2\nwait 10\nlook\n");
+				+ "tap awardInfoWindow OnClickCloseButton\nwait 10\ntap AwardWindow Click_ButtonAward2\nwait 10\nlook\n"
+				+ "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_GachaStart\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 10\n" + ToResult + Again + Again
+				+ "tap SystemDialog OnButtonClickOk\nwait 10\nlook\ntap AwardWindow Click_ButtonInfo\nwait 10\nlook\n");
 
 			string[] looks = output.Split("scene: Gachapon").Skip(1).ToArray();
 			Assert.DoesNotContain("Exception", output);
@@ -375,6 +381,19 @@ namespace Game.Tests
 			Assert.Contains("labelPlayCnt3: 6回", looks[1]);
 			Assert.Contains("labelAwardCounts3[1]: ×2", looks[1]);
 			Assert.Contains("labelMessage: 3回目までにブロンズチケットがもらえます", looks[2]);
+
+			// Three draws: the third gives the first step's bronze ticket to the inbox; the count is 3, the next step the second.
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(3, player.Gacha.Draws.Count);
+			string[] results = output.Split("== dialog SystemDialog").Select(d => d.Split('\n')[1].Trim()).Where(l => l.EndsWith("ました。")
+				|| l.EndsWith("ください。")).ToArray();
+			Assert.Equal(3, results.Length);
+			Assert.DoesNotContain(results.Take(2), l => l.Contains("ボーナス"));
+			Assert.EndsWith("ました。ボーナスを獲得しました。記念品を確認してください。", results[2]);
+			GameServer.BoxEntry bonus = player.Box.Entries.Single(e => e.TargetType == 1);
+			Assert.Equal((2001, 1), (bonus.TargetId, bonus.Cnt));
+			Assert.Contains("labelPlayCount: 現在3回", looks[looks.Length - 1]);
+			Assert.Contains("labelAwardCounts[1]: x2", looks[looks.Length - 1]);
 		}
 	}
 }

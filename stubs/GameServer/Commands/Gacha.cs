@@ -1,6 +1,7 @@
 // Game server stand-in: the gacha (get_gacha_play_histories, play_gacha, play_gacha_eleven, play_mixer_gacha, play_slot_gacha,
 // get_gacha_footballer_histories, get_mixer_target_footballer) from the tables gacha_groups, gachas, gacha_elevens,
-// master_gacha_slots and pc_footballers, and what the server keeps of each user's draws (GachaRecord).
+// master_gacha_slots, master_gacha_awards (with their item groups and items) and pc_footballers, and what the server keeps of each
+// user's draws (GachaRecord).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,6 +21,16 @@ namespace GameServer
 
 		/// <summary>Players drawn that went to the inbox (team full or already owned), as owned footballers with user_id 0.</summary>
 		public List<OwnedFootballer> Inbox = new List<OwnedFootballer>();
+
+		/// <summary>gacha_awards_id -> the draws counted toward that bonus (user_gacha_awards).</summary>
+		public SortedDictionary<int, GachaAwardCount> Awards = new SortedDictionary<int, GachaAwardCount>();
+	}
+
+	/// <summary>The game's GachaAwardsHistory: the draws of the current round and the rounds done (a loop bonus starts over).</summary>
+	public sealed class GachaAwardCount
+	{
+		public int PlayCnt;
+		public int LoopCnt;
 	}
 
 	/// <summary>One draw: the game's GatyaHistoryData.</summary>
@@ -53,9 +64,12 @@ namespace GameServer.Commands
 		const int NOT_ENOUGH_MONEY = 43, NOT_ENOUGH_GAME_POINT = 44, NOT_ENOUGH_FRIEND_POINT = 47,
 			GACHA_NG_DIFF_BFB_POINT = 421, GACHA_NG_DIFF_CLUB_MOMEY = 422, GACHA_NG_DIFF_FRIEND_POINT = 423,
 			GACHA_NG_MIXER_DIFF_COUNT = 425, GACHA_NG_MIXER_NO_PLAYERS = 426, GACHA_NG_MIXER_SAME_PLAYERS = 428,
-			SLOT_MEDAL_NOT_ENOUGH = 450, GACHA_SLOT_NOT_FOUND = 451;
+			GACHA_AWARD_NOT_FOUND = 429, GACHA_AWARD_OUT_OF_PERIOD = 430, SLOT_MEDAL_NOT_ENOUGH = 450, GACHA_SLOT_NOT_FOUND = 451;
 
 		const int INVALID_PAYMENT_METHOD = 42;
+
+		// GachaAwardData.AwardType, GachaAwardItemData.AWARD_TYPE
+		const int AWARD_LOOP = 1, AWARD_ITEM = 1, AWARD_PC_FOOTBALLER = 2;
 
 		/// <summary>OwnedFootballerType.Pc.</summary>
 		const int PcFootballerType = 1;
@@ -74,7 +88,8 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessagePlayGacha (body gacha_group_id, is_my_ticket, cost, gacha_award_id): takes the price, draws one player of the
-		/// group by weight; answers pc_footballer_id, gacha_result, user_team, user_footballer, user, the histories, gacha_award_group_id.
+		/// group by weight, counts the draw toward the bonus (Award); answers pc_footballer_id, gacha_result, user_team,
+		/// user_footballer, user, the histories, gacha_award_group_id.
 		/// </summary>
 		[Command("play_gacha")]
 		static JsonObject PlayGacha(Call call)
@@ -88,11 +103,13 @@ namespace GameServer.Commands
 				throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
 			}
 			int groupId = groups.GetInt(group, "id");
+			string[] award = Award(call, groupId);
 			int paymentType = Pay(call, group, call.Int("cost"), call.Int("is_my_ticket"));
 			int pcId = Draw(call, groupId);
 			OwnedFootballer footballer;
 			int result = Give(call, pcId, out footballer);
 			Record(call, groupId, pcId, paymentType);
+			int awarded = Count(call, award);
 
 			JsonObject reply = Histories(player);
 			reply["pc_footballer_id"] = pcId;
@@ -100,7 +117,7 @@ namespace GameServer.Commands
 			reply["user_team"] = Json.From(player.Team);
 			reply["user_footballer"] = Json.From(footballer);
 			reply["user"] = Json.From(player.User);
-			reply["gacha_award_group_id"] = 0;
+			reply["gacha_award_group_id"] = awarded;
 			return reply;
 		}
 
@@ -123,6 +140,7 @@ namespace GameServer.Commands
 			int high = call.Masters["gacha_elevens"].GetInt(eleven, "gacha_group_id_high");
 			int low = call.Masters["gacha_elevens"].GetInt(eleven, "gacha_group_id_low");
 			int groupId = groups.GetInt(group, "id");
+			string[] award = Award(call, groupId);
 			int paymentType = Pay(call, group, call.Int("cost"), 0);
 
 			var results = new JsonArray();
@@ -140,11 +158,12 @@ namespace GameServer.Commands
 				});
 			}
 
+			int awarded = Count(call, award);
 			JsonObject reply = Histories(player);
 			reply["user_footballers"] = results;
 			reply["user_team"] = Json.From(player.Team);
 			reply["user"] = Json.From(player.User);
-			reply["gacha_award_group_id"] = 0;
+			reply["gacha_award_group_id"] = awarded;
 			return reply;
 		}
 
@@ -163,6 +182,7 @@ namespace GameServer.Commands
 			{
 				throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
 			}
+			string[] award = Award(call, groups.GetInt(group, "id"));
 			var list = call.Body["user_footballer_list"] as JsonArray;
 			if (list == null || list.Count == 0)
 			{
@@ -204,6 +224,7 @@ namespace GameServer.Commands
 			OwnedFootballer got;
 			int result = Give(call, pcId, out got);
 			Record(call, groupId, pcId, 0);
+			int awarded = Count(call, award);
 
 			JsonObject reply = Histories(player);
 			reply["pc_footballer_id"] = pcId;
@@ -211,7 +232,7 @@ namespace GameServer.Commands
 			reply["user_team"] = Json.From(player.Team);
 			reply["user_footballer"] = Json.From(got);
 			reply["user"] = Json.From(player.User);
-			reply["gacha_award_group_id"] = 0;
+			reply["gacha_award_group_id"] = awarded;
 			return reply;
 		}
 
@@ -259,7 +280,8 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessagePlaySlotGacha (&amp;gacha_group_id): takes one of the group's medals (payment_item_id, price each) and stops the
-		/// slot on a row of master_gacha_slots drawn by weight; the row's item (cnt of it) is given. Answers slot_id.
+		/// slot on a row of master_gacha_slots drawn by weight; the row's item (cnt of it) is given as a received item is (friend points
+		/// to the user's count too). Answers slot_id.
 		/// </summary>
 		[Command("play_slot_gacha")]
 		static JsonObject PlaySlotGacha(Call call)
@@ -282,12 +304,12 @@ namespace GameServer.Commands
 			{
 				throw new ApiError(SLOT_MEDAL_NOT_ENOUGH);
 			}
-			player.AddItem(medal, -price);
 			string[] hit = Weighted(rows, r => slots.GetInt(r, "weight"));
 			if (slots.GetInt(hit, "cnt") > 0)
 			{
-				player.AddItem(slots.GetInt(hit, "target_id"), slots.GetInt(hit, "cnt"));
+				Inbox.ReceiveItem(call, player, slots.GetInt(hit, "target_id"), slots.GetInt(hit, "cnt"));
 			}
+			player.AddItem(medal, -price);
 			player.Gacha.LastPlayed[groupId] = call.Now;
 			return new JsonObject { ["slot_id"] = slots.GetInt(hit, "id") };
 		}
@@ -333,11 +355,21 @@ namespace GameServer.Commands
 					["played_at"] = played.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
 				});
 			}
+			var awards = new JsonArray();
+			foreach (KeyValuePair<int, GachaAwardCount> award in player.Gacha.Awards)
+			{
+				awards.Add(new JsonObject
+				{
+					["gacha_awards_id"] = award.Key,
+					["play_cnt"] = award.Value.PlayCnt,
+					["loop_cnt"] = award.Value.LoopCnt,
+				});
+			}
 			return new JsonObject
 			{
 				["histories"] = histories,
 				["campaign_histories"] = new JsonArray(),
-				["user_gacha_awards"] = new JsonArray(),
+				["user_gacha_awards"] = awards,
 			};
 		}
 
@@ -578,6 +610,84 @@ namespace GameServer.Commands
 				GachaGroupId = groupId,
 				RarityId = row != null ? pcs.GetInt(row, "rarity_id") : 0,
 			});
+		}
+
+		/// <summary>
+		/// The bonus the game counts the draw toward (gacha_award_id, 0 for none): a master_gacha_awards row of the group in its
+		/// period, else GACHA_AWARD_NOT_FOUND or GACHA_AWARD_OUT_OF_PERIOD before anything is taken.
+		/// </summary>
+		static string[] Award(Call call, int groupId)
+		{
+			int awardId = call.Int("gacha_award_id");
+			if (awardId == 0)
+			{
+				return null;
+			}
+			Masters.Table awards = call.Masters["master_gacha_awards"];
+			string[] award = awards?.Find("id", awardId.ToString(CultureInfo.InvariantCulture));
+			if (award == null || awards.GetInt(award, "gacha_group_id") != groupId)
+			{
+				throw new ApiError(GACHA_AWARD_NOT_FOUND);
+			}
+			if (call.Now < DateTime.Parse(awards.Get(award, "start_at"), CultureInfo.InvariantCulture)
+				|| call.Now >= DateTime.Parse(awards.Get(award, "end_at"), CultureInfo.InvariantCulture))
+			{
+				throw new ApiError(GACHA_AWARD_OUT_OF_PERIOD);
+			}
+			return award;
+		}
+
+		/// <summary>
+		/// Counts the draw toward the bonus; when the count reaches the play_cnt_end of one of its master_gacha_award_item_groups,
+		/// that group's master_gacha_award_items go to the inbox. A loop bonus starts over after its last group. Returns the group
+		/// given (gacha_award_group_id), or 0.
+		/// </summary>
+		static int Count(Call call, string[] award)
+		{
+			if (award == null)
+			{
+				return 0;
+			}
+			Player player = call.Player;
+			Masters.Table awards = call.Masters["master_gacha_awards"];
+			Masters.Table steps = call.Masters["master_gacha_award_item_groups"];
+			Masters.Table items = call.Masters["master_gacha_award_items"];
+			int awardId = awards.GetInt(award, "id");
+			List<string[]> rows = steps?.Rows.Where(r => steps.GetInt(r, "gacha_award_id") == awardId).ToList() ?? new List<string[]>();
+			GachaAwardCount count;
+			if (!player.Gacha.Awards.TryGetValue(awardId, out count))
+			{
+				player.Gacha.Awards[awardId] = count = new GachaAwardCount();
+			}
+			count.PlayCnt++;
+			string[] step = rows.FirstOrDefault(r => steps.GetInt(r, "play_cnt_end") == count.PlayCnt);
+			if (awards.GetInt(award, "award_type") == AWARD_LOOP && rows.Count > 0 && count.PlayCnt >= rows.Max(r => steps.GetInt(r, "play_cnt_end")))
+			{
+				count.PlayCnt = 0;
+				count.LoopCnt++;
+			}
+			if (step == null)
+			{
+				return 0;
+			}
+			int stepId = steps.GetInt(step, "id");
+			foreach (string[] item in items?.Rows.Where(r => items.GetInt(r, "gacha_award_item_group_id") == stepId) ?? Enumerable.Empty<string[]>())
+			{
+				int targetId = items.GetInt(item, "target_id");
+				int cnt = items.GetInt(item, "cnt");
+				if (items.GetInt(item, "target_type") == AWARD_PC_FOOTBALLER)
+				{
+					for (int i = 0; i < cnt; i++)
+					{
+						Inbox.Put(call, player, Inbox.REASON_GACHA, null, Inbox.PC_FOOTBALLER, targetId, 1, Make(call, targetId));
+					}
+				}
+				else if (items.GetInt(item, "target_type") == AWARD_ITEM)
+				{
+					Inbox.Put(call, player, Inbox.REASON_GACHA, null, Inbox.ITEM, targetId, cnt, null);
+				}
+			}
+			return stepId;
 		}
 
 		static bool InTeam(TeamData team, long id)
