@@ -267,34 +267,35 @@ namespace Game.Tests
 		}
 
 		// Job 5: the item slot takes a medal: the lever dragged down spins the slot, which stops on the row the server drew
-		// (slot_id); touching the machine to leave shows the item won (none for the empty row), which the server gave.
+		// (slot_id, here the slot's only row left to draw: 50 friend points); the machine's touch-to-exit button shows the item
+		// won, which the server gave: back at the friend gacha the points won pay for a draw.
 		[Fact]
-		public void ItemSlotLeverSpinsAndStopsOnTheItemTheServerDrew()
+		public void ItemSlotStopsOnTheServersRowAndItsFriendPointsPayAtTheFriendGacha()
 		{
-			var before = new System.Collections.Generic.Dictionary<int, int>();
 			var run = NewRun(p =>
 			{
 				p.AddItem(2101, 1);
-				foreach (var item in p.Items) before[item.Key] = item.Value;
+				p.AddItem(4001, 150 - (p.Items.TryGetValue(4001, out int had) ? had : 0));
+				p.User.greeting_point = 150;
+				p.Gacha.LastPlayed[1] = DateTime.Now;
 			});
+			var slots = run.Server.Masters["master_gacha_slots"];
+			foreach (string[] row in slots.Rows.Where(r => slots.Get(r, "target_id") != "4001"))
+			{
+				row[Array.IndexOf(slots.Columns, "weight")] = "0";
+			}
 			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 10\nwait 10\ntap GachaScene OnClick_PlaySlot\nwait 10\n"
-				+ "tap LeverButton Drag 0,-5\nwait 300\ntap TouchToExitButton(Clone) Tap\nwait 10\nlook\n");
+				+ "tap LeverButton Drag 0,-5\nwait 300\ntap TouchToExitButton(Clone) Tap\nwait 10\nlook\n"
+				+ "tap SystemDialog OnButtonClickOk\ntap menuList TapItem 0\nwait 60\ntap TopScene OnButtonClickSocial\nwait 30\n" + ToGacha
+				+ "tap GachaScene onClick_Category 1\nwait 10\ntap GachaScene onClick_GachaStart\nwait 10\n" + ToResult);
 
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.False(player.Items.ContainsKey(2101));
 			Assert.Contains("LabelConsumeMessage: 1回スロットメダル1枚", output);
-			var gained = player.Items.Where(i => i.Key != 2101 && i.Value != (before.TryGetValue(i.Key, out int had) ? had : 0)).ToList();
-			if (gained.Count == 0)
-			{
-				Assert.DoesNotContain("獲得しました。", output);
-			}
-			else
-			{
-				var items = run.Server.Masters["items"];
-				var won = gained.Single();
-				int count = won.Value - (before.TryGetValue(won.Key, out int had) ? had : 0);
-				Assert.Contains("labelMessage: " + items.Get(items.Find("id", won.Key.ToString()), "name") + "を" + count + "個獲得しました。", output);
-			}
+			Assert.Contains("labelMessage: フレンドポイントを50個獲得しました。", output);
+			Assert.Equal(1, player.Gacha.Draws.Single().GachaGroupId);
+			Assert.Equal(0, player.User.greeting_point);
+			Assert.Contains("mPlayerNames[1]: " + NameOf(run, player.Gacha.Draws.Single().PcFootballerId), output);
 		}
 
 		// Job 5: with the medal spent elsewhere (the server has none left), the pull's SLOT_MEDAL_NOT_ENOUGH answer resets the
