@@ -16,7 +16,8 @@
 //     in SCRIPT.FIELD sets the field of that script only (several scripts of one object may have a field of the same name);
 //     one ending in FIELD[i] sets element i of an array field (kept as saved unless the table lists FIELD[0] ... children).
 //     A path ending in FIELD[i]/MEMBER, where FIELD is a List of [Serializable] objects on the scripts of the object above it (not an
-//     object the table lists), sets MEMBER of the list's element i (made as needed): =VALUE as above, or the prefab at that path.
+//     object the table lists), sets MEMBER of the list's element i (made as needed): =VALUE (a number, boolean, enum name or string),
+//     or the prefab at that path.
 //   The order of the distinct scene names is the build index (Application.loadedLevel, LoadLevel(int)).
 //
 // After the objects exist, each field Unity would fill from the scene (public or [SerializeField], not [HideInInspector] or
@@ -137,7 +138,7 @@ namespace UnityEngine
         // A value the scene saved for a field of the owner's scripts (see the header).
         static void SetSaved(GameObject owner, string field, string value, Dictionary<string, GameObject> byPath)
         {
-            if (field.Contains('/')) { SetElement(owner, field, value, byPath); return; }
+            if (field.Contains('/')) { SetElement(owner, field, value); return; }
             bool set = false;
             // SCRIPT.FIELD names the field of one script when several scripts of the object have a field of that name.
             int dot = field.IndexOf('.');
@@ -187,7 +188,7 @@ namespace UnityEngine
         }
 
         // FIELD[i]/MEMBER: a member of element i of a List of [Serializable] objects; the value is =VALUE or a prefab path.
-        static void SetElement(GameObject owner, string field, string value, Dictionary<string, GameObject> byPath)
+        static void SetElement(GameObject owner, string field, string value)
         {
             int bracket = field.IndexOf('['), slash = field.IndexOf('/');
             int index = int.Parse(field.Substring(bracket + 1, slash - bracket - 2));
@@ -202,19 +203,9 @@ namespace UnityEngine
                 while (list.Count <= index) list.Add(Activator.CreateInstance(t, true));
                 FieldInfo m = t.GetField(member);
                 if (m == null) break;
-                object v;
-                if (value.StartsWith("=@"))
-                {
-                    byPath.TryGetValue(value.Substring(2), out GameObject target);
-                    v = target == null || m.FieldType == typeof(GameObject) ? target : (object)target.GetComponent(m.FieldType);
-                }
-                else if (value.StartsWith("=")) v = value == "=null" ? null : Value(m.FieldType, value.Substring(1));
-                else
-                {
-                    GameObject prefab = LoadPrefab(value);
-                    v = prefab == null || m.FieldType == typeof(GameObject) ? prefab : (object)prefab.GetComponent(m.FieldType);
-                }
-                m.SetValue(list[index], v);
+                GameObject prefab = value.StartsWith("=") ? null : LoadPrefab(value);
+                m.SetValue(list[index], value.StartsWith("=") ? Value(m.FieldType, value.Substring(1))
+                    : prefab == null || m.FieldType == typeof(GameObject) ? prefab : (object)prefab.GetComponent(m.FieldType));
                 return;
             }
             EngineLoop.Diagnostic("no list element '" + field + "' on " + owner.name);
