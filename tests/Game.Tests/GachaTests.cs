@@ -57,6 +57,9 @@ namespace Game.Tests
 		// After the draw: skips the player-get show, taps the screen to reach the result panel.
 		const string ToResult = "wait 60\ntap PlayerGetScene SkipAction\nwait 10\ntap PlayerGetScene OnClickScreenButton\nwait 60\nlook\n";
 
+		// From the result panel: closes the result dialog and draws again.
+		const string Again = "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_GachaRestart\nwait 10\n" + ToResult;
+
 		static string NameOf(PlayerRun run, int pcFootballerId)
 		{
 			var table = run.Server.Masters["pc_footballers"];
@@ -233,15 +236,15 @@ namespace Game.Tests
 		}
 
 		// Job 4: the mixer's rarity window opens the mixer (2 players); the empty cost list opens the player list (inbox tab);
-		// Start with one player picked warns of the count; with the second picked, the confirm's yes gives both up and the one
-		// player mixed joins the team and shows on the mixer's result.
+		// Start with one player picked warns of the count; with the second picked (the third masked), the confirm's yes gives both up
+		// and the one player mixed joins the team and shows on the mixer's result.
 		[Fact]
 		public void MixerWithTheWrongCountWarnsAndWithTwoPlayersMixesThemIntoOne()
 		{
 			var run = NewRun(p =>
 			{
 				p.User.max_footballer_cnt = 100;
-				foreach (int pcId in new[] { 101, 102 })
+				foreach (int pcId in new[] { 101, 102, 103 })
 				{
 					p.Gacha.Inbox.Add(new GameServer.OwnedFootballer { id = 900000 + pcId, user_id = 0, footballer_type = 1, footballer_id = pcId, level = 1 });
 					p.User.user_box_cnt++;
@@ -250,11 +253,12 @@ namespace Game.Tests
 			string pick = "tap GachaScene onClick_MixerEmpty\nwait 10\ntap CheckBoxOn Tap\nwait 2\n";
 			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 6\nwait 10\ntap GachaMixerRareWindow OnClick_Pos2\nwait 10\nlook\n"
 				+ pick + "look\ntap GachaScene onClick_MixerChoiceSelected\nwait 10\ntap GachaScene onClick_StartMix\nwait 2\nlook\ntap SystemDialog OnButtonClickOk\nwait 2\n"
-				+ pick + "tap GachaScene onClick_MixerChoiceSelected\nwait 10\nlook\ntap GachaScene onClick_StartMix\nwait 2\ntap SystemDialog OnButtonClickYes\nwait 10\n" + ToResult);
+				+ pick + "look\ntap GachaScene onClick_MixerChoiceSelected\nwait 10\nlook\ntap GachaScene onClick_StartMix\nwait 2\ntap SystemDialog OnButtonClickYes\nwait 10\n" + ToResult);
 
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.Contains("labelMessage: 支払う選手を2人選んでください。", output);
-			Assert.Empty(player.Gacha.Inbox.Where(f => f.id == 900101 || f.id == 900102));
+			Assert.Contains("Desctiption: あと0人選んでください", output);
+			Assert.Single(player.Gacha.Inbox, f => f.id > 900100 && f.id <= 900103);
 			GameServer.GachaDraw draw = player.Gacha.Draws.Single();
 			Assert.Equal(7, draw.GachaGroupId);
 			Assert.Contains(player.Footballers, f => f.footballer_id == draw.PcFootballerId);
@@ -263,34 +267,35 @@ namespace Game.Tests
 		}
 
 		// Job 5: the item slot takes a medal: the lever dragged down spins the slot, which stops on the row the server drew
-		// (slot_id); touching the machine to leave shows the item won (none for the empty row), which the server gave.
+		// (slot_id, here the slot's only row left to draw: 50 friend points); the machine's touch-to-exit button shows the item
+		// won, which the server gave: back at the friend gacha the points won pay for a draw.
 		[Fact]
-		public void ItemSlotLeverSpinsAndStopsOnTheItemTheServerDrew()
+		public void ItemSlotStopsOnTheServersRowAndItsFriendPointsPayAtTheFriendGacha()
 		{
-			var before = new System.Collections.Generic.Dictionary<int, int>();
 			var run = NewRun(p =>
 			{
 				p.AddItem(2101, 1);
-				foreach (var item in p.Items) before[item.Key] = item.Value;
+				p.AddItem(4001, 150 - (p.Items.TryGetValue(4001, out int had) ? had : 0));
+				p.User.greeting_point = 150;
+				p.Gacha.LastPlayed[1] = DateTime.Now;
 			});
+			var slots = run.Server.Masters["master_gacha_slots"];
+			foreach (string[] row in slots.Rows.Where(r => slots.Get(r, "target_id") != "4001"))
+			{
+				row[Array.IndexOf(slots.Columns, "weight")] = "0";
+			}
 			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 10\nwait 10\ntap GachaScene OnClick_PlaySlot\nwait 10\n"
-				+ "tap LeverButton Drag 0,-5\nwait 300\ntap ItemSlotMachine OnClickTouchToExit\nwait 10\nlook\n");
+				+ "tap LeverButton Drag 0,-5\nwait 300\ntap TouchToExitButton(Clone) Tap\nwait 10\nlook\n"
+				+ "tap SystemDialog OnButtonClickOk\ntap menuList TapItem 0\nwait 60\ntap TopScene OnButtonClickSocial\nwait 30\n" + ToGacha
+				+ "tap GachaScene onClick_Category 1\nwait 10\ntap GachaScene onClick_GachaStart\nwait 10\n" + ToResult);
 
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.False(player.Items.ContainsKey(2101));
 			Assert.Contains("LabelConsumeMessage: 1回スロットメダル1枚", output);
-			var gained = player.Items.Where(i => i.Key != 2101 && i.Value != (before.TryGetValue(i.Key, out int had) ? had : 0)).ToList();
-			if (gained.Count == 0)
-			{
-				Assert.DoesNotContain("獲得しました。", output);
-			}
-			else
-			{
-				var items = run.Server.Masters["items"];
-				var won = gained.Single();
-				int count = won.Value - (before.TryGetValue(won.Key, out int had) ? had : 0);
-				Assert.Contains("labelMessage: " + items.Get(items.Find("id", won.Key.ToString()), "name") + "を" + count + "個獲得しました。", output);
-			}
+			Assert.Contains("labelMessage: フレンドポイントを50個獲得しました。", output);
+			Assert.Equal(1, player.Gacha.Draws.Single().GachaGroupId);
+			Assert.Equal(0, player.User.greeting_point);
+			Assert.Contains("mPlayerNames[1]: " + NameOf(run, player.Gacha.Draws.Single().PcFootballerId), output);
 		}
 
 		// Job 5: with the medal spent elsewhere (the server has none left), the pull's SLOT_MEDAL_NOT_ENOUGH answer resets the
@@ -355,15 +360,19 @@ namespace Game.Tests
 		}
 
 		// Job 6: a gacha with a bonus period shows its bonus window on the candidates; its info button lists the bonus steps
-		// (master_gacha_award_item_groups), and the bonus button shows the step's description.
+		// (master_gacha_award_item_groups), and the bonus button shows the step's description. Three draws later the count is 3
+		// and the third draw's result says the bonus was given.
 		[Fact]
 		public void BonusListShowsTheStepsAndTheirDescriptions()
 		{
 			var run = NewRun(p => p.User.greeting_point = 500);
-			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 1\nwait 10\nlook\ntap AwardWindow Click_ButtonInfo\nwait 10\nlook\n"
-				+ "tap awardInfoWindow OnClickCloseButton\nwait 10\ntap AwardWindow Click_ButtonAward2\nwait 10\nlook\n");
+			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap awardInfoWindow OnClickCloseButton\ntap GachaScene onClick_Category 1\nwait 10\nlook\ntap AwardWindow Click_ButtonInfo\nwait 10\nlook\n"
+				+ "tap awardInfoWindow OnClickCloseButton\nwait 10\ntap AwardWindow Click_ButtonAward2\nwait 10\nlook\n"
+				+ "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_GachaStart\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 10\n" + ToResult + Again + Again
+				+ "tap SystemDialog OnButtonClickOk\nwait 10\nlook\ntap AwardWindow Click_ButtonInfo\nwait 10\nlook\n");
 
 			string[] looks = output.Split("scene: Gachapon").Skip(1).ToArray();
+			Assert.DoesNotContain("Exception", output);
 			Assert.Contains("labelDescription: 次のボーナスまであと1回", looks[0]);
 			Assert.Contains("labelAwardCounts[1]: x1", looks[0]);
 			Assert.Contains("labelGachaName: フレンドガチャ", looks[1]);
@@ -373,6 +382,19 @@ namespace Game.Tests
 			Assert.Contains("labelPlayCnt3: 6回", looks[1]);
 			Assert.Contains("labelAwardCounts3[1]: ×2", looks[1]);
 			Assert.Contains("labelMessage: 3回目までにブロンズチケットがもらえます", looks[2]);
+
+			// Three draws: the third gives the first step's bronze ticket to the inbox; the count is 3, the next step the second.
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(3, player.Gacha.Draws.Count);
+			string[] results = output.Split("== dialog SystemDialog").Select(d => d.Split('\n')[1].Trim()).Where(l => l.EndsWith("ました。")
+				|| l.EndsWith("ください。")).ToArray();
+			Assert.Equal(3, results.Length);
+			Assert.DoesNotContain(results.Take(2), l => l.Contains("ボーナス"));
+			Assert.EndsWith("ました。ボーナスを獲得しました。記念品を確認してください。", results[2]);
+			GameServer.BoxEntry bonus = player.Box.Entries.Single(e => e.TargetType == 1);
+			Assert.Equal((2001, 1), (bonus.TargetId, bonus.Cnt));
+			Assert.Contains("labelPlayCount: 現在3回", looks[looks.Length - 1]);
+			Assert.Contains("labelAwardCounts[1]: x2", looks[looks.Length - 1]);
 		}
 	}
 }
