@@ -311,7 +311,10 @@ namespace GameServer.Commands
 			return null;
 		}
 
-		/// <summary>MessageGetNightCupUserTeam: user_team (the team registered for the night cups, else the user's team), user_footballers, formation_ids.</summary>
+		/// <summary>
+		/// MessageGetNightCupUserTeam: user_team (the team registered for the night cups, else the user's team), user_footballers,
+		/// formation_ids.
+		/// </summary>
 		[Command("get_night_cup_user_team")]
 		static JsonObject GetNightCupUserTeam(Call call)
 		{
