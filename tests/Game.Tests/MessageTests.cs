@@ -243,12 +243,13 @@ namespace Game.Tests
 			{
 				var save = Send(new MessageSaveUserAtiveDomain(2, Done));
 				Assert.True(save.IsSuccess);
-				Assert.Equal(2, me.User.domain_id);
+				Assert.Equal(2, server.State.ActiveDomain(me.Uuid));
+				Assert.Equal(1, me.User.domain_id);
 
 				var unknown = Send(new MessageSaveUserAtiveDomain(9, Done));
 				Assert.False(unknown.IsSuccess);
 				Assert.Equal(StatusCode.INVALID_REQUEST_PARAMETER, Status(unknown));
-				Assert.Equal(2, me.User.domain_id);
+				Assert.Equal(2, server.State.ActiveDomain(me.Uuid));
 			}
 			finally
 			{
