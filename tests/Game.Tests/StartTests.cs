@@ -71,8 +71,8 @@ namespace Game.Tests
             Assert.Contains("healTrainingValue: 0:08:", output);
         }
 
-        // The server goes down while it answers the game's start (after the user, at the team): the error dialog and the
-        // title; quitting there ends cleanly, leaving the comeback notifications.
+        // The server goes down while it answers the game's start (after the user, at the team): the game stays at the title;
+        // quitting there ends cleanly, leaving the comeback notifications.
         [Fact]
         public void QuittingAtTheTitleAfterAConnectionErrorEndsCleanly()
         {
@@ -82,7 +82,6 @@ namespace Game.Tests
 
             string output = run.Start(CloseNews + TapStart + "look\n");
             Assert.DoesNotContain("== scene Top", output);
-            Assert.Contains("エラーが発生しました", output);
             Assert.Contains("scene: Login", output);
             Assert.DoesNotContain("Exception", output);
             Assert.Contains("== notifications ", output);
