@@ -90,94 +90,117 @@ namespace Game.Tests
 		}
 
 		const string Back = PlayerRun.NextStart;
-		const string ToPresent = Back + "tap TopScene OnButtonClickSocial\nwait 30\ntap tmp_Scene onStartPresentScene\nwait 30\n";
 
-		/// <summary>A user made on its own device, past the tutorials.</summary>
-		static GameServer.Player NewUser(PlayerRun run, string device, string clubName)
+		// A premium-gacha draw from the menu (its first-play price, 150 BFB points): the player drawn joins the club.
+		const string Draw = "tap menuList TapItem 6\nwait 60\ntap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 2\nwait 10\n"
+			+ "tap GachaScene onClick_GachaStart\nwait 10\nwait 60\ntap PlayerGetScene SkipAction\nwait 10\ntap PlayerGetScene OnClickScreenButton\nwait 60\ntap SystemDialog OnButtonClickOk\n";
+
+		// From the menu: a league match against the friend, then the club info's history: its first row opens the friend's detail view.
+		const string ToDetail = "tap menuList TapItem 1\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 5\n" + LeagueTests.Match
+			+ "tap menuList TapItem 11\nwait 30\ntap ST_HistoryListGenerator TapItem 0\nwait 30\n";
+
+		/// <summary>A user made on its own device, past the tutorials, in the first league with the standing given (LeagueTests).</summary>
+		static GameServer.Player NewUser(PlayerRun run, string device, string clubName, int win = 0, int lose = 0, int draw = 0)
 		{
 			run.Start(ToTop, device);
 			GameServer.Player player = run.Server.State.Players.OrderBy(p => p.Id).Last();
 			player.User.tutorial = -1;
 			player.User.tutorial2.progress = 2;
 			player.User.club_name = clubName;
+			player.IsDummy = false;
+			GameServer.Commands.LeagueMatchState state = GameServer.Commands.Match.State(player, player.User.league_id);
+			state.win_cnt = win;
+			state.lose_cnt = lose;
+			state.draw_cnt = draw;
 			return player;
 		}
 
-		/// <summary>Two friends: the first on the run's device, the second (user 136, whom the present scene's caller names) on another.</summary>
+		/// <summary>Two friends, each at a league standing whose next match meets the other user: the first on the run's device, the second on another.</summary>
 		static (GameServer.Player, GameServer.Player, string) Friends(PlayerRun run)
 		{
-			GameServer.Player a = NewUser(run, run.Device, "Alpha FC");
-			while (run.Server.State.Players.Max(p => p.Id) < 135)
-			{
-				run.Server.State.Add(Guid.NewGuid().ToString("N"));
-			}
+			GameServer.Player a = NewUser(run, run.Device, "Alpha FC", 2, 1, 0);
 			string deviceB = PlayerRun.NewDevice();
-			GameServer.Player b = NewUser(run, deviceB, "Masked Rider");
+			GameServer.Player b = NewUser(run, deviceB, "Masked Rider", 1, 0, 1);
 			run.Server.State.Friendships.Befriend(a.Id, b.Id, DateTime.Now);
 			return (a, b, deviceB);
 		}
 
-		// Job 2: a player (the keeper マモル, listed last) sent to a friend from the present scene: the fee is taken, the player
-		// leaves the club and waits in the friend's inbox.
-		[Fact]
-		public void SendingAPlayerToAFriendTakesTheFeeAndTheFriendFindsItInTheInbox()
+		/// <summary>
+		/// From the friend's detail view: the present button, then the info of the player the user drew (the premium gacha's: a forward,
+		/// listed first, or the midfielder ミサキ, listed after the club's two forwards).
+		/// </summary>
+		static string PresentDrawn(PlayerRun run, GameServer.Player player)
 		{
-			var run = new PlayerRun();
-			var (a, b, deviceB) = Friends(run);
-			Assert.Equal(136, b.Id);
-			a.User.game_point = 1000;
-			a.Footballers.Add(new OwnedFootballer { id = 990001, user_id = a.Id, footballer_type = 1, footballer_id = 104, level = 1, can_gift = 1 });
-
-			string output = Play(run, ToPresent + "look\ntap PresentPlayerListPanel OnClickInfoButton\nwait 5\nlook\n"
-				+ "tap PresentTabPanelChildPlayer onCLickOk\ntap SystemDialog OnButtonClickYes\nwait 30\nlook\n");
-
-			Assert.DoesNotContain(a.Footballers, f => f.id == 990001);
-			Assert.Equal(900, a.User.game_point);
-			string inbox = Play(run, Back + "tap menuList TapItem 9\nlook\n", deviceB);
-			Assert.Contains("マモル", inbox);
-			Assert.Contains(b.Box.Entries, e => e.ReasonId == 6 && e.TargetId == 104 && e.SendUserId == a.Id);
+			Masters.Table pcs = run.Server.Masters["pc_footballers"];
+			string[] drawn = pcs.Find("id", player.Gacha.Draws.Single().PcFootballerId.ToString());
+			return "tap buttonPresent Tap\nwait 30\ntap PresentPlayerListPanel#" + (pcs.GetInt(drawn, "position_id") == 1 ? 1 : 3) + " OnClickInfoButton\nwait 5\n";
 		}
 
-		// Job 2: an item sent to a friend from the present scene's item tab: one leaves the stack (no fee) and waits in the friend's inbox.
+		// Job 2: a draws a player and meets its friend b in the league; from b's detail view (the club info's history) a sends b a
+		// bronze ticket (no fee) and the drawn player (its send_cost taken). b, holding 999 tickets, receives both from the inbox;
+		// then from a's detail view b ends the friendship. Both start again.
 		[Fact]
-		public void SendingAnItemToAFriendMovesOneToTheFriendsInbox()
+		public void GiftsFromTheFriendsDetailViewAreReceivedAndTheFriendshipEndsThere()
 		{
 			var run = new PlayerRun();
 			var (a, b, deviceB) = Friends(run);
+			a.User.money = 300;
 			a.User.game_point = 1000;
+			b.User.game_point = 1000;
 			a.AddItem(2001, 2);
+			b.AddItem(2001, 999);
+			Play(run, Back + Draw);
+			OwnedFootballer drawn = a.Footballers.Single(f => f.footballer_id == a.Gacha.Draws.Single().PcFootballerId);
 
-			string output = Play(run, ToPresent + "tap PresentScene onSelectedTabItem\nwait 5\nlook\ntap ItemTabPanelItem onSelectedItem\nwait 5\n"
-				+ "tap PresentTabPanelChildItem onCLickOk\nwait 30\nlook\n");
-
-			Assert.Contains("ブロンズチケットをMasked Riderさんに贈りました。", output);
+			string sent = Play(run, Back + ToDetail + "look\ntap buttonPresent Tap\nwait 30\ntap PresentScene onSelectedTabItem\nwait 5\n"
+				+ "tap ItemTabPanelItem onSelectedItem\nwait 5\ntap PresentTabPanelChildItem onCLickOk\nwait 30\nlook\ntap SystemDialog OnButtonClickOk\n"
+				+ "tap PresentScene onClickExit\nwait 5\n" + PresentDrawn(run, a) + "tap PresentTabPanelChildPlayer onCLickOk\ntap SystemDialog OnButtonClickYes\nwait 30\nlook\n");
+			Assert.Contains("labelName: Masked Rider", sent);
+			Assert.Contains("buttonRemove: フレンド解除", sent);
+			Assert.Contains("ブロンズチケットをMasked Riderさんに贈りました。", sent);
 			Assert.Equal(1, a.Items[2001]);
-			Assert.Equal(1000, a.User.game_point);
-			string inbox = Play(run, Back + "tap menuList TapItem 9\nlook\n", deviceB);
-			Assert.Contains("ブロンズチケット", inbox);
-			Assert.Contains(b.Box.Entries, e => e.ReasonId == 6 && e.TargetType == 1 && e.TargetId == 2001 && e.SendUserId == a.Id);
+			Assert.DoesNotContain(drawn, a.Footballers);
+			int cost = int.Parse(System.Text.RegularExpressions.Regex.Match(sent, "プレゼントに([35]00)クラブマネーかかります").Groups[1].Value);
+			Assert.Equal(1000 + 100 - cost, a.User.game_point);
+
+			string received = Play(run, Back + "tap menuList TapItem 9\nlook\ntap InBoxListItem onClick_Received\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\nwait 5\n"
+				+ "tap InBoxListItem onClick_Received\nwait 5\ntap SystemDialog OnButtonClickYes\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\nwait 5\n"
+				+ ToDetail + "look\ntap buttonRemove Tap\nwait 30\nlook\n", deviceB);
+			Assert.Contains("ブロンズチケット x1を受け取りました。（所持数 999 → 1000）", received);
+			Assert.Equal(1000, b.Items[2001]);
+			Assert.Contains(drawn, b.Footballers);
+			Assert.Empty(b.Box.Entries);
+			Assert.Contains("labelName: Alpha FC", received);
+			Assert.False(run.Server.State.Friendships.AreFriends(a.Id, b.Id));
+
+			foreach (string device in new[] { run.Device, deviceB })
+			{
+				string again = Play(run, Back + "look\n", device);
+				Assert.Contains("scene: Top", again);
+				Assert.DoesNotContain("エラーが発生しました", again);
+			}
 		}
 
-		// The fee a gift rests on: with less club money than the player's send_cost (100 for rarity 1) the warning shows and
-		// nothing is sent; the player stays in the club.
+		// The fee a gift rests on: with less club money than the drawn player's send_cost (300 or more for the premium gacha's
+		// players) the warning shows and nothing is sent; the player stays in the club.
 		[Fact]
 		public void SendingAPlayerWithTooLittleClubMoneyWarnsAndSendsNothing()
 		{
 			var run = new PlayerRun();
 			var (a, b, deviceB) = Friends(run);
+			a.User.money = 300;
+			a.User.game_point = 0;
+			Play(run, Back + Draw);
 			var sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
 			run.Server.Log = line => sent.Enqueue(line);
-			a.User.game_point = 99;
-			a.Footballers.Add(new OwnedFootballer { id = 990001, user_id = a.Id, footballer_type = 1, footballer_id = 104, level = 1, can_gift = 1 });
 
-			string output = Play(run, ToPresent + "tap PresentPlayerListPanel OnClickInfoButton\nwait 5\n"
-				+ "tap PresentTabPanelChildPlayer onCLickOk\ntap SystemDialog OnButtonClickYes\nwait 5\nlook\n");
+			string output = Play(run, Back + ToDetail + PresentDrawn(run, a) + "tap PresentTabPanelChildPlayer onCLickOk\ntap SystemDialog OnButtonClickYes\nwait 5\nlook\n");
 
-			Assert.Contains("プレゼントに100クラブマネーかかります。贈りますか？", output);
+			Assert.Matches("プレゼントに[35]00クラブマネーかかります。贈りますか？", output);
 			Assert.Contains("クラブマネーが足りません。", output);
 			Assert.DoesNotContain(sent, line => line.Contains("send_gift"));
-			Assert.Contains(a.Footballers, f => f.id == 990001);
-			Assert.Equal(99, a.User.game_point);
+			Assert.Contains(a.Footballers, f => f.footballer_id == a.Gacha.Draws.Single().PcFootballerId);
+			Assert.Equal(100, a.User.game_point);
 			Assert.Empty(b.Box.Entries);
 		}
 			const string ToTrade = Back + "tap TopScene OnButtonClickSocial\nwait 30\ntap FriendScene ClickTradeButton\nwait 30\n";

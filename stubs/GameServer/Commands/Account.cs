@@ -150,6 +150,8 @@ namespace GameServer.Commands
 			player.Team.formation_id = 1;
 			player.Formations.Add(1);
 			Club.GiveStartingSquad(call, player);
+			// the new club's first login bonus, which the game tells of (GameStateManager: LOGIN_BONUS_FRIEND_POINT)
+			Friends.AddFriendPoints(call, player, Shop.Constant(call, "LOGIN_BONUS_FRIEND_POINT", 0));
 			return player;
 		}
 

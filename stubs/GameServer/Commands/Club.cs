@@ -95,18 +95,10 @@ namespace GameServer.Commands
 			return new JsonObject { ["user"] = Json.From(player.User) };
 		}
 
-		/// <summary>A new owned footballer with the next id of all users' footballers.</summary>
+		/// <summary>A new owned footballer with an id unique on the server.</summary>
 		static OwnedFootballer AddFootballer(Call call, Player player, int type, int footballerId, int level)
 		{
-			long next = 1;
-			foreach (Player other in call.State.Players)
-			{
-				foreach (OwnedFootballer f in other.Footballers)
-				{
-					next = System.Math.Max(next, f.id + 1);
-				}
-			}
-			var owned = new OwnedFootballer { id = next, user_id = player.Id, footballer_type = type, footballer_id = footballerId, level = level };
+			var owned = new OwnedFootballer { id = call.State.NewFootballerId(), user_id = player.Id, footballer_type = type, footballer_id = footballerId, level = level };
 			player.Footballers.Add(owned);
 			return owned;
 		}

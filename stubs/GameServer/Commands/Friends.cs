@@ -265,7 +265,7 @@ namespace GameServer.Commands
 			return row != null && used >= levels.GetInt(row, "max_friend_cnt");
 		}
 
-		static void AddFriendPoints(Call call, Player player, int points)
+		internal static void AddFriendPoints(Call call, Player player, int points)
 		{
 			int max = Shop.Constant(call, "MAX_FRIEND_POINT", int.MaxValue);
 			player.User.greeting_point = Math.Min(max, player.User.greeting_point + points);

@@ -528,10 +528,9 @@ namespace GameServer.Commands
 			Player player = call.Player;
 			Masters.Table pcs = call.Masters["pc_footballers"];
 			string[] row = pcs?.Find("id", pcId.ToString(CultureInfo.InvariantCulture));
-			long id = player.Footballers.Concat(player.Gacha.Inbox).Select(f => f.id).DefaultIfEmpty(player.Id * 100000L).Max() + 1;
 			var footballer = new OwnedFootballer
 			{
-				id = id,
+				id = call.State.NewFootballerId(),
 				user_id = player.Id,
 				footballer_type = PcFootballerType,
 				footballer_id = pcId,

@@ -60,6 +60,9 @@ namespace GameServer.Commands
 		const int TOO_MANY_USER_FOOTBALLERS = 13, USER_BOX_ITEM_NOT_FOUND = 60, USER_BOX_RAISED_LEVEL = 62,
 			USER_BOX_FOOTBALLER_MAX_LEVEL = 63, NOT_ENOUGH_GAME_POINT = 44;
 
+		// ItemCategoryId
+		const int GACHA_LOW = 7, GACHA_CAMPAIGN = 10;
+
 		const int PcFootballerType = 1;
 		const int HistoriesPerPage = 10;
 		const string DateFormat = "yyyy-MM-dd HH:mm:ss";
@@ -404,7 +407,10 @@ namespace GameServer.Commands
 			player.User.user_box_cnt = player.Box.Entries.Count;
 		}
 
-		/// <summary>Adds a received item: club money and BFB points to the user's counts, the others to the item box.</summary>
+		/// <summary>
+		/// Adds a received item: club money and BFB points to the user's counts, the others to the item box (gacha tickets, ItemCategoryId
+		/// GACHA_LOW to GACHA_CAMPAIGN, past MAX_ITEM_STACK too, as the game lets them).
+		/// </summary>
 		internal static void ReceiveItem(Call call, Player player, int itemId, int cnt)
 		{
 			if (itemId == Shop.Constant(call, "CLUB_MONEY_ITEM_ID", -1))
@@ -419,7 +425,9 @@ namespace GameServer.Commands
 			}
 			string limit = itemId == Shop.Constant(call, "FRIEND_POINT_ITEM_ID", -1) ? "MAX_FRIEND_POINT"
 				: itemId == Shop.Constant(call, "REALTIME_MATCH_BET_ITEM_ID", -1) ? "REALTIME_MATCH_COIN_POSSESSION_LIMIT_CNT" : "MAX_ITEM_STACK";
-			if (Shop.Have(player, itemId) + cnt > Shop.Constant(call, limit, int.MaxValue))
+			int category = Shop.Category(call, itemId);
+			bool ticket = category >= GACHA_LOW && category <= GACHA_CAMPAIGN;
+			if (!ticket && Shop.Have(player, itemId) + cnt > Shop.Constant(call, limit, int.MaxValue))
 			{
 				throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
 			}

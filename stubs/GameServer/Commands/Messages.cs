@@ -124,7 +124,7 @@ namespace GameServer.Commands
 
 			var owned = new OwnedFootballer
 			{
-				id = call.State.Players.SelectMany(p => p.Footballers).Select(f => f.id).DefaultIfEmpty(0).Max() + 1,
+				id = call.State.NewFootballerId(),
 				user_id = player.Id,
 				footballer_type = BarcodeFootballerType,
 				footballer_id = id,

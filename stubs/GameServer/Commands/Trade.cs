@@ -33,6 +33,10 @@ namespace GameServer.Commands
 		public TradeOffer To = new TradeOffer();
 		public DateTime CreatedAt;
 
+		/// <summary>Whether the friend proposed to has got the trade (get_trade); the club money the friend paid at its completion.</summary>
+		public bool ToUserViewed;
+		public int ToGamePoint;
+
 		/// <summary>Notices not yet read: (user told, MessageTradeNotify.TYPE).</summary>
 		public List<KeyValuePair<int, int>> Notices = new List<KeyValuePair<int, int>>();
 	}
@@ -170,6 +174,7 @@ namespace GameServer.Commands
 			}
 			player.User.game_point -= fromPays;
 			to.User.game_point -= toPays;
+			trade.ToGamePoint = toPays;
 			Hand(call, player, to, trade.From);
 			Hand(call, to, player, trade.To);
 			trade.Alive = false;
@@ -211,6 +216,7 @@ namespace GameServer.Commands
 			var boxes = new JsonArray();
 			foreach (TradeRecord trade in call.State.Trades.Where(t => (t.FromUserId == player.Id || t.ToUserId == player.Id) && (only == 0 || t.Id == only)))
 			{
+				trade.ToUserViewed |= player.Id == trade.ToUserId;
 				var data = new JsonObject
 				{
 					["id"] = trade.Id,
@@ -221,9 +227,9 @@ namespace GameServer.Commands
 					["from_user_id"] = trade.FromUserId,
 					["from_user_notify"] = trade.Notices.Count(n => n.Key == trade.FromUserId),
 					["to_user_id"] = trade.ToUserId,
-					["to_user_viewed"] = 1,
+					["to_user_viewed"] = trade.ToUserViewed ? 1 : 0,
 					["to_user_notify"] = trade.Notices.Count(n => n.Key == trade.ToUserId),
-					["to_game_point"] = 0,
+					["to_game_point"] = trade.ToGamePoint,
 				};
 				for (int i = 0; i < 3; i++)
 				{

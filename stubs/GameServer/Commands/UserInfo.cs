@@ -6,16 +6,21 @@ namespace GameServer.Commands
 {
 	static class UserInfo
 	{
-		/// <summary>MessageGetUser (&amp;user_id= for another user): user, emblem_ids, friend_status, total_login_count.</summary>
+		/// <summary>
+		/// MessageGetUser (&amp;user_id= for another user): user, emblem_ids, friend_status (FriendData.STATE: 0 none, 2 the session's
+		/// user proposed, 3 the other proposed, 4 friends), total_login_count.
+		/// </summary>
 		[Command("get_user")]
 		static JsonObject GetUser(Call call)
 		{
 			Player player = call.TargetPlayer();
+			Friendships book = call.State.Friendships;
+			int me = call.Player.Id;
 			return new JsonObject
 			{
 				["user"] = Json.From(player.User),
 				["emblem_ids"] = Json.Array(player.Emblems),
-				["friend_status"] = 0,
+				["friend_status"] = player == call.Player ? 0 : book.AreFriends(me, player.Id) ? 4 : book.Proposed(me, player.Id) ? 2 : book.Proposed(player.Id, me) ? 3 : 0,
 				["total_login_count"] = player.LoginDays,
 			};
 		}

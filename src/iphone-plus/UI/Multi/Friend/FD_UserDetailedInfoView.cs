@@ -16,6 +16,11 @@ public class FD_UserDetailedInfoView : MonoBehaviour {
 	public enum RESULT
 	{
 		CLOSE,
+		INVITING,			//	申請した
+		CANCEL_INVITING,	//	申請を取り消した
+		ACCEPT_INVITED,		//	承認した
+		CANCEL_INVITED,		//	拒否した
+		REMOVE,				//	フレンドを解除した
 	}
 
 	//	data
@@ -27,6 +32,22 @@ public class FD_UserDetailedInfoView : MonoBehaviour {
 	public Label	labelLevel;
 	public GameObject imageEmblem;
 	public DomainIcon domainIcon;
+
+	//	button（表示の種類ごとに出す）
+	public LabelButton	buttonPropose;			//	申請（NORMAL）
+	public LabelButton	buttonCancelInviting;	//	申請取消（INVITING）
+	public LabelButton	buttonAccept;			//	承認（PROPOSE）
+	public LabelButton	buttonDecline;			//	拒否（PROPOSE）
+	public LabelButton	buttonRemove;			//	フレンド解除（FRIEND）
+	public LabelButton	buttonPresent;			//	プレゼント（FRIEND）
+	public LabelButton	buttonClose;
+
+	//	present
+	public GameObject		mPresentPrefab = null;
+	public UIPanelManager	mPanelManager = null;
+	public Camera			mUiCamera = null;
+	GameObject				presentObj = null;
+	bool					isPushButton = false;
 
 	//  action
 	public delegate void		Callback(FriendData _data, RESULT _result);
@@ -56,18 +77,83 @@ public class FD_UserDetailedInfoView : MonoBehaviour {
 	{
 		viewType = _type;
 		callback = _callback;
+		isPushButton = false;
 		GameStateManager.DeactivateChildren(gameObject, true);
 		gameObject.SetActiveRecursively(true);
+		SetupButton(buttonPropose, viewType == VIEW_TYPE.NORMAL, "C_FRIEND_LABEL_BUTTON_PROPOSE", "OnClickProposeButton");
+		SetupButton(buttonCancelInviting, viewType == VIEW_TYPE.INVITING, "C_FRIEND_LABEL_BUTTON_INVITING_CANCEL", "OnClickCancelInvitingButton");
+		SetupButton(buttonAccept, viewType == VIEW_TYPE.PROPOSE, "C_FRIEND_LABEL_BUTTON_INVITED_ACCEPT", "OnClickAcceptButton");
+		SetupButton(buttonDecline, viewType == VIEW_TYPE.PROPOSE, "C_FRIEND_LABEL_BUTTON_INVITED_CANCEL", "OnClickDeclineButton");
+		SetupButton(buttonRemove, viewType == VIEW_TYPE.FRIEND, "C_FRIEND_LABEL_BUTTON_FRIEND_CANCEL", "OnClickRemoveButton");
+		SetupButton(buttonPresent, viewType == VIEW_TYPE.FRIEND, "C_FRIEND_LABEL_BUTTON_PRESENT", "OnClickPresentButton");
+		SetupButton(buttonClose, true, "C_FRIEND_LABEL_BUTTON_CLOSE", "OnClickCloseButton");
+	}
+
+	//	ボタンの表示（出さないボタンは隠す）
+	void SetupButton(LabelButton _button, bool _show, string _textId, string _method)
+	{
+		if(_button == null) return;
+		_button.gameObject.SetActiveRecursively(_show);
+		_button.Text = TextDataManager.Change(_textId);
+		_button.scriptWithMethodToInvoke = this;
+		_button.methodToInvoke = _method;
 	}
 
 	//	閉じるボタン
 	public void OnClickCloseButton()
+	{
+		CloseWindow(RESULT.CLOSE);
+	}
+
+	void CloseWindow(RESULT _result)
 	{
 		GameStateManager.DeactivateChildren(gameObject, false);
 		gameObject.SetActiveRecursively(false);
 
 		Callback	cb = callback;
 		callback = null;
-		if(cb != null) cb(friendData, RESULT.CLOSE);
+		if(cb != null) cb(friendData, _result);
+	}
+
+	//	FD_FriendDataManager への依頼（結果が出たら閉じる）
+	void RequestFriendAction(RESULT _result)
+	{
+		FD_FriendDataManager manager = FD_FriendDataManager.GetInstance();
+		if(isPushButton || manager == null || friendData == null) return;
+		isPushButton = true;
+		int userId = (int)friendData.UserData.id;
+		FD_FriendDataManager.Callback cb = (_r) => CloseWindow(_r == FD_FriendDataManager.RESULT.SUCCESS ? _result : RESULT.CLOSE);
+		switch(_result)
+		{
+			case RESULT.INVITING:			manager.ProposeFriendships(userId, cb);			break;
+			case RESULT.CANCEL_INVITING:	manager.ProposeCancelFriendships(userId, cb);	break;
+			case RESULT.ACCEPT_INVITED:		manager.AcceptFriendshipProposals(userId, cb);	break;
+			case RESULT.CANCEL_INVITED:		manager.DeclineFriendshipProposals(userId, cb);	break;
+			case RESULT.REMOVE:				manager.CancelFriendships(userId, cb);			break;
+		}
+	}
+
+	public void OnClickProposeButton()			{ RequestFriendAction(RESULT.INVITING); }
+	public void OnClickCancelInvitingButton()	{ RequestFriendAction(RESULT.CANCEL_INVITING); }
+	public void OnClickAcceptButton()			{ RequestFriendAction(RESULT.ACCEPT_INVITED); }
+	public void OnClickDeclineButton()			{ RequestFriendAction(RESULT.CANCEL_INVITED); }
+	public void OnClickRemoveButton()			{ RequestFriendAction(RESULT.REMOVE); }
+
+	//	プレゼントボタン: このフレンドへのプレゼント画面を開く
+	public void OnClickPresentButton()
+	{
+		if(isPushButton || presentObj != null || mPresentPrefab == null || friendData == null) return;
+		presentObj = (GameObject)Instantiate(mPresentPrefab);
+		presentObj.transform.parent = mPanelManager.transform;
+		PresentScene presentScene = presentObj.GetComponent<PresentScene>();
+		presentScene.presentStart(
+			(int)friendData.UserData.id,
+			friendData.UserData.club_name,
+			mPanelManager,
+			mUiCamera,
+			() => {
+				Destroy(presentObj);
+				presentObj = null;
+			});
 	}
 }
