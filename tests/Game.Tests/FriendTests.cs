@@ -77,8 +77,8 @@ namespace Game.Tests
             Assert.DoesNotContain("条件に合うクラブが見つかりませんでした", output);
         }
 
-        // Job 3: greeting a friend from the Friends list raises both users' friend points; when the friend was already greeted
-        // today (from elsewhere) the greeting window says so.
+        // Job 3: greeting a friend from the Friends list raises both users' friend points (each holding the new club's 10); when the
+        // friend was already greeted today (from elsewhere) the greeting window says so. The friend rows show on the friend tab only.
         [Fact]
         public void GreetingAFriendRaisesFriendPointsOnceADay()
         {
@@ -88,10 +88,14 @@ namespace Game.Tests
             GameServer.Player b = NewUser(run, deviceB, "Beta FC");
             run.Server.State.Friendships.Befriend(a.Id, b.Id, DateTime.Now);
 
-            string greeted = run.Start(CloseNews + TapStart + GoFriends + "tap FD_FriendPanel OnClickButton\nwait 5\ntap FD_GreetingView ClickButton_OK\nwait 30\nlook\n", deviceB);
-            Assert.Contains("フレンドpt 0 → 10", greeted);
-            Assert.Equal(10, b.User.greeting_point);
-            Assert.Equal(10, a.User.greeting_point);
+            string greeted = run.Start(CloseNews + TapStart + GoFriends + "tap FD_FriendPanel OnClickButton\nwait 5\ntap FD_GreetingView ClickButton_OK\nwait 30\nlook\n"
+                + "tap SystemDialog OnButtonClickOk\n" + SearchTab + "look\n", deviceB);
+            Assert.Contains("フレンドpt 10 → 20", greeted);
+            Assert.Equal(20, b.User.greeting_point);
+            Assert.Equal(20, a.User.greeting_point);
+            string[] looks = greeted.Split("scene: Friends");
+            Assert.Contains("labelName: Alpha FC", looks[1]);
+            Assert.DoesNotContain("labelName: Alpha FC", looks[2]);
 
             string again = run.StartInParts(new[]
             {
@@ -99,7 +103,7 @@ namespace Game.Tests
                 "tap FD_GreetingView ClickButton_OK\nwait 30\n",
             }, i => run.Server.State.Friendships.Greet(a.Id, b.Id, DateTime.Now));
             Assert.Contains("今日はもうあいさつしています", again);
-            Assert.Equal(10, a.User.greeting_point);
+            Assert.Equal(20, a.User.greeting_point);
         }
 
         // Job 4: the history tab lists what the user was told of: the proposal and the greeting that came, newest first.

@@ -31,9 +31,10 @@ namespace Game.Tests
 			return output;
 		}
 
-		static OwnedFootballer Drawn(int pcId, long id)
+		/// <summary>A player as the gacha gives it, its id the server's next user-footballer id; owner 0 while in the inbox.</summary>
+		static OwnedFootballer Drawn(PlayerRun run, int pcId, int owner = 0)
 		{
-			return new OwnedFootballer { id = id, footballer_type = 1, footballer_id = pcId, level = 1, can_gift = 1 };
+			return new OwnedFootballer { id = run.Server.State.NewFootballerId(), user_id = owner, footballer_type = 1, footballer_id = pcId, level = 1, can_gift = 1 };
 		}
 
 		static BoxEntry Item(int id, int itemId, int cnt)
@@ -45,7 +46,7 @@ namespace Game.Tests
 		[Fact]
 		public void ReceivingFromTheInboxAddsThePlayerToTheClubAndTheItemToItsStack()
 		{
-			var run = NewRun((r, p) => { p.Box.Entries.Add(Item(9001, 5002, 3)); p.AddItem(5002, 2); p.Gacha.Inbox.Add(Drawn(105, 990001)); });
+			var run = NewRun((r, p) => { p.Box.Entries.Add(Item(9001, 5002, 3)); p.AddItem(5002, 2); p.Gacha.Inbox.Add(Drawn(r, 105)); });
 			string output = Play(run, ToInbox + "look\ntap InBoxListItem onClick_Received\ntap SystemDialog OnButtonClickOk\nlook\n"
 				+ "tap InBoxListItem onClick_Received\ntap SystemDialog OnButtonClickOk\nlook\n");
 
@@ -60,7 +61,7 @@ namespace Game.Tests
 		[Fact]
 		public void SellingFromTheInboxPaysThePriceAndTheHistoryTabListsIt()
 		{
-			var run = NewRun((r, p) => { p.User.game_point = 1000; p.Gacha.Inbox.Add(Drawn(105, 990001)); });
+			var run = NewRun((r, p) => { p.User.game_point = 1000; p.Gacha.Inbox.Add(Drawn(r, 105)); });
 			string output = Play(run, ToInbox + "tap InBoxListItem onClick_Sale\ntap SystemDialog OnButtonClickYes\ntap SystemDialog OnButtonClickOk\n"
 				+ "tap InBoxScene ClickHistoryTab\nlook\ntap InBoxScene ClickSendHistoryTab\nlook\n");
 
@@ -216,8 +217,8 @@ namespace Game.Tests
 				p.LoginDays = 5;
 				p.User.game_point = 1000;
 			}
-			a.Footballers.Add(new OwnedFootballer { id = 990001, user_id = a.Id, footballer_type = 1, footballer_id = pcA, level = 1, can_gift = 1 });
-			b.Footballers.Add(new OwnedFootballer { id = 990002, user_id = b.Id, footballer_type = 1, footballer_id = pcB, level = 1, can_gift = 1 });
+			a.Footballers.Add(Drawn(run, pcA, a.Id));
+			b.Footballers.Add(Drawn(run, pcB, b.Id));
 			return (a, b, deviceB);
 		}
 
@@ -247,8 +248,8 @@ namespace Game.Tests
 			Assert.Contains("labelMessage: Masked Riderさんからトレードの返事が届きました。", confirmed);
 			Assert.Contains("clubMoneyLabel2: 400", confirmed);
 			Assert.Contains("labelMessage: Masked Riderさんとのトレードが成立しました。", confirmed);
-			Assert.DoesNotContain(a.Footballers, f => f.id == 990001);
-			Assert.DoesNotContain(b.Footballers, f => f.id == 990002);
+			Assert.DoesNotContain(a.Footballers, f => f.footballer_id == 104);
+			Assert.DoesNotContain(b.Footballers, f => f.footballer_id == 105);
 			Assert.Contains(b.Box.Entries, e => e.TargetId == 104 && e.SendUserId == a.Id);
 			Assert.Contains(b.Box.Entries, e => e.TargetId == 5002 && e.Cnt == 2);
 			Assert.Contains(a.Box.Entries, e => e.TargetId == 105 && e.SendUserId == b.Id);
@@ -262,7 +263,7 @@ namespace Game.Tests
 		{
 			var run = new PlayerRun();
 			var (a, b, deviceB) = TradeFriends(run, 107, 105);
-			b.Footballers.Add(new OwnedFootballer { id = 990003, user_id = b.Id, footballer_type = 1, footballer_id = 107, level = 1, can_gift = 1 });
+			b.Footballers.Add(Drawn(run, 107, b.Id));
 			Play(run, ToTrade + Propose + "tap playerList TapItem 0\nwait 2\nlook\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes);
 
 			string answer = Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "look\ntap TradeScene OnClickConfirmOk\nwait 30\nlook\n"
@@ -289,7 +290,7 @@ namespace Game.Tests
 			Assert.Contains("BottomLabel: トレードの返事を待っています。", output);
 			Assert.Contains("labelMessage: Masked Riderさんへのトレードの申し込みを取り消しました。", output);
 			Assert.False(run.Server.State.Trades.Single().Alive);
-			Assert.Equal(0, a.Footballers.Single(f => f.id == 990001).trade);
+			Assert.Equal(0, a.Footballers.Single(f => f.footballer_id == 104).trade);
 			Assert.Equal(3, a.Items[5002]);
 		}
 
@@ -330,8 +331,8 @@ namespace Game.Tests
 			string output = Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + OkYes);
 
 			Assert.Contains("labelMessage: トレードに参加するクラブマネーがありません。", output);
-			Assert.Contains(a.Footballers, f => f.id == 990001);
-			Assert.Contains(b.Footballers, f => f.id == 990002);
+			Assert.Contains(a.Footballers, f => f.footballer_id == 104);
+			Assert.Contains(b.Footballers, f => f.footballer_id == 105);
 			Assert.Equal(399, a.User.game_point);
 			Assert.True(run.Server.State.Trades.Single().Alive);
 		}
