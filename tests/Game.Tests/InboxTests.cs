@@ -92,9 +92,12 @@ namespace Game.Tests
 
 		const string Back = PlayerRun.NextStart;
 
-		// A premium-gacha draw from the menu (its first-play price, 150 BFB points): the player drawn joins the club.
-		const string Draw = "tap menuList TapItem 6\nwait 60\ntap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 2\nwait 10\n"
-			+ "tap GachaScene onClick_GachaStart\nwait 10\nwait 60\ntap PlayerGetScene SkipAction\nwait 10\ntap PlayerGetScene OnClickScreenButton\nwait 60\ntap SystemDialog OnButtonClickOk\n";
+		/// <summary>A draw from the menu's gacha (GachaTests): 2 premium (its first-play price, 150 BFB points), 5 bronze (a ticket); the player drawn joins the club.</summary>
+		static string Draw(int group)
+		{
+			return "tap menuList TapItem 6\nwait 60\ntap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category " + group + "\nwait 10\n"
+				+ "tap GachaScene onClick_GachaStart\nwait 10\nwait 60\ntap PlayerGetScene SkipAction\nwait 10\ntap PlayerGetScene OnClickScreenButton\nwait 60\ntap SystemDialog OnButtonClickOk\n";
+		}
 
 		// From the menu: a league match against the friend, then the club info's history: its first row opens the friend's detail view.
 		const string ToDetail = "tap menuList TapItem 1\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 5\n" + LeagueTests.Match
@@ -126,15 +129,32 @@ namespace Game.Tests
 			return (a, b, deviceB);
 		}
 
-		/// <summary>
-		/// From the friend's detail view: the present button, then the info of the player the user drew (the premium gacha's: a forward,
-		/// listed first, or the midfielder ミサキ, listed after the club's two forwards).
-		/// </summary>
-		static string PresentDrawn(PlayerRun run, GameServer.Player player)
+		/// <summary>The player the user drew.</summary>
+		static OwnedFootballer DrawnOf(GameServer.Player player)
+		{
+			return player.Footballers.Single(f => f.footballer_id == player.Gacha.Draws.Single().PcFootballerId);
+		}
+
+		/// <summary>The row of the club's player in the present and trade lists: forwards, midfielders, defenders, keepers, each by rarity, highest first.</summary>
+		static int Listed(PlayerRun run, GameServer.Player player, OwnedFootballer footballer)
 		{
 			Masters.Table pcs = run.Server.Masters["pc_footballers"];
-			string[] drawn = pcs.Find("id", player.Gacha.Draws.Single().PcFootballerId.ToString());
-			return "tap buttonPresent Tap\nwait 30\ntap PresentPlayerListPanel#" + (pcs.GetInt(drawn, "position_id") == 1 ? 1 : 3) + " OnClickInfoButton\nwait 5\n";
+			Func<OwnedFootballer, string, int> get = (f, column) => pcs.GetInt(pcs.Find("id", f.footballer_id.ToString()), column);
+			return player.Footballers.OrderBy(f => get(f, "position_id")).ThenByDescending(f => get(f, "rarity_id")).ToList().IndexOf(footballer);
+		}
+
+		/// <summary>footballers_present_cost's send_cost of a player by its rarity.</summary>
+		static int SendCost(PlayerRun run, OwnedFootballer footballer)
+		{
+			Masters.Table pcs = run.Server.Masters["pc_footballers"], costs = run.Server.Masters["footballers_present_cost"];
+			string rarity = pcs.Get(pcs.Find("id", footballer.footballer_id.ToString()), "rarity_id");
+			return costs.GetInt(costs.Rows.Single(r => costs.Get(r, "footballer_type") == "1" && costs.Get(r, "rarity_id") == rarity), "send_cost");
+		}
+
+		/// <summary>From the friend's detail view: the present button, then the info of the player the user drew.</summary>
+		static string PresentDrawn(PlayerRun run, GameServer.Player player)
+		{
+			return "tap buttonPresent Tap\nwait 30\ntap PresentPlayerListPanel#" + (Listed(run, player, DrawnOf(player)) + 1) + " OnClickInfoButton\nwait 5\n";
 		}
 
 		// Job 2: a draws a player and meets its friend b in the league; from b's detail view (the club info's history) a sends b a
@@ -150,8 +170,8 @@ namespace Game.Tests
 			b.User.game_point = 1000;
 			a.AddItem(2001, 2);
 			b.AddItem(2001, 999);
-			Play(run, Back + Draw);
-			OwnedFootballer drawn = a.Footballers.Single(f => f.footballer_id == a.Gacha.Draws.Single().PcFootballerId);
+			Play(run, Back + Draw(2));
+			OwnedFootballer drawn = DrawnOf(a);
 
 			string sent = Play(run, Back + ToDetail + "look\ntap buttonPresent Tap\nwait 30\ntap PresentScene onSelectedTabItem\nwait 5\n"
 				+ "tap ItemTabPanelItem onSelectedItem\nwait 5\ntap PresentTabPanelChildItem onCLickOk\nwait 30\nlook\ntap SystemDialog OnButtonClickOk\n"
@@ -161,8 +181,7 @@ namespace Game.Tests
 			Assert.Contains("ブロンズチケットをMasked Riderさんに贈りました。", sent);
 			Assert.Equal(1, a.Items[2001]);
 			Assert.DoesNotContain(drawn, a.Footballers);
-			int cost = int.Parse(System.Text.RegularExpressions.Regex.Match(sent, "プレゼントに([35]00)クラブマネーかかります").Groups[1].Value);
-			Assert.Equal(1000 + 100 - cost, a.User.game_point);
+			Assert.Equal(1000 + 100 - SendCost(run, drawn), a.User.game_point);
 
 			string received = Play(run, Back + "tap menuList TapItem 9\nlook\ntap InBoxListItem onClick_Received\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\nwait 5\n"
 				+ "tap InBoxListItem onClick_Received\nwait 5\ntap SystemDialog OnButtonClickYes\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\nwait 5\n"
@@ -191,7 +210,7 @@ namespace Game.Tests
 			var (a, b, deviceB) = Friends(run);
 			a.User.money = 300;
 			a.User.game_point = 0;
-			Play(run, Back + Draw);
+			Play(run, Back + Draw(2));
 			var sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
 			run.Server.Log = line => sent.Enqueue(line);
 
@@ -200,7 +219,7 @@ namespace Game.Tests
 			Assert.Matches("プレゼントに[35]00クラブマネーかかります。贈りますか？", output);
 			Assert.Contains("クラブマネーが足りません。", output);
 			Assert.DoesNotContain(sent, line => line.Contains("send_gift"));
-			Assert.Contains(a.Footballers, f => f.footballer_id == a.Gacha.Draws.Single().PcFootballerId);
+			Assert.Contains(DrawnOf(a), a.Footballers);
 			Assert.Equal(100, a.User.game_point);
 			Assert.Empty(b.Box.Entries);
 		}
@@ -208,61 +227,88 @@ namespace Game.Tests
 		const string Propose = "tap TradePanel OnClickButton2\nwait 30\n";
 		const string OkYes = "tap TradeScene OnClickConfirmOk\ntap SystemDialog OnButtonClickYes\nwait 30\nlook\n";
 
-		/// <summary>Two friends past the trade gate (login days, club level), each with club money and a bench player of its own.</summary>
-		static (GameServer.Player, GameServer.Player, string) TradeFriends(PlayerRun run, int pcA, int pcB)
+		/// <summary>
+		/// Two friends past the trade gate (login days, club level), each with club money and a player of its own drawn: the first a
+		/// bronze one (send_cost 100 or 200), the second a premium one (300 or 500), so the first gets the costlier player in a trade.
+		/// </summary>
+		(GameServer.Player, GameServer.Player, string) TradeFriends(PlayerRun run)
 		{
 			var (a, b, deviceB) = Friends(run);
+			a.AddItem(2001, 1);
+			b.User.money = 300;
+			Play(run, Back + Draw(5));
+			Play(run, Back + Draw(2), deviceB);
 			foreach (var p in new[] { a, b })
 			{
 				p.LoginDays = 5;
 				p.User.game_point = 1000;
 			}
-			a.Footballers.Add(Drawn(run, pcA, a.Id));
-			b.Footballers.Add(Drawn(run, pcB, b.Id));
 			return (a, b, deviceB);
 		}
 
-		// Job 3: from the Friends scene's trade button a proposes a trade to b (its bench keeper マモル and two drinks); b is told,
-		// sees the offer and answers with its own player ツバサ; a is told and confirms: each player goes to the other's inbox with
-		// the drinks, and a, who gets the costlier player, pays the difference of the send costs (500 - 100).
+		/// <summary>Picks the club's player in the trade scene's list.</summary>
+		static string Pick(PlayerRun run, GameServer.Player player, OwnedFootballer footballer)
+		{
+			return "tap playerList TapItem " + Listed(run, player, footballer) + "\nwait 2\n";
+		}
+
+		// Job 3: from the Friends scene's trade button a proposes a trade to b (its drawn player and two drinks); b is told, sees
+		// the offer and answers with its own drawn player; a is told and confirms: each player goes to the other's inbox with the
+		// drinks, and a, who gets the costlier player, pays the difference of the send costs.
 		[Fact]
 		public void TradeProposedAnsweredAndConfirmedMovesThePlayers()
 		{
 			var run = new PlayerRun();
-			var (a, b, deviceB) = TradeFriends(run, 104, 105);
+			var (a, b, deviceB) = TradeFriends(run);
+			OwnedFootballer pa = DrawnOf(a), pb = DrawnOf(b);
+			int difference = SendCost(run, pb) - SendCost(run, pa);
 			a.AddItem(5002, 3);
 
-			string proposed = Play(run, ToTrade + "look\n" + Propose + "tap playerList TapItem 11\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\n"
+			string proposed = Play(run, ToTrade + "look\n" + Propose + Pick(run, a, pa) + "tap TradeScene onClickPlayerDeci\nwait 5\n"
 				+ "type inputField 2\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes);
 			Assert.Contains("== scene Trade", proposed);
 			Assert.Contains("labelMessage: Masked Riderさんにトレードを申し込みました。", proposed);
 			Assert.Equal(1, a.Items[5002]);
 
 			string answered = Play(run, ToTrade + "look\ntap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "look\ntap TradeScene OnClickConfirmOk\nwait 30\n"
-				+ "tap playerList TapItem 0\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes, deviceB);
+				+ Pick(run, b, pb) + "tap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes, deviceB);
 			Assert.Contains("labelMessage: Alpha FCさんからトレードの申し込みが届きました。", answered);
-			Assert.Contains("footballerNameLabel: マモル", answered);
+			Assert.Contains("footballerNameLabel: " + NameOf(run, pa), answered);
 			Assert.Contains("labelMessage: Alpha FCさんに返事をしました。", answered);
 
 			string confirmed = Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "look\n" + OkYes);
 			Assert.Contains("labelMessage: Masked Riderさんからトレードの返事が届きました。", confirmed);
-			Assert.Contains("clubMoneyLabel2: 400", confirmed);
+			Assert.Contains("clubMoneyLabel2: " + difference, confirmed);
 			Assert.Contains("labelMessage: Masked Riderさんとのトレードが成立しました。", confirmed);
-			Assert.DoesNotContain(a.Footballers, f => f.footballer_id == 104);
-			Assert.DoesNotContain(b.Footballers, f => f.footballer_id == 105);
-			Assert.Contains(b.Box.Entries, e => e.TargetId == 104 && e.SendUserId == a.Id);
+			Assert.DoesNotContain(pa, a.Footballers);
+			Assert.DoesNotContain(pb, b.Footballers);
+			Assert.Contains(b.Box.Entries, e => e.Footballer == pa && e.SendUserId == a.Id);
 			Assert.Contains(b.Box.Entries, e => e.TargetId == 5002 && e.Cnt == 2);
-			Assert.Contains(a.Box.Entries, e => e.TargetId == 105 && e.SendUserId == b.Id);
-			Assert.Equal(600, a.User.game_point);
+			Assert.Contains(a.Box.Entries, e => e.Footballer == pb && e.SendUserId == b.Id);
+			Assert.Equal(1000 - difference, a.User.game_point);
+		}
+
+		static string NameOf(PlayerRun run, OwnedFootballer footballer)
+		{
+			Masters.Table pcs = run.Server.Masters["pc_footballers"];
+			return pcs.Get(pcs.Find("id", footballer.footballer_id.ToString()), "name");
 		}
 	
-		// The trade balance: a offers a silver-rank player (trade_rate 2); b's answer must hold as many of that rank. The offer says
-		// so, the decide button stays hidden while b has picked only a bronze one and shows once a silver one is picked too.
+		// The trade balance: a offers a silver-rank player (trade_rate 2; ハヤテ, whom no gacha gives, so placed as drawn); b's answer
+		// must hold as many of that rank. The offer says so, the decide button stays hidden while b has picked only a bronze one
+		// and shows once a silver one is picked too.
 		[Fact]
 		public void AnswerMustMatchTheRankOfThePlayersOffered()
 		{
 			var run = new PlayerRun();
-			var (a, b, deviceB) = TradeFriends(run, 107, 105);
+			var (a, b, deviceB) = Friends(run);
+			foreach (var p in new[] { a, b })
+			{
+				p.LoginDays = 5;
+				p.User.game_point = 1000;
+			}
+			a.Footballers.Add(Drawn(run, 107, a.Id));
+			b.Footballers.Add(Drawn(run, 105, b.Id));
 			b.Footballers.Add(Drawn(run, 107, b.Id));
 			Play(run, ToTrade + Propose + "tap playerList TapItem 0\nwait 2\nlook\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes);
 
@@ -281,16 +327,16 @@ namespace Game.Tests
 		public void ProposerCancelsTheProposal()
 		{
 			var run = new PlayerRun();
-			var (a, b, deviceB) = TradeFriends(run, 104, 105);
+			var (a, b, deviceB) = TradeFriends(run);
 			a.AddItem(5002, 3);
 
-			string output = Play(run, ToTrade + Propose + "tap playerList TapItem 11\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\n"
+			string output = Play(run, ToTrade + Propose + Pick(run, a, DrawnOf(a)) + "tap TradeScene onClickPlayerDeci\nwait 5\n"
 				+ "type inputField 2\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes + "tap SystemDialog OnButtonClickOk\nwait 30\n" + Propose + "look\n" + OkYes);
 
 			Assert.Contains("BottomLabel: トレードの返事を待っています。", output);
 			Assert.Contains("labelMessage: Masked Riderさんへのトレードの申し込みを取り消しました。", output);
 			Assert.False(run.Server.State.Trades.Single().Alive);
-			Assert.Equal(0, a.Footballers.Single(f => f.footballer_id == 104).trade);
+			Assert.Equal(0, DrawnOf(a).trade);
 			Assert.Equal(3, a.Items[5002]);
 		}
 
@@ -300,12 +346,12 @@ namespace Game.Tests
 		public void ItemCountOverTheTradeLimitOrNotANumberWarnsAndProposesNothing()
 		{
 			var run = new PlayerRun();
-			var (a, b, deviceB) = TradeFriends(run, 104, 105);
+			var (a, b, deviceB) = TradeFriends(run);
 			a.AddItem(5002, 12);
 			var sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
 			run.Server.Log = line => sent.Enqueue(line);
 
-			string output = Play(run, ToTrade + Propose + "tap playerList TapItem 11\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\n"
+			string output = Play(run, ToTrade + Propose + Pick(run, a, DrawnOf(a)) + "tap TradeScene onClickPlayerDeci\nwait 5\n"
 				+ "type inputField 11\ntap TradeScene OnClickItemDecide\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\n"
 				+ "type inputField x\ntap TradeScene OnClickItemDecide\nwait 5\nlook\n");
 
@@ -322,18 +368,19 @@ namespace Game.Tests
 		public void ConfirmingWithTooLittleClubMoneyWarnsAndNothingChangesHands()
 		{
 			var run = new PlayerRun();
-			var (a, b, deviceB) = TradeFriends(run, 104, 105);
-			Play(run, ToTrade + Propose + "tap playerList TapItem 11\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes);
+			var (a, b, deviceB) = TradeFriends(run);
+			int difference = SendCost(run, DrawnOf(b)) - SendCost(run, DrawnOf(a));
+			Play(run, ToTrade + Propose + Pick(run, a, DrawnOf(a)) + "tap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes);
 			Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "tap TradeScene OnClickConfirmOk\nwait 30\n"
-				+ "tap playerList TapItem 0\nwait 2\ntap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes, deviceB);
-			a.User.game_point = 399;
+				+ Pick(run, b, DrawnOf(b)) + "tap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes, deviceB);
+			a.User.game_point = difference - 1;
 
 			string output = Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + OkYes);
 
 			Assert.Contains("labelMessage: トレードに参加するクラブマネーがありません。", output);
-			Assert.Contains(a.Footballers, f => f.footballer_id == 104);
-			Assert.Contains(b.Footballers, f => f.footballer_id == 105);
-			Assert.Equal(399, a.User.game_point);
+			Assert.Contains(DrawnOf(a), a.Footballers);
+			Assert.Contains(DrawnOf(b), b.Footballers);
+			Assert.Equal(difference - 1, a.User.game_point);
 			Assert.True(run.Server.State.Trades.Single().Alive);
 		}
 	}
