@@ -10,7 +10,7 @@ namespace GameServer
 		readonly Dictionary<int, Player> byId = new Dictionary<int, Player>();
 		readonly Dictionary<string, Player> bySession = new Dictionary<string, Player>(StringComparer.Ordinal);
 		int nextUserId = 1;
-		long nextFootballerId = 1;
+		long lastFootballerId;
 
 		/// <summary>Devices (uuid) that sent save_first_boot.</summary>
 		public HashSet<string> FirstBoots { get; } = new HashSet<string>(StringComparer.Ordinal);
@@ -66,10 +66,7 @@ namespace GameServer
 		/// <summary>A user-footballer id no other owned footballer on the server has (the game keys its dictionaries on it).</summary>
 		public long NewFootballerId()
 		{
-			lock (byId)
-			{
-				return nextFootballerId++;
-			}
+			return System.Threading.Interlocked.Increment(ref lastFootballerId);
 		}
 
 		/// <summary>Moves the user to another device uuid (null: to none); the uuid's previous user, if any, loses it.</summary>

@@ -159,7 +159,7 @@ namespace Game.Tests
 
 		// Job 2: a draws a player and meets its friend b in the league; from b's detail view (the club info's history) a sends b a
 		// bronze ticket (no fee) and the drawn player (its send_cost taken). b, holding 999 tickets, receives both from the inbox;
-		// then from a's detail view b ends the friendship. Both start again.
+		// then from a's detail view b ends the friendship, and the view opened again offers a proposal. Both start again.
 		[Fact]
 		public void GiftsFromTheFriendsDetailViewAreReceivedAndTheFriendshipEndsThere()
 		{
@@ -175,8 +175,10 @@ namespace Game.Tests
 
 			string sent = Play(run, Back + ToDetail + "look\ntap buttonPresent Tap\nwait 30\ntap PresentScene onSelectedTabItem\nwait 5\n"
 				+ "tap ItemTabPanelItem onSelectedItem\nwait 5\ntap PresentTabPanelChildItem onCLickOk\nwait 30\nlook\ntap SystemDialog OnButtonClickOk\n"
-				+ "tap PresentScene onClickExit\nwait 5\n" + PresentDrawn(run, a) + "tap PresentTabPanelChildPlayer onCLickOk\ntap SystemDialog OnButtonClickYes\nwait 30\nlook\n");
+				+ "tap PresentScene onClickExit\nwait 5\n" + PresentDrawn(run, a) + "tap PresentTabPanelChildPlayer onCLickOk\ntap SystemDialog OnButtonClickYes\nwait 30\nlook\n"
+				+ "tap SystemDialog OnButtonClickOk\ntap PresentScene onClickExit\nwait 5\ntap buttonClose Tap\nwait 5\nlook\n");
 			Assert.Contains("labelName: Masked Rider", sent);
+			Assert.DoesNotContain("buttonClose", sent.Substring(sent.LastIndexOf("scene: Home", StringComparison.Ordinal)));
 			Assert.Contains("buttonRemove: フレンド解除", sent);
 			Assert.Contains("ブロンズチケットをMasked Riderさんに贈りました。", sent);
 			Assert.Equal(1, a.Items[2001]);
@@ -185,13 +187,15 @@ namespace Game.Tests
 
 			string received = Play(run, Back + "tap menuList TapItem 9\nlook\ntap InBoxListItem onClick_Received\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\nwait 5\n"
 				+ "tap InBoxListItem onClick_Received\nwait 5\ntap SystemDialog OnButtonClickYes\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\nwait 5\n"
-				+ ToDetail + "look\ntap buttonRemove Tap\nwait 30\nlook\n", deviceB);
+				+ ToDetail + "look\ntap buttonRemove Tap\nwait 30\ntap ST_HistoryListGenerator TapItem 0\nwait 30\nlook\ntap buttonPropose Tap\nwait 30\n", deviceB);
 			Assert.Contains("ブロンズチケット x1を受け取りました。（所持数 999 → 1000）", received);
 			Assert.Equal(1000, b.Items[2001]);
 			Assert.Contains(drawn, b.Footballers);
 			Assert.Empty(b.Box.Entries);
 			Assert.Contains("labelName: Alpha FC", received);
+			Assert.Contains("buttonPropose: フレンド申請", received);
 			Assert.False(run.Server.State.Friendships.AreFriends(a.Id, b.Id));
+			Assert.True(run.Server.State.Friendships.Proposed(b.Id, a.Id));
 
 			foreach (string device in new[] { run.Device, deviceB })
 			{
