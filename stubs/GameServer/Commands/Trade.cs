@@ -202,8 +202,9 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>
-		/// MessageGetTrade (&amp;trade_id): trades [TradesData] of the user (the open one alive), user_trade_item_list and
-		/// user_box_trade_footballer_list (trade_type_id TRADE_TYPE_ID_FROM_USER / TO_USER), user.
+		/// MessageGetTrade (&amp;trade_id): trades [TradesData] of the user (the open one alive; to_user_viewed once the friend got it,
+		/// to_game_point what the friend paid), user_trade_item_list and user_box_trade_footballer_list (trade_type_id
+		/// TRADE_TYPE_ID_FROM_USER / TO_USER), user.
 		/// </summary>
 		[Command("get_trade")]
 		static JsonObject GetTrade(Call call)
