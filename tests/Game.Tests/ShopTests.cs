@@ -209,7 +209,7 @@ namespace Game.Tests
 			GameServer.OwnedFootballer hiroto = player.Footballers[9];
 			Assert.Equal((4, 0, 2 + 4 + 6 + 3), (hiroto.level, hiroto.kick, hiroto.bonus_point));
 			Assert.Equal(20, player.Footballers[10].level);
-			Assert.Empty(player.Items);
+			Assert.Equal(new[] { 4001 }, player.Items.Keys);	// the new club's friend points only
 		}
 
 		// Job 4: a keeper's skill ball given to the keeper (the slot chosen on the ball's panel), another player's ball skill erased,
@@ -242,7 +242,7 @@ namespace Game.Tests
 			}
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.All(new[] { player.Footballers[0], player.Footballers[5] }, f => Assert.Equal((0, 0), (f.skill_id1, f.skill_slot_number)));
-			Assert.Equal(new[] { 90002 }, player.Items.Keys);
+			Assert.Equal(new[] { 4001, 90002 }, player.Items.Keys);	// the new club's friend points and the ball
 			Assert.Equal(1, player.Items[90002]);
 		}
 
