@@ -181,19 +181,21 @@ namespace Game.Tests
 			+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\n";
 
 		// Job 5: the bracket (RtmPanelTournament, get_realtime_match_tournament_info) shows both teams; the owner plays the
-		// realtime match against the other user's team (start_realtime_match, save_realtime_match); with the other user's game
-		// already played the match is decided on both games' goals, the tournament ends and the winner takes the RT coins staked.
+		// realtime match against the other user's team (start_realtime_match, save_realtime_match) with the team registered
+		// for realtime (two players swapped at the lobby's sign-up); with the other user's game already played the match is
+		// decided on both games' goals, the tournament ends and the winner takes the RT coins staked.
 		[Fact]
 		public void TournamentMatchEndsWithTheWinnerTakingTheCoins()
 		{
 			var run = NewRun(p => p.AddItem(Coin, 12));
-			Play(run, CreateBetCup);
+			Play(run, ToLobby + "tap RtmPanelTop OnClickTeamSignUp\nwait 100\ndrag タクミ ソウタ\ntap MemberChangeWindow OnClickOKButton\ntap ScoutButton ScoutOpponent\nwait 30\n");
+			Play(run, CreateBetCup, null, false);
 			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
 			Play(run, JoinByKey(room), PlayerRun.NewDevice());
 			string output = run.StartInParts(new[]
 			{
 				SecondStart + ToLobby + "tap RtmPanelRoom OnClickNext\nwait 300\n",
-				"tap RtmPanelTournament OnClickNext\nwait 30\nlook\ntap RtmPanelMatch OnClickMatchStart\nwait 100\ntap GameStartButton StartTheGame\nwait 100\n"
+				"tap RtmPanelTournament OnClickNext\nwait 30\nlook\ntap RtmPanelMatch OnClickMatchStart\nwait 100\nlook\ntap GameStartButton StartTheGame\nwait 100\n"
 					+ "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
 					+ "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 300\n",
 				"tap SystemDialog OnButtonClickOk\nwait 300\n",
@@ -211,6 +213,8 @@ namespace Game.Tests
 			Assert.Contains("mTeamName: " + owner.User.club_name, bracket);
 			Assert.Contains("mTeamName: " + other.User.club_name, bracket);
 			Assert.Contains("mEnemyClubName: " + other.User.club_name, output);
+			string lockerRoom = output.Substring(output.IndexOf("scene: Team", StringComparison.Ordinal));
+			Assert.Contains("Field Player Label 1: ソウタ", lockerRoom.Substring(0, lockerRoom.IndexOf("== scene", StringComparison.Ordinal)));
 			Assert.Matches("== scene Result_(Win|Loss|Draw)", output);
 			Assert.Contains("labelMessage: 大会が終了しました。", output);
 			Assert.Equal(3, room.State);

@@ -85,7 +85,9 @@ public class TeamManager : MonoBehaviour
 		teamSignUp = GameStateManager.IsDeckSignUp;
 		teamNightCup = GameStateManager.IsNightCupDeck;
 		teamLegend = GameStateManager.IsLegendDeck;
-		teamRealtimeMatch = GameStateManager.IsRealtimeMatchDeck;
+		// リアルタイム対戦の試合(RtmPanelMatch)も登録したチームで戦う
+		TheGame game = FindObjectOfType(typeof(TheGame)) as TheGame;
+		teamRealtimeMatch = GameStateManager.IsRealtimeMatchDeck || (game != null && game.matchType == TheGame.MatchType.RealtimeMatch);
 
 		SetupSaveTeamData();
 		SetupPitchParts();
