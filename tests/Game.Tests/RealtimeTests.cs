@@ -176,6 +176,35 @@ namespace Game.Tests
 			Assert.Contains("mTeamName: Dragons", looks[3]);
 		}
 
+		// The room's regulation and lifetime (get_realtime_match_room_info): in a barcode room the owner's team without barcode
+		// footballers shows 未編成 and the start warns; the waiting room's time counts down from REALTIME_MATCH_ROOM_LIFETIME. A user
+		// above the Under20 level cap entering such a room by its key is refused (enter_realtime_match_room).
+		[Fact]
+		public void RoomKeepsToItsRegulation()
+		{
+			var run = NewRun(p => { p.AddItem(Coin, 12); p.User.level = p.Id == 1 ? 1 : 25; });
+			string owner = Play(run, ToLobby + "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
+				+ "tap RtmPanelRegulation OnRButtonClickPreset3\ntap RtmPanelRegulation OnClickNext\nwait 60\ntap RtmPanelBetItem OnClickBet1\n"
+				+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\nlook\n"
+				+ "wait 300\ntap RtmPanelRoom OnClickNext\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
+				+ "tap RtmPanelRoom OnClickBack\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 100\n"
+				+ "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
+				+ "tap RtmPanelRegulation OnRButtonClickPreset4\ntap RtmPanelRegulation OnClickNext\nwait 60\ntap RtmPanelBetItem OnClickBet1\n"
+				+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\n");
+			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Last();
+			string joiner = Play(run, ToLobby + "tap RtmPanelTop OnClickJoinTournament\nwait 10\ntype inputFieldTournamentKey " + room.Key.ToString("D7")
+				+ "\ntap RtmPanelKeyInput OnClickNext\nwait 60\ntap SystemDialog OnButtonClickYes\nwait 60\nlook\n", PlayerRun.NewDevice());
+			string[] looks = owner.Split("scene: RealtimeMatch");
+			Assert.Contains("mTeamState: 未編成", looks[1]);
+			Assert.Contains("labelMessage: チームが参加条件を満たしていません。編成を確認してください。", looks[2]);
+			Func<string, string> time = look => System.Text.RegularExpressions.Regex.Match(look, "mLabelTime: (29分[0-9]+秒)").Groups[1].Value;
+			Assert.NotEqual("", time(looks[1]));
+			Assert.NotEqual(time(looks[1]), time(looks[2]));
+			Assert.Equal(1, room.State);
+			Assert.Contains("labelMessage: チームのレベルが大会の参加条件を超えています。", joiner);
+			Assert.Equal(new int?[] { room.OwnerId }, room.Entries.Where(e => e.HasValue));
+		}
+
 		const string CreateBetCup = ToLobby + "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
 			+ "tap RtmPanelRegulation onRButtonClickClubs2P\ntap RtmPanelRegulation OnClickNext\nwait 10\ntap RtmPanelBetItem OnClickBet2\n"
 			+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\n";
@@ -227,7 +256,8 @@ namespace Game.Tests
 		const string QuickMatch = ToLobby + "tap RtmPanelTop OnClickQuickMatch\nwait 200\nlook\n";
 
 		// Job 6: quick match (get_realtime_quick_match_info): with no quick-match room the first user makes one (its waiting
-		// room opens); the second user finds it and enters; full, its tournament starts and both see the bracket.
+		// room opens, with the RT coins its teams win: master_realtime_bet_items); the second user finds it and enters; full, its
+		// tournament starts and both see the bracket.
 		[Fact]
 		public void QuickMatchMakesARoomThenFindsIt()
 		{
@@ -236,6 +266,7 @@ namespace Game.Tests
 			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
 			Assert.Equal(2, room.RoomType);
 			Assert.Contains("mLabelRoomName: " + run.Server.State.FindUser(room.OwnerId).User.club_name + "杯", first);
+			Assert.Contains(": 参加1枚／優勝3枚", first);
 			string second = Play(run, QuickMatch + "tap SystemDialog OnButtonClickOk\nwait 300\nlook\n", PlayerRun.NewDevice());
 			Assert.Single(GameServer.Commands.Realtime.RoomsOf(run.Server.State));
 			Assert.Equal(2, room.Entries.Count(e => e.HasValue));

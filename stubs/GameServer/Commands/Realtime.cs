@@ -3,7 +3,8 @@
 // their key, the room browser, quick-match rooms, the waiting room (kick, leave), and the tournament bracket a started room
 // becomes: NPC teams fill the empty first-round slots, each match is decided once both sides have played (a draw is replayed),
 // and the champion takes every entered team's bet. Rooms live in memory, keyed by the 7-digit room key and the room session id
-// the game keeps.
+// the game keeps; a room not started within REALTIME_MATCH_ROOM_LIFETIME minutes breaks up. Each entered team is checked against
+// the room's regulation (master_realtime_match_regulations).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,6 +36,8 @@ namespace GameServer
 		/// <summary>The bracket: slot i of the 15 (8 first-round, 4, 2, 1) holds a team or null.</summary>
 		public RealtimeFixture[] Bracket = new RealtimeFixture[15];
 		public int Version;
+		/// <summary>When the room, still preparing, breaks up.</summary>
+		public DateTime Lifetime;
 
 		public int TeamCount { get { return 1 << TournamentType; } }
 	}
@@ -70,10 +73,12 @@ namespace GameServer.Commands
 	public static class Realtime
 	{
 		// The game's Network.StatusCode values of the realtime match.
+		const int IrregularTeam = 901;
 		const int NotEnoughItemsToBet = 902;
 		const int NoQuickMatchRooms = 904;
 		const int KickedByRoomOwner = 909;
 		const int IrregularTeamLevel = 911;
+		const int UnusedRoomExpired = 912;
 
 		static readonly object Gate = new object();
 		static readonly Dictionary<GameState, List<RealtimeRoom>> Rooms = new Dictionary<GameState, List<RealtimeRoom>>();
@@ -155,11 +160,85 @@ namespace GameServer.Commands
 			return regulation;
 		}
 
+		/// <summary>IRREGULAR_REALTIME_MATCH_TEAM_LEVEL for a user outside the regulation's min_level .. max_level.</summary>
+		static void CheckLevel(Call call, Player player, int regulationType)
+		{
+			JsonObject regulation = Regulation(call, regulationType);
+			int minLevel = (int)regulation["min_level"], maxLevel = (int)regulation["max_level"];
+			if (player.User.level < minLevel || (maxLevel > 0 && player.User.level > maxLevel))
+			{
+				throw new ApiError(IrregularTeamLevel);
+			}
+		}
+
+		/// <summary>
+		/// Whether the user's realtime team (else the club's) keeps to the regulation as the game's DeckLimit checks it: the eleven's
+		/// rarities within deck_cost, none above max_rarities, at least min_barcode barcode footballers, the level in range.
+		/// </summary>
+		static bool Fits(Call call, Player player, int regulationType)
+		{
+			JsonObject regulation = Regulation(call, regulationType);
+			TeamData team = player.RealtimeTeam ?? player.Team;
+			long?[] eleven = { team.user_footballer_id_keeper, team.user_footballer_id1, team.user_footballer_id2, team.user_footballer_id3,
+				team.user_footballer_id4, team.user_footballer_id5, team.user_footballer_id6, team.user_footballer_id7,
+				team.user_footballer_id8, team.user_footballer_id9, team.user_footballer_id10 };
+			var rarities = new List<int>();
+			int barcodes = 0;
+			foreach (OwnedFootballer owned in eleven.Select(id => player.Footballers.FirstOrDefault(f => f.id == id)).Where(f => f != null))
+			{
+				JsonObject barcode;
+				if (owned.footballer_type == 2 && call.State.BarcodeFootballers.TryGetValue(owned.footballer_id, out barcode))
+				{
+					barcodes++;
+					rarities.Add((int)barcode["rarity_id"]);
+				}
+				else
+				{
+					rarities.Add(Inbox.Rarity(call, owned.footballer_id));
+				}
+			}
+			Func<string, int> value = name => (int)regulation[name];
+			return (value("deck_cost") == 0 || rarities.Sum() <= value("deck_cost"))
+				&& (value("max_rarities") == 0 || rarities.All(r => r <= value("max_rarities")))
+				&& barcodes >= value("min_barcode")
+				&& player.User.level >= value("min_level") && (value("max_level") == 0 || player.User.level <= value("max_level"));
+		}
+
+		/// <summary>
+		/// 1 when the RT coins the user holds and the most the room can give (every team's bet, the bet row's participant and
+		/// champion coins) go past REALTIME_MATCH_COIN_POSSESSION_LIMIT_CNT: what is over it would not be received.
+		/// </summary>
+		static int UpperLimitFlag(Call call, Player player, RealtimeRoom room)
+		{
+			string[] row = AwardRow(call, room);
+			Masters.Table table = call.Masters["master_realtime_bet_items"];
+			int awards = row == null ? 0 : table.GetInt(row, "award_coin_participant") + table.GetInt(row, "award_coin_champion");
+			return Coins(call, player) + room.BetItemCount * room.TeamCount + awards > CoinLimit(call) ? 1 : 0;
+		}
+
+		static int CoinLimit(Call call)
+		{
+			return Shop.Constant(call, "REALTIME_MATCH_COIN_POSSESSION_LIMIT_CNT", int.MaxValue);
+		}
+
+		/// <summary>Gives RT coins up to the possession limit; what is over it is not received.</summary>
+		static void GiveCoins(Call call, Player player, int count)
+		{
+			player.AddItem(CoinItem(call), Math.Max(0, Math.Min(count, CoinLimit(call) - Coins(call, player))));
+		}
+
+		/// <summary>The bet row of the room's regulation without a bet: the RT coins a tournament gives (participant, champion).</summary>
+		static string[] AwardRow(Call call, RealtimeRoom room)
+		{
+			Masters.Table table = call.Masters["master_realtime_bet_items"];
+			return table?.Rows.FirstOrDefault(r => table.GetInt(r, "regulation_type") == room.RegulationType && table.GetInt(r, "bet_item_cnt") == 0);
+		}
+
 		/// <summary>
 		/// MessageCreateRealtimeMatchRoom (is_private_room, room_name, room_type, tournament_type, room_owner_observer, regulation_type,
 		/// regulation_info {bet_item_cnt ...}): a room with a new 7-digit key; the owner enters it when it plays (room_owner_observer 1)
-		/// and stakes the bet. NOT_ENOUGH_ITEMS_TO_BET without the coins; IRREGULAR_REALTIME_MATCH_TEAM_LEVEL for an owner above the
-		/// regulation's max_level.
+		/// and stakes the bet. NOT_ENOUGH_ITEMS_TO_BET without the coins; IRREGULAR_REALTIME_MATCH_TEAM_LEVEL for an owner outside the
+		/// regulation's levels. rtcoin_upper_limit_flag: see UpperLimitFlag.
 		/// </summary>
 		[Command("create_realtime_match_room")]
 		static JsonObject CreateRoom(Call call)
@@ -189,12 +268,9 @@ namespace GameServer.Commands
 				{
 					throw new ApiError(NotEnoughItemsToBet);
 				}
-				int maxLevel = (int)Json.ToLong(Regulation(call, room.RegulationType)["max_level"]);
-				if (maxLevel > 0 && player.User.level > maxLevel)
-				{
-					throw new ApiError(IrregularTeamLevel);
-				}
+				CheckLevel(call, player, room.RegulationType);
 			}
+			room.Lifetime = call.Now.AddMinutes(Shop.Constant(call, "REALTIME_MATCH_ROOM_LIFETIME", 30));
 			lock (Gate)
 			{
 				List<RealtimeRoom> rooms = RoomsOf(call.State);
@@ -218,7 +294,7 @@ namespace GameServer.Commands
 				["user"] = Json.From(player.User),
 				["room_key"] = room.Key,
 				["room_session_id"] = room.SessionId,
-				["rtcoin_upper_limit_flag"] = 0,
+				["rtcoin_upper_limit_flag"] = plays ? UpperLimitFlag(call, player, room) : 0,
 			};
 		}
 
@@ -232,7 +308,9 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageGetRealtimeMatchRoomInfo (room_session_id): the room, its entries by position and the asking user's part in it.
-		/// A user kicked from the room gets KICKED_FROM_REALTIME_ROOM_BY_ROOM_OWNER; an unknown room tournament_state 0.
+		/// A user kicked from the room gets KICKED_FROM_REALTIME_ROOM_BY_ROOM_OWNER; an unknown room tournament_state 0; a room broken
+		/// up (its lifetime passed before it started) UNUSED_ROOM_EXPIRED. Each entry's regulation_state is whether its team keeps
+		/// to the room's regulation; room_lifetime the time a preparing room breaks up.
 		/// </summary>
 		[Command("get_realtime_match_room_info")]
 		static JsonObject GetRoomInfo(Call call)
@@ -250,12 +328,22 @@ namespace GameServer.Commands
 			var entries = new JsonObject();
 			lock (Gate)
 			{
+				if (room.State == 1 && call.Now >= room.Lifetime)
+				{
+					BreakUp(call, room);
+				}
+				if (room.State == 9)
+				{
+					throw new ApiError(UnusedRoomExpired);
+				}
 				for (int i = 0; i < room.Entries.Length; i++)
 				{
 					Player entered = room.Entries[i].HasValue ? call.State.FindUser(room.Entries[i].Value) : null;
 					if (entered != null)
 					{
-						entries["position_" + (i + 1)] = new JsonObject { ["user"] = Json.From(entered.User), ["regulation_state"] = 2 };
+						// RegulationState: 2 ready, 0 a team outside the room's regulation
+						int state = Fits(call, entered, room.RegulationType) ? 2 : 0;
+						entries["position_" + (i + 1)] = new JsonObject { ["user"] = Json.From(entered.User), ["regulation_state"] = state };
 					}
 				}
 			}
@@ -266,14 +354,14 @@ namespace GameServer.Commands
 				["tournament_state"] = room.State,
 				["room_entries"] = entries,
 				["is_room_owner"] = room.OwnerId == player.Id ? 1 : 0,
-				["is_team_registered"] = 1,
+				["is_team_registered"] = player.RealtimeTeam != null ? 1 : 0,
 				["room_key"] = room.Key,
 				["room_name"] = room.Name,
 				["tournament_type"] = room.TournamentType,
 				["regulation_type"] = room.RegulationType,
 				["regulation_name"] = RegulationName(call, room.RegulationType),
 				["bet_item_cnt"] = room.BetItemCount,
-				["room_lifetime"] = "",
+				["room_lifetime"] = room.State == 1 ? Time(room.Lifetime) : "",
 				["is_private_room"] = room.IsPrivate,
 			};
 		}
@@ -282,7 +370,7 @@ namespace GameServer.Commands
 		{
 			lock (Gate)
 			{
-				return RoomsOf(call.State).FirstOrDefault(r => r.Key == key && r.State != 9);
+				return RoomsOf(call.State).FirstOrDefault(r => r.Key == key && r.State != 9 && !(r.State == 1 && call.Now >= r.Lifetime));
 			}
 		}
 
@@ -316,8 +404,9 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageEnterRealtimeMatchRoom (room_key): the user takes the first free position and stakes the room's bet
-		/// (NOT_ENOUGH_ITEMS_TO_BET without it); a user already in the room keeps its place. room_state tells a full,
-		/// fixed or missing room. A quick-match room starts its tournament once full.
+		/// (NOT_ENOUGH_ITEMS_TO_BET without it; IRREGULAR_REALTIME_MATCH_TEAM_LEVEL outside the regulation's levels); a user already
+		/// in the room keeps its place. room_state tells a full, fixed or missing room. A quick-match room starts its tournament
+		/// once full.
 		/// </summary>
 		[Command("enter_realtime_match_room")]
 		static JsonObject EnterRoom(Call call)
@@ -334,6 +423,7 @@ namespace GameServer.Commands
 					{
 						throw new ApiError(NotEnoughItemsToBet);
 					}
+					CheckLevel(call, player, room.RegulationType);
 					int free = Array.FindIndex(room.Entries, 0, room.TeamCount, e => !e.HasValue);
 					room.Entries[free] = player.Id;
 					room.Kicked.Remove(player.Id);
@@ -356,7 +446,7 @@ namespace GameServer.Commands
 				["room_session_id"] = state == 0 ? room.SessionId : "",
 				["room_state"] = state,
 				["tournament_type"] = room == null ? 0 : room.TournamentType,
-				["rtcoin_upper_limit_flag"] = 0,
+				["rtcoin_upper_limit_flag"] = state == 0 ? UpperLimitFlag(call, player, room) : 0,
 			};
 		}
 
@@ -422,6 +512,17 @@ namespace GameServer.Commands
 			}
 		}
 
+		/// <summary>A room still preparing breaks up (its owner left, or its lifetime passed): every bet goes back.</summary>
+		static void BreakUp(Call call, RealtimeRoom room)
+		{
+			foreach (int userId in room.Entries.Where(e => e.HasValue).Select(e => e.Value).ToList())
+			{
+				Remove(call, room, userId);
+			}
+			room.State = 9;
+			room.Version++;
+		}
+
 		/// <summary>MessageKickUserFromRealtimeMatchRoom (room_session_id, target_user_id): the owner sends a team out; its bet goes back.</summary>
 		[Command("kick_user_from_realtime_match_room")]
 		static JsonObject KickUser(Call call)
@@ -454,12 +555,7 @@ namespace GameServer.Commands
 				{
 					if (room.OwnerId == player.Id)
 					{
-						foreach (int userId in room.Entries.Where(e => e.HasValue).Select(e => e.Value).ToList())
-						{
-							Remove(call, room, userId);
-						}
-						room.State = 9;
-						room.Version++;
+						BreakUp(call, room);
 					}
 					Remove(call, room, player.Id);
 				}
@@ -515,8 +611,8 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>
-		/// The team on slot winner goes on, the one on slot loser is out. At the champion's slot the tournament ends and the champion
-		/// takes the pot: every entered team's bet. An NPC team meeting another NPC team wins at once.
+		/// The team on slot winner goes on, the one on slot loser is out. At the champion's slot the tournament ends, the champion
+		/// takes the pot (every entered team's bet) and the regulation's award_coin_champion, each entered team award_coin_participant. An NPC team meeting another NPC team wins at once.
 		/// </summary>
 		static void Advance(Call call, RealtimeRoom room, int winner, int loser)
 		{
@@ -536,7 +632,21 @@ namespace GameServer.Commands
 				room.State = 3;
 				Player player = champion.OpponentType == 0 ? call.State.FindUser(champion.UserId) : null;
 				int teams = room.Bracket.Take(room.TeamCount).Count(f => f != null && f.OpponentType == 0);
-				player?.AddItem(CoinItem(call), room.BetItemCount * teams);
+				string[] row = AwardRow(call, room);
+				Masters.Table table = call.Masters["master_realtime_bet_items"];
+				foreach (RealtimeFixture entered in room.Bracket.Take(room.TeamCount).Where(f => f != null && f.OpponentType == 0))
+				{
+					Player user = call.State.FindUser(entered.UserId);
+					int coins = row == null ? 0 : table.GetInt(row, "award_coin_participant");
+					if (user == player)
+					{
+						coins += room.BetItemCount * teams + (row == null ? 0 : table.GetInt(row, "award_coin_champion"));
+					}
+					if (user != null)
+					{
+						GiveCoins(call, user, coins);
+					}
+				}
 				return;
 			}
 			RealtimeFixture partner = room.Bracket[next ^ 1];
@@ -596,7 +706,8 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageStartRealtimeMatchTournament (room_session_id): the owner starts; the entered teams take the first-round slots in
-		/// order, NPC teams (league_npc_matches) fill the rest. NOT_ENOUGH_NUM_TO_START_TOURNAMENT with fewer than two teams.
+		/// order, NPC teams (league_npc_matches) fill the rest. NOT_ENOUGH_NUM_TO_START_TOURNAMENT with fewer than two teams,
+		/// IRREGULAR_REALTIME_MATCH_TEAM while a team is outside the room's regulation.
 		/// </summary>
 		[Command("start_realtime_match_tournament")]
 		static JsonObject StartTournament(Call call)
@@ -606,6 +717,10 @@ namespace GameServer.Commands
 			{
 				if (room.State == 1)
 				{
+					if (room.Entries.Where(e => e.HasValue).Any(e => !Fits(call, call.State.FindUser(e.Value), room.RegulationType)))
+					{
+						throw new ApiError(IrregularTeam);
+					}
 					Start(call, room);
 				}
 			}
@@ -835,6 +950,11 @@ namespace GameServer.Commands
 		{
 			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(room.SessionId + "/" + room.Version + "/" + room.State);
 			return Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(bytes)).ToLowerInvariant();
+		}
+
+		static string Time(DateTime time)
+		{
+			return time.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		static string RegulationName(Call call, int regulationType)
