@@ -195,8 +195,9 @@ namespace Game.Tests
 			Assert.Contains("labelClubName: 友達31", looks[2]);
 		}
 
-		// Job 3: the friend tab of the cup screen opens the helper selection with the user's friends; tapping a friend saves
-		// that friend as the cup helper; the dispatch tab lists the user's footballers and one is sent as the user's helper.
+		// Job 3: the friend tab of the cup screen opens the helper selection with the friends' helper footballers
+		// (get_cup_helper_candidates, RepGameFriendListGen); checking one saves that friend as a cup helper; the dispatch tab lists
+		// the user's footballers and one is sent as the user's helper.
 		[Fact]
 		public void HelperChosenFromAFriendAndOneOfMineDispatched()
 		{
@@ -205,14 +206,16 @@ namespace Game.Tests
 			{
 				Registered(r, player);
 				friend = r.Server.State.Players.First(p => p.User.club_name == "北風FC");
+				friend.Footballers = new System.Collections.Generic.List<GameServer.OwnedFootballer> { new GameServer.OwnedFootballer { id = 990401, user_id = friend.Id, footballer_type = 1, footballer_id = 104, level = 3, is_cup_helper = 1 } };
 				r.Server.State.Friendships.Befriend(player.Id, friend.Id, now);
 			});
-			string output = Play(run, ToCup + "tap RepresentationGameScene ClickFriendSelectTab\nwait 60\nlook\ntap CupFriendPanel OnClickButton2\nwait 30\n"
+			string output = Play(run, ToCup + "tap RepresentationGameScene ClickFriendSelectTab\nwait 60\nlook\ntap RepGameFriendListItem OnClick_CheckBox\nwait 30\n"
 				+ "tap RepresentationFriendSelectScene OnClickBackButton\nwait 60\ntap RepresentationGameScene ClickDispatchTab\nwait 60\nlook\n"
 				+ "tap CupPlayerListPanel onClickDisPatch\nwait 30\n");
 
 			string[] looks = output.Split("scene: RepresentationFriendSelect");
-			Assert.Contains("labelName: 北風FC", looks[1]);
+			Assert.Contains("TeamName: 北風FC", looks[1]);
+			Assert.Contains("Level: Lv3", looks[1]);
 			Assert.Contains("nameLabel: ", looks[2]);
 			GameServer.Player me = Me(run);
 			Assert.Equal(friend.Id, me.CupHelpers.UserIds[0]);

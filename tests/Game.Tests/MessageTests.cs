@@ -345,13 +345,17 @@ namespace Game.Tests
 			Assert.Equal(StatusCode.USER_FOOTBALLER_NOT_FOUND, unknown.status_Code);
 			Assert.Equal(1, second.is_cup_helper);
 
-			// another user asks for candidates: the saved footballer is one
+			// a friend asks for candidates: the saved footballer is one; another user's are not
 			GameServer.Player other = NewUser("other");
+			GameServer.OwnedFootballer stranger = GiveFootballer(NewUser("stranger"), 3);
+			stranger.is_cup_helper = 1;
+			server.State.Friendships.Befriend(me.Id, other.Id, DateTime.Now);
 			NetworkManager.Instance.StartSession(other.SessionId);
 			var candidates = Send(new MessageGetCupHelperCandidates(Done, 10, 0));
 			Assert.Contains("&limit=10&offset=0", Request("get_cup_helper_candidates"));
 			Assert.True(candidates.IsSuccess);
-			var candidate = candidates.CupHelperList.Single(c => c.user.id == me.Id);
+			var candidate = Assert.Single(candidates.CupHelperList);
+			Assert.Equal(me.Id, candidate.user.id);
 			Assert.Equal(second.id, candidate.user_footballer.id);
 			Assert.Equal(OwnedFootballerType.Pc, candidate.footballer_type);
 			Assert.Equal(2, candidate.footballer_id);

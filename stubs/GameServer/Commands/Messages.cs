@@ -379,12 +379,12 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageGetCupHelperCandidates (&amp;limit=, &amp;offset=): friend_helpers [{user, user_footballer, footballer_type,
-		/// footballer_id, footballer}], the other users' cup helper footballers by user id, and total_count.
+		/// footballer_id, footballer}], the user's friends' cup helper footballers by user id, and total_count.
 		/// </summary>
 		[Command("get_cup_helper_candidates")]
 		static JsonObject GetCupHelperCandidates(Call call)
 		{
-			var candidates = call.State.Players.Where(p => p != call.Player).OrderBy(p => p.Id)
+			var candidates = call.State.Players.Where(p => call.State.Friendships.AreFriends(call.Player.Id, p.Id)).OrderBy(p => p.Id)
 				.SelectMany(p => p.Footballers.Where(f => f.is_cup_helper != 0).Take(1).Select(f => new { Player = p, Footballer = f }))
 				.ToList();
 			int limit = call.Int("limit");
