@@ -89,7 +89,7 @@ namespace UnityEngine
     {
         public static string deviceUniqueIdentifier { get; set; } = "00000000-0000-0000-0000-000000000000";
         public static string deviceName { get { return "stand-in"; } }
-        public static string deviceModel { get { return "stand-in"; } }
+        public static string deviceModel { get; set; } = "stand-in";
         public static DeviceType deviceType { get { return DeviceType.Handheld; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static string processorType { get { return "stand-in"; } }

@@ -85,7 +85,7 @@ namespace Game.Tests
 		}
 
 		// Payment rules: during a gacha sale (campaign_schedules CAMPAIGN_TYPE_GACHA_SALE for the group, 2022-03) the list shows
-		// price_campaign and the draw takes it; the server reckons the same price.
+		// price_campaign and the draw takes it; the server reckons the same price and counts a use of the campaign.
 		[Fact]
 		public void FriendGachaDuringACampaignShowsAndTakesTheCampaignPrice()
 		{
@@ -105,6 +105,7 @@ namespace Game.Tests
 			Assert.Equal(1, draw.GachaGroupId);
 			Assert.Equal(100, draw.Price);
 			Assert.Equal(400, player.User.greeting_point);
+			Assert.Equal(1, player.CampaignUses[2]);
 			Assert.Contains("mPlayerNames[1]: " + NameOf(run, draw.PcFootballerId), output);
 		}
 

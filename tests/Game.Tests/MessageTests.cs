@@ -155,6 +155,11 @@ namespace Game.Tests
 			Assert.False(check.IsAward);
 			Assert.Equal(0, check.Award_footballer_id);
 
+			// a code barcode_awards names gives its award footballer
+			var award = Send(new MessageCheckBarcodeId(Done, "4901234567894", 1));
+			Assert.True(award.IsAward);
+			Assert.Equal(107, award.Award_footballer_id);
+
 			var wrong = Send(new MessageCheckBarcodeId(Done, wrongBarcode, 1));
 			Assert.False(wrong.IsSuccess);
 			Assert.True(wrong.IsInvalidBarcode);
@@ -214,7 +219,10 @@ namespace Game.Tests
 			Assert.True(spread.IsSuccess);
 			string tomorrow = server.Now.Date.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
 			Assert.Equal(tomorrow, spread.ReleaseTime);
-			Assert.False(spread.BonusItems.isBonus);
+			Assert.True(spread.BonusItems.isBonus);
+			Assert.Equal(new[] { 2001 }, spread.BonusItems.item_id);
+			Assert.Equal(new[] { 1 }, spread.BonusItems.item_amount);
+			Assert.Equal(1, me.Items[2001]);
 			Assert.Equal(me.Id, spread.MyData.id);
 			Assert.True(me.SpreadReleases.ContainsKey(2));
 
@@ -222,6 +230,7 @@ namespace Game.Tests
 			Assert.False(again.IsSuccess);
 			Assert.True(again.IsAlreadySpread);
 			Assert.Equal(tomorrow, again.ReleaseTime);
+			Assert.Equal(1, me.Items[2001]);
 		}
 
 		[Fact]
@@ -256,13 +265,32 @@ namespace Game.Tests
 			}
 		}
 
+		// The barcode input of the device model the user logged in with (device_models): a model not listed reads it by camera (0),
+		// a listed model without a rear camera types it in (1).
 		[Fact]
-		public void GetDeviceModelInfoAnswersTheBarcodeInputType()
+		public void GetDeviceModelInfoAnswersTheModelLoggedInWith()
 		{
+			server.State.Rebind(me, NetworkManager.Instance.Uiid);
+			Assert.Equal(0, BarcodeInputAfterLogin());
+			UnityEngine.SystemInfo.deviceModel = "KFTT";
+			try
+			{
+				Assert.Equal(1, BarcodeInputAfterLogin());
+			}
+			finally
+			{
+				UnityEngine.SystemInfo.deviceModel = "stand-in";
+			}
+		}
+
+		int BarcodeInputAfterLogin()
+		{
+			var login = Send(new MessageLogin(Done));
+			Assert.True(login.IsSuccess);
+			NetworkManager.Instance.StartSession(login.SessionId);
 			var info = Send(new MessageGetDeviceModelInfo(Done));
 			Assert.True(info.IsSuccess);
-			DeviceModelInfo device = Assert.Single(info.m_deviceModelInfo.Values);
-			Assert.Equal(0, device.barcode_input_type);
+			return Assert.Single(info.m_deviceModelInfo.Values).barcode_input_type;
 		}
 
 		[Fact]

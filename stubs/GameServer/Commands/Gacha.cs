@@ -89,6 +89,7 @@ namespace GameServer.Commands
 			}
 			int groupId = groups.GetInt(group, "id");
 			int paymentType = Pay(call, group, call.Int("cost"), call.Int("is_my_ticket"));
+			UseCampaign(call, group);
 			int pcId = Draw(call, groupId);
 			OwnedFootballer footballer;
 			int result = Give(call, pcId, out footballer);
@@ -124,6 +125,7 @@ namespace GameServer.Commands
 			int low = call.Masters["gacha_elevens"].GetInt(eleven, "gacha_group_id_low");
 			int groupId = groups.GetInt(group, "id");
 			int paymentType = Pay(call, group, call.Int("cost"), 0);
+			UseCampaign(call, group);
 
 			var results = new JsonArray();
 			for (int i = 0; i < 11; i++)
@@ -381,11 +383,17 @@ namespace GameServer.Commands
 		/// </summary>
 		public static bool IsSale(Masters masters, int groupId, int domainId, DateTime now)
 		{
+			return SaleCampaign(masters, groupId, domainId, now) != 0;
+		}
+
+		/// <summary>The id of the campaign_schedules row that puts the group on sale now (see IsSale), or 0.</summary>
+		static int SaleCampaign(Masters masters, int groupId, int domainId, DateTime now)
+		{
 			Masters.Table schedules = masters["campaign_schedules"];
 			Masters.Table constants = masters["game_constants"];
 			Masters.Table exhibitions = masters["master_campaign_exhibitions"];
 			string[] constant = constants?.Find("name", "CAMPAIGN_TYPE_GACHA_SALE");
-			if (schedules == null || constant == null) return false;
+			if (schedules == null || constant == null) return 0;
 			int type = constants.GetInt(constant, "value");
 			foreach (string[] row in schedules.Rows)
 			{
@@ -395,9 +403,21 @@ namespace GameServer.Commands
 					&& exhibitions.GetInt(e, "domain_id") == domainId)) continue;
 				DateTime start = DateTime.Parse(schedules.Get(row, "start_at"), CultureInfo.InvariantCulture);
 				DateTime end = DateTime.Parse(schedules.Get(row, "end_at"), CultureInfo.InvariantCulture);
-				if (start <= now && now < end) return true;
+				if (start <= now && now < end) return schedules.GetInt(row, "id");
 			}
-			return false;
+			return 0;
+		}
+
+		/// <summary>A draw paid at a sale price counts a use of its campaign (get_campaign_activities).</summary>
+		static void UseCampaign(Call call, string[] group)
+		{
+			int campaign = SaleCampaign(call.Masters, call.Masters["gacha_groups"].GetInt(group, "id"), call.Player.User.domain_id, call.Now);
+			if (campaign != 0)
+			{
+				int used;
+				call.Player.CampaignUses.TryGetValue(campaign, out used);
+				call.Player.CampaignUses[campaign] = used + 1;
+			}
 		}
 
 		/// <summary>Takes the price from the user (the game's cost must match it); returns the GachaItemPayment.</summary>

@@ -54,18 +54,20 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageCheckBarcodeId (&amp;code=, &amp;is_check_digit=): exist (a barcode footballer was made from the code), award and
-		/// footballer_id (no barcode award names a code: false, 0). INVALID_BARCODE for a code that is not digits or, when
-		/// is_check_digit is set, whose last digit is not its EAN/UPC check digit.
+		/// footballer_id (the barcode_awards row naming the code and its award footballer; else false, 0). INVALID_BARCODE for a
+		/// code that is not digits or, when is_check_digit is set, whose last digit is not its EAN/UPC check digit.
 		/// </summary>
 		[Command("check_barcode_id")]
 		static JsonObject CheckBarcodeId(Call call)
 		{
 			string code = ValidCode(call.Str("code"), call.Int("is_check_digit") != 0);
+			Masters.Table awards = call.Masters["barcode_awards"];
+			string[] award = awards?.Find("code", code);
 			return new JsonObject
 			{
 				["exist"] = call.State.BarcodeFootballers.Values.Any(f => (string)f["code"] == code),
-				["award"] = false,
-				["footballer_id"] = 0,
+				["award"] = award != null,
+				["footballer_id"] = award == null ? 0 : awards.GetInt(award, "footballer_id"),
 			};
 		}
 
@@ -117,7 +119,7 @@ namespace GameServer.Commands
 			foreach (string column in Appearance)
 			{
 				int value;
-				appearance[column] = Json.TryInt(sent, column, out value) ? value : 1;
+				appearance[column] = Json.TryInt(sent, column, out value) ? value : Part(call, code, column);
 			}
 			barcode["appearance"] = appearance;
 			call.State.BarcodeFootballers[id] = barcode;
@@ -186,6 +188,29 @@ namespace GameServer.Commands
 				case "skill_id1": case "skill_id2": case "skill_id3": return 0;
 				default: return 40 + hash % 50;
 			}
+		}
+
+		// The barcode_parts type (BarcodePartsData.Type) of each appearance part a barcode footballer's face is made of.
+		static readonly Dictionary<string, int> PartTypes = new Dictionary<string, int>
+		{
+			["hair_shape_id"] = 1, ["hair_texture_id"] = 1, ["face_shape_id"] = 2, ["wrinkle_id"] = 3, ["eye_id"] = 4, ["eyebrow_id"] = 5,
+			["mouth_id"] = 6, ["beard_id"] = 7, ["skin_id"] = 8,
+		};
+
+		/// <summary>
+		/// An appearance part the request left out: one of barcode_parts' parts of its type, picked by the code (the hair's texture
+		/// follows its shape, as the character maker does); a part barcode_parts has no type for, 1.
+		/// </summary>
+		static int Part(Call call, string code, string column)
+		{
+			int type;
+			Masters.Table parts = call.Masters["barcode_parts"];
+			if (parts == null || !PartTypes.TryGetValue(column, out type))
+			{
+				return 1;
+			}
+			List<string[]> rows = parts.Rows.Where(r => parts.GetInt(r, "type") == type).ToList();
+			return rows.Count == 0 ? 1 : parts.GetInt(rows[FromCode(code, type == 1 ? "hair_shape_id" : column) % rows.Count], "parts_id");
 		}
 
 		/// <summary>Puts the footballer in the keeper's place or the first free field place; a full team leaves it in the box.</summary>
@@ -270,16 +295,23 @@ namespace GameServer.Commands
 			return table == null ? Enumerable.Empty<int>() : table.Rows.Select(row => table.GetInt(row, "id"));
 		}
 
-		/// <summary>MessageGetDeviceModelInfo: device_model_info [{barcode_input_type}] for the session's device: 0, the camera.</summary>
+		/// <summary>
+		/// MessageGetDeviceModelInfo: device_model_info [{barcode_input_type}] for the device model the user logged in with, from
+		/// device_models (a model not listed: 0, the camera).
+		/// </summary>
 		[Command("get_device_model_info")]
 		static JsonObject GetDeviceModelInfo(Call call)
 		{
-			return new JsonObject { ["device_model_info"] = new JsonArray(new JsonObject { ["barcode_input_type"] = 0 }) };
+			Masters.Table models = call.Masters["device_models"];
+			string[] row = call.Player.DeviceModel == null ? null : models?.Find("device_model", call.Player.DeviceModel);
+			int input = row == null ? 0 : models.GetInt(row, "barcode_input_type");
+			return new JsonObject { ["device_model_info"] = new JsonArray(new JsonObject { ["barcode_input_type"] = input }) };
 		}
 
 		/// <summary>
-		/// MessageSpreadResult: body target_id. Once per server day and target: answers release_time (the next day), bonus 0 and
-		/// bonus_items [] (no table names a spread bonus) and user; again the same day ALREADY_SPREAD with release_time.
+		/// MessageSpreadResult: body target_id. Once per server day and target: gives the spread bonus (game_constants
+		/// SPREAD_BONUS_ITEM_ID, SPREAD_BONUS_ITEM_CNT) and answers release_time (the next day), bonus 1 and bonus_items
+		/// [{item_id, amount}] (bonus 0, [] without a bonus item) and user; again the same day ALREADY_SPREAD with release_time.
 		/// </summary>
 		[Command("spread_result")]
 		static JsonObject SpreadResult(Call call)
@@ -293,16 +325,26 @@ namespace GameServer.Commands
 			}
 			release = call.Now.Date.AddDays(1);
 			player.SpreadReleases[target] = release;
+			int item = Shop.Constant(call, "SPREAD_BONUS_ITEM_ID", 0), amount = Shop.Constant(call, "SPREAD_BONUS_ITEM_CNT", 0);
+			var items = new JsonArray();
+			if (item != 0 && amount > 0)
+			{
+				player.AddItem(item, amount);
+				items.Add(new JsonObject { ["item_id"] = item, ["amount"] = amount });
+			}
 			return new JsonObject
 			{
 				["release_time"] = Time(release),
-				["bonus"] = 0,
-				["bonus_items"] = new JsonArray(),
+				["bonus"] = items.Count > 0 ? 1 : 0,
+				["bonus_items"] = items,
 				["user"] = Json.From(player.User),
 			};
 		}
 
-		/// <summary>MessageGetCampaignActivities: campaign_activities [{campaign_id, used_count}], the campaigns the user used.</summary>
+		/// <summary>
+		/// MessageGetCampaignActivities: campaign_activities [{campaign_id, used_count}], the campaigns the user used (a gacha drawn
+		/// at a campaign_schedules sale price counts a use of that campaign).
+		/// </summary>
 		[Command("get_campaign_activities")]
 		static JsonObject GetCampaignActivities(Call call)
 		{
