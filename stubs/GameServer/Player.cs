@@ -37,6 +37,8 @@ namespace GameServer
 
 		/// <summary>The team saved by save_realtime_match_user_team; null until then (Team stands in).</summary>
 		public TeamData RealtimeTeam;
+		/// <summary>The realtime match campaigns (master_realtime_match_campaign_schedules id) the user takes part in.</summary>
+		public Dictionary<int, RealtimeCampaignRecord> RealtimeCampaigns = new Dictionary<int, RealtimeCampaignRecord>();
 
 		/// <summary>Item id -> count; counts of 0 are dropped.</summary>
 		public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();

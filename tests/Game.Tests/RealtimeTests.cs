@@ -177,7 +177,8 @@ namespace Game.Tests
 		}
 
 		// The room's regulation and lifetime (get_realtime_match_room_info): in a barcode room the owner's team without barcode
-		// footballers shows 未編成 and the start warns; the waiting room's time counts down from REALTIME_MATCH_ROOM_LIFETIME. A user
+		// footballers shows 未編成 and the start warns; the waiting room's time counts down from REALTIME_MATCH_ROOM_LIFETIME; back
+		// in the lobby, the realtime campaign in progress shows with the user's progress (get_realtime_match_user_team). A user
 		// above the Under20 level cap entering such a room by its key is refused (enter_realtime_match_room).
 		[Fact]
 		public void RoomKeepsToItsRegulation()
@@ -187,7 +188,7 @@ namespace Game.Tests
 				+ "tap RtmPanelRegulation OnRButtonClickPreset3\ntap RtmPanelRegulation OnClickNext\nwait 60\ntap RtmPanelBetItem OnClickBet1\n"
 				+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\nlook\n"
 				+ "wait 300\ntap RtmPanelRoom OnClickNext\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
-				+ "tap RtmPanelRoom OnClickBack\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 100\n"
+				+ "tap RtmPanelRoom OnClickBack\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 100\nlook\n"
 				+ "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
 				+ "tap RtmPanelRegulation OnRButtonClickPreset4\ntap RtmPanelRegulation OnClickNext\nwait 60\ntap RtmPanelBetItem OnClickBet1\n"
 				+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\n");
@@ -200,6 +201,8 @@ namespace Game.Tests
 			Func<string, string> time = look => System.Text.RegularExpressions.Regex.Match(look, "mLabelTime: (29分[0-9]+秒)").Groups[1].Value;
 			Assert.NotEqual("", time(looks[1]));
 			Assert.NotEqual(time(looks[1]), time(looks[2]));
+			Assert.Contains("AchievementName: リアルタイム対戦を3試合プレイしよう！", looks[3]);
+			Assert.Contains("AchievementState: 0/3試合", looks[3]);
 			Assert.Equal(1, room.State);
 			Assert.Contains("labelMessage: チームのレベルが大会の参加条件を超えています。", joiner);
 			Assert.Equal(new int?[] { room.OwnerId }, room.Entries.Where(e => e.HasValue));
@@ -211,8 +214,9 @@ namespace Game.Tests
 
 		// Job 5: the bracket (RtmPanelTournament, get_realtime_match_tournament_info) shows both teams; the owner plays the
 		// realtime match against the other user's team (start_realtime_match, save_realtime_match) with the team registered
-		// for realtime (two players swapped at the lobby's sign-up); with the other user's game already played the match is
-		// decided on both games' goals, the tournament ends and the winner takes the RT coins staked.
+		// for realtime (two players swapped at the lobby's sign-up), which counts towards the realtime campaign; with the other
+		// user's game already played the match is decided on both games' goals, the tournament ends and the winner takes the RT
+		// coins staked.
 		[Fact]
 		public void TournamentMatchEndsWithTheWinnerTakingTheCoins()
 		{
@@ -250,6 +254,7 @@ namespace Game.Tests
 			Assert.Equal(owner.Id, room.Bracket[8].UserId);
 			Assert.Equal(12 - 3 + 2 * 3, owner.Items[Coin]);
 			Assert.Equal(12 - 3, other.Items[Coin]);
+			Assert.Equal(1, owner.RealtimeCampaigns[1].Progress);
 			Assert.Contains("labelPossessionItemCount: 15", output.Substring(output.IndexOf("== scene Result_", StringComparison.Ordinal)));
 		}
 

@@ -45,6 +45,15 @@ namespace GameServer
 
 namespace GameServer
 {
+	/// <summary>A user's progress in a realtime match campaign.</summary>
+	public sealed class RealtimeCampaignRecord
+	{
+		public int Progress;
+		/// <summary>The goal was reached (its award given); SuccessShown once the lobby has been told.</summary>
+		public bool Achieved;
+		public bool SuccessShown;
+	}
+
 	/// <summary>A team on one slot of a tournament bracket (the game's TournamentFixture).</summary>
 	public sealed class RealtimeFixture
 	{
@@ -109,22 +118,84 @@ namespace GameServer.Commands
 			return have;
 		}
 
-		/// <summary>MessageGetRealtimeMatchUserTeam (room_session_id): the user, the team, footballers, formations and RT coins.</summary>
+		/// <summary>
+		/// MessageGetRealtimeMatchUserTeam (room_session_id): the user, the team, footballers, formations and RT coins; the campaign
+		/// in progress (campaign_id), the user's progress in it and, the first time after its goal was reached, campaign_success_flag 1.
+		/// </summary>
 		[Command("get_realtime_match_user_team")]
 		static JsonObject GetUserTeam(Call call)
 		{
 			Player player = call.Player;
+			string[] campaign = Campaign(call);
+			RealtimeCampaignRecord record = campaign == null ? null : CampaignRecord(call, player, campaign);
+			bool success = record != null && record.Achieved && !record.SuccessShown;
+			if (success)
+			{
+				record.SuccessShown = true;
+			}
 			return new JsonObject
 			{
 				["user"] = Json.From(player.User),
 				["user_team"] = Json.From(player.RealtimeTeam ?? player.Team),
 				["user_footballers"] = Json.Array(player.Footballers),
 				["formation_ids"] = Json.Array(player.Formations),
-				["campaign_id"] = 0,
-				["campaign_success_flag"] = 0,
-				["user_campaign_progress"] = 0,
+				["campaign_id"] = campaign == null ? 0 : call.Masters["master_realtime_match_campaign_schedules"].GetInt(campaign, "id"),
+				["campaign_success_flag"] = success ? 1 : 0,
+				["user_campaign_progress"] = record == null ? 0 : record.Progress,
 				["rtcoin_cnt"] = Coins(call, player),
 			};
+		}
+
+		/// <summary>The master_realtime_match_campaign_schedules row in progress now (start_at &lt;= now &lt; end_at), or null.</summary>
+		static string[] Campaign(Call call)
+		{
+			Masters.Table table = call.Masters["master_realtime_match_campaign_schedules"];
+			return table?.Rows.FirstOrDefault(r => At(table.Get(r, "start_at")) <= call.Now && call.Now < At(table.Get(r, "end_at")));
+		}
+
+		static RealtimeCampaignRecord CampaignRecord(Call call, Player player, string[] campaign)
+		{
+			int id = call.Masters["master_realtime_match_campaign_schedules"].GetInt(campaign, "id");
+			RealtimeCampaignRecord record;
+			if (!player.RealtimeCampaigns.TryGetValue(id, out record))
+			{
+				record = new RealtimeCampaignRecord();
+				player.RealtimeCampaigns[id] = record;
+			}
+			return record;
+		}
+
+		/// <summary>
+		/// A realtime match played during a campaign counts towards its goal (goal_achievement_type 1: each match played, 2: each
+		/// match won); reaching goal_achievement_cnt gives goal_award_item_cnt of goal_award_item_id once.
+		/// </summary>
+		static void CountCampaign(Call call, Player player, bool won)
+		{
+			string[] campaign = Campaign(call);
+			if (campaign == null)
+			{
+				return;
+			}
+			Masters.Table table = call.Masters["master_realtime_match_campaign_schedules"];
+			RealtimeCampaignRecord record = CampaignRecord(call, player, campaign);
+			if (record.Achieved || (table.GetInt(campaign, "goal_achievement_type") == 2 && !won))
+			{
+				return;
+			}
+			record.Progress++;
+			if (record.Progress >= table.GetInt(campaign, "goal_achievement_cnt"))
+			{
+				record.Achieved = true;
+				int item = table.GetInt(campaign, "goal_award_item_id"), count = table.GetInt(campaign, "goal_award_item_cnt");
+				if (item == CoinItem(call))
+				{
+					GiveCoins(call, player, count);
+				}
+				else
+				{
+					player.AddItem(item, count);
+				}
+			}
 		}
 
 		/// <summary>
@@ -888,7 +959,8 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageSaveRealtimeMatch (transaction_id, room_session_id, opponent_type, opponent_id, user_score, opponent_score ...): keeps the
-		/// user's game on the bracket, decides the match when both have played, and gives the bet row's supporters and game points.
+		/// user's game on the bracket, decides the match when both have played, and gives the bet row's supporters and game points;
+		/// the match counts towards the campaign in progress.
 		/// </summary>
 		[Command("save_realtime_match")]
 		static JsonObject SaveMatch(Call call)
@@ -915,6 +987,7 @@ namespace GameServer.Commands
 					player.User.supporter_cnt += table.GetInt(row, "award_" + outcome + "_supporter_cnt");
 					player.User.game_point += table.GetInt(row, "award_game_point");
 				}
+				CountCampaign(call, player, own.UserScore > own.OpponentScore);
 				Decide(call, room, slot);
 			}
 			return new JsonObject { ["user"] = Json.From(player.User), ["user_footballers"] = Json.Array(player.Footballers) };
@@ -950,6 +1023,11 @@ namespace GameServer.Commands
 		{
 			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(room.SessionId + "/" + room.Version + "/" + room.State);
 			return Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(bytes)).ToLowerInvariant();
+		}
+
+		static DateTime At(string text)
+		{
+			return DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		static string Time(DateTime time)
