@@ -51,19 +51,22 @@ namespace Game.Tests
 		const int Coin = 4004;
 
 		// Job 1: the menu bar's realtime match opens the lobby (RtmPanelTop) with the user's realtime team and the
-		// RT coins the server keeps (get_realtime_match_user_team's rtcoin_cnt, shown a second after the panel wakes). The lobby's
+		// RT coins the server keeps (get_realtime_match_user_team's rtcoin_cnt, shown a second after the panel wakes); once its
+		// opening effects have played, the realtime campaign in progress with the user's progress (campaign_id). The lobby's
 		// team sign-up opens the Team screen for the realtime team; another formation registered there (save_realtime_match_user_team)
 		// is the realtime team the server keeps, the club's team unchanged.
 		[Fact]
 		public void LobbyShowsTheTeamAndCoins()
 		{
 			var run = NewRun(p => { p.AddItem(Coin, 12); p.Formations.Add(3); });
-			string output = Play(run, ToLobby + "look\ntap RtmPanelTop OnClickTeamSignUp\nwait 100\n" +
+			string output = Play(run, ToLobby + "wait 300\nlook\ntap RtmPanelTop OnClickTeamSignUp\nwait 100\n" +
 				"tap formationScrollList TapItem 2\ntap ScoutButton ScoutOpponent\nwait 30\n");
 			int lobby = output.IndexOf("== scene RealtimeMatch", StringComparison.Ordinal);
 			Assert.True(lobby > 0);
 			string after = output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal));
 			Assert.Contains("labelPossessionItemCount: 12", after);
+			Assert.Contains("AchievementName: リアルタイム対戦を3試合プレイしよう！", after);
+			Assert.Contains("AchievementState: 0/3試合", after);
 			Assert.Contains("== scene Team", after);
 			Assert.Contains("labelMessage: チームを参加登録しました。", after);
 			GameServer.Player player = run.Server.State.Players.Single();
@@ -177,8 +180,7 @@ namespace Game.Tests
 		}
 
 		// The room's regulation and lifetime (get_realtime_match_room_info): in a barcode room the owner's team without barcode
-		// footballers shows 未編成 and the start warns; the waiting room's time counts down from REALTIME_MATCH_ROOM_LIFETIME; back
-		// in the lobby, the realtime campaign in progress shows with the user's progress (get_realtime_match_user_team). A user
+		// footballers shows 未編成 and the start warns; the waiting room's time counts down from REALTIME_MATCH_ROOM_LIFETIME. A user
 		// above the Under20 level cap entering such a room by its key is refused (enter_realtime_match_room).
 		[Fact]
 		public void RoomKeepsToItsRegulation()
@@ -188,7 +190,7 @@ namespace Game.Tests
 				+ "tap RtmPanelRegulation OnRButtonClickPreset3\ntap RtmPanelRegulation OnClickNext\nwait 60\ntap RtmPanelBetItem OnClickBet1\n"
 				+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\nlook\n"
 				+ "wait 300\ntap RtmPanelRoom OnClickNext\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
-				+ "tap RtmPanelRoom OnClickBack\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 100\nlook\n"
+				+ "tap RtmPanelRoom OnClickBack\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 100\n"
 				+ "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
 				+ "tap RtmPanelRegulation OnRButtonClickPreset4\ntap RtmPanelRegulation OnClickNext\nwait 60\ntap RtmPanelBetItem OnClickBet1\n"
 				+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\n");
@@ -201,8 +203,6 @@ namespace Game.Tests
 			Func<string, string> time = look => System.Text.RegularExpressions.Regex.Match(look, "mLabelTime: (29分[0-9]+秒)").Groups[1].Value;
 			Assert.NotEqual("", time(looks[1]));
 			Assert.NotEqual(time(looks[1]), time(looks[2]));
-			Assert.Contains("AchievementName: リアルタイム対戦を3試合プレイしよう！", looks[3]);
-			Assert.Contains("AchievementState: 0/3試合", looks[3]);
 			Assert.Equal(1, room.State);
 			Assert.Contains("labelMessage: チームのレベルが大会の参加条件を超えています。", joiner);
 			Assert.Equal(new int?[] { room.OwnerId }, room.Entries.Where(e => e.HasValue));
