@@ -214,15 +214,16 @@ namespace Game.Tests
 
 		// Job 5: the bracket (RtmPanelTournament, get_realtime_match_tournament_info) shows both teams; the owner plays the
 		// realtime match against the other user's team (start_realtime_match, save_realtime_match) with the team registered
-		// for realtime (two players swapped at the lobby's sign-up), which counts towards the realtime campaign; with the other
-		// user's game already played the match is decided on both games' goals, the tournament ends and the winner takes the RT
-		// coins staked.
+		// for realtime (two players swapped at the lobby's sign-up, whose return button leads back to the start screen), which
+		// counts towards the realtime campaign; with the other user's game already played the match is decided on both games'
+		// goals, the tournament ends and the winner takes the RT coins staked.
 		[Fact]
 		public void TournamentMatchEndsWithTheWinnerTakingTheCoins()
 		{
 			var run = NewRun(p => p.AddItem(Coin, 12));
-			Play(run, ToLobby + "tap RtmPanelTop OnClickTeamSignUp\nwait 100\ndrag タクミ ソウタ\ntap MemberChangeWindow OnClickOKButton\ntap ScoutButton ScoutOpponent\nwait 30\n");
-			Play(run, CreateBetCup, null, false);
+			string signUp = Play(run, ToLobby + "tap RtmPanelTop OnClickTeamSignUp\nwait 100\ndrag タクミ ソウタ\ntap MemberChangeWindow OnClickOKButton\n"
+				+ "tap ScoutButton ScoutOpponent\nwait 30\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n" + CreateBetCup);
+			Assert.Matches("== scene Team\n(?:(?!== scene).*\n)*== scene Top\n", signUp);
 			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
 			Play(run, JoinByKey(room), PlayerRun.NewDevice());
 			string output = run.StartInParts(new[]
