@@ -683,7 +683,8 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// The team on slot winner goes on, the one on slot loser is out. At the champion's slot the tournament ends, the champion
-		/// takes the pot (every entered team's bet) and the regulation's award_coin_champion, each entered team award_coin_participant. An NPC team meeting another NPC team wins at once.
+		/// takes the pot (every entered team's bet) and the regulation's award_coin_champion, each entered team
+		/// award_coin_participant (RT coins up to the possession limit). An NPC team meeting another NPC team wins at once.
 		/// </summary>
 		static void Advance(Call call, RealtimeRoom room, int winner, int loser)
 		{
