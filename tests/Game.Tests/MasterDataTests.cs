@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DataBase;
 using Xunit;
 
@@ -85,6 +87,24 @@ namespace Game.Tests
             Assert.Equal(2.75f, PositionBonusDataManager.Get(3).kick);
             manager.DeleteFile();
             Assert.False(manager.Load());
+        }
+
+        // Every key src/ hands TextDataManager.Change is a row of text_resources; a "C_" key kept elsewhere
+        // (a constant or variable for it) may be a row of legend_text_resources, which LegendTextDataManager
+        // reads; a key ending in "_" is a prefix its caller completes.
+        [Fact]
+        public void EveryTextKeyTheCodeReadsIsARow()
+        {
+            System.Func<string, string[]> keys = t => File.ReadLines(Path.Combine(PlayerRun.DataDirectory, "master", t + ".csv"))
+                .Select(l => l.Split(',')).Where(c => c[0] == "1").Select(c => c[1]).ToArray();
+            string[] text = keys("text_resources"), all = text.Concat(keys("legend_text_resources")).ToArray();
+            var read = new Regex("(?<!Legend)TextDataManager\\.Change\\(\\s*\"([^\"]+)\"|\"(C_[A-Z0-9_]+)\"");
+            var missing = Directory.EnumerateFiles(Path.Combine(PlayerRun.DataDirectory, "..", "src"), "*.cs", SearchOption.AllDirectories)
+                .SelectMany(f => read.Matches(File.ReadAllText(f)))
+                .Select(m => m.Groups[1].Success ? (key: m.Groups[1].Value, rows: text) : (key: m.Groups[2].Value, rows: all))
+                .Where(k => !k.rows.Any(row => k.key.EndsWith("_") ? row.StartsWith(k.key) : row == k.key))
+                .Select(k => k.key).Distinct().ToList();
+            Assert.Empty(missing);
         }
     }
 }
