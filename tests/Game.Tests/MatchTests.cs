@@ -51,7 +51,7 @@ namespace Game.Tests
             var matches = GameServer.Commands.Match.LeagueMatches(player).ToList();
             Assert.Equal(2, matches.Count);
             Assert.True(matches.All(m => m.Started && m.Saved));
-            string[] screens = output.Split("closeButton: C_LEAGUE_LABEL_NEXTGAME");
+            string[] screens = output.Split("closeButton: 次の試合へ");
             Assert.True(screens.Length >= 3);
             for (int n = 0; n < 2; n++)
             {
@@ -156,7 +156,7 @@ namespace Game.Tests
             log.WriteLine(output);
 
             Assert.Equal(2, player.User.level);
-            string afterTheResult = output.Substring(output.IndexOf("closeButton: C_LEAGUE_LABEL_NEXTGAME", System.StringComparison.Ordinal));
+            string afterTheResult = output.Substring(output.IndexOf("closeButton: 次の試合へ", System.StringComparison.Ordinal));
             string report = afterTheResult.Substring(afterTheResult.IndexOf("== dialog SystemDialog", System.StringComparison.Ordinal));
             Assert.Contains("labelMessage: クラブレベルが1から2に上がりました！ / 練習ポイントの最大値が11から12になりました", report);
             Assert.DoesNotContain("dialog: SystemDialog", report);

@@ -67,7 +67,7 @@ namespace Game.Tests
             GameServer.Player player = run.Server.State.Players.Single();
 
             InOrder(first, "== scene Top", "== scene Blank", "== scene Team", "labelMessage: 試合の後半が始まります。", "== scene Result_",
-                "== scene League", "labelMessage: 試合終了です！次は選手を獲得しましょう。", "closeButton: C_LEAGUE_LABEL_NEXTGAME",
+                "== scene League", "labelMessage: 試合終了です！次は選手を獲得しましょう。", "closeButton: 次の試合へ",
                 "labelMessage: メニューの「ガチャ」を押して選手を獲得しましょう！", "== scene Gachapon", "labelMessage: 「プレミアムガチャ」を選びましょう！",
                 "labelMessage: ガチャを回してDFの選手を獲得しましょう！", "labelMessage: 次はMFの選手を獲得しましょう！");
             Assert.Equal(101, ShortStep(player));   // GACHAPON_EFFECT_DF: the DF draw saved
