@@ -91,7 +91,7 @@ namespace Game.Tests
 				+ "tap RepresentationGameScene OnClickRecord\nwait 60\ntap ListGame TapItem 0\nwait 30\nlook\n");
 
 			string[] looks = output.Split("scene: RepresentationGame");
-			Assert.Contains("label_Name[0]: ユウキ", looks[1]);
+			Assert.Contains("label_Name[0]: ハヤテ", looks[1]);
 			Assert.Contains("LabelBar:  千代田区大会", looks[1]);
 			Assert.Contains("labelName: 東雲ユナイテッド", looks[2]);
 			Assert.Contains("labelRank: 1位", looks[2]);
@@ -102,16 +102,24 @@ namespace Game.Tests
 			Assert.Equal(1, Me(run).Cup.Entries[1].group[0]);
 		}
 
-		// Job 2: before cup 1 opens the team is signed up (the team screen saves it with the cup number); once phase 1 is open the
-		// server picks a group rival as the opponent and the match is played and saved; after phase 1 ends the cup screen shows
-		// the result dialog with the rank and the result is marked viewed.
+		// Job 2: before cup 1 opens the team is signed up (the team screen saves it with the cup number, and its return button
+		// leads back to Top); once phase 1 is open the server picks a group rival as the opponent and the match is played and
+		// saved, with a footballer of the tutorial's draws in the team (none is a cup prize); after phase 1 ends, the rivals ahead,
+		// the cup screen shows the result dialog with the rank and the result is marked viewed.
 		[Fact]
 		public void TeamSignsUpPlaysACupMatchAndSeesItsRank()
 		{
-			var run = NewRun(BeforeCup, Rivals);
+			var run = NewRun(BeforeCup, (r, player) =>
+			{
+				// ユウキ, as the tutorial's forward draw gives
+				player.Footballers.Add(new GameServer.OwnedFootballer { id = 990101, user_id = player.Id, footballer_type = 1, footballer_id = 101, level = 1 });
+				player.Team.user_footballer_id10 = 990101;
+				Rivals(r, player);
+			});
 			string signUp = Play(run, ToCup + "tap RepresentationGameScene OnClickTeamSignUpButton\nwait 100\n"
-				+ "tap ScoutButton ScoutOpponent\nwait 60\n");
+				+ "tap ScoutButton ScoutOpponent\nwait 60\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n");
 			Assert.Contains("labelMessage: チームを登録しました", signUp);
+			Assert.Matches("== scene Team\n(?:(?!== scene).*\n)*== scene Top\n", signUp);
 			GameServer.Player me = Me(run);
 			Assert.Contains(1, me.Cup.Registered);
 
@@ -126,10 +134,28 @@ namespace Game.Tests
 			now = Phase2;
 			foreach (GameServer.Player rival in run.Server.State.Players.Where(p => p != me))
 			{
-				rival.Cup.Entries[1].win[0] = 1;
+				rival.Cup.Entries[1].win[0] = 2;
 			}
 			string result = Play(run, Again + "look\n");
 			Assert.Contains("labelCupNumber: 第1回", result);
+			Assert.True(entry.result_viewed[0]);
+		}
+
+		// Job 2, the winner: a club first in its group when phase 1 ends sees the winner's scene (LeaguePromotion) before its
+		// result; tapping it leads back to the cup screen, which then shows the rank and saves the result viewed.
+		[Fact]
+		public void PhaseWinnerSeesTheWinnersSceneThenItsRank()
+		{
+			var run = NewRun(Phase1, Registered);
+			Play(run, ToCup);
+			GameServer.CupEntry entry = Me(run).Cup.Entries[1];
+			entry.win[0] = 1;
+
+			now = Phase2;
+			string output = Play(run, Again + "look\ntap LeaguePromotionScene OnClickScreen\nwait 60\nlook\n");
+			Assert.Contains("== scene RepresentationGame\n== scene LeaguePromotion\n", output);
+			Assert.Contains("scene: LeaguePromotion", output);
+			Assert.Contains("labelCupNumber: 第1回", output.Substring(output.LastIndexOf("== scene RepresentationGame", StringComparison.Ordinal)));
 			Assert.True(entry.result_viewed[0]);
 		}
 
@@ -234,7 +260,8 @@ namespace Game.Tests
 			Assert.Contains("TeamSignUpButton: 登録できません", closed);
 		}
 
-		// Job 5: the menu's night-cup entry opens the night cup: its name (get_night_cup_info) and the ranking of the user's group
+		// Job 5: before the night cup, its screen's sign-up opens the team screen, whose sign-up registers the team for the next
+		// night cup (save_night_cup_user_team). Once it is open, the menu's night-cup entry shows its name (get_night_cup_info) and the ranking of the user's group
 		// (get_night_cup_rank_users); the match button plays the next group rival (get_night_cup_match_opponent) and the result is
 		// saved (save_night_cup_match): the result screen, then the ranking with the draw counted. Once the night cup is over, the
 		// screen shows the user's rank and the first-place prize (NightAwardWindow); closing it saves the result viewed
@@ -242,15 +269,22 @@ namespace Game.Tests
 		[Fact]
 		public void NightCupShowsItsRankingPlaysAMatchAndShowsItsResult()
 		{
-			var run = NewRun(new DateTime(2023, 6, 10, 20, 30, 0), (r, player) =>
+			var run = NewRun(new DateTime(2023, 6, 10, 12, 0, 0), (r, player) =>
 			{
 				Rivals(r, player);
-				foreach (GameServer.Player club in r.Server.State.Players)
+				foreach (GameServer.Player club in r.Server.State.Players.Where(p => p != player))
 				{
 					club.NightCup.Registered.Add(1);
 				}
 			});
-			string output = Play(run, ToTop + "tap menuList TapItem 5\nwait 60\nlook\ntap NightRepresentationGameScene OnClickMatchButton\nwait 60\n"
+			string signUp = Play(run, ToTop + "tap menuList TapItem 5\nwait 60\ntap NightRepresentationGameScene OnClickTeamSignUpButton\nwait 100\n"
+				+ "tap ScoutButton ScoutOpponent\nwait 60\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n");
+			Assert.Contains("== scene Team", signUp);
+			Assert.Contains(1, Me(run).NightCup.Registered);
+
+			now = new DateTime(2023, 6, 10, 20, 30, 0);
+			string output = Play(run, PlayerRun.NextStart + "tap SystemDialog OnButtonClickOk\ntap menuList TapItem 5\nwait 60\nlook\n"
+				+ "tap NightRepresentationGameScene OnClickMatchButton\nwait 60\n"
 				+ Match.Substring(Match.IndexOf("tap GameStartButton")) + "look\n");
 
 			string[] looks = output.Split("scene: NightRepresentationGame");
