@@ -51,19 +51,22 @@ namespace Game.Tests
 		const int Coin = 4004;
 
 		// Job 1: the menu bar's realtime match opens the lobby (RtmPanelTop) with the user's realtime team and the
-		// RT coins the server keeps (get_realtime_match_user_team's rtcoin_cnt, shown a second after the panel wakes). The lobby's
+		// RT coins the server keeps (get_realtime_match_user_team's rtcoin_cnt, shown a second after the panel wakes); once its
+		// opening effects have played, the realtime campaign in progress with the user's progress (campaign_id). The lobby's
 		// team sign-up opens the Team screen for the realtime team; another formation registered there (save_realtime_match_user_team)
 		// is the realtime team the server keeps, the club's team unchanged.
 		[Fact]
 		public void LobbyShowsTheTeamAndCoins()
 		{
 			var run = NewRun(p => { p.AddItem(Coin, 12); p.Formations.Add(3); });
-			string output = Play(run, ToLobby + "look\ntap RtmPanelTop OnClickTeamSignUp\nwait 100\n" +
+			string output = Play(run, ToLobby + "wait 300\nlook\ntap RtmPanelTop OnClickTeamSignUp\nwait 100\n" +
 				"tap formationScrollList TapItem 2\ntap ScoutButton ScoutOpponent\nwait 30\n");
 			int lobby = output.IndexOf("== scene RealtimeMatch", StringComparison.Ordinal);
 			Assert.True(lobby > 0);
 			string after = output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal));
 			Assert.Contains("labelPossessionItemCount: 12", after);
+			Assert.Contains("AchievementName: リアルタイム対戦を3試合プレイしよう！", after);
+			Assert.Contains("AchievementState: 0/3試合", after);
 			Assert.Contains("== scene Team", after);
 			Assert.Contains("labelMessage: チームを参加登録しました。", after);
 			GameServer.Player player = run.Server.State.Players.Single();
@@ -176,24 +179,57 @@ namespace Game.Tests
 			Assert.Contains("mTeamName: Dragons", looks[3]);
 		}
 
+		// The room's regulation and lifetime (get_realtime_match_room_info): in a barcode room the owner's team without barcode
+		// footballers shows 未編成 and the start warns; the waiting room's time counts down from REALTIME_MATCH_ROOM_LIFETIME. A user
+		// above the Under20 level cap entering such a room by its key is refused (enter_realtime_match_room).
+		[Fact]
+		public void RoomKeepsToItsRegulation()
+		{
+			var run = NewRun(p => { p.AddItem(Coin, 12); p.User.level = p.Id == 1 ? 1 : 25; });
+			string owner = Play(run, ToLobby + "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
+				+ "tap RtmPanelRegulation OnRButtonClickPreset3\ntap RtmPanelRegulation OnClickNext\nwait 60\ntap RtmPanelBetItem OnClickBet1\n"
+				+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\nlook\n"
+				+ "wait 300\ntap RtmPanelRoom OnClickNext\nwait 10\nlook\ntap SystemDialog OnButtonClickOk\nwait 10\n"
+				+ "tap RtmPanelRoom OnClickBack\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 100\n"
+				+ "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
+				+ "tap RtmPanelRegulation OnRButtonClickPreset4\ntap RtmPanelRegulation OnClickNext\nwait 60\ntap RtmPanelBetItem OnClickBet1\n"
+				+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\n");
+			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Last();
+			string joiner = Play(run, ToLobby + "tap RtmPanelTop OnClickJoinTournament\nwait 10\ntype inputFieldTournamentKey " + room.Key.ToString("D7")
+				+ "\ntap RtmPanelKeyInput OnClickNext\nwait 60\ntap SystemDialog OnButtonClickYes\nwait 60\nlook\n", PlayerRun.NewDevice());
+			string[] looks = owner.Split("scene: RealtimeMatch");
+			Assert.Contains("mTeamState: 未編成", looks[1]);
+			Assert.Contains("labelMessage: チームが参加条件を満たしていません。編成を確認してください。", looks[2]);
+			Func<string, string> time = look => System.Text.RegularExpressions.Regex.Match(look, "mLabelTime: (29分[0-9]+秒)").Groups[1].Value;
+			Assert.NotEqual("", time(looks[1]));
+			Assert.NotEqual(time(looks[1]), time(looks[2]));
+			Assert.Equal(1, room.State);
+			Assert.Contains("labelMessage: チームのレベルが大会の参加条件を超えています。", joiner);
+			Assert.Equal(new int?[] { room.OwnerId }, room.Entries.Where(e => e.HasValue));
+		}
+
 		const string CreateBetCup = ToLobby + "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
 			+ "tap RtmPanelRegulation onRButtonClickClubs2P\ntap RtmPanelRegulation OnClickNext\nwait 10\ntap RtmPanelBetItem OnClickBet2\n"
 			+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\n";
 
 		// Job 5: the bracket (RtmPanelTournament, get_realtime_match_tournament_info) shows both teams; the owner plays the
-		// realtime match against the other user's team (start_realtime_match, save_realtime_match); with the other user's game
-		// already played the match is decided on both games' goals, the tournament ends and the winner takes the RT coins staked.
+		// realtime match against the other user's team (start_realtime_match, save_realtime_match) with the team registered
+		// for realtime (two players swapped at the lobby's sign-up, whose return button leads back to the start screen), which
+		// counts towards the realtime campaign; with the other user's game already played the match is decided on both games'
+		// goals, the tournament ends and the winner takes the RT coins staked.
 		[Fact]
 		public void TournamentMatchEndsWithTheWinnerTakingTheCoins()
 		{
 			var run = NewRun(p => p.AddItem(Coin, 12));
-			Play(run, CreateBetCup);
+			string signUp = Play(run, ToLobby + "tap RtmPanelTop OnClickTeamSignUp\nwait 100\ndrag タクミ ソウタ\ntap MemberChangeWindow OnClickOKButton\n"
+				+ "tap ScoutButton ScoutOpponent\nwait 30\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n" + CreateBetCup);
+			Assert.Matches("== scene Team\n(?:(?!== scene).*\n)*== scene Top\n", signUp);
 			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
 			Play(run, JoinByKey(room), PlayerRun.NewDevice());
 			string output = run.StartInParts(new[]
 			{
 				SecondStart + ToLobby + "tap RtmPanelRoom OnClickNext\nwait 300\n",
-				"tap RtmPanelTournament OnClickNext\nwait 30\nlook\ntap RtmPanelMatch OnClickMatchStart\nwait 100\ntap GameStartButton StartTheGame\nwait 100\n"
+				"tap RtmPanelTournament OnClickNext\nwait 30\nlook\ntap RtmPanelMatch OnClickMatchStart\nwait 100\nlook\ntap GameStartButton StartTheGame\nwait 100\n"
 					+ "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
 					+ "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 300\n",
 				"tap SystemDialog OnButtonClickOk\nwait 300\n",
@@ -211,19 +247,23 @@ namespace Game.Tests
 			Assert.Contains("mTeamName: " + owner.User.club_name, bracket);
 			Assert.Contains("mTeamName: " + other.User.club_name, bracket);
 			Assert.Contains("mEnemyClubName: " + other.User.club_name, output);
+			string lockerRoom = output.Substring(output.IndexOf("scene: Team", StringComparison.Ordinal));
+			Assert.Contains("Field Player Label 1: ソウタ", lockerRoom.Substring(0, lockerRoom.IndexOf("== scene", StringComparison.Ordinal)));
 			Assert.Matches("== scene Result_(Win|Loss|Draw)", output);
 			Assert.Contains("labelMessage: 大会が終了しました。", output);
 			Assert.Equal(3, room.State);
 			Assert.Equal(owner.Id, room.Bracket[8].UserId);
 			Assert.Equal(12 - 3 + 2 * 3, owner.Items[Coin]);
 			Assert.Equal(12 - 3, other.Items[Coin]);
+			Assert.Equal(1, owner.RealtimeCampaigns[1].Progress);
 			Assert.Contains("labelPossessionItemCount: 15", output.Substring(output.IndexOf("== scene Result_", StringComparison.Ordinal)));
 		}
 
 		const string QuickMatch = ToLobby + "tap RtmPanelTop OnClickQuickMatch\nwait 200\nlook\n";
 
 		// Job 6: quick match (get_realtime_quick_match_info): with no quick-match room the first user makes one (its waiting
-		// room opens); the second user finds it and enters; full, its tournament starts and both see the bracket.
+		// room opens, with the RT coins its teams win: master_realtime_bet_items); the second user finds it and enters; full, its
+		// tournament starts and both see the bracket.
 		[Fact]
 		public void QuickMatchMakesARoomThenFindsIt()
 		{
@@ -232,6 +272,7 @@ namespace Game.Tests
 			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
 			Assert.Equal(2, room.RoomType);
 			Assert.Contains("mLabelRoomName: " + run.Server.State.FindUser(room.OwnerId).User.club_name + "杯", first);
+			Assert.Contains(": 参加1枚／優勝3枚", first);
 			string second = Play(run, QuickMatch + "tap SystemDialog OnButtonClickOk\nwait 300\nlook\n", PlayerRun.NewDevice());
 			Assert.Single(GameServer.Commands.Realtime.RoomsOf(run.Server.State));
 			Assert.Equal(2, room.Entries.Count(e => e.HasValue));
