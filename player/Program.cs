@@ -2,7 +2,8 @@
 //   tap NAME METHOD [ARG]   SendMessage(METHOD, ARG) on the active object named NAME (or holding a component of type NAME;
 //                           NAME#N: the N-th such object in creation order, as among several plates or buttons of one kind);
 //                           when no script there has METHOD but one draws a GUI (OnGUI), presses its control labelled "METHOD [ARG]"
-//   type NAME TEXT          sets the text of the text field NAME, as the keyboard would
+//   type NAME TEXT          types TEXT into the text field NAME as the keyboard does (UITextField.Type: its text set, then its
+//                           commit sent); other text holders get the text set
 //   touch NAME              touches the screen where the active object NAME shows (through the camera of the highest depth that
 //                           draws its layer) and runs the frame that sees the touch
 //   drag NAME TO_NAME       presses over the active object NAME (the middle of its collider, if it has one), holds the button while
@@ -182,7 +183,8 @@ namespace Player
             GameObject go = Find(w[1]);
             Component field = go?.GetComponents<Component>().OrderBy(c => c.GetType().Name.Contains("TextField") ? 0 : 1).FirstOrDefault(c => TextMember(c.GetType(), true) != null);
             if (field == null) { Console.WriteLine("no text field " + w[1]); return; }
-            SetText(field, w.Length > 2 ? w[2] : "");
+            if (field is UITextField textField) { if (!textField.Type(w.Length > 2 ? w[2] : "")) Console.WriteLine("text field not enabled " + w[1]); }
+            else SetText(field, w.Length > 2 ? w[2] : "");
         }
 
         static MemberInfo TextMember(Type t, bool writable)

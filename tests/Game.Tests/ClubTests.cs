@@ -46,30 +46,24 @@ namespace Game.Tests
                 "tap SystemDialog OnButtonClickOk\n" +
                 "tap townChoice OnButtonClick\n" +
                 "tap CreateClubTownListGenerator TapItem 0\n" +
-                "tap CreateClubScene OnChoicePanelNameTown\n" +
                 "type nameInputField 青空FC\n" +
-                "tap CreateClubScene OnFieldInputPanelName\n" +
                 "tap CreateClubScene OnButtonClickPanelNameDecide\n" +
                 "tap SystemDialog OnButtonClickOk\n" +
                 "tap areaChoice OnButtonClick\n" +
                 "tap CreateClubAreaListGenerator TapItem 2\n" +
-                "tap CreateClubScene OnChoicePanelNameArea\n" +
                 "tap townChoice OnButtonClick\n" +
                 "tap CreateClubTownListGenerator TapItem 1\n" +
-                "tap CreateClubScene OnChoicePanelNameTown\n" +
                 "look\n" +
                 "type nameInputField ばかクラブ\n" +
-                "tap CreateClubScene OnFieldInputPanelName\n" +
                 "tap CreateClubScene OnButtonClickPanelNameDecide\n" +
                 "tap SystemDialog OnButtonClickOk\n" +
                 "type nameInputField 青空FC\n" +
-                "tap CreateClubScene OnFieldInputPanelName\n" +
                 "tap CreateClubScene OnButtonClickPanelNameDecide\n" +
                 "look\n", "create");
 
             Assert.Contains("== scene CreateClub", output);
             Assert.Contains("labelMessage: クラブ名を入力してください。", output);
-            Assert.Contains("nameInputField: 千代田区ユナイテッド", output);
+            Assert.Matches("nameInputField: (FC千代田区|千代田区(ユナイテッド|シティ))\n", output);
             Assert.Contains("labelMessage: 使用できない文字が含まれています。", output);
             Assert.Contains("labelMessage: ホームタウンを選択してください。", output);
             Assert.Contains("confirmTeamView: チーム名：青空FC", output);

@@ -39,7 +39,7 @@ namespace Game.Tests
             a.User.invitation_id = "QX7K2";
 
             string byName = run.Start(CloseNews + TapStart + GoFriends + SearchTab + "tap FriendScene ClickSearchButtonName\nwait 5\n"
-                + "type InputSearchField alpha\ntap InputSearchField Commit\ntap buttonOk Tap\nwait 30\nlook\n", deviceB);
+                + "type InputSearchField alpha\ntap buttonOk Tap\nwait 30\nlook\n", deviceB);
             string byTown = run.Start(CloseNews + TapStart + GoFriends + SearchTab + "tap FriendScene ClickSearchButtonTown\nwait 5\ntap buttonOk Tap\nwait 30\nlook\n", deviceB);
             string byLevel = run.Start(CloseNews + TapStart + GoFriends + SearchTab + "tap FriendScene ClickSearchButtonLevel\nwait 5\ntap buttonOk Tap\nwait 30\nlook\n", deviceB);
             string byCode = run.Start(CloseNews + TapStart + GoFriends + SearchTab + "tap FriendScene ClickSearchButtonInvaitation\nwait 5\n"
@@ -68,7 +68,7 @@ namespace Game.Tests
             NewUser(run, run.Device, "Alpha FC");
             string output = run.Start(CloseNews + TapStart + GoFriends + SearchTab
                 + "tap FriendScene ClickSearchButtonName\nwait 5\ntap buttonOk Tap\nwait 5\ntap SystemDialog OnButtonClickOk\ntap buttonCancel Tap\nwait 5\n"
-                + "tap FriendScene ClickSearchButtonLevel\nwait 5\ntype InputSearchField 999\ntap InputSearchField Commit\nwait 5\ntap SystemDialog OnButtonClickOk\ntap buttonCancel Tap\nwait 5\n"
+                + "tap FriendScene ClickSearchButtonLevel\nwait 5\ntype InputSearchField 999\nwait 5\ntap SystemDialog OnButtonClickOk\ntap buttonCancel Tap\nwait 5\n"
                 + "tap FriendScene ClickSearchButtonInvaitation\nwait 5\ntap FD_SearchInviteInputWindow OnClickOKButton\nwait 5\nlook\n");
 
             Assert.Contains("labelMessage: クラブ名を入力してください", output);
@@ -113,7 +113,7 @@ namespace Game.Tests
             b.User.played_at = "2024-05-01 10:00:00";
 
             run.Start(CloseNews + TapStart + GoFriends + SearchTab + "tap FriendScene ClickSearchButtonName\nwait 5\n"
-                + "type InputSearchField Beta\ntap InputSearchField Commit\ntap buttonOk Tap\nwait 30\ntap FD_SearchPanel OnClickButton\nwait 30\n");
+                + "type InputSearchField Beta\ntap buttonOk Tap\nwait 30\ntap FD_SearchPanel OnClickButton\nwait 30\n");
             string history = run.Start(CloseNews + TapStart + GoFriends + "tap FriendScene ClickHistoryTab\nwait 30\nlook\n", deviceB);
 
             Assert.True(run.Server.State.Friendships.Proposed(a.Id, b.Id));

@@ -21,6 +21,10 @@ namespace Game.Tests
         /// <summary>A later start on the same device: close the news page, start.</summary>
         public const string NextStart = "tap newsView OnButtonClickClose\ntap LoginScene OnButtonClickStart\n";
 
+        /// <summary>Club creation in scene CreateClub: an area and a town picked from their lists, a name typed, decided.</summary>
+        public const string CreateClub = "tap areaChoice OnButtonClick\ntap CreateClubAreaListGenerator TapItem 2\ntap townChoice OnButtonClick\n" +
+            "tap CreateClubTownListGenerator TapItem 1\ntype nameInputField 青空FC\ntap CreateClubScene OnButtonClickPanelNameDecide\n";
+
         public readonly GameServer.Server Server;
         public readonly string Device;
 

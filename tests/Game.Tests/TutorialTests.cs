@@ -40,9 +40,6 @@ namespace Game.Tests
         // One tutorial draw: the dialog's OK, Start, the player-get show skipped, the result panel.
         const string Draw = "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_GachaStart\nwait 60\ntap PlayerGetScene SkipAction\nwait 10\n" +
             "tap PlayerGetScene OnClickScreenButton\nwait 60\n";
-        const string CreateClub = "tap areaChoice OnButtonClick\ntap CreateClubAreaListGenerator TapItem 2\ntap CreateClubScene OnChoicePanelNameArea\n" +
-            "tap townChoice OnButtonClick\ntap CreateClubTownListGenerator TapItem 1\ntap CreateClubScene OnChoicePanelNameTown\n" +
-            "type nameInputField 青空FC\ntap CreateClubScene OnFieldInputPanelName\ntap CreateClubScene OnButtonClickPanelNameDecide\n";
 
         static void InOrder(string output, params string[] parts)
         {
@@ -76,7 +73,7 @@ namespace Game.Tests
             string[] parts =
             {
                 NextStart + ToGacha + Draw + Draw + "tap SystemDialog OnButtonClickOk\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 100\n",
-                CreateClub + "tap SystemDialog OnButtonClickOk\nwait 100\ntap Login_UserPolicyWindow OnButtonClickNext\nwait 100\n",
+                PlayerRun.CreateClub + "tap SystemDialog OnButtonClickOk\nwait 100\ntap Login_UserPolicyWindow OnButtonClickNext\nwait 100\n",
             };
             string next = run.StartInParts(parts, i => { if (i == 1) player.User.use_agreement = 0; }, null, 240);
             File.WriteAllText(Path.Combine(Path.GetTempPath(), "tutorial-next.txt"), next);
