@@ -15,6 +15,7 @@
 //     object has as a field may be a property of its engine component that the scene saved too (a Camera's orthographic). A path ending
 //     in SCRIPT.FIELD sets the field of that script only (several scripts of one object may have a field of the same name);
 //     one ending in FIELD[i] sets element i of an array field (kept as saved unless the table lists FIELD[0] ... children).
+//     PATH/name gives the object the name the scene saved, after the arrays are filled (an element FIELD[i] of its own name).
 //   The order of the distinct scene names is the build index (Application.loadedLevel, LoadLevel(int)).
 //
 // After the objects exist, each field Unity would fill from the scene (public or [SerializeField], not [HideInInspector] or
@@ -113,9 +114,10 @@ namespace UnityEngine
                         go.AddComponent(t);
                     }
                 }
-                foreach ((GameObject owner, string field, string value) in values) SetSaved(owner, field, value, byPath);
+                foreach ((GameObject owner, string field, string value) in values.Where(v => v.field != "name")) SetSaved(owner, field, value, byPath);
                 foreach (GameObject go in created)
                     foreach (Component c in go.m_Components.ToArray()) FillFields(c, 0, refs);
+                foreach ((GameObject owner, string field, string value) in values.Where(v => v.field == "name")) owner.name = value;
                 foreach ((GameObject go, bool active) in roots)
                 {
                     if (asAsset) go.m_ActiveSelf = active;

@@ -145,7 +145,7 @@ namespace Game.Tests
 		}
 
 		// Job 3: the eleven gacha takes its price once and draws eleven players; the result shows them one after another: after the
-		// first, "Next" (onClick_GachaRestart) shows the second without a new request.
+		// first, "Next" (its button, onClick_GachaRestart) shows the second without a new request.
 		[Fact]
 		public void ElevenGachaDrawsElevenShownOneAfterAnother()
 		{
@@ -158,7 +158,7 @@ namespace Game.Tests
 			var sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
 			Action<string> log = run.Server.Log;
 			run.Server.Log = line => { sent.Enqueue(line); log(line); };
-			string next = "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_GachaRestart\nwait 10\n" + ToResult;
+			string next = "tap SystemDialog OnButtonClickOk\ntap Button_Start Tap\nwait 10\n" + ToResult;
 			string output = Play(run, Start(4) + ToResult + next);
 
 			GameServer.Player player = run.Server.State.Players.Single();
@@ -169,7 +169,7 @@ namespace Game.Tests
 			string first = output.Substring(0, output.IndexOf("イレブンガチャ 1/11人目"));
 			string second = output.Substring(output.IndexOf("イレブンガチャ 1/11人目"));
 			Assert.Contains("mPlayerNames[1]: " + NameOf(run, player.Gacha.Draws[0].PcFootballerId), first);
-			Assert.Contains("nextButtonGacha: 次の選手を見る", first);
+			Assert.Contains("Button_Start: 次の選手を見る", first);
 			Assert.Contains("mElevenComment: イレブンガチャ 2/11人目", second);
 			Assert.Contains("mPlayerNames[1]: " + NameOf(run, player.Gacha.Draws[1].PcFootballerId), second);
 			Assert.Contains("name: キック", output);

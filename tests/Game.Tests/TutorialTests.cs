@@ -34,11 +34,11 @@ namespace Game.Tests
         // The tutorial match's second half: start, skip the chances and the result scene.
         const string Match = "wait 300\ntap maskHit Tap\nwait 100\ntap SystemDialog OnButtonClickOk\ntap GameStartButton StartTheGame\nwait 100\n" +
             "tap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n";
-        // From the tutorial's "press the gacha" dialog: the menu's gacha, the premium gacha.
-        const string ToGacha = "tap SystemDialog OnButtonClickOk\nwait 60\ntap menuList TapItem 6\nwait 100\ntap SystemDialog OnButtonClickOk\n" +
+        // From the tutorial's "press the gacha" dialog: the menu's gacha (the item the tutorial points at), the premium gacha.
+        const string ToGacha = "tap SystemDialog OnButtonClickOk\nwait 60\ntap TopMenuListItemGacha Tap\nwait 100\ntap SystemDialog OnButtonClickOk\n" +
             "tap GachaScene onClick_Category 3\nwait 10\n";
-        // One tutorial draw: the dialog's OK, Start, the player-get show skipped, the result panel.
-        const string Draw = "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_GachaStart\nwait 60\ntap PlayerGetScene SkipAction\nwait 10\n" +
+        // One tutorial draw: the dialog's OK, the Start button the tutorial points at, the player-get show skipped, the result panel.
+        const string Draw = "tap SystemDialog OnButtonClickOk\ntap Button_Start Tap\nwait 60\ntap PlayerGetScene SkipAction\nwait 10\n" +
             "tap PlayerGetScene OnClickScreenButton\nwait 60\n";
 
         static void InOrder(string output, params string[] parts)
@@ -167,7 +167,7 @@ namespace Game.Tests
             player.User.tutorial = -1;
             player.User.tutorial2.progress = 2;
 
-            const string ToGacha = "tap menuList TapItem 6\nwait 60\nlook\n";
+            const string ToGacha = "tap TopMenuListItemGacha Tap\nwait 60\nlook\n";
             const string Guidance = "labelMessage: ガチャでは新しい選手を獲得できます。";
             string output = Start(run, NextStart + ToGacha + "tap SystemDialog OnButtonClickOk\nwait 10\ntap menuList TapItem 0\nwait 60\n" + ToGacha, "guidance");
             string[] visits = output.Split("== scene Gachapon");
