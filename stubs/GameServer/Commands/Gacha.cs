@@ -93,6 +93,10 @@ namespace GameServer.Commands
 			OwnedFootballer footballer;
 			int result = Give(call, pcId, out footballer);
 			Record(call, groupId, pcId, paymentType);
+			if (category == FRIEND)
+			{
+				Challenge.Clear(call, player, Challenge.PlayFriendGacha);
+			}
 
 			JsonObject reply = Histories(player);
 			reply["pc_footballer_id"] = pcId;

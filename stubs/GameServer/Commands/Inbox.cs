@@ -157,6 +157,7 @@ namespace GameServer.Commands
 				player.Gacha.Inbox.Remove(entry.Footballer);
 			}
 			Done(call, player, entry, false);
+			Challenge.Clear(call, player, Challenge.GetLoginBonus);
 			JsonObject reply = Reply(player, joined);
 			if (status != StatusCode.Success)
 			{

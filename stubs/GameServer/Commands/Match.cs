@@ -210,6 +210,7 @@ namespace GameServer.Commands
 			{
 				state.win_cnt++;
 				outcome = "win";
+				Challenge.Clear(call, player, Challenge.LeagueWin);
 			}
 			else if (match.UserScore < match.OpponentScore)
 			{

@@ -200,9 +200,15 @@ namespace GameServer.Commands
 				{
 					player.Emblems.Add(emblemId);
 				}
+				Challenge.Clear(call, player, Challenge.ChangeEmblem);
 			}
 			UniformItemSet field = ReadUniform(call, player, "field_uniform_items");
 			UniformItemSet keeper = ReadUniform(call, player, "keeper_uniform_items");
+			if ((field != null && !JsonNode.DeepEquals(Json.From(field), Json.From(user.field_uniform_items)))
+				|| (keeper != null && !JsonNode.DeepEquals(Json.From(keeper), Json.From(user.keeper_uniform_items))))
+			{
+				Challenge.Clear(call, player, Challenge.ChangeUniform);
+			}
 			user.field_uniform_items = field ?? user.field_uniform_items;
 			user.keeper_uniform_items = keeper ?? user.keeper_uniform_items;
 			return new JsonObject { ["user"] = Json.From(user) };

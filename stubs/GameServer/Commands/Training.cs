@@ -453,6 +453,7 @@ namespace GameServer.Commands
 			{
 				player.User.supporter_cnt += levels.GetInt(level, "individual_training_supporter_cnt") * coefficient;
 			}
+			Challenge.Clear(call, player, Challenge.SelfTraining);
 			return new JsonObject
 			{
 				["user_footballer"] = Json.From(owned),
