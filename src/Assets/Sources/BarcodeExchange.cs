@@ -84,6 +84,7 @@ public class CharaMakeScene : MonoBehaviour {
 
 
 		// バーコードテーブルの作成 //
+		if( BarcodePartsDataManager.Count == 0 ) BarcodePartsDataManager.Instance.Load();
 		barcode_skin_list = BarcodePartsDataManager.GetPartsList(BarcodePartsData.Type.Skin);
 		barcode_hair_shape_list = BarcodePartsDataManager.GetPartsList(BarcodePartsData.Type.Hair);
 		barcode_face_shape_list = BarcodePartsDataManager.GetPartsList(BarcodePartsData.Type.Face);
