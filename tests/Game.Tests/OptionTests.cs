@@ -219,5 +219,24 @@ namespace Game.Tests
             Assert.Single(run.Server.State.Players);
             Assert.True(scenes.Length > 3, string.Join(" | ", scenes));
         }
+
+        // Job 5: the character maker (CharaMake, a tool scene booted by name) on a device that has started once (the player bundle
+        // and the masters kept there): it starts on the barcode parts, the first of each; a part stepped on shows the next; in the
+        // other mode the typed part fields make the avatar.
+        [Fact]
+        public void CharaMakeShowsThePartsAndChangesOne()
+        {
+            var run = new PlayerRun();
+            run.Start(PlayerRun.FirstStart);
+            string output = run.Start("look\ntap CharaMakeScene OnClickBarcodeHair_Inc\nlook\ntap CharaMakeScene OnClickChangeMode\ntype FieldSkin 2\nlook\n",
+                scene: "CharaMake");
+
+            Assert.DoesNotContain("Exception", output);
+            string[] looks = output.Split("scene: CharaMake");
+            Assert.Equal(4, looks.Length);
+            Assert.Contains("labelBarcodeParts[1]: Hair:1", looks[1]);
+            Assert.Contains("labelBarcodeParts[1]: Hair:2", looks[2]);
+            Assert.Contains("FieldSkin: 2", looks[3]);
+        }
     }
 }
