@@ -41,6 +41,13 @@ namespace Game.Tests
         const string Draw = "tap SystemDialog OnButtonClickOk\ntap Button_Start Tap\nwait 60\ntap PlayerGetScene SkipAction\nwait 10\n" +
             "tap PlayerGetScene OnClickScreenButton\nwait 60\n";
 
+        // Club creation's checks on the way: deciding with no name, then with a name but no town, then (an area and a town picked,
+        // the town naming the club) with an NG word.
+        const string CreateClubChecks = "tap CreateClubScene OnButtonClickPanelNameDecide\ntap SystemDialog OnButtonClickOk\n" +
+            "type nameInputField 青空FC\ntap CreateClubScene OnButtonClickPanelNameDecide\ntap SystemDialog OnButtonClickOk\n" +
+            "tap areaChoice OnButtonClick\ntap CreateClubAreaListGenerator TapItem 2\ntap townChoice OnButtonClick\ntap CreateClubTownListGenerator TapItem 1\n" +
+            "look\ntype nameInputField ばかクラブ\ntap CreateClubScene OnButtonClickPanelNameDecide\ntap SystemDialog OnButtonClickOk\n";
+
         static void InOrder(string output, params string[] parts)
         {
             int at = 0;
@@ -54,8 +61,9 @@ namespace Game.Tests
 
         // Job 1: a new club's short tutorial. First start: the purpose screen, the tutorial match (its second half) and its
         // result on the league screen, the tutorial's gacha (the DF draw, group 300); the user stops there. The next start goes on
-        // from the saved step: the gacha again for the MF (301) and FW (302) draws, club creation (the terms of use having changed
-        // meanwhile), the summary; its OK completes the tutorial and shows the terms of use, whose Next saves the agreement and brings Top.
+        // from the saved step: the gacha again for the MF (301) and FW (302) draws, club creation by taps and typing (its checks
+        // of an empty name, no town and an NG word on the way; the terms of use having changed meanwhile), the summary; its OK
+        // completes the tutorial and shows the terms of use, whose Next saves the agreement and brings Top.
         [Fact]
         public void ShortTutorialRunsInOrderAndGoesOnFromTheSavedStep()
         {
@@ -73,7 +81,7 @@ namespace Game.Tests
             string[] parts =
             {
                 NextStart + ToGacha + Draw + Draw + "tap SystemDialog OnButtonClickOk\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 100\n",
-                PlayerRun.CreateClub + "tap SystemDialog OnButtonClickOk\nwait 100\ntap Login_UserPolicyWindow OnButtonClickNext\nwait 100\n",
+                CreateClubChecks + PlayerRun.CreateClub + "tap SystemDialog OnButtonClickOk\nwait 100\ntap Login_UserPolicyWindow OnButtonClickNext\nwait 100\n",
             };
             string next = run.StartInParts(parts, i => { if (i == 1) player.User.use_agreement = 0; }, null, 240);
             File.WriteAllText(Path.Combine(Path.GetTempPath(), "tutorial-next.txt"), next);
@@ -81,10 +89,17 @@ namespace Game.Tests
 
             InOrder(next, "labelMessage: メニューの「ガチャ」を押して選手を獲得しましょう！", "labelMessage: 「プレミアムガチャ」を選びましょう！",
                 "labelMessage: 次はMFの選手を獲得しましょう！", "labelMessage: 最後にFWの選手を獲得しましょう！", "labelMessage: DF・MF・FWの選手がそろいました！",
-                "labelMessage: いよいよあなたのクラブを発足しましょう！", "== scene CreateClub", "labelMessage: クラブ発足おめでとうございます！",
-                "== window Login_UserPolicyWindow", "== scene Top");
+                "labelMessage: いよいよあなたのクラブを発足しましょう！", "== scene CreateClub", "labelMessage: クラブ名を入力してください。",
+                "labelMessage: ホームタウンを選択してください。", "townChoice: 千代田区", "labelMessage: 使用できない文字が含まれています。",
+                "labelMessage: クラブ発足おめでとうございます！", "== window Login_UserPolicyWindow", "== scene Top");
+            Assert.Matches("nameInputField: (FC千代田区|千代田区(ユナイテッド|シティ))\n", next);
             Assert.Equal(new[] { 300, 301, 302 }, player.Gacha.LastPlayed.Keys);
             Assert.Equal("青空FC", player.User.club_name);
+            Assert.False(player.IsDummy);
+            Assert.Equal(38, player.User.hometown_id);
+            Assert.Equal(1, player.User.emblem_id);
+            Assert.Equal(1001, player.User.field_uniform_items.shirt_item_id);
+            Assert.Equal(1101, player.User.keeper_uniform_items.shirt_item_id);
             Assert.True(player.User.tutorial < 0, "tutorial " + player.User.tutorial);
             Assert.Equal(1, player.User.use_agreement);
         }
