@@ -155,6 +155,11 @@ namespace Game.Tests
 			Assert.False(check.IsAward);
 			Assert.Equal(0, check.Award_footballer_id);
 
+			// a code barcode_awards names gives its award footballer
+			var award = Send(new MessageCheckBarcodeId(Done, "4901234567894", 1));
+			Assert.True(award.IsAward);
+			Assert.Equal(107, award.Award_footballer_id);
+
 			var wrong = Send(new MessageCheckBarcodeId(Done, wrongBarcode, 1));
 			Assert.False(wrong.IsSuccess);
 			Assert.True(wrong.IsInvalidBarcode);
@@ -214,7 +219,10 @@ namespace Game.Tests
 			Assert.True(spread.IsSuccess);
 			string tomorrow = server.Now.Date.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
 			Assert.Equal(tomorrow, spread.ReleaseTime);
-			Assert.False(spread.BonusItems.isBonus);
+			Assert.True(spread.BonusItems.isBonus);
+			Assert.Equal(new[] { 2001 }, spread.BonusItems.item_id);
+			Assert.Equal(new[] { 1 }, spread.BonusItems.item_amount);
+			Assert.Equal(1, me.Items[2001]);
 			Assert.Equal(me.Id, spread.MyData.id);
 			Assert.True(me.SpreadReleases.ContainsKey(2));
 
@@ -222,6 +230,7 @@ namespace Game.Tests
 			Assert.False(again.IsSuccess);
 			Assert.True(again.IsAlreadySpread);
 			Assert.Equal(tomorrow, again.ReleaseTime);
+			Assert.Equal(1, me.Items[2001]);
 		}
 
 		[Fact]
@@ -256,13 +265,32 @@ namespace Game.Tests
 			}
 		}
 
+		// The barcode input of the device model the user logged in with (device_models): a model not listed reads it by camera (0),
+		// a listed model without a rear camera types it in (1).
 		[Fact]
-		public void GetDeviceModelInfoAnswersTheBarcodeInputType()
+		public void GetDeviceModelInfoAnswersTheModelLoggedInWith()
 		{
+			server.State.Rebind(me, NetworkManager.Instance.Uiid);
+			Assert.Equal(0, BarcodeInputAfterLogin());
+			UnityEngine.SystemInfo.deviceModel = "KFTT";
+			try
+			{
+				Assert.Equal(1, BarcodeInputAfterLogin());
+			}
+			finally
+			{
+				UnityEngine.SystemInfo.deviceModel = "stand-in";
+			}
+		}
+
+		int BarcodeInputAfterLogin()
+		{
+			var login = Send(new MessageLogin(Done));
+			Assert.True(login.IsSuccess);
+			NetworkManager.Instance.StartSession(login.SessionId);
 			var info = Send(new MessageGetDeviceModelInfo(Done));
 			Assert.True(info.IsSuccess);
-			DeviceModelInfo device = Assert.Single(info.m_deviceModelInfo.Values);
-			Assert.Equal(0, device.barcode_input_type);
+			return Assert.Single(info.m_deviceModelInfo.Values).barcode_input_type;
 		}
 
 		[Fact]
@@ -345,13 +373,17 @@ namespace Game.Tests
 			Assert.Equal(StatusCode.USER_FOOTBALLER_NOT_FOUND, unknown.status_Code);
 			Assert.Equal(1, second.is_cup_helper);
 
-			// another user asks for candidates: the saved footballer is one
+			// a friend asks for candidates: the saved footballer is one; another user's are not
 			GameServer.Player other = NewUser("other");
+			GameServer.OwnedFootballer stranger = GiveFootballer(NewUser("stranger"), 3);
+			stranger.is_cup_helper = 1;
+			server.State.Friendships.Befriend(me.Id, other.Id, DateTime.Now);
 			NetworkManager.Instance.StartSession(other.SessionId);
 			var candidates = Send(new MessageGetCupHelperCandidates(Done, 10, 0));
 			Assert.Contains("&limit=10&offset=0", Request("get_cup_helper_candidates"));
 			Assert.True(candidates.IsSuccess);
-			var candidate = candidates.CupHelperList.Single(c => c.user.id == me.Id);
+			var candidate = Assert.Single(candidates.CupHelperList);
+			Assert.Equal(me.Id, candidate.user.id);
 			Assert.Equal(second.id, candidate.user_footballer.id);
 			Assert.Equal(OwnedFootballerType.Pc, candidate.footballer_type);
 			Assert.Equal(2, candidate.footballer_id);
