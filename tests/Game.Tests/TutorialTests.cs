@@ -34,15 +34,19 @@ namespace Game.Tests
         // The tutorial match's second half: start, skip the chances and the result scene.
         const string Match = "wait 300\ntap maskHit Tap\nwait 100\ntap SystemDialog OnButtonClickOk\ntap GameStartButton StartTheGame\nwait 100\n" +
             "tap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n";
-        // From the tutorial's "press the gacha" dialog: the menu's gacha, the premium gacha.
-        const string ToGacha = "tap SystemDialog OnButtonClickOk\nwait 60\ntap menuList TapItem 6\nwait 100\ntap SystemDialog OnButtonClickOk\n" +
+        // From the tutorial's "press the gacha" dialog: the menu's gacha (the item the tutorial points at), the premium gacha.
+        const string ToGacha = "tap SystemDialog OnButtonClickOk\nwait 60\ntap TopMenuListItemGacha Tap\nwait 100\ntap SystemDialog OnButtonClickOk\n" +
             "tap GachaScene onClick_Category 3\nwait 10\n";
-        // One tutorial draw: the dialog's OK, Start, the player-get show skipped, the result panel.
-        const string Draw = "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_GachaStart\nwait 60\ntap PlayerGetScene SkipAction\nwait 10\n" +
+        // One tutorial draw: the dialog's OK, the Start button the tutorial points at, the player-get show skipped, the result panel.
+        const string Draw = "tap SystemDialog OnButtonClickOk\ntap Button_Start Tap\nwait 60\ntap PlayerGetScene SkipAction\nwait 10\n" +
             "tap PlayerGetScene OnClickScreenButton\nwait 60\n";
-        const string CreateClub = "tap areaChoice OnButtonClick\ntap CreateClubAreaListGenerator TapItem 2\ntap CreateClubScene OnChoicePanelNameArea\n" +
-            "tap townChoice OnButtonClick\ntap CreateClubTownListGenerator TapItem 1\ntap CreateClubScene OnChoicePanelNameTown\n" +
-            "type nameInputField 青空FC\ntap CreateClubScene OnFieldInputPanelName\ntap CreateClubScene OnButtonClickPanelNameDecide\n";
+
+        // Club creation's checks on the way: deciding with no name, then with a name but no town, then (an area and a town picked,
+        // the town naming the club) with an NG word.
+        const string CreateClubChecks = "tap CreateClubScene OnButtonClickPanelNameDecide\ntap SystemDialog OnButtonClickOk\n" +
+            "type nameInputField 青空FC\ntap CreateClubScene OnButtonClickPanelNameDecide\ntap SystemDialog OnButtonClickOk\n" +
+            "tap areaChoice OnButtonClick\ntap CreateClubAreaListGenerator TapItem 2\ntap townChoice OnButtonClick\ntap CreateClubTownListGenerator TapItem 1\n" +
+            "look\ntype nameInputField ばかクラブ\ntap CreateClubScene OnButtonClickPanelNameDecide\ntap SystemDialog OnButtonClickOk\n";
 
         static void InOrder(string output, params string[] parts)
         {
@@ -57,8 +61,9 @@ namespace Game.Tests
 
         // Job 1: a new club's short tutorial. First start: the purpose screen, the tutorial match (its second half) and its
         // result on the league screen, the tutorial's gacha (the DF draw, group 300); the user stops there. The next start goes on
-        // from the saved step: the gacha again for the MF (301) and FW (302) draws, club creation (the terms of use having changed
-        // meanwhile), the summary; its OK completes the tutorial and shows the terms of use, whose Next saves the agreement and brings Top.
+        // from the saved step: the gacha again for the MF (301) and FW (302) draws, club creation by taps and typing (its checks
+        // of an empty name, no town and an NG word on the way; the terms of use having changed meanwhile), the summary; its OK
+        // completes the tutorial and shows the terms of use, whose Next saves the agreement and brings Top.
         [Fact]
         public void ShortTutorialRunsInOrderAndGoesOnFromTheSavedStep()
         {
@@ -76,7 +81,7 @@ namespace Game.Tests
             string[] parts =
             {
                 NextStart + ToGacha + Draw + Draw + "tap SystemDialog OnButtonClickOk\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 100\n",
-                CreateClub + "tap SystemDialog OnButtonClickOk\nwait 100\ntap Login_UserPolicyWindow OnButtonClickNext\nwait 100\n",
+                CreateClubChecks + PlayerRun.CreateClub + "tap SystemDialog OnButtonClickOk\nwait 100\ntap Login_UserPolicyWindow OnButtonClickNext\nwait 100\n",
             };
             string next = run.StartInParts(parts, i => { if (i == 1) player.User.use_agreement = 0; }, null, 240);
             File.WriteAllText(Path.Combine(Path.GetTempPath(), "tutorial-next.txt"), next);
@@ -84,11 +89,18 @@ namespace Game.Tests
 
             InOrder(next, "labelMessage: メニューの「ガチャ」を押して選手を獲得しましょう！", "labelMessage: 「プレミアムガチャ」を選びましょう！",
                 "labelMessage: 次はMFの選手を獲得しましょう！", "labelMessage: 最後にFWの選手を獲得しましょう！", "labelMessage: DF・MF・FWの選手がそろいました！",
-                "labelMessage: いよいよあなたのクラブを発足しましょう！", "== scene CreateClub", "labelMessage: クラブ発足おめでとうございます！",
-                "== window Login_UserPolicyWindow", "labelWarning: 利用規約に同意しない場合はタイトルに戻ります。", "labelTerms: 第1条（適用）",
-                "== scene Top");
+                "labelMessage: いよいよあなたのクラブを発足しましょう！", "== scene CreateClub", "labelMessage: クラブ名を入力してください。",
+                "labelMessage: ホームタウンを選択してください。", "townChoice: 千代田区", "labelMessage: 使用できない文字が含まれています。",
+                "labelMessage: クラブ発足おめでとうございます！", "== window Login_UserPolicyWindow",
+                "labelWarning: 利用規約に同意しない場合はタイトルに戻ります。", "labelTerms: 第1条（適用）", "== scene Top");
+            Assert.Matches("nameInputField: (FC千代田区|千代田区(ユナイテッド|シティ))\n", next);
             Assert.Equal(new[] { 300, 301, 302 }, player.Gacha.LastPlayed.Keys);
             Assert.Equal("青空FC", player.User.club_name);
+            Assert.False(player.IsDummy);
+            Assert.Equal(38, player.User.hometown_id);
+            Assert.Equal(1, player.User.emblem_id);
+            Assert.Equal(1001, player.User.field_uniform_items.shirt_item_id);
+            Assert.Equal(1101, player.User.keeper_uniform_items.shirt_item_id);
             Assert.True(player.User.tutorial < 0, "tutorial " + player.User.tutorial);
             Assert.Equal(1, player.User.use_agreement);
         }
@@ -135,7 +147,8 @@ namespace Game.Tests
         // Job 3: challenge missions. The menu's challenge item opens the panels; a panel shows its mission and award; its
         // challenge button jumps to the scene the mission needs (the Team screen); another formation saved there clears the
         // mission: the clear animation, then (a tap) its award dialog; the server gives the award and keeps the clear. The gacha
-        // mission's jump from the gacha itself goes through the relay scene (ChallengeBlank) back to the gacha.
+        // mission's jump from the gacha itself goes through the relay scene (ChallengeBlank) back to the gacha, where the day's free
+        // friend gacha drawn clears it: the clear read from the draw's answer, its award.
         [Fact]
         public void ChallengeMissionShowsItsAwardJumpsAndClears()
         {
@@ -151,13 +164,17 @@ namespace Game.Tests
                 "tap Tutorial2Scene OnClickChallengeButton\nwait 60\nlook\ntap formationScrollList TapItem 2\ntap ScoutButton ScoutOpponent\n" +
                 "tap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\ntap SystemDialog OnButtonClickOk\nwait 60\n" +
                 "tap menuList TapItem 7\nwait 60\ntap SystemDialog OnButtonClickOk\ntap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel3\nlook\n" +
-                "tap Tutorial2Scene OnClickChallengeButton\nwait 100\nlook\n", "t2m");
+                "tap Tutorial2Scene OnClickChallengeButton\nwait 100\nlook\ntap GachaScene onClick_Category 1\nwait 10\n" +
+                "tap Button_Start Tap\ntap SystemDialog OnButtonClickOk\nwait 60\ntap PlayerGetScene SkipAction\nwait 10\ntap PlayerGetScene OnClickScreenButton\nwait 60\n" +
+                "tap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\n", "t2m");
             InOrder(output, "labelMissionName: チームを編成しよう", "labelAwardName1: 試合ドリンク x1", "== scene Team",
                 "labelMessage: チームを保存しました。", "labelMessage: ミッションクリア！試合ドリンク x1を獲得しました。",
-                "labelMissionName: ガチャを回そう", "== scene ChallengeBlank", "== scene Gachapon");
-            Assert.Equal(1 | 16, player.User.tutorial2.status);
+                "labelMissionName: ガチャを回そう", "== scene ChallengeBlank", "== scene Gachapon", "labelMessage: 本日1回目のフレンドガチャは無料です。",
+                "labelMessage: ミッションクリア！ブロンズチケット x1を獲得しました。");
+            Assert.Equal(1 | 4 | 16, player.User.tutorial2.status);
             Assert.Equal(1 | 16, player.User.tutorial2.effect_status);
             Assert.Equal(1, player.Items[5002]);
+            Assert.Equal(1, player.Items[2001]);
         }
 
         // Job 4: guidance. The first visit to the gacha shows its guidance dialog; its OK saves the help flag (HelpFlag.Gachapon);
@@ -171,7 +188,7 @@ namespace Game.Tests
             player.User.tutorial = -1;
             player.User.tutorial2.progress = 2;
 
-            const string ToGacha = "tap menuList TapItem 6\nwait 60\nlook\n";
+            const string ToGacha = "tap TopMenuListItemGacha Tap\nwait 60\nlook\n";
             const string Guidance = "labelMessage: ガチャでは新しい選手を獲得できます。";
             string output = Start(run, NextStart + ToGacha + "tap SystemDialog OnButtonClickOk\nwait 10\ntap menuList TapItem 0\nwait 60\n" + ToGacha, "guidance");
             string[] visits = output.Split("== scene Gachapon");

@@ -111,6 +111,10 @@ namespace GameServer.Commands
 			int result = Give(call, pcId, out footballer);
 			Record(call, groupId, pcId, paymentType);
 			int awarded = Count(call, award);
+			if (category == FRIEND)
+			{
+				Challenge.Clear(call, player, Challenge.PlayFriendGacha);
+			}
 
 			JsonObject reply = Histories(player);
 			reply["pc_footballer_id"] = pcId;
