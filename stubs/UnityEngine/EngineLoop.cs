@@ -5,7 +5,8 @@
 //                                LateUpdate, WaitForEndOfFrame coroutines, Destroy calls due, then a pending LoadLevel.
 //   EngineLoop.Run(n)            runs n frames.   RunUntil(cond, max) runs frames until cond() holds (true) or max frames pass (false).
 //   EngineLoop.LoadScene(name)   loads a scene from data/scenes.csv at once (what the player does to boot).
-//   EngineLoop.Reset()           destroys every object and clears the loop, time, scenes, prefab cache and platform: call between tests.
+//   EngineLoop.Reset()           destroys every object and clears the loop, time, scenes, prefab cache and platform, and seeds
+//                                Random anew (as a launch does): call between tests.
 //   EngineLoop.FrameTime         seconds per frame (default 1/30), fixed so runs repeat exactly; Time.realtimeSinceStartup follows it too.
 //   EngineLoop.Platform          what Application.platform answers (default LinuxPlayer: neither Android nor iPhone).
 //   EngineLoop.DataPath          the data folder (see DataFolder.cs); EngineLoop.UserDataPath: where PlayerPrefs, persistentDataPath
@@ -126,7 +127,7 @@ namespace UnityEngine
             GUI.s_Pressed = null;
             OpenedUrls.Clear();
             Exceptions.Clear();
-            Random.InitState(0);
+            Random.InitState(System.Random.Shared.Next());
         }
 
         internal static void Register(GameObject go) { s_Objects.Add(go); }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Random: a seedable xorshift128 generator; int Range excludes max, float Range includes it.
+// Stand-in for Unity's Random: a seedable xorshift128 generator, seeded differently at each launch as Unity seeds it;
+// int Range excludes max, float Range includes it.
 using System;
 
 namespace UnityEngine
@@ -6,7 +7,7 @@ namespace UnityEngine
     public static class Random
     {
         static uint s0, s1, s2, s3;
-        static Random() { InitState(0); }
+        static Random() { InitState(System.Random.Shared.Next()); }
 
         public static void InitState(int seed)
         {

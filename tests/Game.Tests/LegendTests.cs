@@ -173,8 +173,8 @@ namespace Game.Tests
 		const string PlayTheMatch = "wait 70\ntap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n" +
 			"tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 100\nlook\n";
 
-		/// <summary>The user's footballers made strong enough to beat the legend team (the match is decided by the same steps each run).</summary>
-		static void Strong(GameServer.Player player)
+		/// <summary>The user's footballers made strong enough to beat the legend team (and a training match's NPC club) by a wide margin.</summary>
+		internal static void Strong(GameServer.Player player)
 		{
 			foreach (GameServer.OwnedFootballer f in player.Footballers)
 			{
@@ -184,9 +184,9 @@ namespace Game.Tests
 
 		// Job 3: hub -> locker room -> both halves -> result -> hub. The first mission's team within the rarity cap (eleven
 		// rarity-1 players, 11 of 30) and in 4-4-2 passes the team checks: no warning, and the start goes on to the server. The
-		// match is won 8-0, which meets the first mission's four conditions (win, a goal, at most one conceded, rarity 11 of 30):
-		// the save's hash names the mission, the server counts the third success of three, gives the mission's item and opens
-		// the second mission; back on the hub the stamp is pressed and the prize dialog shows.
+		// match is won by a wide margin, which meets the first mission's four conditions (win, a goal, at most one conceded,
+		// rarity 11 of 30): the save's hash names the mission, the server counts the third success of three, gives the mission's
+		// item and opens the second mission; back on the hub the stamp is pressed and the prize dialog shows.
 		[Fact]
 		public void WonLegendMatchClearsTheMissionAndTheHubStampsIt()
 		{
@@ -268,7 +268,7 @@ namespace Game.Tests
 		}
 
 		// Job 3, the mission checks by code range: the third mission asks for a win (3001), 3 goals (3103), a 2-goal margin (3302) and
-		// the skill ドリブル突破 fired (2101, skill range 2101-2999: skill id + 2100 among the skills fired). The same 8-0 win that
+		// the skill ドリブル突破 fired (2101, skill range 2101-2999: skill id + 2100 among the skills fired). The same wide win that
 		// clears the first mission meets the three score codes but fires no such skill, so the save names no mission and the
 		// server counts a challenge without a success.
 		[Fact]

@@ -55,13 +55,19 @@ namespace Game.Tests
             TheGame game = new GameObject("TheGame").AddComponent<TheGame>();
             game.playerTeam = MakeTeam("Player Team", playerPower);
             game.opposingTeam = MakeTeam("Opposing Team", opponentPower);
+            NewChances(game);
+            return game;
+        }
+
+        // Each half's chances are new FinishPattern objects, as StartTheGameCallback instantiates them.
+        static void NewChances(TheGame game)
+        {
             for (int i = 0; i < game.Chances.Length; i++)
             {
                 game.Chances[i] = new GameObject("Chance " + i).AddComponent<FinishPattern>();
                 game.Chances[i].playerTeam = game.playerTeam;
                 game.Chances[i].opposingTeam = game.opposingTeam;
             }
-            return game;
         }
 
         // Runs one of TheGame's private coroutines to its end.
@@ -76,6 +82,7 @@ namespace Game.Tests
         static TheGame PlayTheFirstHalf(TheGame game)
         {
             GameResult.ResetThemAll();
+            NewChances(game);
             Run(game, "DivideChances");
             for (int i = 0; i < game.Chances.Length; i++)
             {

@@ -60,7 +60,7 @@ namespace Game.Tests
                 Assert.Equal(int.Parse(shown.Groups[2].Value), matches[n].OpponentScore);
                 Assert.Equal(matches[n].UserScore, matches[n].UserScorers.Count);
             }
-            Assert.Contains("opponentNameLabel: ルーキーズFC", output);
+            Assert.Matches("opponentNameLabel: (ルーキーズFC|シティスターズ)", output);
             string firstScreen = screens[1].Substring(0, screens[1].IndexOf("== scene Blank", System.StringComparison.Ordinal));
             Assert.Equal(matches[0].UserScore, Regex.Matches(firstScreen, @"viewValue\[0\]: \d+'").Count);
             Assert.Equal(matches[0].OpponentScore, Regex.Matches(firstScreen, @"viewValue\[1\]: \d+'").Count);

@@ -35,13 +35,14 @@ namespace Game.Tests
 			log.WriteLine(output);
 
 			GameServer.Commands.LeagueMatch match = GameServer.Commands.Match.LeagueMatches(player).Single();
+			string opponent = System.Text.RegularExpressions.Regex.Match(output, "opponentNameLabel: (.+)").Groups[1].Value;
 			string home = output.Substring(output.IndexOf("== scene Home", System.StringComparison.Ordinal));
 			Assert.DoesNotContain("== dialog SystemDialog", home);
 			Assert.Contains("valueMachCount: 1", home);
 			Assert.Contains("valueRankingPoint: " + (match.UserScore > match.OpponentScore ? 3 : match.UserScore == match.OpponentScore ? 1 : 0), home);
-			Assert.Contains("valueOpponentTeam: ルーキーズFC", home);
+			Assert.Contains("valueOpponentTeam: " + opponent, home);
 			Assert.Contains("valuePoint_My: " + match.UserScore, home);
-			Assert.Contains("labelName: ルーキーズFC", home);
+			Assert.Contains("labelName: " + opponent, home);
 			Assert.Contains("m_title: 称号なし", home);
 			Assert.Contains("m_title: ストライカー", home);
 			Assert.Equal("ストライカー", player.User.nickname);

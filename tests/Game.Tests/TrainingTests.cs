@@ -72,11 +72,11 @@ namespace Game.Tests
 
 		// Job 2: a full menu's training match against the menu's NPC club is played through (its cut scenes skipped); the result
 		// screen shows in Training and closing it returns to the menus. The win masters 4-4-2F and unlocks the next rank's menu
-		// (4-3-3F), which the list, dragged to it, now trains.
+		// (4-3-3F), which the list, dragged to it, now trains. (The footballers are made strong, so that the match is won.)
 		[Fact]
 		public void TrainingMatchWonMastersTheMenuAndUnlocksTheNext()
 		{
-			var run = NewRun(p => { });
+			var run = NewRun(LegendTests.Strong);
 			run.Server.Log += line =>
 			{
 				if (line.Contains("/create_dummy_user?"))
