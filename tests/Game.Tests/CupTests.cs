@@ -124,9 +124,10 @@ namespace Game.Tests
 			Assert.Equal(1, entry.win[0] + entry.lose[0] + entry.draw[0]);
 
 			now = Phase2;
+			// each rival ahead of the team whatever its one match gave (a team going on to the next phase sees the promotion instead)
 			foreach (GameServer.Player rival in run.Server.State.Players.Where(p => p != me))
 			{
-				rival.Cup.Entries[1].win[0] = 1;
+				rival.Cup.Entries[1].win[0] = 2;
 			}
 			string result = Play(run, Again + "look\n");
 			Assert.Contains("labelCupNumber: 第1回", result);
