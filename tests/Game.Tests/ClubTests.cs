@@ -216,7 +216,7 @@ namespace Game.Tests
 
         // The player list, reached from the Team screen's player-sale button: the club's players in position order (FW, MF, DF,
         // GK), the rarer first within a position, players of one rarity in the order the server sent them; a row tapped opens
-        // that player's information window.
+        // that player's information window; the menu bar leads back to Top.
         [Fact]
         public void PlayerListSortsAndOpensAPlayer()
         {
@@ -230,7 +230,8 @@ namespace Game.Tests
                 "tap ScoutButton ScoutOpponent\n" +
                 "look\n" +
                 "tap playerList TapItem 3\n" +
-                "look\n", "player-list");
+                "look\n" +
+                "tap menuList TapItem 0\nwait 30\nlook\n", "player-list");
 
             Assert.Contains("== scene PlayerList", output);
             string[] looks = output.Split("scene: PlayerList");
@@ -240,6 +241,7 @@ namespace Game.Tests
             Assert.DoesNotContain("theName:", looks[1]);
             Assert.Contains("theName: ミサキ", looks[2]);
             Assert.Contains("labelYear: 2008", looks[2]);
+            Assert.Contains("== scene Top", looks[2]);
         }
 
         /// <summary>The player names of the list rows in a look, in list order.</summary>

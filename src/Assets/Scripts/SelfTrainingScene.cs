@@ -31,6 +31,7 @@ public class SelfTrainingScene : MonoBehaviour
 
 	void Awake()
 	{
+		GameStateManager.SetUseFullScreen(false);
 		if (IndividualTrainingDataManager.Count == 0) {
 			IndividualTrainingDataManager.Instance.Load();
 		}

@@ -14,6 +14,11 @@ public class PlayerListScene : MonoBehaviour
 	private GameObject infoAvatar;
 	private bool isBusy = false;
 
+	void Awake()
+	{
+		GameStateManager.SetUseFullScreen(false);
+	}
+
 	void Start()
 	{
 		SetupPlayerList();
