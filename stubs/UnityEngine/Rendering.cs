@@ -19,7 +19,8 @@ namespace UnityEngine
         public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return m_Materials ?? new[] { material }; } set { m_Materials = value; if (value != null && value.Length > 0) m_Material = value[0]; } }
         public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        // The placeholder mesh it draws is a unit box: the bounds are that box placed and scaled by the transform.
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer

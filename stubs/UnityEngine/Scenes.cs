@@ -11,10 +11,11 @@
 //     parent object, holds the prefab at that Resources path (or the component of the field's type on that prefab's root).
 //     A prefab field starting with '=' gives instead the value the scene saved for that field: =@PATH the object at that path of
 //     the same scene/prefab (or its component of the field's type), =null a field the scene left empty (not filled below), else a
-//     number, boolean, enum name, Vector2 as "X Y", LayerMask as its layer names joined by '|', or string. A name that no script of the
-//     object has as a field may be a property of its engine component that the scene saved too (a Camera's orthographic). A path ending
-//     in SCRIPT.FIELD sets the field of that script only (several scripts of one object may have a field of the same name);
-//     one ending in FIELD[i] sets element i of an array field (kept as saved unless the table lists FIELD[0] ... children).
+//     number, boolean, enum name, Vector2 / Vector3 as "X Y" / "X Y Z", LayerMask as its layer names joined by '|', or string.
+//     A name that no script of the object has as a field may be a property of its engine component that the scene saved too (a
+//     Camera's orthographic, a Transform's localPosition). A path ending in SCRIPT.FIELD sets the field of that script only
+//     (several scripts of one object may have a field of the same name); one ending in FIELD[i] sets element i of an array
+//     field (kept as saved unless the table lists FIELD[0] ... children).
 //   The order of the distinct scene names is the build index (Application.loadedLevel, LoadLevel(int)).
 //
 // After the objects exist, each field Unity would fill from the scene (public or [SerializeField], not [HideInInspector] or
@@ -181,6 +182,7 @@ namespace UnityEngine
         {
             if (t.IsEnum) return Enum.Parse(t, value);
             if (t == typeof(Vector2)) { float[] xy = value.Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); return new Vector2(xy[0], xy[1]); }
+            if (t == typeof(Vector3)) { float[] xyz = value.Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); return new Vector3(xyz[0], xyz[1], xyz[2]); }
             if (t == typeof(LayerMask)) return (LayerMask)LayerMask.GetMask(value.Split('|'));
             return Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
         }

@@ -105,26 +105,30 @@ namespace Game.Tests
 		}
 
 		// Job 3: a player picked for self-training plays the minigame (its training points taken); a ball touched as it comes in,
-		// far from the target, is a Miss (nothing); touched as it crosses the target (the touch on the target marker), an Excellent
-		// (SELF_TRANING_EXCELLENT_POINT 3); when the time is up the experience is the score times the menu's exp_per_save (1) and
-		// SELF_TRANING_COEFFICIENT_POINT (10), shown on the list and given on the server.
+		// far from the target, is a Miss (nothing); touching the target marker (in the goal's touch area) every 11 frames, each
+		// ball that comes is touched as it nears the target: within the good distance a Good (SELF_TRANING_GOOD_POINT 2), still
+		// farther a Miss, never yet within the excellent one; when the time is up the experience is the score times the menu's
+		// exp_per_save (1) and SELF_TRANING_COEFFICIENT_POINT (10), shown on the list and given on the server. Played three times
+		// (each ball's Good or Miss is the luck of its path), then the menu bar leads back to Top.
 		[Fact]
 		public void MinigameTouchesAreScoredAndTheExperienceIsWhatTheyScored()
 		{
 			var run = NewRun(p => { });
-			string touches = string.Concat(Enumerable.Repeat("touch m_objTarget\nwait 29\n", 15));
+			string touches = string.Concat(Enumerable.Repeat("touch m_objTarget\nwait 10\n", 55)) + "wait 400\nlook\n";
 			string output = Play(run, "tap menuList TapItem 2\ntap TrainingScene OnButtonClickCommonSelfTraining\ntap MemberListItem OnClickButton\n"
-				+ "wait 65\ntouch m_objBallPrefub(Clone)\nwait 60\n" + touches + "wait 400\nlook\n");
+				+ "wait 65\ntouch m_objBallPrefub(Clone)\nwait 60\n" + touches + "tap MemberListItem OnClickButton\nwait 65\n" + touches
+				+ "tap MemberListItem OnClickButton\nwait 65\n" + touches + "tap menuList TapItem 0\nwait 30\n");
 
 			Assert.Contains("== scene SelfTraining", output.Substring(output.IndexOf("== scene Minigame", StringComparison.Ordinal)));
-			string shown = System.Text.RegularExpressions.Regex.Match(output, @"resultLabel: アラタ EXP\+(\d+)").Groups[1].Value;
-			int experience = int.Parse(shown);
-			Assert.True(experience > 0);
-			Assert.Equal(0, experience % 30);
+			int[] shown = System.Text.RegularExpressions.Regex.Matches(output, @"resultLabel: アラタ EXP\+(\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+			Assert.Equal(3, shown.Length);
+			Assert.All(shown, experience => Assert.Equal(0, experience % 20));
+			Assert.True(shown.Sum() > 0);
 			GameServer.OwnedFootballer arata = run.Server.State.Players.Single().Footballers.Single(f => f.footballer_id == 11);
-			Assert.Equal(experience, arata.experience);
+			Assert.Equal(shown.Sum(), arata.experience);
 			GameServer.Player player = run.Server.State.Players.Single();
-			Assert.Equal(player.User.max_training_point - 2, player.User.training_point);
+			Assert.Equal(player.User.max_training_point - 6, player.User.training_point);
+			Assert.Contains("== scene Top", output.Substring(output.LastIndexOf("scene: SelfTraining", StringComparison.Ordinal)));
 		}
 	}
 }
