@@ -34,17 +34,26 @@ namespace Game.Tests
         // Job 1, played twice in one run: league (its NPC opponent) -> team -> first half (its cut scenes skipped) -> team -> second
         // half -> the result scene -> back to the league, where GameResultScreen shows the score its own simulation decided, which its
         // save carried, each scorer with the minute and each player's rating; closing it, the second match is played through TheGame
-        // again; no cut scene of either match fails on the way (the cut-in shot finds its defenders).
+        // again; no cut scene of either match fails on the way (the cut-in shot finds its defenders). The first match's first half
+        // is watched scene by scene (the strong footballers' goal scenes among them): none of its scenes stays on the Team screen or
+        // the league's result.
         [Fact]
         public void TwoLeagueMatchesInOneRunGiveTheirOwnResultsAndBothAreSaved()
         {
             var run = new PlayerRun();
             run.Start(FirstStart);
             GameServer.Player player = PastTutorials(run);
+            LegendTests.Strong(player);
 
-            string output = run.Start(ToLeague + Match + "look\n" + Match + "look\n", null, 300);
+            string first = "tap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\n"
+                + string.Concat(Enumerable.Repeat("tap SceneSkipButton ButtonPushed\nwait 100\n", 12)) + "tap SceneSkipButton SkipAll\nwait 100\nlook\n"
+                + "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\nlook\n"
+                + "tap GameResultScreen HideIt\nwait 30\n";
+            string output = run.Start(ToLeague + first + "look\n" + Match + "look\n", null, 300);
             log.WriteLine(output);
 
+            Assert.Contains("== scene CS_Goal", output);
+            Assert.DoesNotContain("shootPlayerName:", output);
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("通信に失敗しました", output);
             Assert.Equal(2, Regex.Matches(output, "== scene Result_(Win|Loss|Draw)").Count);
