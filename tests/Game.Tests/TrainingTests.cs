@@ -109,7 +109,8 @@ namespace Game.Tests
 		// ball that comes is touched as it nears the target: within the good distance a Good (SELF_TRANING_GOOD_POINT 2), still
 		// farther a Miss, never yet within the excellent one; when the time is up the experience is the score times the menu's
 		// exp_per_save (1) and SELF_TRANING_COEFFICIENT_POINT (10), shown on the list and given on the server. Played three times
-		// (each ball's Good or Miss is the luck of its path), then the menu bar leads back to Top.
+		// (each ball's Good or Miss is the luck of its path); the player's window shows the level the server keeps and the
+		// experience it still needs, and the menu bar leads back to Top.
 		[Fact]
 		public void MinigameTouchesAreScoredAndTheExperienceIsWhatTheyScored()
 		{
@@ -117,18 +118,23 @@ namespace Game.Tests
 			string touches = string.Concat(Enumerable.Repeat("touch m_objTarget\nwait 10\n", 55)) + "wait 400\nlook\n";
 			string output = Play(run, "tap menuList TapItem 2\ntap TrainingScene OnButtonClickCommonSelfTraining\ntap MemberListItem OnClickButton\n"
 				+ "wait 65\ntouch m_objBallPrefub(Clone)\nwait 60\n" + touches + "tap MemberListItem OnClickButton\nwait 65\n" + touches
-				+ "tap MemberListItem OnClickButton\nwait 65\n" + touches + "tap menuList TapItem 0\nwait 30\n");
+				+ "tap MemberListItem OnClickButton\nwait 65\n" + touches + "tap MemberListItem OnClickInfoButton\nwait 10\nlook\ntap menuList TapItem 0\nwait 30\n");
 
 			Assert.Contains("== scene SelfTraining", output.Substring(output.IndexOf("== scene Minigame", StringComparison.Ordinal)));
-			int[] shown = System.Text.RegularExpressions.Regex.Matches(output, @"resultLabel: アラタ EXP\+(\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+			string window = output.Substring(output.LastIndexOf("scene: SelfTraining", StringComparison.Ordinal));
+			int[] shown = System.Text.RegularExpressions.Regex.Matches(output.Substring(0, output.Length - window.Length), @"resultLabel: アラタ EXP\+(\d+)")
+				.Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 			Assert.Equal(3, shown.Length);
 			Assert.All(shown, experience => Assert.Equal(0, experience % 20));
 			Assert.True(shown.Sum() > 0);
 			GameServer.OwnedFootballer arata = run.Server.State.Players.Single().Footballers.Single(f => f.footballer_id == 11);
 			Assert.Equal(shown.Sum(), arata.experience);
+			// footballer_levels: level 1 needs 100 to the next, level 2 200; the window shows the level and what it still needs
+			Assert.Equal(shown.Sum(), 100 * (arata.level - 1) * arata.level / 2 + arata.level_experience);
+			Assert.Contains("parametersLevel: " + arata.level + "\n  exp: " + (100 * arata.level - arata.level_experience) + "\n", window);
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.Equal(player.User.max_training_point - 6, player.User.training_point);
-			Assert.Contains("== scene Top", output.Substring(output.LastIndexOf("scene: SelfTraining", StringComparison.Ordinal)));
+			Assert.Contains("== scene Top", window);
 		}
 	}
 }

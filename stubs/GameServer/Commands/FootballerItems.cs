@@ -29,7 +29,7 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageUseLevelupItem: body user_footballer_id. Uses one of the user's level-up items: the footballer reaches the next level
-		/// (its experience set to what that level needs, gaining its bonus points). USE_ITEM_FOOTBALLER_MAX_LEVEL at the top level,
+		/// (given what its level still needs, gaining the next one's bonus points). USE_ITEM_FOOTBALLER_MAX_LEVEL at the top level,
 		/// ITEM_COUNT_NOT_ENOUGH without the item. Answers user_team, user_footballers, formation_ids.
 		/// </summary>
 		[Command("use_item_footballer_level_up")]
@@ -46,7 +46,7 @@ namespace GameServer.Commands
 			{
 				throw new ApiError(USE_ITEM_FOOTBALLER_MAX_LEVEL);
 			}
-			Training.GainExperience(call.Masters, footballer, (int)(call.Masters["footballer_levels"].GetInt(next, "experience") - footballer.experience));
+			Training.GainExperience(call.Masters, footballer, (int)(call.Masters["footballer_levels"].GetInt(LevelRow(call, footballer, footballer.level), "experience") - footballer.level_experience));
 			call.Player.AddItem(itemId, -1);
 			return Team(call.Player);
 		}

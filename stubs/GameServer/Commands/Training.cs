@@ -181,16 +181,17 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>
-		/// Adds experience: footballer_levels gives, per group (the footballer's rarity), the total experience each level needs; the
-		/// footballer rises through the levels it reaches, gaining each one's bonus_point; level_experience is what it has past its level.
+		/// Adds experience: footballer_levels gives, per group (the footballer's rarity), the experience each level needs to reach the
+		/// next (as the game reads its levelData); level_experience is what the footballer has toward the next level. It rises through
+		/// the levels it fills, gaining each new one's bonus_point; at the top level it stops at what that level needs, as the game does.
 		/// </summary>
 		public static void GainExperience(Masters masters, OwnedFootballer owned, int experience)
 		{
 			owned.experience += experience;
+			owned.level_experience += experience;
 			Masters.Table levels = masters["footballer_levels"];
 			if (levels == null)
 			{
-				owned.level_experience += experience;
 				return;
 			}
 			string group = "1";
@@ -200,18 +201,21 @@ namespace GameServer.Commands
 			{
 				group = pcs.Get(pc, "rarity_id");
 			}
-			List<string[]> rows = levels.Rows.Where(r => levels.Get(r, "group_id") == group).OrderBy(r => levels.GetInt(r, "level")).ToList();
-			foreach (string[] next in rows.Where(r => levels.GetInt(r, "level") > owned.level))
+			List<string[]> rows = levels.Rows.Where(r => levels.Get(r, "group_id") == group).ToList();
+			string[] current = rows.FirstOrDefault(r => levels.GetInt(r, "level") == owned.level);
+			while (current != null && owned.level_experience >= levels.GetInt(current, "experience"))
 			{
-				if (owned.experience < levels.GetInt(next, "experience"))
+				string[] next = rows.FirstOrDefault(r => levels.GetInt(r, "level") == owned.level + 1);
+				if (next == null)
 				{
+					owned.level_experience = levels.GetInt(current, "experience");
 					break;
 				}
+				owned.level_experience -= levels.GetInt(current, "experience");
 				owned.level = levels.GetInt(next, "level");
 				owned.bonus_point += levels.GetInt(next, "bonus_point");
+				current = next;
 			}
-			string[] current = rows.FirstOrDefault(r => levels.GetInt(r, "level") == owned.level);
-			owned.level_experience = (int)(owned.experience - (current != null ? levels.GetInt(current, "experience") : 0));
 		}
 
 		static Dictionary<string, TrainingTransaction> Transactions(Player player)
