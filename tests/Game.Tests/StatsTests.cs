@@ -19,13 +19,19 @@ namespace Game.Tests
 
 		// Job 6: after a league match, the menu's club info (Home, the 11th entry for a user past the tutorials at the legend's
 		// level) shows the record (games, wins, win %, points) and the match in the history; tapping it shows the opponent's
-		// details; the title window lists the user's titles, and choosing one and OK saves it on the server and shows it.
+		// details; the title window lists the user's titles, and choosing one and OK saves it on the server and shows it. Its
+		// dispatched player is asked for without an exception (none dispatched). On the next start, Top and the club info show the
+		// league rankings: second nationwide behind a user of another hometown with three wins, first in the user's hometown.
 		[Fact]
 		public void StatsShowTheRecordAndHistoryAndTheChosenTitleIsSaved()
 		{
 			var run = new PlayerRun();
+			run.Start(FirstStart, PlayerRun.NewDevice());
+			GameServer.Player other = run.Server.State.Players.Single();
 			run.Start(FirstStart);
-			GameServer.Player player = run.Server.State.Players.Single();
+			GameServer.Player player = run.Server.State.Players.Single(p => p != other);
+			other.User.hometown_id = player.User.hometown_id + 1;
+			GameServer.Commands.Match.State(other, other.User.league_id).win_cnt = 3;
 			player.User.tutorial = -1;
 			player.User.tutorial2.progress = 2;
 			player.User.level = 5;
@@ -48,6 +54,11 @@ namespace Game.Tests
 			Assert.Equal("ストライカー", player.User.nickname);
 			Assert.Equal(5, player.User.user_nickname_id);
 			Assert.Contains("m_nickNameLabel: ストライカー", home.Substring(home.LastIndexOf("scene: Home", System.StringComparison.Ordinal)));
+			Assert.DoesNotContain("Exception", home);
+
+			string next = run.Start(PlayerRun.NextStart + "look\ntap menuList TapItem 11\nwait 30\nlook\n");
+			log.WriteLine(next);
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(next, "valueLeagueRankingArea: 1位\n  valueLeagueRankingCountry: 2位\n").Count);
 		}
 	}
 }

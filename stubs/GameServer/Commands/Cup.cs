@@ -240,8 +240,8 @@ namespace GameServer.Commands
 				["previous_cup_result"] = Result(call, call.Player, previous),
 				["next_cup_schedule_id"] = next != null ? next.Id : 0,
 				["next_cup_phase_number"] = nextPhase,
-				["league_ranking_in_hometown"] = 0,
-				["league_ranking"] = 0,
+				["league_ranking_in_hometown"] = Match.Ranking(call, call.Player, true),
+				["league_ranking"] = Match.Ranking(call, call.Player, false),
 				["current_cup_schedule_registration_state"] = current != null ? State(call.Player, current) : 0,
 				["next_cup_schedule_registration_state"] = next != null ? State(call.Player, next) : 0,
 				["user"] = Json.From(call.Player.User),
@@ -427,7 +427,7 @@ namespace GameServer.Commands
 						["user"] = Json.From(other.User),
 						["cup_result"] = Result(call, other, other.Cup.Entries[schedule.CupNumber]),
 						["phase_ranking"] = i + 1,
-						["league_ranking"] = 0,
+						["league_ranking"] = Match.Ranking(call, other, false),
 						["friend_status"] = null,
 					});
 				}
@@ -656,7 +656,7 @@ namespace GameServer.Commands
 					["phase"] = phase,
 					["current_phase"] = current == schedule ? open : 0,
 					["regulation_id"] = Regulation(call, schedule, "id"),
-					["league_ranking"] = 0,
+					["league_ranking"] = Match.Ranking(call, other, true),
 					["point"] = entry.Point(index),
 					["goal_diff"] = entry.goal_diff[index],
 					["ranking"] = call.Now < schedule.End(phase) ? null : Ranking(call, other, schedule, phase),

@@ -288,12 +288,12 @@ namespace GameServer.Commands
 		/// <summary>
 		/// MessageGetUserCupHelperFootballer (&amp;user_id=a,b; the stats screen asks for the user's own dispatched player):
 		/// user_cup_helper_footballer_info [{user, user_footballer, footballer_type, footballer_id, footballer}] for each listed
-		/// user that has a cup helper footballer.
+		/// user: its cup helper footballer, or its first footballer when none is (the screen checks is_cup_helper itself).
 		/// </summary>
 		[Command("get_user_cup_helper_footballer")]
 		static JsonObject GetUserCupHelperFootballer(Call call)
 		{
-			return new JsonObject { ["user_cup_helper_footballer_info"] = Messages.HelpersOfUsers(call, f => f.is_cup_helper != 0) };
+			return new JsonObject { ["user_cup_helper_footballer_info"] = Messages.HelpersOfUsers(call, f => f.is_cup_helper != 0, true) };
 		}
 
 		/// <summary>MessageGetNickNames: nicknames [{id, nickname, updated_at}], the titles the user holds.</summary>

@@ -1,7 +1,7 @@
 // Game server stand-in: league matches (begin_league_match_transaction, start_league_match, save_league_match).
 // The client decides the score; the server takes the match points when the match starts and keeps what the save sends:
 // the score, the scorers, the standing in the league, the awards (supporters, game points, footballer experience) and the
-// club level the supporters reach (club_levels).
+// club level the supporters reach (club_levels); the users' league ranking (nationwide and by hometown) follows the standings.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,6 +87,28 @@ namespace GameServer.Commands
 				histories.Add(History(call, match));
 			}
 			return histories;
+		}
+
+		/// <summary>
+		/// The user's league ranking (cup and night-cup info's league_ranking, league_ranking_in_hometown): among the users who have
+		/// played a league match (only those of the user's hometown when inHometown), the higher league first, then the more points
+		/// in it (3 a win, 1 a draw), then the earlier user; 0, out of the ranking, before the user's first league match.
+		/// </summary>
+		public static int Ranking(Call call, Player player, bool inHometown)
+		{
+			Func<Player, bool> played = p => s_States.GetOrCreateValue(p).Values.Any(s => s.win_cnt + s.lose_cnt + s.draw_cnt > 0);
+			Func<Player, int> points = p =>
+			{
+				LeagueMatchState state;
+				return s_States.GetOrCreateValue(p).TryGetValue(p.User.league_id, out state) ? state.win_cnt * 3 + state.draw_cnt : 0;
+			};
+			if (!played(player))
+			{
+				return 0;
+			}
+			List<Player> ranked = call.State.Players.Where(p => played(p) && (!inHometown || p.User.hometown_id == player.User.hometown_id))
+				.OrderByDescending(p => p.User.league_id).ThenByDescending(points).ThenBy(p => p.Id).ToList();
+			return ranked.IndexOf(player) + 1;
 		}
 
 		static Dictionary<string, LeagueMatch> Matches(Player player)

@@ -436,16 +436,16 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// The HelperEntry of the helper footballer (the first one isHelper picks) of each user the request lists (&amp;user_id=a,b)
-		/// that has one.
+		/// that has one; with orFirst, of the user's first footballer when it has none (the caller checks the helper flag itself).
 		/// </summary>
-		internal static JsonArray HelpersOfUsers(Call call, Func<OwnedFootballer, bool> isHelper)
+		internal static JsonArray HelpersOfUsers(Call call, Func<OwnedFootballer, bool> isHelper, bool orFirst = false)
 		{
 			var list = new JsonArray();
 			foreach (string part in (call.Str("user_id") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
 			{
 				int userId;
 				Player other = int.TryParse(part, out userId) ? call.State.FindUser(userId) : null;
-				OwnedFootballer helper = other?.Footballers.FirstOrDefault(isHelper);
+				OwnedFootballer helper = other?.Footballers.FirstOrDefault(isHelper) ?? (orFirst ? other?.Footballers.FirstOrDefault() : null);
 				if (helper != null)
 				{
 					list.Add(HelperEntry(call, other, helper));

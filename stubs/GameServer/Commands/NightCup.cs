@@ -118,8 +118,8 @@ namespace GameServer.Commands
 				["current_night_cup_result"] = Result(call, call.Player, now),
 				["previous_night_cup_result"] = Result(call, call.Player, previous),
 				["next_night_cup_schedule_id"] = next != null ? next.Id : 0,
-				["league_ranking_in_hometown"] = 0,
-				["league_ranking"] = 0,
+				["league_ranking_in_hometown"] = Match.Ranking(call, call.Player, true),
+				["league_ranking"] = Match.Ranking(call, call.Player, false),
 				["user"] = Json.From(call.Player.User),
 			};
 		}
@@ -274,7 +274,7 @@ namespace GameServer.Commands
 						["user"] = Json.From(group[i].User),
 						["cup_result"] = Result(call, group[i], group[i].NightCup.Entries[id]),
 						["ranking"] = i + 1,
-						["league_ranking"] = 0,
+						["league_ranking"] = Match.Ranking(call, group[i], false),
 						["friend_status"] = null,
 					});
 				}
