@@ -77,6 +77,10 @@ namespace Game.Tests
             Assert.True(Regex.Matches(firstScreen, @"viewValue\[0\]: \d+\.\d").Count >= 11);
             GameServer.Commands.LeagueMatchState state = GameServer.Commands.Match.State(player, matches[0].LeagueId);
             Assert.Equal(2, state.win_cnt + state.lose_cnt + state.draw_cnt);
+            // the experience the saves gave counts toward the footballers' levels (the club's first ones of rarity 1: level 1 needs
+            // 100 to the next, level 2 200)
+            Assert.Contains(player.Footballers, f => f.experience > 0);
+            Assert.All(player.Footballers, f => Assert.Equal(f.experience, 100 * (f.level - 1) * f.level / 2 + f.level_experience));
         }
 
         // Job 3: with fewer match points than the league's cost, GoToLockerRoom stops before TheGame is made or anything is sent and

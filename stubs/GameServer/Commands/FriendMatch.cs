@@ -86,7 +86,7 @@ namespace GameServer.Commands
 			user.supporter_cnt += MatchInt(call, "award_" + outcome + "_supporter_cnt");
 			user.game_point += MatchInt(call, "award_game_point");
 			Match.ReachLevel(call, user);
-			Match.GiveExperiences(player, call.Body["experiences"]);
+			Match.GiveExperiences(call, player, call.Body["experiences"]);
 			return new JsonObject
 			{
 				["user"] = Json.From(user),

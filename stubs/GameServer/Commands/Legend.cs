@@ -409,7 +409,7 @@ namespace GameServer.Commands
 				OwnedFootballer owned = Json.TryLong(gained, "user_footballer_id", out id) ? player.Footballers.FirstOrDefault(f => f.id == id) : null;
 				if (owned != null)
 				{
-					owned.experience += experience;
+					Commands.Training.GainExperience(call.Masters, owned, experience);
 				}
 			}
 

@@ -247,7 +247,7 @@ namespace GameServer.Commands
 			user.game_point += LeagueInt(call, match.LeagueId, "award_game_point");
 			ReachLevel(call, user);
 
-			GiveExperiences(player, body["experiences"]);
+			GiveExperiences(call, player, body["experiences"]);
 
 			return new JsonObject
 			{
@@ -344,8 +344,8 @@ namespace GameServer.Commands
 			return row != null ? leagues.GetInt(row, column) : 0;
 		}
 
-		/// <summary>A save's experiences [{user_footballer_id, experience}] added to the user's footballers.</summary>
-		internal static void GiveExperiences(Player player, JsonNode experiences)
+		/// <summary>A save's experiences [{user_footballer_id, experience}] added to the user's footballers (their levels with them).</summary>
+		internal static void GiveExperiences(Call call, Player player, JsonNode experiences)
 		{
 			foreach (JsonObject experience in (experiences as JsonArray ?? new JsonArray()).OfType<JsonObject>())
 			{
@@ -356,7 +356,7 @@ namespace GameServer.Commands
 					OwnedFootballer owned = player.Footballers.FirstOrDefault(f => f.id == footballerId);
 					if (owned != null)
 					{
-						owned.experience += gained;
+						Training.GainExperience(call.Masters, owned, gained);
 					}
 				}
 			}
