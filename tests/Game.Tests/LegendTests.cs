@@ -72,25 +72,59 @@ namespace Game.Tests
 
 		// Job 2: once the entry was seen (save_legend_entry_viewed), the hub shows the circle's three skills, the captain and the
 		// first mission's four texts; its team sign-up opens the team screen for the legend team; its sign-up saves the team as
-		// the legend team.
+		// the legend team, and its return button leads back to Top.
 		[Fact]
 		public void SignUpSavesTheLegendTeam()
 		{
 			var run = NewRun(p => p.LegendEntriesViewed.Add(1));
 			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\nlook\ntap LegendMissionScene OnClickTeamSignUpButton\nwait 60\nlook\n" +
-				"tap ScoutButton ScoutOpponent\nwait 30\nlook\n");
+				"tap ScoutButton ScoutOpponent\nwait 30\nlook\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n");
 			Assert.Contains("== scene Legend", output);
 			Assert.Contains("pSkills[0]: ドリブル突破", output);
 			Assert.Contains("pMissionName[0]: 試合に勝利する", output);
+			Assert.Contains("pMissionName[2]: 無失点に抑える", output);
 			Assert.Contains("pMissionName[3]: レアリティ合計30以下で挑む", output);
 			Assert.Contains("pLegendName: カズ", output);
 			Assert.Contains("pStageNum: ミッション1", output);
 			Assert.Contains("== scene Team", output);
 			Assert.Contains("ScountButtonLabel: 登録する", output);
 			Assert.Contains("labelMessage: レジェンドミッション用のチームを登録しました。", output);
+			Assert.Matches("== scene Team\n(?:(?!== scene).*\n)*== scene Top\n", output);
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.NotNull(player.Legend.Team);
 			Assert.Equal(player.Team.user_footballer_id1, player.Legend.Team.user_footballer_id1);
+		}
+
+		// Job 1: the hub's friend tab opens the legend helper selection with the user's friends; tapping a friend saves that
+		// friend as the legend helper; back at the hub, the dispatch tab lists the user's footballers and one is sent as the
+		// user's legend helper.
+		[Fact]
+		public void LegendHelperChosenFromAFriendAndOneOfMineDispatched()
+		{
+			GameServer.Player friend = null;
+			var run = PlayerRun.PastTutorials((r, player) =>
+			{
+				player.User.level = 5;
+				player.LegendEntriesViewed.Add(1);
+				friend = r.Server.State.Add(Guid.NewGuid().ToString("N"));
+				friend.User.club_name = "北風FC";
+				friend.User.level = 5;
+				friend.User.field_uniform_items = player.User.field_uniform_items;
+				friend.User.keeper_uniform_items = player.User.keeper_uniform_items;
+				friend.User.emblem_id = player.User.emblem_id;
+				friend.User.domain_id = player.User.domain_id;
+				r.Server.State.Friendships.Befriend(player.Id, friend.Id, r.Server.Now);
+			});
+			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\ntap LegendMissionScene OnClickFriendTab\nwait 60\nlook\n"
+				+ "tap CupFriendPanel OnClickButton2\nwait 30\ntap LegendFriendSelectScene OnClickBackButton\nwait 60\n"
+				+ "tap LegendMissionScene OnClickDispatchTab\nwait 60\nlook\ntap CupPlayerListPanel onClickDisPatch\nwait 30\n");
+
+			string[] looks = output.Split("scene: LegendFriendSelect");
+			Assert.Contains("labelName: 北風FC", looks[1]);
+			Assert.Contains("nameLabel: ", looks[2]);
+			GameServer.Player me = run.Server.State.Players.First(p => p != friend);
+			Assert.Equal(friend.Id, me.LegendHelpers.UserIds[0]);
+			Assert.Equal(1, me.Footballers.Count(f => f.is_legend_helper == 1));
 		}
 
 		const string ToLockerRoomStart = "tap menuList TapItem 12\nwait 30\ntap LegendMissionScene OnClickNextButton\nwait 10\n" +
@@ -184,9 +218,9 @@ namespace Game.Tests
 
 		// Job 3: hub -> locker room -> both halves -> result -> hub. The first mission's team within the rarity cap (eleven
 		// rarity-1 players, 11 of 30) and in 4-4-2 passes the team checks: no warning, and the start goes on to the server. The
-		// match is won by a wide margin, which meets the first mission's four conditions (win, a goal, at most one conceded,
-		// rarity 11 of 30): the save's hash names the mission, the server counts the third success of three, gives the mission's
-		// item and opens the second mission; back on the hub the stamp is pressed and the prize dialog shows.
+		// match is won by a wide margin, which meets the first mission's four conditions (win, a goal, none conceded, rarity 11
+		// of 30): the save's hash names the mission, the server counts the third success of three, gives the mission's item and
+		// opens the second mission; back on the hub the stamp is pressed and the prize dialog shows.
 		[Fact]
 		public void WonLegendMatchClearsTheMissionAndTheHubStampsIt()
 		{
@@ -253,7 +287,7 @@ namespace Game.Tests
 				p.Legend.Circles[0].slot_flg = 1;
 			});
 			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\nlook\ntap LegendDialog OnButtonClickOk\nwait 30\nlook\n" +
-				"tap LeverButton Drag 0,-5\nwait 300\ntap SkillSlotMachine OnClickTouchToExit\nwait 10\ntap LegendDialog OnButtonClickOk\nwait 30\nlook\n");
+				"tap LeverButton Drag 0,-5\nwait 300\ntap TouchToExitButton(Clone) Tap\nwait 10\ntap LegendDialog OnButtonClickOk\nwait 30\nlook\n");
 
 			Assert.Contains("labelText: スキルスロットへ", output);
 			Assert.Contains("== scene LegendSkillSlot", output);
