@@ -69,7 +69,8 @@ namespace Game.Tests
 
             Assert.Contains("== scene CreateClub", output);
             Assert.Contains("labelMessage: クラブ名を入力してください。", output);
-            Assert.Contains("nameInputField: 千代田区ユナイテッド", output);
+            // the town picked suggests a name: the town with one of club_names' heads or tails, picked at random
+            Assert.Matches("nameInputField: (FC千代田区|千代田区ユナイテッド|千代田区シティ)\n", output);
             Assert.Contains("labelMessage: 使用できない文字が含まれています。", output);
             Assert.Contains("labelMessage: ホームタウンを選択してください。", output);
             Assert.Contains("confirmTeamView: チーム名：青空FC", output);

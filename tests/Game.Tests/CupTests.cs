@@ -264,9 +264,9 @@ namespace Game.Tests
 		// Job 5: before the night cup, its screen's sign-up opens the team screen, whose sign-up registers the team for the next
 		// night cup (save_night_cup_user_team). Once it is open, the menu's night-cup entry shows its name (get_night_cup_info) and the ranking of the user's group
 		// (get_night_cup_rank_users); the match button plays the next group rival (get_night_cup_match_opponent) and the result is
-		// saved (save_night_cup_match): the result screen, then the ranking with the draw counted. Once the night cup is over, the
-		// screen shows the user's rank and the first-place prize (NightAwardWindow); closing it saves the result viewed
-		// (save_night_cup_result_viewed) and the next visit shows it no more.
+		// saved (save_night_cup_match): the result screen, then the ranking with the result counted. Once the night cup is over,
+		// the screen shows the user's rank in its group and the first-place prize (NightAwardWindow); closing it saves the result
+		// viewed (save_night_cup_result_viewed) and the next visit shows it no more.
 		[Fact]
 		public void NightCupShowsItsRankingPlaysAMatchAndShowsItsResult()
 		{
@@ -292,15 +292,20 @@ namespace Game.Tests
 			Assert.Contains("LabelCupName: 第1回 ナイトカップ", looks[1]);
 			Assert.Contains("labelName: 南海SC", looks[1]);
 			Assert.Contains("opponentName: 北風FC", looks[2]);
-			Assert.Contains("labelName: BFB\n  labelLevel: 5\n  labelPoint: 1\n  labelRecord: 0勝0敗1分", looks[3]);
 			GameServer.NightCupEntry entry = Me(run).NightCup.Entries[1];
 			Assert.Equal(1, entry.Games);
+			Assert.Contains(string.Format("labelName: BFB\n  labelLevel: 5\n  labelPoint: {0}\n  labelRecord: {1}勝{2}敗{3}分", entry.Point, entry.win, entry.lose,
+				entry.draw), looks[3]);
+			// the group best first: points, goal difference, the earlier user
+			int rank = run.Server.State.Players.Where(p => p.NightCup.Entries.ContainsKey(1) && p.NightCup.Entries[1].group_no == entry.group_no)
+				.OrderByDescending(p => p.NightCup.Entries[1].Point).ThenByDescending(p => p.NightCup.Entries[1].goal_diff).ThenBy(p => p.Id)
+				.ToList().IndexOf(Me(run)) + 1;
 
 			now = new DateTime(2023, 6, 10, 23, 0, 0);
 			string result = Play(run, PlayerRun.NextStart + "tap menuList TapItem 5\nwait 60\nlook\n"
 				+ "tap NightRepresentationGameScene OnClickResultCloseButton\nwait 30\ntap menuList TapItem 5\nwait 60\nlook\n");
 			looks = result.Split("scene: NightRepresentationGame");
-			Assert.Contains("LabelResultRank: 1位\n  m_labelName: ユウキ", looks[1]);
+			Assert.Contains("LabelResultRank: " + rank + "位\n  m_labelName: ユウキ", looks[1]);
 			Assert.True(entry.result_viewed);
 			Assert.DoesNotContain("LabelResultRank", looks[2]);
 		}
