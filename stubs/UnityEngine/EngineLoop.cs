@@ -7,7 +7,7 @@
 //   EngineLoop.LoadScene(name)   loads a scene from data/scenes.csv at once (what the player does to boot).
 //   EngineLoop.Reset()           destroys every object and clears the loop, time, scenes, prefab cache and platform, and seeds
 //                                Random anew (as a launch does): call between tests.
-//   EngineLoop.FrameTime         seconds per frame (default 1/30), fixed so runs repeat exactly; Time.realtimeSinceStartup follows it too.
+//   EngineLoop.FrameTime         seconds per frame (default 1/30), fixed so the clock steps alike each run; Time.realtimeSinceStartup follows it too.
 //   EngineLoop.Platform          what Application.platform answers (default LinuxPlayer: neither Android nor iPhone).
 //   EngineLoop.DataPath          the data folder (see DataFolder.cs); EngineLoop.UserDataPath: where PlayerPrefs, persistentDataPath
 //                                and temporaryCachePath live (default <working directory>/userdata).
