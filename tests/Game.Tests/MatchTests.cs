@@ -34,17 +34,26 @@ namespace Game.Tests
         // Job 1, played twice in one run: league (its NPC opponent) -> team -> first half (its cut scenes skipped) -> team -> second
         // half -> the result scene -> back to the league, where GameResultScreen shows the score its own simulation decided, which its
         // save carried, each scorer with the minute and each player's rating; closing it, the second match is played through TheGame
-        // again; no cut scene of either match fails on the way (the cut-in shot finds its defenders).
+        // again; no cut scene of either match fails on the way (the cut-in shot finds its defenders). The first match's first half
+        // is watched scene by scene (the strong footballers' goal scenes among them): none of its scenes stays on the Team screen or
+        // the league's result.
         [Fact]
         public void TwoLeagueMatchesInOneRunGiveTheirOwnResultsAndBothAreSaved()
         {
             var run = new PlayerRun();
             run.Start(FirstStart);
             GameServer.Player player = PastTutorials(run);
+            LegendTests.Strong(player);
 
-            string output = run.Start(ToLeague + Match + "look\n" + Match + "look\n", null, 300);
+            string first = "tap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\n"
+                + string.Concat(Enumerable.Repeat("tap SceneSkipButton ButtonPushed\nwait 100\n", 12)) + "tap SceneSkipButton SkipAll\nwait 100\nlook\n"
+                + "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\nlook\n"
+                + "tap GameResultScreen HideIt\nwait 30\n";
+            string output = run.Start(ToLeague + first + "look\n" + Match + "look\n", null, 300);
             log.WriteLine(output);
 
+            Assert.Contains("== scene CS_Goal", output);
+            Assert.DoesNotContain("shootPlayerName:", output);
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("通信に失敗しました", output);
             Assert.Equal(2, Regex.Matches(output, "== scene Result_(Win|Loss|Draw)").Count);
@@ -60,7 +69,7 @@ namespace Game.Tests
                 Assert.Equal(int.Parse(shown.Groups[2].Value), matches[n].OpponentScore);
                 Assert.Equal(matches[n].UserScore, matches[n].UserScorers.Count);
             }
-            Assert.Contains("opponentNameLabel: ルーキーズFC", output);
+            Assert.Matches("opponentNameLabel: (ルーキーズFC|シティスターズ)", output);
             string firstScreen = screens[1].Substring(0, screens[1].IndexOf("== scene Blank", System.StringComparison.Ordinal));
             Assert.Equal(matches[0].UserScore, Regex.Matches(firstScreen, @"viewValue\[0\]: \d+'").Count);
             Assert.Equal(matches[0].OpponentScore, Regex.Matches(firstScreen, @"viewValue\[1\]: \d+'").Count);
@@ -68,6 +77,10 @@ namespace Game.Tests
             Assert.True(Regex.Matches(firstScreen, @"viewValue\[0\]: \d+\.\d").Count >= 11);
             GameServer.Commands.LeagueMatchState state = GameServer.Commands.Match.State(player, matches[0].LeagueId);
             Assert.Equal(2, state.win_cnt + state.lose_cnt + state.draw_cnt);
+            // the experience the saves gave counts toward the footballers' levels (the club's first ones of rarity 1: level 1 needs
+            // 100 to the next, level 2 200)
+            Assert.Contains(player.Footballers, f => f.experience > 0);
+            Assert.All(player.Footballers, f => Assert.Equal(f.experience, 100 * (f.level - 1) * f.level / 2 + f.level_experience));
         }
 
         // Job 3: with fewer match points than the league's cost, GoToLockerRoom stops before TheGame is made or anything is sent and

@@ -72,11 +72,11 @@ namespace Game.Tests
 
 		// Job 2: a full menu's training match against the menu's NPC club is played through (its cut scenes skipped); the result
 		// screen shows in Training and closing it returns to the menus. The win masters 4-4-2F and unlocks the next rank's menu
-		// (4-3-3F), which the list, dragged to it, now trains.
+		// (4-3-3F), which the list, dragged to it, now trains. (The footballers are made strong, so that the match is won.)
 		[Fact]
 		public void TrainingMatchWonMastersTheMenuAndUnlocksTheNext()
 		{
-			var run = NewRun(p => { });
+			var run = NewRun(LegendTests.Strong);
 			run.Server.Log += line =>
 			{
 				if (line.Contains("/create_dummy_user?"))
@@ -105,26 +105,36 @@ namespace Game.Tests
 		}
 
 		// Job 3: a player picked for self-training plays the minigame (its training points taken); a ball touched as it comes in,
-		// far from the target, is a Miss (nothing); touched as it crosses the target (the touch on the target marker), an Excellent
-		// (SELF_TRANING_EXCELLENT_POINT 3); when the time is up the experience is the score times the menu's exp_per_save (1) and
-		// SELF_TRANING_COEFFICIENT_POINT (10), shown on the list and given on the server.
+		// far from the target, is a Miss (nothing); touching the target marker (in the goal's touch area) every 11 frames, each
+		// ball that comes is touched as it nears the target: within the good distance a Good (SELF_TRANING_GOOD_POINT 2), still
+		// farther a Miss, never yet within the excellent one; when the time is up the experience is the score times the menu's
+		// exp_per_save (1) and SELF_TRANING_COEFFICIENT_POINT (10), shown on the list and given on the server. Played three times
+		// (each ball's Good or Miss is the luck of its path); the player's window shows the level the server keeps and the
+		// experience it still needs, and the menu bar leads back to Top.
 		[Fact]
 		public void MinigameTouchesAreScoredAndTheExperienceIsWhatTheyScored()
 		{
 			var run = NewRun(p => { });
-			string touches = string.Concat(Enumerable.Repeat("touch m_objTarget\nwait 29\n", 15));
+			string touches = string.Concat(Enumerable.Repeat("touch m_objTarget\nwait 10\n", 55)) + "wait 400\nlook\n";
 			string output = Play(run, "tap menuList TapItem 2\ntap TrainingScene OnButtonClickCommonSelfTraining\ntap MemberListItem OnClickButton\n"
-				+ "wait 65\ntouch m_objBallPrefub(Clone)\nwait 60\n" + touches + "wait 400\nlook\n");
+				+ "wait 65\ntouch m_objBallPrefub(Clone)\nwait 60\n" + touches + "tap MemberListItem OnClickButton\nwait 65\n" + touches
+				+ "tap MemberListItem OnClickButton\nwait 65\n" + touches + "tap MemberListItem OnClickInfoButton\nwait 10\nlook\ntap menuList TapItem 0\nwait 30\n");
 
 			Assert.Contains("== scene SelfTraining", output.Substring(output.IndexOf("== scene Minigame", StringComparison.Ordinal)));
-			string shown = System.Text.RegularExpressions.Regex.Match(output, @"resultLabel: アラタ EXP\+(\d+)").Groups[1].Value;
-			int experience = int.Parse(shown);
-			Assert.True(experience > 0);
-			Assert.Equal(0, experience % 30);
+			string window = output.Substring(output.LastIndexOf("scene: SelfTraining", StringComparison.Ordinal));
+			int[] shown = System.Text.RegularExpressions.Regex.Matches(output.Substring(0, output.Length - window.Length), @"resultLabel: アラタ EXP\+(\d+)")
+				.Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+			Assert.Equal(3, shown.Length);
+			Assert.All(shown, experience => Assert.Equal(0, experience % 20));
+			Assert.True(shown.Sum() > 0);
 			GameServer.OwnedFootballer arata = run.Server.State.Players.Single().Footballers.Single(f => f.footballer_id == 11);
-			Assert.Equal(experience, arata.experience);
+			Assert.Equal(shown.Sum(), arata.experience);
+			// footballer_levels: level 1 needs 100 to the next, level 2 200; the window shows the level and what it still needs
+			Assert.Equal(shown.Sum(), 100 * (arata.level - 1) * arata.level / 2 + arata.level_experience);
+			Assert.Contains("parametersLevel: " + arata.level + "\n  exp: " + (100 * arata.level - arata.level_experience) + "\n", window);
 			GameServer.Player player = run.Server.State.Players.Single();
-			Assert.Equal(player.User.max_training_point - 2, player.User.training_point);
+			Assert.Equal(player.User.max_training_point - 6, player.User.training_point);
+			Assert.Contains("== scene Top", window);
 		}
 	}
 }
