@@ -20,6 +20,14 @@ namespace GameServer.Commands
 		/// </summary>
 		public const int GetLoginBonus = 2, PlayFriendGacha = 3, SelfTraining = 4, ChangeUniform = 6, ChangeEmblem = 7, LeagueWin = 8;
 
+		/// <summary>
+		/// Tutorial2State.MISSION: M9 promoted to the amateur league (league 2); the young challenge's M10 a tactical training, M11 formation
+		/// 4-4-2D got, M12 bonus points used, M13 a realtime quick match, M14 a friend greeted, M15 a message sent, M16 a cup match played,
+		/// M17 a cup match won, M18 a cup's second phase reached.
+		/// </summary>
+		public const int PromotedAmateurLeague = 9, StrengtheningTeam = 10, GetFormation442D = 11, UsePoint = 12, RtQuickMatch = 13,
+			GreetingFriend = 14, SendMessage = 15, RepresentationGame = 16, RepresentationGameWin = 17, RepresentationGamePhase2 = 18;
+
 		/// <summary>Tutorial2State.PROGRESS.START: the challenge is on.</summary>
 		const int ChallengeOn = 1;
 
