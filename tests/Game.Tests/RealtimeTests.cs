@@ -281,6 +281,35 @@ namespace Game.Tests
 			Assert.Contains("mTeamName: " + run.Server.State.FindUser(room.OwnerId).User.club_name, second.Substring(second.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
 		}
 
+		// Mission 13 of the young challenge: its panel's challenge button opens the realtime lobby, whose guidance points at the quick
+		// match; the quick match enters the room another user made, the tournament starts and the match played there (save_realtime_match)
+		// clears the mission: after the result, the clear animation and its award.
+		[Fact]
+		public void QuickMatchPlayedClearsTheYoungChallengeMission()
+		{
+			var run = NewRun(p =>
+			{
+				p.AddItem(Coin, 12);
+				if (p.Id == 2)
+				{
+					p.User.tutorial2.progress = 1;
+					p.User.tutorial2.status = p.User.tutorial2.effect_status = 511;
+				}
+			});
+			Play(run, QuickMatch);
+			string output = Play(run, "tap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel13\nlook\ntap Tutorial2Scene OnClickChallengeButton\nwait 300\n"
+				+ "tap SystemDialog OnButtonClickOk\nwait 10\ntap RtmPanelTop OnClickQuickMatch\nwait 200\ntap SystemDialog OnButtonClickOk\nwait 300\n"
+				+ "tap RtmPanelTournament OnClickNext\nwait 30\ntap RtmPanelMatch OnClickMatchStart\nwait 100\ntap GameStartButton StartTheGame\nwait 100\n"
+				+ "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+				+ "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\n",
+				PlayerRun.NewDevice());
+			Assert.Matches("labelMissionName: クイックマッチに参加しよう(?:.*\n)*== scene RealtimeMatch\n(?:.*\n)*.*labelMessage: リアルタイム対戦のクイックマッチに参加してみましょう。"
+				+ "(?:.*\n)*.*labelMessage: 大会が始まりました！(?:.*\n)*== scene Result_(?:.*\n)*.*labelMessage: ミッションクリア！試合ドリンク x1を獲得しました。", output);
+			GameServer.Player young = run.Server.State.FindUser(2);
+			Assert.Equal(511 | 1 << 12, young.User.tutorial2.status);
+			Assert.Equal(1, young.Items[5002]);
+		}
+
 		// The create checks (RtmPanelBetItem.OnClickNext / checkBeforeCreateRoom): a bet whose match cost is above the user's
 		// max_match_point warns; an owner above the Under20 regulation's level cap warns; a bet above the RT coins the user has is
 		// refused by the server (NOT_ENOUGH_ITEMS_TO_BET) and warns. No room is made.

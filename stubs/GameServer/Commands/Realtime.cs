@@ -961,7 +961,7 @@ namespace GameServer.Commands
 		/// <summary>
 		/// MessageSaveRealtimeMatch (transaction_id, room_session_id, opponent_type, opponent_id, user_score, opponent_score ...): keeps the
 		/// user's game on the bracket, decides the match when both have played, and gives the bet row's supporters and game points;
-		/// the match counts towards the campaign in progress.
+		/// the match counts towards the campaign in progress, and a quick-match room's clears the young challenge's quick-match mission.
 		/// </summary>
 		[Command("save_realtime_match")]
 		static JsonObject SaveMatch(Call call)
@@ -989,6 +989,10 @@ namespace GameServer.Commands
 					player.User.game_point += table.GetInt(row, "award_game_point");
 				}
 				CountCampaign(call, player, own.UserScore > own.OpponentScore);
+				if (room.RoomType == 2)
+				{
+					Challenge.Clear(call, player, Challenge.RtQuickMatch);
+				}
 				Decide(call, room, slot);
 			}
 			return new JsonObject { ["user"] = Json.From(player.User), ["user_footballers"] = Json.Array(player.Footballers) };
