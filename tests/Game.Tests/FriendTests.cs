@@ -106,6 +106,40 @@ namespace Game.Tests
             Assert.Equal(20, a.User.greeting_point);
         }
 
+        // Missions 14 and 15 of the young challenge: each panel's challenge button opens the Friends scene; a friend greeted from the
+        // greeting window clears the greeting mission (its award, friend points, counted as such); a second friend sent a message picked
+        // in that window (not the plain greeting) clears the message mission: each time the clear animation, then its award.
+        [Fact]
+        public void GreetingAndMessageClearTheYoungChallengeMissions()
+        {
+            var run = new PlayerRun();
+            string deviceB = PlayerRun.NewDevice();
+            GameServer.Player a = NewUser(run, run.Device, "Alpha FC");
+            GameServer.Player b = NewUser(run, deviceB, "Beta FC");
+            GameServer.Player c = NewUser(run, PlayerRun.NewDevice(), "Gamma FC");
+            run.Server.State.Friendships.Befriend(b.Id, a.Id, DateTime.Now);
+            run.Server.State.Friendships.Befriend(b.Id, c.Id, DateTime.Now.AddSeconds(1));
+            b.User.tutorial2.progress = 1;
+            b.User.tutorial2.status = b.User.tutorial2.effect_status = 511;
+
+            const string Clear = "tap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 30\n";
+            string output = run.Start(CloseNews + TapStart + "tap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel14\nlook\n"
+                + "tap Tutorial2Scene OnClickChallengeButton\nwait 60\ntap FD_FriendPanel OnClickButton\nwait 5\ntap FD_GreetingView ClickButton_OK\nwait 30\n" + Clear
+                + "tap Tutorial2Scene OnClick_Panel15\nlook\ntap Tutorial2Scene OnClickChallengeButton\nwait 60\ntap FD_FriendPanel#1 OnClickButton\nwait 5\n"
+                + "tap greetingChoice OnButtonClick\ntap FD_GreetingListGenerator TapItem 1\ntap FD_GreetingView ClickButton_OK\nwait 30\n" + Clear
+                + "tap Tutorial2Scene OnClick_Close\nwait 30\nlook\n", deviceB, 240);
+
+            Assert.Matches(".*labelMissionName: フレンドにあいさつしよう\n(?:.*\n)*== scene Friends\n(?:.*\n)*.*labelMessage: ミッションクリア！フレンドポイント 10ptを獲得しました。\n"
+                + "(?:.*\n)*.*labelMissionName: メッセージを送ろう\n(?:.*\n)*.*labelMessage: ミッションクリア！ブロンズチケット x1を獲得しました。\n", output);
+            string after = output.Substring(output.LastIndexOf("scene: Friends", StringComparison.Ordinal));
+            Assert.Contains("labelFriendPoint: 40pt", after);
+            Assert.DoesNotContain("greetingChoice", after);
+            Assert.Equal(511 | 1 << 13 | 1 << 14, b.User.tutorial2.status);
+            Assert.Equal(40, b.User.greeting_point);
+            Assert.Equal(40, b.Items[4001]);
+            Assert.Equal(1, b.Items[2001]);
+        }
+
         // Job 4: the history tab lists what the user was told of: the proposal and the greeting that came, newest first.
         [Fact]
         public void HistoryTabListsTheProposalAndTheGreetingThatCame()

@@ -26,6 +26,9 @@ namespace GameServer.Commands
 		/// <summary>Friend points a greeting gives the one who sends it and the one who gets it.</summary>
 		const int GreetingPoint = 10;
 
+		/// <summary>The greeting_comments row of the plain greeting, the one the friend rows send in one tap; the others are messages.</summary>
+		const int PlainGreeting = 1;
+
 		/// <summary>Candidates answered at most.</summary>
 		const int CandidateLimit = 30;
 
@@ -171,7 +174,9 @@ namespace GameServer.Commands
 		/// <summary>
 		/// MessageGreeting {user_id, comment_id}: the user greets a friend, once a day; both gain GreetingPoint friend points (greeting_point,
 		/// to game_constants MAX_FRIEND_POINT, and the FRIEND_POINT_ITEM_ID stack) and the friend is told with the greeting_comments comment.
-		/// NOT_FRIEND, ALREADY_SENT_GREETING_MESSAGE (greeted today), INVALID_REQUEST_PARAMETER for an unknown comment.
+		/// NOT_FRIEND, ALREADY_SENT_GREETING_MESSAGE (greeted today), INVALID_REQUEST_PARAMETER for an unknown comment. A greeting clears the
+		/// young challenge's greeting mission, one with a message other than the plain greeting its message mission; friend points an award
+		/// gives count as friend points.
 		/// </summary>
 		[Command("greeting")]
 		static JsonObject Greeting(Call call)
@@ -188,6 +193,14 @@ namespace GameServer.Commands
 			AddFriendPoints(call, player, GreetingPoint);
 			AddFriendPoints(call, target, GreetingPoint);
 			book.Tell(target.Id, player.Id, comments.Get(comment, "comment"), call.Now);
+			int pointItem = Shop.Constant(call, "FRIEND_POINT_ITEM_ID", 0);
+			int points = Shop.Have(player, pointItem);
+			Challenge.Clear(call, player, Challenge.GreetingFriend);
+			if (call.Int("comment_id") != PlainGreeting)
+			{
+				Challenge.Clear(call, player, Challenge.SendMessage);
+			}
+			AddFriendPoints(call, player, Shop.Have(player, pointItem) - points);
 			return Answer(call, player, target);
 		}
 
