@@ -216,7 +216,8 @@ namespace Game.Tests
 		// realtime match against the other user's team (start_realtime_match, save_realtime_match) with the team registered
 		// for realtime (two players swapped at the lobby's sign-up, whose return button leads back to the start screen), which
 		// counts towards the realtime campaign; with the other user's game already played the match is decided on both games'
-		// goals, the tournament ends and the winner takes the RT coins staked.
+		// goals, the tournament ends and the winner takes the RT coins staked. A match of a room made by the user is no quick match: it
+		// clears no quick-match mission.
 		[Fact]
 		public void TournamentMatchEndsWithTheWinnerTakingTheCoins()
 		{
@@ -235,6 +236,7 @@ namespace Game.Tests
 				"tap SystemDialog OnButtonClickOk\nwait 300\n",
 			}, i =>
 			{
+				run.Server.State.FindUser(room.OwnerId).User.tutorial2.progress = 1;
 				GameServer.RealtimeFixture other = room.Bracket[1];
 				other.MatchState = 6;
 				other.UserScore = 0;
@@ -256,6 +258,7 @@ namespace Game.Tests
 			Assert.Equal(12 - 3 + 2 * 3, owner.Items[Coin]);
 			Assert.Equal(12 - 3, other.Items[Coin]);
 			Assert.Equal(1, owner.RealtimeCampaigns[1].Progress);
+			Assert.Equal(0, owner.User.tutorial2.status);
 			Assert.Contains("labelPossessionItemCount: 15", output.Substring(output.IndexOf("== scene Result_", StringComparison.Ordinal)));
 		}
 
@@ -301,7 +304,8 @@ namespace Game.Tests
 				+ "tap SystemDialog OnButtonClickOk\nwait 10\ntap RtmPanelTop OnClickQuickMatch\nwait 200\ntap SystemDialog OnButtonClickOk\nwait 300\n"
 				+ "tap RtmPanelTournament OnClickNext\nwait 30\ntap RtmPanelMatch OnClickMatchStart\nwait 100\ntap GameStartButton StartTheGame\nwait 100\n"
 				+ "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
-				+ "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\n",
+				+ "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\n"
+				+ "tap SystemDialog OnButtonClickOk\nwait 30\ntap Tutorial2Scene OnClick_Close\nwait 30\nlook\n",
 				PlayerRun.NewDevice());
 			Assert.Matches("labelMissionName: クイックマッチに参加しよう(?:.*\n)*== scene RealtimeMatch\n(?:.*\n)*.*labelMessage: リアルタイム対戦のクイックマッチに参加してみましょう。"
 				+ "(?:.*\n)*.*labelMessage: 大会が始まりました！(?:.*\n)*== scene Result_(?:.*\n)*.*labelMessage: ミッションクリア！試合ドリンク x1を獲得しました。", output);
