@@ -304,7 +304,7 @@ namespace Game.Tests
 				+ "tap SystemDialog OnButtonClickOk\nwait 10\ntap RtmPanelTop OnClickQuickMatch\nwait 200\ntap SystemDialog OnButtonClickOk\nwait 300\n"
 				+ "tap RtmPanelTournament OnClickNext\nwait 30\ntap RtmPanelMatch OnClickMatchStart\nwait 100\ntap GameStartButton StartTheGame\nwait 100\n"
 				+ "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
-				+ "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\n"
+				+ "tap SceneSkipButton SkipAll\nwait 100\ntap GameResultScreen HideIt\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\n"
 				+ "tap SystemDialog OnButtonClickOk\nwait 30\ntap Tutorial2Scene OnClick_Close\nwait 30\nlook\n",
 				PlayerRun.NewDevice());
 			Assert.Matches("labelMissionName: クイックマッチに参加しよう(?:.*\n)*== scene RealtimeMatch\n(?:.*\n)*.*labelMessage: リアルタイム対戦のクイックマッチに参加してみましょう。"
