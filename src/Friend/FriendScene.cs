@@ -221,6 +221,11 @@ public class FriendScene : MonoBehaviour
 		{
 			DialogManager.Instance.CallAppliDialog(TextDataManager.Change("C_FRIEND_WARNNING_ALREADY_GREETING"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, null);
 		}
+		else if (_result == FD_FriendDataManager.RESULT.SUCCESS)
+		{
+			// リストを取り直す（ミッションクリアはその結果で表示される）
+			GetFriendList();
+		}
 		SetupGreeingButton();
 		SetupMyFriendCount();
 	}

@@ -106,9 +106,10 @@ namespace Game.Tests
             Assert.Equal(20, a.User.greeting_point);
         }
 
-        // Missions 14 and 15 of the young challenge: each panel's challenge button opens the Friends scene; a friend greeted from the
-        // greeting window clears the greeting mission (its award, friend points, counted as such); a second friend sent a message picked
-        // in that window (not the plain greeting) clears the message mission: each time the clear animation, then its award.
+        // Missions 14 and 15 of the young challenge: each panel's challenge button opens the Friends scene; a friend greeted with the
+        // row's one-tap greeting clears the greeting mission, shown as the list is fetched again (its award, friend points, counted as
+        // such); a second friend sent a message picked in the greeting window (not the plain greeting) clears the message mission, shown
+        // by the window: each time the clear animation, then its award.
         [Fact]
         public void GreetingAndMessageClearTheYoungChallengeMissions()
         {
@@ -124,7 +125,7 @@ namespace Game.Tests
 
             const string Clear = "tap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 30\n";
             string output = run.Start(CloseNews + TapStart + "tap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel14\nlook\n"
-                + "tap Tutorial2Scene OnClickChallengeButton\nwait 60\ntap FD_FriendPanel OnClickButton\nwait 5\ntap FD_GreetingView ClickButton_OK\nwait 30\n" + Clear
+                + "tap Tutorial2Scene OnClickChallengeButton\nwait 60\ntap FD_FriendPanel OnClickButton2\nwait 30\n" + Clear.Substring(Clear.IndexOf("wait"))
                 + "tap Tutorial2Scene OnClick_Panel15\nlook\ntap Tutorial2Scene OnClickChallengeButton\nwait 60\ntap FD_FriendPanel#1 OnClickButton\nwait 5\n"
                 + "tap greetingChoice OnButtonClick\ntap FD_GreetingListGenerator TapItem 1\ntap FD_GreetingView ClickButton_OK\nwait 30\n" + Clear
                 + "tap Tutorial2Scene OnClick_Close\nwait 30\nlook\n", deviceB, 240);
