@@ -123,11 +123,11 @@ namespace Game.Tests
             b.User.tutorial2.progress = 1;
             b.User.tutorial2.status = b.User.tutorial2.effect_status = 511;
 
-            const string Clear = "tap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 30\n";
+            const string Clear = "wait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 30\n";
             string output = run.Start(CloseNews + TapStart + "tap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel14\nlook\n"
-                + "tap Tutorial2Scene OnClickChallengeButton\nwait 60\ntap FD_FriendPanel OnClickButton2\nwait 30\n" + Clear.Substring(Clear.IndexOf("wait"))
+                + "tap Tutorial2Scene OnClickChallengeButton\nwait 60\ntap FD_FriendPanel OnClickButton2\nwait 30\n" + Clear
                 + "tap Tutorial2Scene OnClick_Panel15\nlook\ntap Tutorial2Scene OnClickChallengeButton\nwait 60\ntap FD_FriendPanel#1 OnClickButton\nwait 5\n"
-                + "tap greetingChoice OnButtonClick\ntap FD_GreetingListGenerator TapItem 1\ntap FD_GreetingView ClickButton_OK\nwait 30\n" + Clear
+                + "tap greetingChoice OnButtonClick\ntap FD_GreetingListGenerator TapItem 1\ntap FD_GreetingView ClickButton_OK\nwait 30\ntap SystemDialog OnButtonClickOk\n" + Clear
                 + "tap Tutorial2Scene OnClick_Close\nwait 30\nlook\n", deviceB, 240);
 
             Assert.Matches(".*labelMissionName: フレンドにあいさつしよう\n(?:.*\n)*== scene Friends\n(?:.*\n)*.*labelMessage: ミッションクリア！フレンドポイント 10ptを獲得しました。\n"
