@@ -136,5 +136,62 @@ namespace Game.Tests
 			Assert.Equal(player.User.max_training_point - 6, player.User.training_point);
 			Assert.Contains("== scene Top", window);
 		}
+
+		// A young-challenge user: the rookie challenge's nine missions cleared and shown.
+		static void Young(GameServer.Player player)
+		{
+			player.User.tutorial2.progress = 1;
+			player.User.tutorial2.status = player.User.tutorial2.effect_status = 511;
+		}
+
+		// The young challenge's missions 10 and 11. Mission 10's challenge button jumps to Training with its guidance; a tactical
+		// training on the 4-4-2D menu (its meter near full from trainings before) clears it: the clear animation, a tap, its award.
+		// Mission 11, opened from Top, jumps there with the formation guidance; the menu's training match won masters 4-4-2D
+		// (the club's new formation) and clears it after the result. The server keeps both bits and gives both awards.
+		[Fact]
+		public void TacticalTrainingAndTheFormationGotClearTheYoungMissions()
+		{
+			var run = NewRun(p => { LegendTests.Strong(p); Young(p); });
+			Action<string> made = run.Server.Log;
+			run.Server.Log = line =>
+			{
+				made(line);
+				if (line.Contains("/create_dummy_user?"))
+				{
+					Menu(run, 2).supporter_cnt = 100;
+				}
+			};
+			string output = run.Start(ToTop + "tap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel10\nlook\ntap Tutorial2Scene OnClickChallengeButton\nwait 60\n"
+				+ "look\ntap SystemDialog OnButtonClickOk\ntap teamListMenu DragToItem 1\nwait 5\ntap TrainingScene OnButtonClickTeamStartTraining\nwait 300\n"
+				+ "tap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\ntap SystemDialog OnButtonClickOk\nwait 60\ntap Tutorial2Scene OnClick_Close\nwait 30\n"
+				+ "tap menuList TapItem 0\nwait 60\ntap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel11\nlook\ntap Tutorial2Scene OnClickChallengeButton\n"
+				+ "wait 100\nlook\ntap SystemDialog OnButtonClickOk\ntap TrainingScene OnButtonClickTeamStartGame\nwait 5\ntap SystemDialog OnButtonClickOk\nwait 600\n"
+				+ "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
+				+ "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\nlook\n"
+				+ "tap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\ntap SystemDialog OnButtonClickOk\nwait 60\n", null, 300);
+			log.WriteLine(output);
+
+			InOrder(output, "labelMissionName: 戦術練習をしよう", "== scene Training", "labelMessage: 戦術練習でチームを鍛えましょう。",
+				"labelMessage: ミッションクリア！練習ドリンク x1を獲得しました。", "labelMissionName: フォーメーションを獲得しよう", "== scene Training",
+				"labelMessage: 戦術練習でフォーメーションをマスターしましょう。", "teamLabelFormation: 4-4-2D", "== scene Result_Win",
+				"labelMessage: フォーメーション「4-4-2D」をマスターしました！", "labelMessage: ミッションクリア！ブロンズチケット x1を獲得しました。");
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(511 | 1 << 9 | 1 << 10, player.User.tutorial2.status);
+			Assert.Equal(511 | 1 << 9 | 1 << 10, player.User.tutorial2.effect_status);
+			Assert.Contains(2, player.Formations);
+			Assert.Equal(1, player.Items[5001]);
+			Assert.Equal(1, player.Items[2001]);
+		}
+
+		static void InOrder(string output, params string[] parts)
+		{
+			int at = 0;
+			foreach (string part in parts)
+			{
+				int next = output.IndexOf(part, at, StringComparison.Ordinal);
+				Assert.True(next >= 0, "missing in order: " + part);
+				at = next + part.Length;
+			}
+		}
 	}
 }

@@ -50,6 +50,9 @@ namespace GameServer.Commands
 		/// <summary>MessageSaveTrainingMatch.Result.</summary>
 		const int Win = 1;
 
+		/// <summary>TacticsFormationManager.Id.Formation_442D: the formation the young challenge's mission 11 asks to get.</summary>
+		const int Formation442D = 2;
+
 		static readonly Random random = new Random();
 
 		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Player, SortedDictionary<int, TacticalTrainingState>> s_States =
@@ -106,9 +109,10 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageSaveTacticalTrainingState: body tactical_training_id. Takes the menu's training_point (NOT_ENOUGH_TRAINING_POINT),
-		/// fills its meter toward target_point, gives the club game points and the team's footballers experience; answers
-		/// user_tactical_training_state, user, user_footballers. A locked menu: TACTICAL_TRAINING_NOT_AVAILABLE; a full meter of a
-		/// menu not mastered: TACTICAL_TRAINING_NOT_READY_FOR_COMPLETE (its training match comes next).
+		/// fills its meter toward target_point, gives the club game points and the team's footballers experience, clears the
+		/// challenge's mission 10; answers user_tactical_training_state, user, user_footballers. A locked menu:
+		/// TACTICAL_TRAINING_NOT_AVAILABLE; a full meter of a menu not mastered: TACTICAL_TRAINING_NOT_READY_FOR_COMPLETE (its
+		/// training match comes next).
 		/// </summary>
 		[Command("save_tactical_training_state")]
 		static JsonObject SaveTacticalTrainingState(Call call)
@@ -140,6 +144,7 @@ namespace GameServer.Commands
 			}
 			user.tactical_training_id = id;
 			Award(call, Between(trainings, row, "game_point", "max_game_point"), Between(trainings, row, "experience", "max_experience"));
+			Challenge.Clear(call, player, Challenge.StrengtheningTeam);
 			return new JsonObject
 			{
 				["user_tactical_training_state"] = Json.From(state),
@@ -293,9 +298,10 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageSaveTrainingMatch: body transaction_id, tactical_training_id, result (Win 1, Draw 2, Lose 3), experience,
-		/// game_point, supporter_cnt. A win masters the menu, gives its formation and unlocks the locked menus of the rank's next_id
-		/// (next_tactical_training_ids); the awards go to the club and the team. Answers user_tactical_training_state, user,
-		/// user_footballers, next_tactical_training_ids. INVALID_TRANSACTION_STATE before start, TRANSACTION_ALREADY_COMMITTED after a save.
+		/// game_point, supporter_cnt. A win masters the menu, gives its formation (4-4-2D clears the challenge's mission 11) and
+		/// unlocks the locked menus of the rank's next_id (next_tactical_training_ids); the awards go to the club and the team.
+		/// Answers user_tactical_training_state, user, user_footballers, next_tactical_training_ids. INVALID_TRANSACTION_STATE before
+		/// start, TRANSACTION_ALREADY_COMMITTED after a save.
 		/// </summary>
 		[Command("save_training_match")]
 		static JsonObject SaveTrainingMatch(Call call)
@@ -324,6 +330,10 @@ namespace GameServer.Commands
 				if (!player.Formations.Contains(formation))
 				{
 					player.Formations.Add(formation);
+				}
+				if (formation == Formation442D)
+				{
+					Challenge.Clear(call, player, Challenge.GetFormation442D);
 				}
 				Masters.Table ranks = call.Masters["tactical_training_ranks"];
 				string[] rank = ranks?.Find("id", trainings.Get(row, "rank_id"));
