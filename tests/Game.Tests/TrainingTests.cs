@@ -183,6 +183,26 @@ namespace Game.Tests
 			Assert.Equal(1, player.Items[2001]);
 		}
 
+		// The young challenge's mission 12. Its challenge button jumps to the Team screen; a player's row opens his window, whose
+		// status setup gives out a bonus point (earned by his levels): the answer clears the mission, its animation, a tap, its
+		// award; the server keeps the bit and gives the award.
+		[Fact]
+		public void BonusPointsGivenOutClearTheYoungMission()
+		{
+			var run = NewRun(p => { Young(p); p.Footballers.Single(f => f.footballer_id == 2).bonus_point = 1; });
+			string output = Play(run, "tap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel12\nlook\ntap Tutorial2Scene OnClickChallengeButton\nwait 60\n"
+				+ "tap startingLineupList TapItem 2\nlook\ntap PlayerInformationWindow OnClickStatusSetupButton\ntap PlayerStatusSetup AddPoint 0\n"
+				+ "tap PlayerStatusSetup OnClickOKButton\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\ntap SystemDialog OnButtonClickOk\nwait 60\ntap Tutorial2Scene OnClick_Close\nwait 30\nlook\n");
+
+			InOrder(output, "labelMissionName: ボーナスポイントを使おう", "== scene Team", "allocatablePt: 1", "theName: タクミ",
+				"labelMessage: ミッションクリア！練習ドリンク x1を獲得しました。");
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(511 | 1 << 11, player.User.tutorial2.status);
+			Assert.Equal(511 | 1 << 11, player.User.tutorial2.effect_status);
+			Assert.Equal(0, player.Footballers.Single(f => f.footballer_id == 2).bonus_point);
+			Assert.Equal(1, player.Items[5001]);
+		}
+
 		static void InOrder(string output, params string[] parts)
 		{
 			int at = 0;

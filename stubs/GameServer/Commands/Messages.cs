@@ -571,8 +571,9 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageSaveSelfTrainingState: body user_footballer_id and the points given to each of the 12 abilities. Adds them and
-		/// takes their sum from the footballer's bonus_point; answers user_footballer, user. USER_FOOTBALLER_NOT_FOUND,
-		/// INVALID_REQUEST_PARAMETER for a negative share, NOT_ENOUGH_BONUS_POINT past the footballer's points.
+		/// takes their sum from the footballer's bonus_point (which clears the challenge's mission 12); answers user_footballer,
+		/// user. USER_FOOTBALLER_NOT_FOUND, INVALID_REQUEST_PARAMETER for a negative share, NOT_ENOUGH_BONUS_POINT past the
+		/// footballer's points.
 		/// </summary>
 		[Command("assign_bonus_points")]
 		static JsonObject AssignBonusPoints(Call call)
@@ -591,6 +592,7 @@ namespace GameServer.Commands
 			footballer.finish += points[4]; footballer.assist += points[5]; footballer.control += points[6]; footballer.defense += points[7];
 			footballer.strategy += points[8]; footballer.stamina += points[9]; footballer.jump += points[10]; footballer.saving += points[11];
 			footballer.bonus_point -= points.Sum();
+			Challenge.Clear(call, call.Player, Challenge.UsePoint);
 			return new JsonObject
 			{
 				["user_footballer"] = Json.From(footballer),

@@ -18,6 +18,8 @@ public class PlayerStatusSetup : MonoBehaviour
 	/// <summary>割り振ったポイント（MessageSaveSelfTrainingState.SendParameter の並び）</summary>
 	int[]					allocated = new int[PARAM_NUM];
 	bool					isSending;
+	/// <summary>チャレンジミッションのクリア演出</summary>
+	Tutorial2Scene			objectT2scene;
 
 	const int PARAM_NUM = 12;
 
@@ -91,16 +93,43 @@ public class PlayerStatusSetup : MonoBehaviour
 
 			if( res.MyData != null )
 			{
-				GameStateManager.UserData.UpdateData( res.MyData );
+				GameStateManager.UpdateUserAndTutorial2Data( res.MyData );
 			}
 			if( res.OwnedFootballer != null && GameStateManager.OwnedFootballerData.Value != null )
 			{
 				GameStateManager.OwnedFootballerData.Value[res.OwnedFootballer.id] = res.OwnedFootballer;
 				res.OwnedFootballer.SetupMyTeam();
 			}
-			End();
+			if( StartT2MissionClear() == false )
+			{
+				End();
+			}
 			return true;
 		}, param ).Send();
+	}
+
+	/// <summary>
+	/// チャレンジミッションのクリアがあれば演出を始める（終わると CallbackTutorial2 から終了する）
+	/// </summary>
+	bool StartT2MissionClear()
+	{
+		UserData userData = GameStateManager.UserData.Value;
+		if( userData == null || userData.tutorial2.progress != 1 || !userData.tutorial2.IsClear() ) return false;
+
+		Instantiate( Resources.Load( Tutorial2Scene.PREFAB_PATH ) );
+		objectT2scene = FindObjectOfType( typeof( Tutorial2Scene ) ) as Tutorial2Scene;
+		if( objectT2scene == null ) return false;
+
+		objectT2scene.StartClearActionWithClearBits( userData.tutorial2.clear_status, CallbackTutorial2 );
+		userData.tutorial2.InitializeClearStatus();
+		return true;
+	}
+
+	void CallbackTutorial2( int _result )
+	{
+		Destroy( objectT2scene.gameObject );
+		objectT2scene = null;
+		End();
 	}
 
 	/// <summary>
