@@ -185,7 +185,7 @@ namespace Game.Tests
 
 		// The young challenge's mission 12. Its challenge button jumps to the Team screen; a player's row opens his window, whose
 		// status setup gives out a bonus point (earned by his levels): the answer clears the mission, its animation, a tap, its
-		// award; the server keeps the bit and gives the award.
+		// award; closing the challenge returns to his window, the point used. The server keeps the bit and gives the award.
 		[Fact]
 		public void BonusPointsGivenOutClearTheYoungMission()
 		{
@@ -195,7 +195,7 @@ namespace Game.Tests
 				+ "tap PlayerStatusSetup OnClickOKButton\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\ntap SystemDialog OnButtonClickOk\nwait 60\ntap Tutorial2Scene OnClick_Close\nwait 30\nlook\n");
 
 			InOrder(output, "labelMissionName: ボーナスポイントを使おう", "== scene Team", "allocatablePt: 1", "theName: タクミ",
-				"labelMessage: ミッションクリア！練習ドリンク x1を獲得しました。");
+				"labelMessage: ミッションクリア！練習ドリンク x1を獲得しました。", "allocatablePt: 0", "theName: タクミ");
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.Equal(511 | 1 << 11, player.User.tutorial2.status);
 			Assert.Equal(511 | 1 << 11, player.User.tutorial2.effect_status);
