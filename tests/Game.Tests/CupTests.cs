@@ -15,6 +15,8 @@ namespace Game.Tests
 			+ "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
 			+ "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 60\n";
 		const string Again = PlayerRun.NextStart + "tap SystemDialog OnButtonClickOk\ntap menuList TapItem 4\nwait 60\n";
+		/// <summary>Again for a user on a challenge: the menu holds the challenge as its second item, the cup one further.</summary>
+		const string AgainOnChallenge = PlayerRun.NextStart + "tap SystemDialog OnButtonClickOk\ntap menuList TapItem 5\nwait 60\n";
 
 		static readonly DateTime BeforeCup = new DateTime(2023, 5, 31, 12, 0, 0);
 		static readonly DateTime Phase1 = new DateTime(2023, 6, 1, 10, 0, 0);
@@ -25,6 +27,19 @@ namespace Game.Tests
 		DateTime now;
 
 		readonly ITestOutputHelper log;
+
+		/// <summary>A young challenge's panel on the challenge screen (the rookie challenge cleared): the number is the panel's.</summary>
+		const string ToYoungMission = "tap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel";
+
+		/// <summary>From a cup mission's panel: its challenge button leads to the cup screen, whose guidance is closed.</summary>
+		const string ToYoungCup = "tap Tutorial2Scene OnClickChallengeButton\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 30\n";
+
+		/// <summary>The user has cleared the rookie challenge and is on the young one.</summary>
+		static void Young(GameServer.Player player)
+		{
+			player.User.tutorial2.progress = 1;
+			player.User.tutorial2.status = player.User.tutorial2.effect_status = 511;
+		}
 
 		/// <summary>The user's team and three other clubs' are registered for cup schedule 1; one rival has won a match.</summary>
 		static void Registered(PlayerRun run, GameServer.Player player)
@@ -74,6 +89,14 @@ namespace Game.Tests
 			return output;
 		}
 
+		/// <summary>How many of the item the server keeps for the player.</summary>
+		static int Count(GameServer.Player player, int item)
+		{
+			int count;
+			player.Items.TryGetValue(item, out count);
+			return count;
+		}
+
 		GameServer.Player Me(PlayerRun run)
 		{
 			return run.Server.State.Players.OrderBy(p => p.Id).First();
@@ -104,19 +127,23 @@ namespace Game.Tests
 
 		// Job 2: before cup 1 opens the team is signed up (the team screen saves it with the cup number, and its return button
 		// leads back to Top); once phase 1 is open the server picks a group rival as the opponent and the match is played and
-		// saved, with a footballer of the tutorial's draws in the team (none is a cup prize); after phase 1 ends, the rivals ahead,
+		// saved, with a footballer of the tutorial's draws in the team (none is a cup prize); after phase 1 ends, a rival ahead,
 		// the cup screen shows the result dialog with the rank and the result is marked viewed.
+		// The young challenge's cup missions, whose challenge button leads to the cup screen: the match played clears M16 and, when
+		// won, M17, the award shown after the result; second in the group (two rivals far behind) the team goes on to phase 2,
+		// which clears M18, its award shown once the result dialog is closed.
 		[Fact]
 		public void TeamSignsUpPlaysACupMatchAndSeesItsRank()
 		{
 			var run = NewRun(BeforeCup, (r, player) =>
 			{
+				Young(player);
 				// ユウキ, as the tutorial's forward draw gives
 				player.Footballers.Add(new GameServer.OwnedFootballer { id = 990101, user_id = player.Id, footballer_type = 1, footballer_id = 101, level = 1 });
 				player.Team.user_footballer_id10 = 990101;
 				Rivals(r, player);
 			});
-			string signUp = Play(run, ToCup + "tap RepresentationGameScene OnClickTeamSignUpButton\nwait 100\n"
+			string signUp = Play(run, ToTop + ToYoungMission + "16\n" + ToYoungCup + "tap RepresentationGameScene OnClickTeamSignUpButton\nwait 100\n"
 				+ "tap ScoutButton ScoutOpponent\nwait 60\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n");
 			Assert.Contains("labelMessage: チームを登録しました", signUp);
 			Assert.Matches("== scene Team\n(?:(?!== scene).*\n)*== scene Top\n", signUp);
@@ -124,22 +151,33 @@ namespace Game.Tests
 			Assert.Contains(1, me.Cup.Registered);
 
 			now = Phase1;
-			string match = Play(run, Again + "tap RepresentationGameScene OnClickNextButton\nwait 60\n"
-				+ "tap RepresentationGameScene OnClickNextButton\nwait 60\nlook\n" + Match);
+			int drinks = 0, tickets = 0;
+			string match = run.StartInParts(new[] { AgainOnChallenge + "tap RepresentationGameScene OnClickNextButton\nwait 60\n"
+				+ "tap RepresentationGameScene OnClickNextButton\nwait 60\n", Match + "wait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\n" },
+				part => { drinks = Count(me, 5002); tickets = Count(me, 2001); });
+			log.WriteLine(match);
 			Assert.Contains("LabelOpponentCulbName: 北風FC", match);
 			Assert.Contains("== scene Result_", match);
 			GameServer.CupEntry entry = me.Cup.Entries[1];
 			Assert.Equal(1, entry.win[0] + entry.lose[0] + entry.draw[0]);
+			// both missions cleared at once show the higher one's award
+			bool won = entry.win[0] == 1;
+			Assert.Contains("labelMessage: ミッションクリア！" + (won ? "ブロンズチケット" : "試合ドリンク") + " x1を獲得しました。", match);
+			Assert.Equal(511 | 1 << 15 | (won ? 1 << 16 : 0), me.User.tutorial2.status);
+			Assert.Equal(drinks + 1, Count(me, 5002));
+			Assert.Equal(tickets + (won ? 1 : 0), Count(me, 2001));
 
 			now = Phase2;
-			// each rival ahead of the team whatever its one match gave (a team going on to the next phase sees the promotion instead)
-			foreach (GameServer.Player rival in run.Server.State.Players.Where(p => p != me))
-			{
-				rival.Cup.Entries[1].win[0] = 2;
-			}
-			string result = Play(run, Again + "look\n");
-			Assert.Contains("labelCupNumber: 第1回", result);
+			// one rival ahead of the team, two behind whatever its one match gave (first in the group sees the promotion instead)
+			var rivals = run.Server.State.Players.Where(p => p != me).Select(p => p.Cup.Entries[1]).ToList();
+			rivals[0].win[0] = 2;
+			rivals[1].lose[0] = rivals[2].lose[0] = 2;
+			rivals[1].goal_diff[0] = rivals[2].goal_diff[0] = -99;
+			string result = Play(run, AgainOnChallenge + "look\ntap CupResultDialog OnClickOkButton\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\n");
+			Assert.Matches("labelCupNumber: 第1回(?:.*\n)*.*labelMessage: ミッションクリア！スロットメダル x1を獲得しました。", result);
 			Assert.True(entry.result_viewed[0]);
+			Assert.Equal(511 | 1 << 15 | (won ? 1 << 16 : 0) | 1 << 17, me.User.tutorial2.status);
+			Assert.Equal(1, me.Items[2101]);
 		}
 
 		// Job 2, the winner: a club first in its group when phase 1 ends sees the winner's scene (LeaguePromotion) before its
@@ -314,15 +352,23 @@ namespace Game.Tests
 		}
 
 		// The opponent check: a team alone in its group has no one to play; get_cup_match_opponent answers USER_PASSED_BY_DEFAULT
-		// and the game says there is no opponent instead of opening the match panel.
+		// and the game says there is no opponent instead of opening the match panel. The young challenge's cup mission (its
+		// challenge button leads to the cup screen) is cleared by taking part so: its award shows once the message is closed.
 		[Fact]
 		public void TeamAloneInItsGroupHasNoOpponent()
 		{
-			var run = NewRun(Phase1, (r, player) => player.Cup.Registered.Add(1));
-			string output = Play(run, ToMatch + "look\n");
+			var run = NewRun(Phase1, (r, player) => { Young(player); player.Cup.Registered.Add(1); });
+			string output = Play(run, ToTop + ToYoungMission + "16\nlook\n" + ToYoungCup
+				+ "tap RepresentationGameScene OnClickNextButton\nwait 60\ntap RepresentationGameScene OnClickNextButton\nwait 60\n"
+				+ "tap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\n");
 
-			Assert.Contains("labelMessage: 対戦相手がいません", output);
+			Assert.Contains("labelMissionName: 代表戦に参加しよう", output);
+			Assert.Matches("labelMessage: カップ戦に参加して上位を目指しましょう。(?:.*\n)*.*labelMessage: 対戦相手がいません\n"
+				+ "(?:.*\n)*.*labelMessage: ミッションクリア！試合ドリンク x1を獲得しました。", output);
 			Assert.DoesNotContain("LabelOpponentCulbName", output);
+			GameServer.Player me = Me(run);
+			Assert.Equal(511 | 1 << 15, me.User.tutorial2.status);
+			Assert.Equal(1, me.Items[5002]);
 		}
 	}
 }

@@ -496,8 +496,8 @@ namespace GameServer.Commands
 		/// <summary>
 		/// MessageGetCupMatchOpponent (&amp;cup_schedule_id=&amp;cup_schedule_phase_id=): opponent {user, user_team, user_footballers,
 		/// barcode_footballers}, the next of the group's other users in id order, turn by turn with the games played; the opponent's
-		/// ranking, win_count, lose_count, draw_count, goal_diff in the phase; user. USER_PASSED_BY_DEFAULT (with user) when the group
-		/// has no one else; the errors of Joined.
+		/// ranking, win_count, lose_count, draw_count, goal_diff in the phase; user. USER_PASSED_BY_DEFAULT (with user, the cup
+		/// mission M16 cleared: the user takes part) when the group has no one else; the errors of Joined.
 		/// </summary>
 		[Command("get_cup_match_opponent")]
 		static JsonObject GetCupMatchOpponent(Call call)
@@ -510,6 +510,7 @@ namespace GameServer.Commands
 			List<Player> others = group.Where(p => p != call.Player).OrderBy(p => p.Id).ToList();
 			if (others.Count == 0)
 			{
+				Challenge.Clear(call, call.Player, Challenge.RepresentationGame);
 				throw new ApiError(USER_PASSED_BY_DEFAULT) { Payload = new JsonObject { ["user"] = Json.From(call.Player.User) } };
 			}
 			Player other = others[(mine.win[index] + mine.lose[index] + mine.draw[index]) % others.Count];
@@ -574,7 +575,8 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageSaveCupMatch: body transaction_id, cup_schedule_id, cup_schedule_phase_id, opponent_id, user_score, opponent_score ...
-		/// Counts the result in the user's entry of the phase and gives the regulation's supporters; answers user, user_footballers.
+		/// Counts the result in the user's entry of the phase, gives the regulation's supporters and clears the cup missions M16 (a match
+		/// played) and, when won, M17; answers user, user_footballers.
 		/// TRANSACTION_ALREADY_COMMITTED once saved, INVALID_TRANSACTION_STATE before it started; the errors of Joined.
 		/// </summary>
 		[Command("save_cup_match")]
@@ -590,6 +592,11 @@ namespace GameServer.Commands
 			else if (outcome == "lose") mine.lose[index]++;
 			else mine.draw[index]++;
 			mine.goal_diff[index] += call.Int("user_score") - call.Int("opponent_score");
+			Challenge.Clear(call, call.Player, Challenge.RepresentationGame);
+			if (outcome == "win")
+			{
+				Challenge.Clear(call, call.Player, Challenge.RepresentationGameWin);
+			}
 			return new JsonObject
 			{
 				["user"] = Json.From(call.Player.User),
@@ -597,7 +604,10 @@ namespace GameServer.Commands
 			};
 		}
 
-		/// <summary>MessageSaveCupResultViewed: body cup_schedule_id, cup_schedule_phase_id; marks the user's result of that phase viewed; answers user.</summary>
+		/// <summary>
+		/// MessageSaveCupResultViewed: body cup_schedule_id, cup_schedule_phase_id; marks the user's result of that phase viewed; a phase
+		/// passed clears the cup mission M18 (the second phase reached); answers user.
+		/// </summary>
 		[Command("save_cup_result_viewed")]
 		static JsonObject SaveCupResultViewed(Call call)
 		{
@@ -616,6 +626,10 @@ namespace GameServer.Commands
 				throw new ApiError(USER_NOT_JOINED_CUP);
 			}
 			entry.result_viewed[phase - 1] = true;
+			if (Passed(call, call.Player, schedule, phase) == PASSED_WIN)
+			{
+				Challenge.Clear(call, call.Player, Challenge.RepresentationGamePhase2);
+			}
 			return new JsonObject { ["user"] = Json.From(call.Player.User) };
 		}
 
