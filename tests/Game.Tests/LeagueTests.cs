@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 using Xunit.Abstractions;
@@ -13,6 +14,11 @@ namespace Game.Tests
 		internal const string Match = "tap LeagueManager GoToLockerRoom\nwait 60\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
 			+ "tap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
 			+ "tap GameResultScreen HideIt\nwait 60\n";
+
+		// The reports after a league match, each closed: the club level-up's image screen, then up to four dialogs (club, town or
+		// stadium, league, footballer level-ups).
+		const string Reports = "tap ImageScreenForLevelUp OnClickImage\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 10\n"
+			+ "tap SystemDialog OnButtonClickOk\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 10\n";
 
 		readonly ITestOutputHelper log;
 
@@ -67,6 +73,41 @@ namespace Game.Tests
 			Assert.Contains("gamePointsR: " + (state.win_cnt * 3 + state.draw_cnt), after);
 			Assert.Contains("opponentNameLabel: シティスターズ", after);
 			Assert.Contains("labelOpponentRecord: -試合 -勝 -敗 -分", after);
+		}
+
+		// Mission 9: a user of the rookie challenge one win or draw short of the rookie league's promotion_score (29 of 30) opens
+		// the mission's panel, whose challenge button leads to the League; a match not lost there moves the club up: the result
+		// reports the league-up with the rookie league's award (league_awards: a home shirt), then the clear and its award; the
+		// League shows the amateur league with its own empty record. (A lost match leaves it one short: played again from Top.)
+		[Fact]
+		public void PromotionToTheAmateurLeagueClearsMissionNine()
+		{
+			var run = new PlayerRun();
+			GameServer.Player player = NewUser(run, run.Device, "Alpha FC", 9, 0, 2);
+			player.User.tutorial2.progress = 1;
+			player.User.tutorial2.status = player.User.tutorial2.effect_status = 255;
+			int shirts = player.Items.GetValueOrDefault(1001);
+			string output = "";
+			for (int i = 0; i < 5 && player.User.league_id == 1; i++)
+			{
+				output = run.Start(PlayerRun.NextStart + "wait 10\ntap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel9\nlook\n"
+					+ "tap Tutorial2Scene OnClickChallengeButton\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 5\n" + Match
+					+ "look\n" + Reports + "wait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\n"
+					+ "tap SystemDialog OnButtonClickOk\nwait 60\nlook\n", null, 240);
+				log.WriteLine(output);
+			}
+
+			Assert.Equal(2, player.User.league_id);
+			Assert.Contains("labelMissionName: アマチュアリーグに昇格しよう", output);
+			Assert.Contains("labelMessage: ルーキーリーグからアマチュアリーグに昇格しました！", output);
+			Assert.Contains("viewLabel: ホームシャツ ×1", output);
+			Assert.Equal(shirts + 1, player.Items[1001]);
+			Assert.Contains("labelMessage: ミッションクリア！スロットメダル x1を獲得しました。", output);
+			Assert.Equal(255 | 256, player.User.tutorial2.status);
+			Assert.Equal(1, player.Items[2101]);
+			string league = output.Substring(output.LastIndexOf("scene: League", System.StringComparison.Ordinal));
+			Assert.Contains("leagueNameLabel: アマチュアリーグ", league);
+			Assert.Contains("labelPlayerRecord: 0試合 0勝 0敗 0分", league);
 		}
 
 		// Job 5, the NPC turn: on a user's turn with no other user in the league, the league meets one of its NPCs instead.

@@ -1,7 +1,8 @@
 // Game server stand-in: league matches (begin_league_match_transaction, start_league_match, save_league_match).
 // The client decides the score; the server takes the match points when the match starts and keeps what the save sends:
-// the score, the scorers, the standing in the league, the awards (supporters, game points, footballer experience) and the
-// club level the supporters reach (club_levels); the users' league ranking (nationwide and by hometown) follows the standings.
+// the score, the scorers, the standing in the league, the awards (supporters, game points, footballer experience), the
+// club level the supporters reach (club_levels) and the promotion to the next league at the league's promotion_score; the
+// users' league ranking (nationwide and by hometown) follows the standings.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -247,6 +248,7 @@ namespace GameServer.Commands
 			user.supporter_cnt += LeagueInt(call, match.LeagueId, "award_" + outcome + "_supporter_cnt");
 			user.game_point += LeagueInt(call, match.LeagueId, "award_game_point");
 			ReachLevel(call, user);
+			Promote(call, player, state);
 
 			GiveExperiences(call, player, body["experiences"]);
 
@@ -257,6 +259,36 @@ namespace GameServer.Commands
 				["user"] = Json.From(user),
 				["user_footballers"] = Json.Array(player.Footballers),
 			};
+		}
+
+		/// <summary>The amateur league, whose reaching clears Tutorial2State.MISSION.M9_PROMOTED_AMA_LEAGUE.</summary>
+		const int AmateurLeague = 2;
+
+		/// <summary>
+		/// League promotion: once the points in the user's league (3 a win, 1 a draw) reach its promotion_score and a next league
+		/// exists, the user moves up to it (its standing starts empty) and gets the items of the league_awards rows of the league
+		/// left (its award_id), which the game's league-up report lists; reaching the amateur league clears mission 9.
+		/// </summary>
+		static void Promote(Call call, Player player, LeagueMatchState state)
+		{
+			UserData user = player.User;
+			Masters.Table leagues = call.Masters["leagues"];
+			if (state.league_id != user.league_id || leagues?.Find("id", (user.league_id + 1).ToString()) == null
+				|| state.win_cnt * 3 + state.draw_cnt < LeagueInt(call, user.league_id, "promotion_score"))
+			{
+				return;
+			}
+			Masters.Table awards = call.Masters["league_awards"];
+			int awardId = LeagueInt(call, user.league_id, "award_id");
+			foreach (string[] row in awards?.Rows.Where(r => awards.GetInt(r, "award_id") == awardId) ?? Enumerable.Empty<string[]>())
+			{
+				player.AddItem(awards.GetInt(row, "item_id"), awards.GetInt(row, "cnt"));
+			}
+			user.league_id++;
+			if (user.league_id == AmateurLeague)
+			{
+				Challenge.Clear(call, player, Challenge.PromotedAmateurLeague);
+			}
 		}
 
 		/// <summary>The club level the user's supporters reach: club_levels' supporter_cnt is what a level needs to pass to the next.</summary>
