@@ -148,7 +148,8 @@ namespace Game.Tests
         // challenge button jumps to the scene the mission needs (the Team screen); another formation saved there clears the
         // mission: the clear animation, then (a tap) its award dialog; the server gives the award and keeps the clear. The gacha
         // mission's jump from the gacha itself goes through the relay scene (ChallengeBlank) back to the gacha, where the day's free
-        // friend gacha drawn clears it: the clear read from the draw's answer, its award.
+        // friend gacha drawn clears it: the clear read from the draw's answer, its award. The self-training mission's jump shows
+        // the self-training guidance; a player's minigame played, the clear and its award show at once on the result's return.
         [Fact]
         public void ChallengeMissionShowsItsAwardJumpsAndClears()
         {
@@ -166,15 +167,21 @@ namespace Game.Tests
                 "tap menuList TapItem 7\nwait 60\ntap SystemDialog OnButtonClickOk\ntap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel3\nlook\n" +
                 "tap Tutorial2Scene OnClickChallengeButton\nwait 100\nlook\ntap GachaScene onClick_Category 1\nwait 10\n" +
                 "tap Button_Start Tap\ntap SystemDialog OnButtonClickOk\nwait 60\ntap PlayerGetScene SkipAction\nwait 10\ntap PlayerGetScene OnClickScreenButton\nwait 60\n" +
-                "tap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\n", "t2m");
+                "tap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\n" +
+                "tap SystemDialog OnButtonClickOk\nwait 60\ntap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel4\nlook\n" +
+                "tap Tutorial2Scene OnClickChallengeButton\nwait 100\nlook\ntap SystemDialog OnButtonClickOk\ntap MemberListItem OnClickButton\nwait 1200\nlook\n" +
+                "wait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\n", "t2m");
             InOrder(output, "labelMissionName: チームを編成しよう", "labelAwardName1: 試合ドリンク x1", "== scene Team",
                 "labelMessage: チームを保存しました。", "labelMessage: ミッションクリア！試合ドリンク x1を獲得しました。",
                 "labelMissionName: ガチャを回そう", "== scene ChallengeBlank", "== scene Gachapon", "labelMessage: 本日1回目のフレンドガチャは無料です。",
-                "labelMessage: ミッションクリア！ブロンズチケット x1を獲得しました。");
-            Assert.Equal(1 | 4 | 16, player.User.tutorial2.status);
-            Assert.Equal(1 | 16, player.User.tutorial2.effect_status);
+                "labelMessage: ミッションクリア！ブロンズチケット x1を獲得しました。", "labelMissionName: セルフトレーニングをしよう",
+                "== scene SelfTraining", "labelMessage: 自主練習で選手の能力を上げましょう。", "== scene Minigame", "== scene SelfTraining",
+                "resultLabel: ", "labelMessage: ミッションクリア！練習ドリンク x1を獲得しました。");
+            Assert.Equal(1 | 4 | 8 | 16, player.User.tutorial2.status);
+            Assert.Equal(1 | 4 | 16, player.User.tutorial2.effect_status);
             Assert.Equal(1, player.Items[5002]);
             Assert.Equal(1, player.Items[2001]);
+            Assert.Equal(1, player.Items[5001]);
         }
 
         // Job 4: guidance. The first visit to the gacha shows its guidance dialog; its OK saves the help flag (HelpFlag.Gachapon);

@@ -19,6 +19,7 @@ public class SelfTrainingScene : MonoBehaviour
 
 	private PlayerInformationWindow			playerInfoWindow;
 	private GameObject						infoAvatar;
+	private Tutorial2Scene					objectT2scene;
 	private bool							isBusy;
 
 	/// <summary>
@@ -61,6 +62,44 @@ public class SelfTrainingScene : MonoBehaviour
 		}
 
 		UpdateMemberList();
+
+		if (result != null)
+		{
+			// ミニゲームの保存でクリアしたチャレンジミッション
+			StartT2MissionClear();
+		}
+		else
+		{
+			GuidanceManager.StartGuidanceStateEasy(GuidanceState.SELF_TRAINING_FIRST_DIALOG, true, null);
+		}
+	}
+
+	/// <summary>
+	/// チャレンジミッションのクリア演出と報酬を出す
+	/// </summary>
+	void StartT2MissionClear()
+	{
+		UserData user = GameStateManager.UserData.Value;
+		if (user == null || user.tutorial2.progress != 1 || !user.tutorial2.IsClear()) return;
+
+		Instantiate(Resources.Load(Tutorial2Scene.PREFAB_PATH));
+		objectT2scene = FindObjectOfType(typeof(Tutorial2Scene)) as Tutorial2Scene;
+		if (objectT2scene != null)
+		{
+			isBusy = true;
+			objectT2scene.StartClearActionWithClearBits(user.tutorial2.clear_status, CallbackTutorial2, false);
+			user.tutorial2.InitializeClearStatus();
+		}
+	}
+
+	void CallbackTutorial2(int _result)
+	{
+		if (objectT2scene != null)
+		{
+			Destroy(objectT2scene.gameObject);
+			objectT2scene = null;
+		}
+		isBusy = false;
 	}
 
 	/// <summary>
