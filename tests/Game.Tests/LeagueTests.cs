@@ -79,6 +79,7 @@ namespace Game.Tests
 		// the mission's panel, whose challenge button leads to the League; a match not lost there moves the club up: the result
 		// reports the league-up with the rookie league's award (league_awards: a home shirt), then the clear and its award; the
 		// League shows the amateur league with its own empty record. (A lost match leaves it one short: played again from Top.)
+		// The rookie challenge's last mission, it completes the challenge: the complete award (challenge_awards) shows and is given.
 		[Fact]
 		public void PromotionToTheAmateurLeagueClearsMissionNine()
 		{
@@ -87,13 +88,15 @@ namespace Game.Tests
 			player.User.tutorial2.progress = 1;
 			player.User.tutorial2.status = player.User.tutorial2.effect_status = 255;
 			int shirts = player.Items.GetValueOrDefault(1001);
+			int tickets = player.Items.GetValueOrDefault(2001);
 			string output = "";
 			for (int i = 0; i < 5 && player.User.league_id == 1; i++)
 			{
 				output = run.Start(PlayerRun.NextStart + "wait 10\ntap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel9\nlook\n"
 					+ "tap Tutorial2Scene OnClickChallengeButton\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 5\n" + Match
 					+ "look\n" + Reports + "wait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\n"
-					+ "tap SystemDialog OnButtonClickOk\nwait 60\nlook\n", null, 240);
+					+ "tap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 100\n"
+					+ "tap Tutorial2Scene OnClickScreenButton\nwait 100\nlook\ntap SystemDialog OnButtonClickOk\nwait 60\nlook\n", null, 240);
 				log.WriteLine(output);
 			}
 
@@ -105,6 +108,8 @@ namespace Game.Tests
 			Assert.Contains("labelMessage: ミッションクリア！スロットメダル x1を獲得しました。", output);
 			Assert.Equal(255 | 256, player.User.tutorial2.status);
 			Assert.Equal(1, player.Items[2101]);
+			Assert.Contains("labelMessage: チャレンジコンプリート！ブロンズチケット x3を獲得しました。", output);
+			Assert.Equal(tickets + 3, player.Items[2001]);
 			string league = output.Substring(output.LastIndexOf("scene: League", System.StringComparison.Ordinal));
 			Assert.Contains("leagueNameLabel: アマチュアリーグ", league);
 			Assert.Contains("labelPlayerRecord: 0試合 0勝 0敗 0分", league);

@@ -1,6 +1,7 @@
 // Game server stand-in: the challenge missions (Tutorial2Scene, tutorial2.status): save_team_established clears the first
 // mission once the team is full, save_user_team (Club.cs) the team change; while the challenge is on (tutorial2.progress 1) a
-// mission is cleared once, its status bit set and its challenge_event_awards items given.
+// mission is cleared once, its status bit set and its challenge_event_awards items given, a challenge's last one also its challenge_awards.
+using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -52,7 +53,8 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// While the challenge is on, clears mission (1-18) once: sets its bit of tutorial2.status and gives the items of its challenge_event_awards rows
-		/// (challenge_type 1 or 2, status the mission's bit within its challenge).
+		/// (challenge_type 1 or 2, status the mission's bit within its challenge); the last mission of a challenge also gives its
+		/// challenge_awards items, the complete award the game shows after the clear's.
 		/// </summary>
 		public static void Clear(Call call, Player player, int mission)
 		{
@@ -64,12 +66,23 @@ namespace GameServer.Commands
 			player.User.tutorial2.status |= bit;
 			int type = (mission - 1) / MissionsPerChallenge + 1;
 			int status = 1 << ((mission - 1) % MissionsPerChallenge);
-			Masters.Table awards = call.Masters["challenge_event_awards"];
+			Give(call, player, "challenge_event_awards", (t, r) => t.GetInt(r, "challenge_type") == type && t.GetInt(r, "status") == status);
+			int challenge = ((1 << MissionsPerChallenge) - 1) << ((type - 1) * MissionsPerChallenge);
+			if ((player.User.tutorial2.status & challenge) == challenge)
+			{
+				Give(call, player, "challenge_awards", (t, r) => t.GetInt(r, "challenge_type") == type);
+			}
+		}
+
+		/// <summary>Gives the items (item_id, cnt) of the table's rows that match.</summary>
+		static void Give(Call call, Player player, string table, Func<Masters.Table, string[], bool> match)
+		{
+			Masters.Table awards = call.Masters[table];
 			if (awards == null)
 			{
 				return;
 			}
-			foreach (string[] row in awards.Rows.Where(r => awards.GetInt(r, "challenge_type") == type && awards.GetInt(r, "status") == status))
+			foreach (string[] row in awards.Rows.Where(r => match(awards, r)))
 			{
 				player.AddItem(awards.GetInt(row, "item_id"), awards.GetInt(row, "cnt"));
 			}
