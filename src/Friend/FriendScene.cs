@@ -36,6 +36,12 @@ public class FriendScene : MonoBehaviour
 	public float			flashTimer = 0;					// 点滅用タイマー
 	bool					isPushButton;					// 二重押し防止
 
+	void Awake()
+	{
+		//全画面表示終了
+		GameStateManager.SetUseFullScreen(false);
+	}
+
 	void Start()
 	{
 		GetFriendList();

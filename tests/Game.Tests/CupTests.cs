@@ -349,6 +349,16 @@ namespace Game.Tests
 			Assert.Contains("LabelResultRank: " + rank + "位\n  m_labelName: ユウキ", looks[1]);
 			Assert.True(entry.result_viewed);
 			Assert.DoesNotContain("LabelResultRank", looks[2]);
+
+			// the next night cup, not signed up for: the match button says so (USER_NOT_JOINED_CUP) and the screen stays
+			now = new DateTime(2023, 6, 17, 20, 30, 0);
+			string notEntered = Play(run, PlayerRun.NextStart + "tap SystemDialog OnButtonClickOk\ntap menuList TapItem 5\nwait 60\n"
+				+ "tap NightRepresentationGameScene OnClickMatchButton\nwait 60\nlook\ntap SystemDialog OnButtonClickOk\nwait 30\nlook\n");
+			looks = notEntered.Split("scene: NightRepresentationGame");
+			Assert.Contains("LabelCupName: 第2回 ナイトカップ", looks[1]);
+			Assert.Contains("labelMessage: 大会に参加していません", looks[1]);
+			Assert.Contains("LabelCupName: 第2回 ナイトカップ", looks[2]);
+			Assert.DoesNotContain("エラーが発生しました", notEntered);
 		}
 
 		// The opponent check: a team alone in its group has no one to play; get_cup_match_opponent answers USER_PASSED_BY_DEFAULT

@@ -142,10 +142,13 @@ namespace Game.Tests
         }
 
         // Job 4: the history tab lists what the user was told of: the proposal and the greeting that came, newest first.
+        // From Friends the menu's cup and its team sign-up lead back (ReturnButton) to Friends, whose menu bar shows and leads on.
         [Fact]
         public void HistoryTabListsTheProposalAndTheGreetingThatCame()
         {
             var run = new PlayerRun();
+            // a day before a cup opens, its sign-up open
+            run.Server.Clock = () => new DateTime(2023, 5, 31, 12, 0, 0);
             string deviceB = PlayerRun.NewDevice();
             GameServer.Player a = NewUser(run, run.Device, "Alpha FC");
             GameServer.Player b = NewUser(run, deviceB, "Beta FC");
@@ -153,10 +156,13 @@ namespace Game.Tests
 
             run.Start(CloseNews + TapStart + GoFriends + SearchTab + "tap FriendScene ClickSearchButtonName\nwait 5\n"
                 + "type InputSearchField Beta\ntap buttonOk Tap\nwait 30\ntap FD_SearchPanel OnClickButton\nwait 30\n");
-            string history = run.Start(CloseNews + TapStart + GoFriends + "tap FriendScene ClickHistoryTab\nwait 30\nlook\n", deviceB);
+            string history = run.Start(CloseNews + TapStart + GoFriends + "tap FriendScene ClickHistoryTab\nwait 30\nlook\n"
+                + "tap menuList TapItem 4\nwait 60\ntap RepresentationGameScene OnClickTeamSignUpButton\nwait 100\ntap ReturnButton OnButtonClick\nwait 60\n"
+                + "tap menuList TapItem 4\nwait 60\n", deviceB);
 
             Assert.True(run.Server.State.Friendships.Proposed(a.Id, b.Id));
             Assert.Contains("labelMessage: Alpha FCからフレンド申請が届きました", history);
+            Assert.Matches("== scene Team\n== scene Friends\n(?:.*\n)*== scene RepresentationGame\n", history);
         }
             // Job 5: from the Friends scene's match button the friend is picked, the match is played through TheGame (its cut scenes
         // skipped), the result screen shows the score back in the friend match scene, and the server keeps that score against the friend.

@@ -81,7 +81,7 @@ public class NightRepresentationGameScene : MonoBehaviour
 		}
 		currentScheduleID = msg.InfoData.current_night_cup_schedule_id;
 		if (currentScheduleID > 0) {
-			NightCupScheduleData schedule = NightCupScheduleDataManager.GetData(msg.InfoData.current_night_cup_result.cup_number);
+			NightCupScheduleData schedule = NightCupScheduleDataManager.Get(currentScheduleID);
 			if (schedule != null) {
 				LabelCupName.Text = schedule.name.Replace("$disp_cup_number", schedule.disp_night_cup_number.ToString());
 			}
@@ -141,6 +141,13 @@ public class NightRepresentationGameScene : MonoBehaviour
 	private bool CallbackGetOpponent(Network.Message _message)
 	{
 		if (_message.IsSuccess == false) {
+			// 大会に参加していない
+			if (((Network.MessageGetNightCupMatchOpponent)_message).IsNotJoinedCup) {
+				DialogManager.Instance.CallAppliDialog(TextDataManager.Change("C_CUP_MESSAGE_NOT_ENTRY"), SystemDialog.AppearanceType.Error, SystemDialog.ButtonType.Ok, delegate(Dialog dialog, int result) {
+					isPushButton = false;
+				});
+				return true;
+			}
 			isPushButton = false;
 			return false;
 		}
