@@ -17,7 +17,7 @@ namespace Game.Tests
 
 		// The reports after a league match, each closed: the club level-up's image screen, then up to four dialogs (club, town or
 		// stadium, league, footballer level-ups).
-		const string Reports = "tap ImageScreenForLevelUp OnClickImage\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 10\n"
+		internal const string Reports = "tap ImageScreenForLevelUp OnClickImage\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 10\n"
 			+ "tap SystemDialog OnButtonClickOk\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 10\ntap SystemDialog OnButtonClickOk\nwait 10\n";
 
 		readonly ITestOutputHelper log;

@@ -70,6 +70,26 @@ namespace Game.Tests
 			Assert.Contains("pSkills[0]: ドリブル突破", output);
 		}
 
+		// Job 1, from the league: a club whose league match takes it to the legend's club level (LEGEND_LIMIT_CLUB_LEVEL 5: level 4
+		// with 380 of the 400 supporters) gets, once the level-up reports are closed, the legend's appearance from the result
+		// (GameResultScreen.checkLegendState); a tap closes it and leads to the entry dialog, whose OK saves the entry as seen.
+		[Fact]
+		public void LeagueMatchReachingTheLegendsLevelShowsTheAppearanceAndSavesTheEntrySeen()
+		{
+			var run = PlayerRun.PastTutorials((r, p) => { p.User.level = 4; p.User.supporter_cnt = 380; });
+			Play(run, ToTop);
+			string output = Play(run, LeagueTests.ToLeague + LeagueTests.Match + LeagueTests.Reports + "wait 600\nlook\n" +
+				"tap CLegendAppearanceScene DestroyObj\nwait 10\nlook\ntap LegendDialog OnButtonClickOk\nwait 30\n");
+
+			GameServer.Player player = run.Server.State.Players.Single();
+			Assert.Equal(5, player.User.level);
+			Assert.DoesNotContain("Exception", output);
+			Assert.Contains("m_legendPlayerLabel: カズのレジェンドミッション", output);
+			Assert.Contains("== window LegendDialog", output);
+			Assert.Contains("labelText: カズ率いるレジェンドチームが現れた！ミッションに挑戦しよう", output);
+			Assert.Contains(1, player.LegendEntriesViewed);
+		}
+
 		// Job 2: once the entry was seen (save_legend_entry_viewed), the hub shows the circle's three skills, the captain and the
 		// first mission's four texts; its team sign-up opens the team screen for the legend team; its sign-up saves the team as
 		// the legend team, and its return button leads back to Top.

@@ -460,7 +460,8 @@ public class GameResultScreen : MonoBehaviour
 								// setting to datas
 								LegendDialog script = objLegendDialogObj.GetComponent<LegendDialog>();
 								script.setTextLabel(message);
-								script.setCallBack(LegendCallBack,null);
+								// 見たことをサーバに残す
+								script.setCallBack(delegate { LegendCallBack(); new Network.MessageSaveLegendEntryViewed(null, in_scheduleData.id).Send(); },null);
 								script.ELegendDialogButtonType = eLegendDialogButtonType.OK;
 								script.ELegendDialogCallBackType = eLegendDialogCallBackType.ENTRY;
 								
