@@ -128,6 +128,7 @@ namespace GameServer
 					if (player != null)
 					{
 						Commands.Points.Recover(call);
+						Commands.Points.Answer(player, reply);
 					}
 				}
 				catch (ApiError e)

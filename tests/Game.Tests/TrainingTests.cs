@@ -36,21 +36,28 @@ namespace Game.Tests
 
 		// Job 1: the menu bar's training opens the tactical training on the club's menu (4-4-2F: cost 3, supporters 20..30 of a
 		// target of 100); a training takes the menu's training_point, fills its supporter meter and gives the club game points.
+		// Three trainings in a row from a full meter: after each the meter shows the points the server keeps (each answer tells
+		// the recovery time of the points it answers, so the game adds none back).
 		[Fact]
 		public void TacticalTrainingFillsTheSupporterMeterAndTakesThePoints()
 		{
 			var run = NewRun(p => { });
-			string output = Play(run, "tap menuList TapItem 2\ntap TrainingScene OnButtonClickTeamStartTraining\nwait 300\nlook\n");
+			string train = "tap TrainingScene OnButtonClickTeamStartTraining\nwait 300\nlook\n";
+			string output = Play(run, "tap menuList TapItem 2\n" + train + train + train);
 
 			int training = output.IndexOf("== scene Training", StringComparison.Ordinal);
 			Assert.True(training > 0);
-			string after = output.Substring(output.LastIndexOf("scene: Training", StringComparison.Ordinal));
-			Assert.Contains("teamLabelFormation: 4-4-2F", after);
+			string[] looks = output.Substring(training).Split("scene: Training").Skip(1).ToArray();
+			Assert.Equal(3, looks.Length);
+			Assert.Contains("teamLabelFormation: 4-4-2F", looks[2]);
 			GameServer.Player player = run.Server.State.Players.Single();
-			Assert.Equal(player.User.max_training_point - 3, player.User.training_point);
-			Assert.Contains("costTrainingValue: " + player.User.training_point.ToString("D2") + "/", after);
-			Assert.InRange(Menu(run, 1).supporter_cnt, 20, 30);
-			Assert.InRange(player.User.game_point, 100, 200);
+			Assert.Equal(player.User.max_training_point - 9, player.User.training_point);
+			for (int i = 0; i < 3; i++)
+			{
+				Assert.Contains("costTrainingValue: " + (player.User.max_training_point - 3 * (i + 1)).ToString("D2") + "/", looks[i]);
+			}
+			Assert.InRange(Menu(run, 1).supporter_cnt, 60, 90);
+			Assert.InRange(player.User.game_point, 300, 600);
 		}
 
 		// Job 1, the cost check: with fewer training points than the menu's cost the game does not train; it offers the

@@ -1,6 +1,8 @@
 // Game server stand-in: training, match and legend points come back on the server's clock, one point every game_constants
 // RECOVERY_TIME_TRAINING_POINT / RECOVERY_TIME_MATCH_POINT seconds (legend points at the match points' rate, as the lobby counts them).
 using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
 
 namespace GameServer.Commands
 {
@@ -19,6 +21,35 @@ namespace GameServer.Commands
 			Recover(call.Now, training, user.max_training_point, ref user.training_point, ref user.seconds_to_recover_training_point, ref player.TrainingRecoverySince);
 			Recover(call.Now, match, user.max_match_point, ref user.match_point, ref user.seconds_to_recover_match_point, ref player.MatchRecoverySince);
 			Recover(call.Now, match, user.max_legend_point, ref user.legend_point, ref user.seconds_to_recover_legend_point, ref player.LegendRecoverySince);
+		}
+
+		/// <summary>
+		/// Sets seconds_to_recover_* in the session user's objects of a reply to the user's own: a command serializes the user
+		/// before the Recover after it, so that the seconds told would be those of the points before it took or gave any.
+		/// </summary>
+		internal static void Answer(Player player, JsonNode node)
+		{
+			UserData user = player.User;
+			if (node is JsonArray array)
+			{
+				foreach (JsonNode item in array)
+				{
+					Answer(player, item);
+				}
+			}
+			else if (node is JsonObject obj && obj.ContainsKey("seconds_to_recover_training_point") && Json.ToLong(obj["id"], -1) == user.id)
+			{
+				obj["seconds_to_recover_training_point"] = user.seconds_to_recover_training_point;
+				obj["seconds_to_recover_match_point"] = user.seconds_to_recover_match_point;
+				obj["seconds_to_recover_legend_point"] = user.seconds_to_recover_legend_point;
+			}
+			else if (node is JsonObject other)
+			{
+				foreach (KeyValuePair<string, JsonNode> pair in other)
+				{
+					Answer(player, pair.Value);
+				}
+			}
 		}
 
 		/// <param name="since">when the point now coming back began to (null while full)</param>
