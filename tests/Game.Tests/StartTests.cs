@@ -12,6 +12,7 @@ namespace Game.Tests
         // From the second start on, the title opens the news page first; start does nothing until it is closed.
         const string CloseNews = "tap newsView OnButtonClickClose\n";
         static readonly DateTime Day1 = new DateTime(2024, 4, 1, 10, 0, 0);
+        static readonly string Hometowns = System.IO.File.ReadAllText(System.IO.Path.Combine(PlayerRun.DataDirectory, "master", "hometowns.csv"));
 
         // A new device: login answers USER_NOT_FOUND, the game makes its dummy club, shows the terms of use and reaches Top.
         [Fact]
@@ -131,15 +132,21 @@ namespace Game.Tests
         }
 
         // The next start on the same device logs in with the uuid it saved and reaches Top with the same club (the news page
-        // first, no terms of use again). The day's login bonus on Top: given on the first login of a day only, and the next
-        // day's bonus the next day.
+        // first, no terms of use again), from the master tables it kept: the server's renamed hometown, fetched at the first
+        // start only, until the server raises the table's version. The day's login bonus on Top: given on the first login
+        // of a day only, and the next day's bonus the next day.
         [Fact]
         public void LoginBonusShowsOnTheDaysFirstLoginOnly()
         {
             var run = new PlayerRun();
             DateTime now = Day1;
             run.Server.Clock = () => now;
-            run.Start(TapStart + AcceptTerms);
+            int fetches = 0;
+            run.Server.Log = line => { if (line.Contains("/get_masters?")) fetches++; };
+            run.Server.Masters.Put("hometowns", Hometowns.Replace("千代田区", "丸の内町"));
+            string first = run.Start(TapStart + AcceptTerms + "look\n");
+            Assert.Contains("labelLeagueRankingArea: 丸の内町", first);
+            Assert.Equal(1, fetches);
             GameServer.Player player = run.Server.State.Players.Single();
             // a club past the tutorials (the bonus dialog shows once the tutorial is done, and challenge missions finished)
             player.User.tutorial = -1;
@@ -152,12 +159,17 @@ namespace Game.Tests
             Assert.Contains("== scene Top", sameDay);
             Assert.Same(player, run.Server.State.Players.Single());
             Assert.Contains("clubNameView: Riverside FC", sameDay);
+            Assert.Contains("labelLeagueRankingArea: 丸の内町", sameDay);
+            Assert.Equal(1, fetches);
             Assert.DoesNotContain("Login_UserPolicyWindow", sameDay);
             Assert.DoesNotContain("ログインボーナス", sameDay);
 
             now = Day1.AddDays(1);
+            run.Server.Masters.Put("hometowns", Hometowns.Replace("千代田区", "有楽町"), 2);
             string nextDay = run.Start(CloseNews + TapStart + "look\n");
             Assert.Contains("== scene Top", nextDay);
+            Assert.Contains("labelLeagueRankingArea: 有楽町", nextDay);
+            Assert.Equal(2, fetches);
             Assert.Contains("== dialog SystemDialog", nextDay);
             Assert.Contains("ログインボーナスでブロンズチケットを1個獲得しました！", nextDay);
             Assert.Equal(1, player.Items[2001]);

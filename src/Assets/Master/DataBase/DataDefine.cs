@@ -6,7 +6,7 @@ namespace DataBase
     public static class DataDefine
     {
         // 端末内(Resources)のマスターデータを読む
-        public static bool IsUseLocal = true;
+        public static bool IsUseLocal = false;
         // セットアップ後にログを出す
         public static bool IsDumpAfterSetup = false;
         // 存在しないテキストIDはそのまま返す

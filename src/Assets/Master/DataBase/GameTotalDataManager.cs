@@ -85,7 +85,11 @@ public class GameTotalDataManager : MonoBehaviour
 		var managers = AllManagers.ToList();
 		foreach (var manager in managers)
 		{
-			manager.Load();
+			// 端末に無いテーブルはゲーム内のコピー(バージョン0なのでログイン時にサーバーから取得される)
+			if (!manager.Load())
+			{
+				manager.LocalSetup();
+			}
 		}
 		AfterSetupAll(managers);
 		IsLoading = false;
