@@ -208,28 +208,32 @@ namespace Game.Tests
 			Assert.Equal(new int?[] { room.OwnerId }, room.Entries.Where(e => e.HasValue));
 		}
 
+		const string ToTeam = "tap menuList TapItem 3\nwait 60\n";
 		const string CreateBetCup = ToLobby + "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
 			+ "tap RtmPanelRegulation onRButtonClickClubs2P\ntap RtmPanelRegulation OnClickNext\nwait 10\ntap RtmPanelBetItem OnClickBet2\n"
 			+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\n";
 
 		// Job 5: the bracket (RtmPanelTournament, get_realtime_match_tournament_info) shows both teams; the owner plays the
 		// realtime match against the other user's team (start_realtime_match, save_realtime_match) with the team registered
-		// for realtime (two players swapped at the lobby's sign-up, whose return button leads back to the start screen), which
-		// counts towards the realtime campaign; with the other user's game already played the match is decided on both games'
-		// goals, the tournament ends and the winner takes the RT coins staked. A match of a room made by the user is no quick match: it
+		// for realtime (two players swapped at the lobby's sign-up, whose return button leads back to the screen the lobby was
+		// opened from, here the club's Team screen: it shows the club's own line-up, as it does when opened before the match),
+		// which counts towards the realtime campaign; with the other user's game already played the match is decided on both
+		// games' goals, the tournament ends and the winner takes the RT coins staked. A match of a room made by the user is no quick match: it
 		// clears no quick-match mission.
 		[Fact]
 		public void TournamentMatchEndsWithTheWinnerTakingTheCoins()
 		{
 			var run = NewRun(p => p.AddItem(Coin, 12));
-			string signUp = Play(run, ToLobby + "tap RtmPanelTop OnClickTeamSignUp\nwait 100\ndrag タクミ ソウタ\ntap MemberChangeWindow OnClickOKButton\n"
-				+ "tap ScoutButton ScoutOpponent\nwait 30\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n" + CreateBetCup);
-			Assert.Matches("== scene Team\n(?:(?!== scene).*\n)*== scene Top\n", signUp);
+			string signUp = Play(run, ToTeam + ToLobby + "tap RtmPanelTop OnClickTeamSignUp\nwait 100\ndrag タクミ ソウタ\ntap MemberChangeWindow OnClickOKButton\n"
+				+ "tap ScoutButton ScoutOpponent\nwait 30\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\nlook\n"
+				+ "tap ScoutButton ScoutOpponent\nwait 60\n" + CreateBetCup);
+			Assert.Matches("== scene Blank\n== scene Team\n(?:(?!== scene).*\n)*== scene Team\n", signUp);
+			Assert.Contains("Field Player Label 1: タクミ", signUp.Substring(signUp.LastIndexOf("scene: Team", StringComparison.Ordinal)));
 			RealtimeRoom room = GameServer.Commands.Realtime.RoomsOf(run.Server.State).Single();
 			Play(run, JoinByKey(room), PlayerRun.NewDevice());
 			string output = run.StartInParts(new[]
 			{
-				SecondStart + ToLobby + "tap RtmPanelRoom OnClickNext\nwait 300\n",
+				SecondStart + ToTeam + ToLobby + "tap RtmPanelRoom OnClickNext\nwait 300\n",
 				"tap RtmPanelTournament OnClickNext\nwait 30\nlook\ntap RtmPanelMatch OnClickMatchStart\nwait 100\nlook\ntap GameStartButton StartTheGame\nwait 100\n"
 					+ "tap SceneSkipButton SkipAll\nwait 100\ntap GameStartButton StartTheGame\nwait 100\ntap SceneSkipButton SkipAll\nwait 100\n"
 					+ "tap SceneSkipButton SkipAll\nwait 100\nlook\ntap GameResultScreen HideIt\nwait 300\n",

@@ -161,10 +161,15 @@ public class TeamManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		// 画面を出たらデッキ登録の指定を戻す(試合の前後半では同じ編成のまま)
+		// 画面を出たらデッキ登録の指定を戻し、自チームを破棄する(試合の前後半では同じ編成のまま)
 		TheGame theGame = FindObjectOfType(typeof(TheGame)) as TheGame;
 		if (theGame == null)
 		{
+			if (playerTeam != null)
+			{
+				playerTeam.gameObject.SetActive(false);	// 破棄は次の画面の初期化の後: それまで探されないように
+				playerTeam.ResetTeamAndPlayers();
+			}
 			GameStateManager.IsDeckSignUp = false;
 			GameStateManager.IsNightCupDeck = false;
 			GameStateManager.IsLegendDeck = false;
