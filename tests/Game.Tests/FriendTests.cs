@@ -77,8 +77,9 @@ namespace Game.Tests
             Assert.DoesNotContain("条件に合うクラブが見つかりませんでした", output);
         }
 
-        // Job 3: greeting a friend from the Friends list raises both users' friend points (each holding the new club's 10); when the
-        // friend was already greeted today (from elsewhere) the greeting window says so. The friend rows show on the friend tab only.
+        // Job 3: greeting a friend from the Friends list raises both users' friend points (none held, the new club's waiting in the
+        // inbox); when the friend was already greeted today (from elsewhere) the greeting window says so. The friend rows show on the
+        // friend tab only.
         [Fact]
         public void GreetingAFriendRaisesFriendPointsOnceADay()
         {
@@ -90,9 +91,9 @@ namespace Game.Tests
 
             string greeted = run.Start(CloseNews + TapStart + GoFriends + "tap FD_FriendPanel OnClickButton\nwait 5\ntap FD_GreetingView ClickButton_OK\nwait 30\nlook\n"
                 + "tap SystemDialog OnButtonClickOk\n" + SearchTab + "look\n", deviceB);
-            Assert.Contains("フレンドpt 10 → 20", greeted);
-            Assert.Equal(20, b.User.greeting_point);
-            Assert.Equal(20, a.User.greeting_point);
+            Assert.Contains("フレンドpt 0 → 10", greeted);
+            Assert.Equal(10, b.User.greeting_point);
+            Assert.Equal(10, a.User.greeting_point);
             string[] looks = greeted.Split("scene: Friends");
             Assert.Contains("labelName: Alpha FC", looks[1]);
             Assert.DoesNotContain("labelName: Alpha FC", looks[2]);
@@ -103,7 +104,7 @@ namespace Game.Tests
                 "tap FD_GreetingView ClickButton_OK\nwait 30\n",
             }, i => run.Server.State.Friendships.Greet(a.Id, b.Id, DateTime.Now));
             Assert.Contains("今日はもうあいさつしています", again);
-            Assert.Equal(20, a.User.greeting_point);
+            Assert.Equal(10, a.User.greeting_point);
         }
 
         // Missions 14 and 15 of the young challenge: each panel's challenge button opens the Friends scene; a friend greeted with the
@@ -133,11 +134,11 @@ namespace Game.Tests
             Assert.Matches(".*labelMissionName: フレンドにあいさつしよう\n(?:.*\n)*== scene Friends\n(?:.*\n)*.*labelMessage: ミッションクリア！フレンドポイント 10ptを獲得しました。\n"
                 + "(?:.*\n)*.*labelMissionName: メッセージを送ろう\n(?:.*\n)*.*labelMessage: ミッションクリア！ブロンズチケット x1を獲得しました。\n", output);
             string after = output.Substring(output.LastIndexOf("scene: Friends", StringComparison.Ordinal));
-            Assert.Contains("labelFriendPoint: 40pt", after);
+            Assert.Contains("labelFriendPoint: 30pt", after);
             Assert.DoesNotContain("greetingChoice", after);
             Assert.Equal(511 | 1 << 13 | 1 << 14, b.User.tutorial2.status);
-            Assert.Equal(40, b.User.greeting_point);
-            Assert.Equal(40, b.Items[4001]);
+            Assert.Equal(30, b.User.greeting_point);
+            Assert.Equal(30, b.Items[4001]);
             Assert.Equal(1, b.Items[2001]);
         }
 

@@ -392,7 +392,7 @@ namespace Game.Tests
 			Assert.Equal(3, results.Length);
 			Assert.DoesNotContain(results.Take(2), l => l.Contains("ボーナス"));
 			Assert.EndsWith("ました。ボーナスを獲得しました。記念品を確認してください。", results[2]);
-			GameServer.BoxEntry bonus = player.Box.Entries.Single(e => e.TargetType == 1);
+			GameServer.BoxEntry bonus = player.Box.Entries.Single(e => e.TargetType == 1 && e.ReasonId == 5);
 			Assert.Equal((2001, 1), (bonus.TargetId, bonus.Cnt));
 			Assert.Contains("labelPlayCount: 現在3回", looks[looks.Length - 1]);
 			Assert.Contains("labelAwardCounts[1]: x2", looks[looks.Length - 1]);

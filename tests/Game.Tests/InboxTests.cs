@@ -42,35 +42,43 @@ namespace Game.Tests
 			return new BoxEntry { Id = id, ReasonId = 4, TargetType = 1, TargetId = itemId, Cnt = cnt, StoredAt = DateTime.Now, UpdatedAt = DateTime.Now };
 		}
 
-		// Job 1: the inbox lists a drawn player and an item; the player is received and joins the club, then the item: its stack rises.
+		// Job 1: the inbox lists a drawn player and an item (above the new club's first login bonus); the player is received and
+		// joins the club, then the item: its stack rises.
 		[Fact]
 		public void ReceivingFromTheInboxAddsThePlayerToTheClubAndTheItemToItsStack()
 		{
 			var run = NewRun((r, p) => { p.Box.Entries.Add(Item(9001, 5002, 3)); p.AddItem(5002, 2); p.Gacha.Inbox.Add(Drawn(r, 105)); });
-			string output = Play(run, ToInbox + "look\ntap InBoxListItem onClick_Received\ntap SystemDialog OnButtonClickOk\nlook\n"
-				+ "tap InBoxListItem onClick_Received\ntap SystemDialog OnButtonClickOk\nlook\n");
+			string output = Play(run, ToInbox + "look\ntap InBoxListItem#1 onClick_Received\ntap SystemDialog OnButtonClickOk\nlook\n"
+				+ "tap InBoxListItem#1 onClick_Received\ntap SystemDialog OnButtonClickOk\nlook\n");
 
 			Assert.Contains("== scene Inbox", output);
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.Contains(player.Footballers, f => f.footballer_id == 105 && f.user_id == player.Id);
 			Assert.Equal(5, player.Items[5002]);
-			Assert.Empty(player.Box.Entries);
+			Assert.All(player.Box.Entries, e => Assert.Equal(3, e.ReasonId));
 		}
 
-		// Job 1: a drawn player sold from the inbox: the club money rises by its sell_price; the received tab lists it as sold.
+		// Job 1: a drawn player sold from the inbox: the club money rises by its sell_price; the received tab lists it as sold. Each
+		// tab shows its own list only: the received tab not what waits (the new club's friend points), the sent tab neither (nothing
+		// sent), the inbox tab again what waits.
 		[Fact]
 		public void SellingFromTheInboxPaysThePriceAndTheHistoryTabListsIt()
 		{
 			var run = NewRun((r, p) => { p.User.game_point = 1000; p.Gacha.Inbox.Add(Drawn(r, 105)); });
-			string output = Play(run, ToInbox + "tap InBoxListItem onClick_Sale\ntap SystemDialog OnButtonClickYes\ntap SystemDialog OnButtonClickOk\n"
-				+ "tap InBoxScene ClickHistoryTab\nlook\ntap InBoxScene ClickSendHistoryTab\nlook\n");
+			string output = Play(run, ToInbox + "tap InBoxListItem#1 onClick_Sale\ntap SystemDialog OnButtonClickYes\ntap SystemDialog OnButtonClickOk\n"
+				+ "tap InBoxScene ClickHistoryTab\nlook\ntap InBoxScene ClickSendHistoryTab\nlook\ntap InBoxScene ClickInboxTab\nlook\n");
 
 			Assert.Contains("ツバサを100クラブマネーで売却しますか？", output);
 			Assert.Contains("売却しました。", output);
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.Equal(1100, player.User.game_point);
 			Assert.Empty(player.Gacha.Inbox);
-			Assert.Contains("mState2: 売却した日", output);
+			string[] tabs = output.Split("scene: Inbox").Skip(1).ToArray();
+			Assert.Contains("mState2: 売却した日", tabs[0]);
+			Assert.DoesNotContain("フレンドポイント", tabs[0]);
+			Assert.DoesNotContain("mName:", tabs[1]);
+			Assert.Contains("mName: フレンドポイント 10pt", tabs[2]);
+			Assert.DoesNotContain("ツバサ", tabs[2]);
 		}
 
 		// The limits a receive rests on: an item whose stack would pass MAX_ITEM_STACK shows the limit warning and is not sent.
@@ -81,13 +89,55 @@ namespace Game.Tests
 			var run = NewRun((r, p) => { p.Box.Entries.Add(Item(9002, 5002, 3)); p.AddItem(5002, 998); });
 			Action<string> seed = run.Server.Log;
 			run.Server.Log = line => { seed(line); sent.Enqueue(line); };
-			string output = Play(run, ToInbox + "tap InBoxListItem onClick_Received\nlook\n");
+			string output = Play(run, ToInbox + "tap InBoxListItem#1 onClick_Received\nlook\n");
 
 			Assert.Contains("試合ドリンクは所持数の上限を超えるため受け取れません。", output);
 			Assert.DoesNotContain(sent, line => line.Contains("receive_user_box_item"));
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.Equal(998, player.Items[5002]);
-			Assert.Single(player.Box.Entries);
+			Assert.Contains(player.Box.Entries, e => e.Id == 9002);
+		}
+
+		// Job 1 / challenge mission 2: the next day's login bonus (day 2: a bronze ticket), told of on Top, waits in the inbox marked
+		// as a login bonus, above a drawn player the club already holds and the new club's first bonus. The held player received
+		// from the menu's inbox raises his level and clears nothing; the mission's button opens the inbox, where the bonus received
+		// shows the mission's clear and its award.
+		[Fact]
+		public void TheLoginBonusWaitsInTheInboxAndReceivingItClearsTheChallengeMission()
+		{
+			DateTime now = new DateTime(2024, 4, 1, 10, 0, 0);
+			OwnedFootballer held = null;
+			var run = NewRun((r, p) =>
+			{
+				p.User.tutorial2.progress = 1;
+				p.User.tutorial2.status = p.User.tutorial2.effect_status = 1;
+				held = p.Footballers[9];
+				p.Gacha.Inbox.Add(Drawn(r, held.footballer_id));
+			});
+			run.Server.Clock = () => now;
+			Play(run, ToTop);
+			GameServer.Player player = run.Server.State.Players.Single();
+
+			now = now.AddDays(1);
+			string first = Play(run, Back + "look\ntap SystemDialog OnButtonClickOk\nwait 30\ntap menuList TapItem 10\nwait 30\nlook\n"
+				+ "tap InBoxListItem#2 onClick_Received\ntap SystemDialog OnButtonClickYes\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\nwait 200\nlook\n");
+			Assert.Contains("ログインボーナスでブロンズチケットを1個獲得しました！", first);
+			Assert.Matches("mName: ブロンズチケット x1\n.*mDescription: ログインボーナスで届きました\n", first);
+			Assert.Contains("mName: フレンドポイント 10pt", first);
+			Assert.DoesNotContain("ミッションクリア", first);
+			Assert.Equal(2, held.level);
+			Assert.Equal(1, player.User.tutorial2.status);
+
+			string second = Play(run, Back + "tap menuList TapItem 1\nwait 60\ntap Tutorial2Scene OnClick_Panel2\nlook\ntap Tutorial2Scene OnClickChallengeButton\nwait 60\n"
+				+ "tap InBoxListItem#1 onClick_Received\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\nwait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\nlook\n"
+				+ "tap SystemDialog OnButtonClickOk\nwait 30\nlook\n");
+			Assert.Matches("labelMissionName: ログインボーナスを受け取ろう\n(?:.*\n)*== scene Inbox\n(?:.*\n)*.*ブロンズチケット x1を受け取りました。（所持数 0 → 1）\n"
+				+ "(?:.*\n)*.*labelMessage: ミッションクリア！練習ドリンク x1を獲得しました。\n", second);
+			Assert.Equal(1 | 2, player.User.tutorial2.status);
+			Assert.Equal(1, player.Items[2001]);
+			Assert.Equal(1, player.Items[5001]);
+			Assert.Equal(new[] { 4001, 5001 }, player.Box.Entries.Select(e => e.TargetId));
+			Assert.All(player.Box.Entries, e => Assert.Equal(3, e.ReasonId));
 		}
 
 		const string Back = PlayerRun.NextStart;
@@ -185,13 +235,13 @@ namespace Game.Tests
 			Assert.DoesNotContain(drawn, a.Footballers);
 			Assert.Equal(1000 + 100 - SendCost(run, drawn), a.User.game_point);
 
-			string received = Play(run, Back + "tap menuList TapItem 9\nlook\ntap InBoxListItem onClick_Received\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\nwait 5\n"
-				+ "tap InBoxListItem onClick_Received\nwait 5\ntap SystemDialog OnButtonClickYes\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\nwait 5\n"
+			string received = Play(run, Back + "tap menuList TapItem 9\nlook\ntap InBoxListItem#2 onClick_Received\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\nwait 5\n"
+				+ "tap InBoxListItem#1 onClick_Received\nwait 5\ntap SystemDialog OnButtonClickYes\nwait 5\nlook\ntap SystemDialog OnButtonClickOk\nwait 5\n"
 				+ ToDetail + "look\ntap buttonRemove Tap\nwait 30\ntap ST_HistoryListGenerator TapItem 0\nwait 30\nlook\ntap buttonPropose Tap\nwait 30\n", deviceB);
 			Assert.Contains("ブロンズチケット x1を受け取りました。（所持数 999 → 1000）", received);
 			Assert.Equal(1000, b.Items[2001]);
 			Assert.Contains(drawn, b.Footballers);
-			Assert.Empty(b.Box.Entries);
+			Assert.All(b.Box.Entries, e => Assert.Equal(3, e.ReasonId));
 			Assert.Contains("labelName: Alpha FC", received);
 			Assert.Contains("buttonPropose: フレンド申請", received);
 			Assert.False(run.Server.State.Friendships.AreFriends(a.Id, b.Id));
@@ -225,7 +275,7 @@ namespace Game.Tests
 			Assert.DoesNotContain(sent, line => line.Contains("send_gift"));
 			Assert.Contains(DrawnOf(a), a.Footballers);
 			Assert.Equal(100, a.User.game_point);
-			Assert.Empty(b.Box.Entries);
+			Assert.DoesNotContain(b.Box.Entries, e => e.SendUserId == a.Id);
 		}
 			const string ToTrade = Back + "tap TopScene OnButtonClickSocial\nwait 30\ntap FriendScene ClickTradeButton\nwait 30\n";
 		const string Propose = "tap TradePanel OnClickButton2\nwait 30\n";

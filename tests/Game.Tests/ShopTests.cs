@@ -209,7 +209,7 @@ namespace Game.Tests
 			GameServer.OwnedFootballer hiroto = player.Footballers[9];
 			Assert.Equal((4, 0, 2 + 4 + 6 + 3), (hiroto.level, hiroto.kick, hiroto.bonus_point));
 			Assert.Equal(20, player.Footballers[10].level);
-			Assert.Equal(new[] { 4001 }, player.Items.Keys);	// the new club's friend points only
+			Assert.Empty(player.Items.Keys);	// the new club's first login bonus waits in the inbox
 		}
 
 		// Job 4: a keeper's skill ball given to the keeper (the slot chosen on the ball's panel), another player's ball skill erased,
@@ -242,7 +242,7 @@ namespace Game.Tests
 			}
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.All(new[] { player.Footballers[0], player.Footballers[5] }, f => Assert.Equal((0, 0), (f.skill_id1, f.skill_slot_number)));
-			Assert.Equal(new[] { 4001, 90002 }, player.Items.Keys);	// the new club's friend points and the ball
+			Assert.Equal(new[] { 90002 }, player.Items.Keys);	// the ball only: the new club's first login bonus waits in the inbox
 			Assert.Equal(1, player.Items[90002]);
 		}
 
@@ -286,8 +286,8 @@ namespace Game.Tests
 			Assert.Single(sent, line => line.Contains("/exchange_item?"));
 			GameServer.Player player = run.Server.State.Players.Single();
 			Assert.Equal(15, player.Items[4004]);
-			Assert.Equal(6001, player.Box.Entries.Single().TargetId);
-			Assert.Equal(1, player.User.user_box_cnt);
+			Assert.Equal(6001, player.Box.Entries.Last().TargetId);	// below it the new club's first login bonus
+			Assert.Equal(3, player.User.user_box_cnt);
 		}
 
 		// The rules, through the game.

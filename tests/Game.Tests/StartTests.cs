@@ -131,8 +131,8 @@ namespace Game.Tests
         }
 
         // The next start on the same device logs in with the uuid it saved and reaches Top with the same club (the news page
-        // first, no terms of use again). The day's login bonus on Top: given on the first login of a day only, and the next
-        // day's bonus the next day.
+        // first, no terms of use again). The day's login bonus on Top: told of on the first login of a day only, and the next
+        // day's bonus the next day, which waits in the inbox.
         [Fact]
         public void LoginBonusShowsOnTheDaysFirstLoginOnly()
         {
@@ -160,7 +160,8 @@ namespace Game.Tests
             Assert.Contains("== scene Top", nextDay);
             Assert.Contains("== dialog SystemDialog", nextDay);
             Assert.Contains("ログインボーナスでブロンズチケットを1個獲得しました！", nextDay);
-            Assert.Equal(1, player.Items[2001]);
+            Assert.Contains(player.Box.Entries, e => e.ReasonId == 3 && e.TargetId == 2001 && e.Cnt == 1);
+            Assert.False(player.Items.ContainsKey(2001));
         }
     }
 }

@@ -150,8 +150,14 @@ namespace GameServer.Commands
 			player.Team.formation_id = 1;
 			player.Formations.Add(1);
 			Club.GiveStartingSquad(call, player);
-			// the new club's first login bonus, which the game tells of (GameStateManager: LOGIN_BONUS_FRIEND_POINT)
-			Friends.AddFriendPoints(call, player, Shop.Constant(call, "LOGIN_BONUS_FRIEND_POINT", 0));
+			// the new club's first login bonus, which the game tells of (GameStateManager: LOGIN_BONUS_FRIEND_POINT and the bonus
+			// LOGIN_BONUS_FIRST_ID), waits in the inbox
+			int points = Shop.Constant(call, "LOGIN_BONUS_FRIEND_POINT", 0);
+			if (points > 0)
+			{
+				Inbox.Put(call, player, Inbox.REASON_LOGIN_BONUS, null, Inbox.ITEM, Shop.Constant(call, "FRIEND_POINT_ITEM_ID", 0), points, null);
+			}
+			PutLoginBonus(call, player, Shop.Constant(call, "LOGIN_BONUS_FIRST_ID", 0).ToString(CultureInfo.InvariantCulture), new JsonArray(), new JsonArray());
 			return player;
 		}
 
@@ -234,7 +240,7 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// The day's bonus from the tables login_bonuses (id, login_days) and login_bonuses_items (login_bonus_id, item_id, footballer_id, cnt):
-		/// the row for the user's login-day count, counted round when past the last. Items go into the user's item stacks.
+		/// the row for the user's login-day count, counted round when past the last. Its items and players wait in the user's inbox.
 		/// </summary>
 		static void GiveLoginBonus(Call call, Player player, JsonArray items, JsonArray footballers)
 		{
@@ -255,7 +261,17 @@ namespace GameServer.Commands
 			{
 				return;
 			}
-			string bonusId = bonuses.Get(bonus, "id");
+			PutLoginBonus(call, player, bonuses.Get(bonus, "id"), items, footballers);
+		}
+
+		/// <summary>Puts the items and players of login bonus bonusId in the user's inbox (reason login bonus) and lists them as the login tells them.</summary>
+		static void PutLoginBonus(Call call, Player player, string bonusId, JsonArray items, JsonArray footballers)
+		{
+			Masters.Table contents = call.Masters["login_bonuses_items"];
+			if (contents == null)
+			{
+				return;
+			}
 			foreach (string[] row in contents.Rows.Where(row => contents.Get(row, "login_bonus_id") == bonusId))
 			{
 				var item = new LoginBonusItem
@@ -266,11 +282,12 @@ namespace GameServer.Commands
 				};
 				if (item.item_id > 0)
 				{
-					player.AddItem(item.item_id, item.cnt);
+					Inbox.Put(call, player, Inbox.REASON_LOGIN_BONUS, null, Inbox.ITEM, item.item_id, item.cnt, null);
 					items.Add(Json.From(item));
 				}
 				else if (item.footballer_id > 0)
 				{
+					Inbox.Put(call, player, Inbox.REASON_LOGIN_BONUS, null, Inbox.PC_FOOTBALLER, item.footballer_id, 1, Gacha.Make(call, item.footballer_id));
 					footballers.Add(Json.From(item));
 				}
 			}

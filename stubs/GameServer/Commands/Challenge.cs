@@ -16,7 +16,7 @@ namespace GameServer.Commands
 		public const int ChangeMember = 5;
 
 		/// <summary>
-		/// Tutorial2State.MISSION (challenge_events): M2 an entry received from the inbox (the login bonus the guidance points at),
+		/// Tutorial2State.MISSION (challenge_events): M2 a login bonus received from the inbox (the entry the guidance points at),
 		/// M3 the friend gacha drawn, M4 a self training, M6 / M7 a uniform / an emblem put on, M8 a league match won.
 		/// </summary>
 		public const int GetLoginBonus = 2, PlayFriendGacha = 3, SelfTraining = 4, ChangeUniform = 6, ChangeEmblem = 7, LeagueWin = 8;

@@ -579,7 +579,7 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>A new owned footballer of the pc_footballers row: its initial level and abilities.</summary>
-		static OwnedFootballer Make(Call call, int pcId)
+		internal static OwnedFootballer Make(Call call, int pcId)
 		{
 			Player player = call.Player;
 			Masters.Table pcs = call.Masters["pc_footballers"];
@@ -587,7 +587,7 @@ namespace GameServer.Commands
 			var footballer = new OwnedFootballer
 			{
 				id = call.State.NewFootballerId(),
-				user_id = player.Id,
+				user_id = player != null ? player.Id : 0,
 				footballer_type = PcFootballerType,
 				footballer_id = pcId,
 				level = 1,

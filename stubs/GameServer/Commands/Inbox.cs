@@ -51,7 +51,7 @@ namespace GameServer.Commands
 	static class Inbox
 	{
 		// MessageGetUserBoxItems.Reason
-		internal const int REASON_GACHA = 5, REASON_PRESENT = 6;
+		internal const int REASON_LOGIN_BONUS = 3, REASON_GACHA = 5, REASON_PRESENT = 6;
 
 		// MessageSellItem.ItemType
 		internal const int ITEM = 1, PC_FOOTBALLER = 2, BC_FOOTBALLER = 3;
@@ -110,7 +110,8 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// MessageReceiveUserBoxItem (body id): an item joins the stack (club money and BFB points the user's counts); a player joins
-		/// the club, or raises the level of the same player the club has (USER_BOX_RAISED_LEVEL); a gift's receive_cost is paid.
+		/// the club, or raises the level of the same player the club has (USER_BOX_RAISED_LEVEL); a gift's receive_cost is paid. A login
+		/// bonus received (not a level raised) clears the challenge's login-bonus mission.
 		/// Answers user_team, user_footballer, barcode_footballer, user. A full club answers TOO_MANY_USER_FOOTBALLERS.
 		/// </summary>
 		[Command("receive_user_box_item")]
@@ -160,7 +161,10 @@ namespace GameServer.Commands
 				player.Gacha.Inbox.Remove(entry.Footballer);
 			}
 			Done(call, player, entry, false);
-			Challenge.Clear(call, player, Challenge.GetLoginBonus);
+			if (entry.ReasonId == REASON_LOGIN_BONUS && status == StatusCode.Success)
+			{
+				Challenge.Clear(call, player, Challenge.GetLoginBonus);
+			}
 			JsonObject reply = Reply(player, joined);
 			if (status != StatusCode.Success)
 			{
