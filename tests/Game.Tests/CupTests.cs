@@ -125,7 +125,7 @@ namespace Game.Tests
 			Assert.Equal(1, Me(run).Cup.Entries[1].group[0]);
 		}
 
-		// Job 2: before cup 1 opens the team is signed up (the team screen saves it with the cup number, and its return button
+		// Job 2: before cup 1 opens the team is signed up, two players swapped (the team screen saves it with the cup number, and its return button
 		// leads back to Top); once phase 1 is open the server picks a group rival as the opponent and the match is played and
 		// saved, with a footballer of the tutorial's draws in the team (none is a cup prize); after phase 1 ends, a rival ahead,
 		// the cup screen shows the result dialog with the rank and the result is marked viewed.
@@ -144,7 +144,7 @@ namespace Game.Tests
 				Rivals(r, player);
 			});
 			string signUp = Play(run, ToTop + ToYoungMission + "16\n" + ToYoungCup + "tap RepresentationGameScene OnClickTeamSignUpButton\nwait 100\n"
-				+ "tap ScoutButton ScoutOpponent\nwait 60\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n");
+				+ "drag タクミ ソウタ\ntap MemberChangeWindow OnClickOKButton\ntap ScoutButton ScoutOpponent\nwait 60\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n");
 			Assert.Contains("labelMessage: チームを登録しました", signUp);
 			Assert.Matches("== scene Team\n(?:(?!== scene).*\n)*== scene Top\n", signUp);
 			GameServer.Player me = Me(run);
@@ -153,10 +153,12 @@ namespace Game.Tests
 			now = Phase1;
 			int drinks = 0, tickets = 0;
 			string match = run.StartInParts(new[] { AgainOnChallenge + "tap RepresentationGameScene OnClickNextButton\nwait 60\n"
-				+ "tap RepresentationGameScene OnClickNextButton\nwait 60\n", Match + "wait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\n" },
+				+ "tap RepresentationGameScene OnClickNextButton\nwait 60\n", Match.Replace("OnClickMatchStart\nwait 100\n", "OnClickMatchStart\nwait 100\nlook\n") + "wait 200\ntap Tutorial2Scene OnClickScreenButton\nwait 60\n" },
 				part => { drinks = Count(me, 5002); tickets = Count(me, 2001); });
 			log.WriteLine(match);
 			Assert.Contains("LabelOpponentCulbName: 北風FC", match);
+			// the match's locker room fields the registered line-up, not the club's
+			Assert.Contains("Field Player Label 1: ソウタ", match);
 			Assert.Contains("== scene Result_", match);
 			GameServer.CupEntry entry = me.Cup.Entries[1];
 			Assert.Equal(1, entry.win[0] + entry.lose[0] + entry.draw[0]);

@@ -92,13 +92,14 @@ namespace Game.Tests
 
 		// Job 2: once the entry was seen (save_legend_entry_viewed), the hub shows the circle's three skills, the captain and the
 		// first mission's four texts; its team sign-up opens the team screen for the legend team; its sign-up saves the team as
-		// the legend team, and its return button leads back to Top.
+		// the legend team (two players swapped), and its return button leads back to Top; the mission's locker room fields that team.
 		[Fact]
 		public void SignUpSavesTheLegendTeam()
 		{
 			var run = NewRun(p => p.LegendEntriesViewed.Add(1));
 			string output = Play(run, ToTop + "tap menuList TapItem 12\nwait 30\nlook\ntap LegendMissionScene OnClickTeamSignUpButton\nwait 60\nlook\n" +
-				"tap ScoutButton ScoutOpponent\nwait 30\nlook\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n");
+				"drag タクミ ソウタ\ntap MemberChangeWindow OnClickOKButton\n" +
+				"tap ScoutButton ScoutOpponent\nwait 30\nlook\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n" + ToLockerRoomStart);
 			Assert.Contains("== scene Legend", output);
 			Assert.Contains("pSkills[0]: ドリブル突破", output);
 			Assert.Contains("pMissionName[0]: 試合に勝利する", output);
@@ -111,8 +112,8 @@ namespace Game.Tests
 			Assert.Contains("labelMessage: レジェンドミッション用のチームを登録しました。", output);
 			Assert.Matches("== scene Team\n(?:(?!== scene).*\n)*== scene Top\n", output);
 			GameServer.Player player = run.Server.State.Players.Single();
-			Assert.NotNull(player.Legend.Team);
-			Assert.Equal(player.Team.user_footballer_id1, player.Legend.Team.user_footballer_id1);
+			Assert.Equal(player.Team.user_footballer_id5, player.Legend.Team.user_footballer_id1);
+			Assert.Contains("Field Player Label 1: ソウタ", output.Substring(output.LastIndexOf("scene: Team", System.StringComparison.Ordinal)));
 		}
 
 		// Job 1: the hub's friend tab opens the legend helper selection with the user's friends; tapping a friend saves that

@@ -93,6 +93,17 @@ public class TeamManager : MonoBehaviour
 		SetupPitchParts();
 
 		TeamData teamData = GetEditingTeamData();
+		// 代表戦(カップ)とレジェンドミッションの試合も登録したチームで戦う
+		if (game != null && game.matchType == TheGame.MatchType.RepresentationGame)
+		{
+			teamData = CopyTeamData(GameStateManager.GetCupTeamData(), GameStateManager.TeamData.Value);
+			teamData.ParamToWorkCup(true);
+		}
+		else if (game != null && game.matchType == TheGame.MatchType.LegendMission)
+		{
+			teamData = CopyTeamData(GameStateManager.GetLegendTeamData(), GameStateManager.TeamData.Value);
+			teamData.ParamToWorkLegend(true);
+		}
 		if (teamData != null)
 		{
 			pTeamBackUp = teamData.Clone() as TeamData;
