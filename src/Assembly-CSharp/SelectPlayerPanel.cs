@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class SelectPlayerPanel : MonoBehaviour {
 
@@ -20,6 +21,8 @@ public class SelectPlayerPanel : MonoBehaviour {
 	OwnedFootballerData footballerData;
 	ItemData useItemData;
 	int 	starNum;
+	List<GameObject> stars = new List<GameObject>();
+	string	selectText;
 	Callback callback;
 	
 	void Awake(){
@@ -66,8 +69,14 @@ public class SelectPlayerPanel : MonoBehaviour {
 			// position も
 			RarityData rarity = RarityDataManager.Get(footballerData.commonData.rarity_id);
 			int			neddStar =rarity.id;
+			while(starNum>neddStar && stars.Count>0){
+				starNum--;
+				Destroy(stars[stars.Count-1]);
+				stars.RemoveAt(stars.Count-1);
+			}
 			while(starNum<neddStar){
 				GameObject star = Instantiate(prefabStar) as GameObject;
+				stars.Add(star);
 				star.transform.parent = transform;
 				star.transform.position = transform.position + new Vector3(-310+(starNum*24),-15,-1);
 				star.layer = gameObject.layer;
@@ -189,8 +198,17 @@ public class SelectPlayerPanel : MonoBehaviour {
 				// スキルボールでスキルが同じ、レベルが同じか低い
 				buttonSelect.GetComponent<LabelButton>().enabled = false;
 				buttonSelect.GetComponent< MeshRenderer >().enabled = false;
+				if(selectText==null){
+					selectText = buttonSelect.transform.FindChild("View").GetComponent<Label>().Text;
+				}
 				buttonSelect.transform.FindChild("View").GetComponent<Label>().Text = LegendTextDataManager.Change("ITEM_NOT_USE");
 			}else{
+				if(selectText!=null){
+					buttonSelect.GetComponent<LabelButton>().enabled = true;
+					buttonSelect.GetComponent< MeshRenderer >().enabled = true;
+					buttonSelect.transform.FindChild("View").GetComponent<Label>().Text = selectText;
+					selectText = null;
+				}
 				GameStateManager.DeactivateChildren(buttonSelect.gameObject,bUseFlag);
 				buttonSelect.gameObject.SetActiveRecursively(bUseFlag);
 			}
