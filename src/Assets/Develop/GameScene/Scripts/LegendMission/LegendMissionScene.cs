@@ -1267,6 +1267,7 @@ public class LegendMissionScene : MonoBehaviour
 				Destroy( m_appearanceLegendObj.gameObject );
 				m_appearanceLegendObj = null;
 			}
+			if( _sData == null ) return;
 			
 			//開催終了起算
 			TimeSpan endSchedule	= _sData.GetTimeSpanFromEnd(GameStateManager.GetCurrentTime());
@@ -2675,7 +2676,7 @@ public class LegendMissionScene : MonoBehaviour
 			fieldCnt++;
 		}
 		
-		StrongestEleven += GkPower[0].power;
+		if(GkPower.Count > 0) StrongestEleven += GkPower[0].power;
 
 		return StrongestEleven;
 	}
