@@ -324,6 +324,7 @@ public class LegendInfo
 			}else if( mission_id [i] > FORMATION_END_STAR && mission_id [i] < STAR_END_FINISH) {
 				result_id[i] = mission_id[i];
 			}else if(mission_id [i] > STAR_END_FINISH && mission_id [i] < FINISH_END_SKILL) {
+				result_id[i] = 0;
 				foreach(int temp_key in finish_pattern_ids)
 				{
 					if(mission_id[i] == (temp_key + STAR_END_FINISH))
@@ -334,6 +335,7 @@ public class LegendInfo
 					}
 				}
 			}else if(mission_id [i] > FINISH_END_SKILL && mission_id [i] < SKILL_END) {
+				result_id[i] = 0;
 				foreach(int temp_key in skill_ids)
 				{
 					if(mission_id[i] == (temp_key + FINISH_END_SKILL))
