@@ -129,7 +129,7 @@ public class ItemScene : MonoBehaviour {
 		stackList = stackList.OrderBy (x => x.item_id).ToList ();
 
 		// item_rareの小さい順
-		stackList = stackList.OrderBy (x => DataBase.ManagerBase<ItemDataManager, ItemData>.Get(x.item_id).seq).ToList ();
+		stackList = stackList.Where (x => DataBase.ManagerBase<ItemDataManager, ItemData>.ContainsId(x.item_id.ToString())).OrderBy (x => DataBase.ManagerBase<ItemDataManager, ItemData>.Get(x.item_id).seq).ToList ();
 		
 		foreach(ItemStack stack in stackList) {
 
