@@ -41,7 +41,7 @@ public class MatchConstantData : DataBasis {
 			//SILENCE
 		}
 		try{
-			floatValue = System.Single.Parse(stringValue);
+			floatValue = System.Single.Parse(stringValue, System.Globalization.CultureInfo.InvariantCulture);
 		}catch(System.Exception){
 			//SILENCE
 		}
