@@ -223,7 +223,7 @@ public class NightCupScheduleDataManager : ManagerBase<NightCupScheduleDataManag
 		List<NightCupScheduleData> _list = new List<NightCupScheduleData>();
 		
 		foreach(var data in NightCupScheduleDataManager.AllData){
-			if(data.id == _cup_number){
+			if(data.cup_number == _cup_number){
 				_list.Add(data);
 			}
 		}
