@@ -557,8 +557,8 @@ public class GachaScene : MonoBehaviour
                 // 0個は「ハズレ」
                 string message = string.Format(TextDataManager.Change("C_GACHA_ITEM_SLOT_GOT_MESSAGE"), gotName, gotCount);
                 DialogManager.Instance.CallAppliDialog(message, SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType.Ok, null);
-                updateUserData();
             }
+            updateUserData();
             mPanelManager.BringIn((int)GachaScene.Panel.ITEM_LIST);
             
             mGachaItemListPanel.Resetup();
@@ -584,6 +584,7 @@ public class GachaScene : MonoBehaviour
         {
             return;
         }
+        mUseItemID = -1;
         mGachaItemSlotPanel.shutdown(false);
     }
 
@@ -2002,9 +2003,9 @@ public class GachaScene : MonoBehaviour
 					ticketStack = paymentItemNum;
 				}
 
-                if (groupData.price > 0)
+                if (price > 0)
                 {
-                    result = ticketStack / groupData.price;
+                    result = ticketStack / price;
                 }
                 break;
         }
