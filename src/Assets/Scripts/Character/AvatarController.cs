@@ -86,8 +86,8 @@ namespace PlayerAvatar
         public static void LoadMotion()
         {
             // モーション読む。
-            Object.Instantiate(Resources.Load("Character/Motion/modelMotion") );
-            animetionData = Object.FindObjectOfType(typeof(Animation)) as Animation;
+            GameObject motionObj = Object.Instantiate(Resources.Load("Character/Motion/modelMotion") ) as GameObject;
+            animetionData = motionObj.GetComponent<Animation>();
             
             // モーションをすべて追加しておく。
             Animation defAnim = prefabList[0].animation;
@@ -106,8 +106,8 @@ namespace PlayerAvatar
         
         public static void LoadMotion2()
         {
-            Object.Instantiate(Resources.Load("Character/Motion/modelMotion") );
-            animetionData = Object.FindObjectOfType(typeof(Animation)) as Animation;
+            GameObject motionObj = Object.Instantiate(Resources.Load("Character/Motion/modelMotion") ) as GameObject;
+            animetionData = motionObj.GetComponent<Animation>();
 
 
 
