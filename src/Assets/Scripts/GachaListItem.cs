@@ -448,7 +448,8 @@ public class GachaListItem : MonoBehaviour {
 		}
 		else if (!string.IsNullOrEmpty(this.gachaButtonFileName))
 		{
-			imageButton.renderer.material.mainTexture = null;
+			AssetBundle assetBundle =AssetBundleLoader.Instance.LoadAssetBundleFromLocal(AssetBundleData.Type.GACHA.GetLabel());
+			imageButton.renderer.material.mainTexture = groupData.LoadIcon(assetBundle);
 			this.gachaButtonFileName = string.Empty;
 		}
 	}
