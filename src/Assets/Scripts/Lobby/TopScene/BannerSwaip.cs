@@ -682,6 +682,9 @@ public class BannerSwaip : MonoBehaviour
 				}
 			}
 
+			m_isAutoCheck = false;
+			m_callCount = 0;
+
 			float[] oldbannerPosArray = new float[m_bannerList.Count];
 			
 			for(int i = 0; i < m_bannerList.Count; i++)
@@ -799,6 +802,7 @@ public class BannerSwaip : MonoBehaviour
 						"islocal", true));
 		}
 
+		m_isCountStart = true;
 		m_touchStart = false;
 	}
 
