@@ -351,10 +351,14 @@ public class GameResultScreen : MonoBehaviour
 			LegendScheduleData scheduleData = LegendScheduleDataManager.Get(legendInfo.legend_schedule_id);
 			
 			// サーバーコネクト前にロビーに戻った時に破壊
-			if(scheduleData == null && m_appearanceLegendObj != null)
+			if(scheduleData == null)
 			{
-				Destroy(m_appearanceLegendObj.gameObject);
-				m_appearanceLegendObj = null;
+				if(m_appearanceLegendObj != null)
+				{
+					Destroy(m_appearanceLegendObj.gameObject);
+					m_appearanceLegendObj = null;
+				}
+				return true;
 			}
 			
 			// レジェンドミッションが始まっている。
