@@ -109,6 +109,7 @@ public class Team : MonoBehaviour
 			}
 		}
 		foreach ( GameObject p in subPlayers ) {
+			if(p == null) continue;
 			MeshRenderer[] ms = p.GetComponentsInChildren<MeshRenderer>();
 			foreach (MeshRenderer m in ms) {
 				m.enabled = true;
@@ -130,6 +131,7 @@ public class Team : MonoBehaviour
 			}
 		}
 		foreach ( GameObject p in subPlayers ) {
+			if(p == null) continue;
 			MeshRenderer[] ms = p.GetComponentsInChildren<MeshRenderer>();
 			foreach (MeshRenderer m in ms) {
 				m.enabled = false;
