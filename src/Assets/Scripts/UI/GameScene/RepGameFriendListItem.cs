@@ -33,13 +33,16 @@ public class RepGameFriendListItem : RepGamePlayerListItem
 
 	public void SetData( int index, Network.MessageGetCupHelperCandidates.CupHelperCandidateData helperData, Dictionary<int, bool> nationalityRegulationFlag, System.Action<int, Network.MessageGetCupHelperCandidates.CupHelperCandidateData, int> callback )
 	{
-		if (helperData.footballer_type == OwnedFootballerType.Barcode)
+		if (helperData.footballer_type == OwnedFootballerType.Barcode && helperData.user_footballer != null)
 		{
 			helperData.user_footballer.SetupHelper(helperData.footballer);
 		}
 
 		// 進化 PHASEX の BP 加算量表示をしないために、手動で代入。
-		helperData.user_footballer.bonus_point = 0;
+		if (helperData.user_footballer != null)
+		{
+			helperData.user_footballer.bonus_point = 0;
+		}
 
 		base.SetData(index, helperData.user_footballer, nationalityRegulationFlag, (int idx, OwnedFootballerData playerData, int kind)=>{
 			callback(idx, helperData, kind);
