@@ -221,7 +221,7 @@ public class RtmPanelRoom : MonoBehaviour
 		{
 			//イレギュラーレギュレーションチームが混じっている場合は解散する。
 			//アイテム対戦で、ベットできるアイテムが足りていなかったら解散する。
-			if (mIsInvalidRegulation)
+			if (!mIsInvalidRegulation && CheckOwnBetItemCount())
 			{
 				if (regulationType != BfbNetwork.RegulationType.QuickMatch && isPrivate == 0)
 				{
