@@ -40,6 +40,10 @@ public class UniformItemSet : System.ICloneable
 			new int[]{ gloves_item_id, (int)ItemAvatarPartType.UNIFORM_GLOVES }
 		};
 		
+		if( shirt_item_id <= 0 )
+		{
+			return false;
+		}
 		PlayerAvatarType	pType = GetPlayerType();
 		foreach( int[] e in list )
 		{
