@@ -390,7 +390,7 @@ public class AwardWindow : MonoBehaviour
 					phaseData = CupSchedulePhaseDataManager.GetData(scheduleData.cup_schedule_phase_group_id, 4);
 				}
 			}
-			if(phaseData != null)
+			if(scheduleData != null && phaseData != null)
 			{
 				//カップ賞品（個別）
 				award_flag = CupAwardDataManager.IsShowAwards(scheduleData.id, phaseData.phase_number, 1);
