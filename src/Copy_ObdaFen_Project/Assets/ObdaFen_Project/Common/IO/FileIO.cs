@@ -53,6 +53,7 @@ public class FileIO{
 			fBin = new BinaryWriter(f);
 			fBin.Write(bData);
 		}catch(Exception){
+			throw;
 		}finally{
 			if(fBin != null) fBin.Close();
 			if(f != null)    f.Close();
@@ -70,6 +71,7 @@ public class FileIO{
 			fBin = new BinaryWriter(f);
 			fBin.Write(bData);
 		}catch(Exception){
+			throw;
 		}finally{
 			if(fBin != null) fBin.Close();
 			if(f != null)    f.Close();
