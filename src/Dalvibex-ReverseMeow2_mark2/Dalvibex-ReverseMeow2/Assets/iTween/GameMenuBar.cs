@@ -163,15 +163,15 @@ public class GameMenuBar : MonoBehaviour
 			{
 				selectedIdx++;
 			}
-			if(blActiveLegend == false && selectedIdx >= 14)
-			{
-				selectedIdx++;
-			}
 			if(blActiveNightCup == false && selectedIdx >= 6)
 			{
 				selectedIdx++;
 			}
 			if(blActiveBarcode == false && selectedIdx >= 7)
+			{
+				selectedIdx++;
+			}
+			if(blActiveLegend == false && selectedIdx >= 14)
 			{
 				selectedIdx++;
 			}
@@ -280,6 +280,14 @@ public class GameMenuBar : MonoBehaviour
 
 		//レジェンド
 		showIdx = 14;	//14:レジェンドの番号
+		if(blActiveNightCup == false)
+		{
+			showIdx--;	//ナイトカップが無ければ歩の値が減る
+		}
+		if(blActiveBarcode == false)
+		{
+			showIdx--;	//バーコードが無ければ歩の値が減る
+		}
 		if(blActiveTutorial2 == false)
 		{
 			showIdx--;	//チュートリアルが無ければ歩の値が減る
@@ -350,6 +358,10 @@ public class GameMenuBar : MonoBehaviour
 
 		//バーコード
 		showIdx = 7;	//7:バーコードの番号
+		if(blActiveNightCup == false)
+		{
+			showIdx--;	//ナイトカップが無ければ歩の値が減る
+		}
 		if(blActiveTutorial2 == false)
 		{
 			showIdx--;	//チュートリアルが無ければ歩の値が減る
@@ -394,6 +406,10 @@ public class GameMenuBar : MonoBehaviour
 
 
 
+		if(blActiveBarcode == false)
+		{
+			showIdx--;	//バーコードが無ければ歩の値が減る
+		}
 		GameConstantData data   = GameConstantDataManager.Get("REALTIME_MATCH_ENABLE");
 		if(data != null && data.intValue == 1)
 		{
@@ -434,6 +450,10 @@ public class GameMenuBar : MonoBehaviour
 		if(blActiveRealtimeMatch == false)
 		{
 			showIdx--;	//リアルタイム対戦が無ければ歩の値が減る
+		}
+		if(blActiveBarcode == false)
+		{
+			showIdx--;	//バーコードが無ければ歩の値が減る
 		}
 		GameConstantData data2   = GameConstantDataManager.Get("ENABLE_EXCHANGE");
 		if(data2 != null && data2.intValue == 1)
