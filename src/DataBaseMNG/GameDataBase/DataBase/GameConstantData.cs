@@ -35,7 +35,7 @@ public class GameConstantData : DataBasis
 		} catch (Exception) {
 		}
 		try {
-			floatValue = float.Parse(stringValue);
+			floatValue = float.Parse(stringValue, System.Globalization.CultureInfo.InvariantCulture);
 		} catch (Exception) {
 		}
 	}
