@@ -64,7 +64,7 @@ public class CLegendTitleHistory : MonoBehaviour
         int nickname_id = 0;
         nickname_id = ConvertInt(GameStateManager.UserData.Value.user_nickname_id);
 
-        for (sbyte i = 0; i < cNickNameList.Length; i++)
+        for (int i = 0; i < cNickNameList.Length; i++)
         {
             if (nickname_id == cNickNameList[i].id)
             {
