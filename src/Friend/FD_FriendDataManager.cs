@@ -120,6 +120,7 @@ public class FD_FriendDataManager : MonoBehaviour
 	// どの画面でもいいので、フレンドリストを最新状態にしたいときに呼ぶと吉
 	public void UpdateFriendList()
 	{
+		callback = null;
 		MessageGetFriendships message = new MessageGetFriendships(CallbackMessage);
 		message.Send();
 	}
