@@ -1006,7 +1006,7 @@ public class RtmPanelTournament : MonoBehaviour {
 	/// </summary>
 	/// <param name="isNoAnim">アニメなし</param>
 	void ProgressTournamentLine( bool isNoAnim = false) {
-		for( int i = 0, maxcount = mRtmTournamentGroups.Masks.Count; i < maxcount; ++i) {
+		for( int i = 0, maxcount = Math.Min( mRtmTournamentGroups.Masks.Count, mTournamentTeamInfos.Count); i < maxcount; ++i) {
 			TournamentTeamInfo teamInfo = mTournamentTeamInfos[i];
 			if( teamInfo == null) {
 				continue;
