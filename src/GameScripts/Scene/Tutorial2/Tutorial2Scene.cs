@@ -611,6 +611,7 @@ public class Tutorial2Scene : MonoBehaviour
 				if( wait >= STEP4_WAIT ){
 					// ステップ終了
 					action_cnt = 0 ;
+					return ;
 				}
 				else {
 					GameStateManager.DeactivateChildren( this.objctTouchScreen2, ( wait < ( STEP4_WAIT / 2 ) ) ) ;
@@ -972,6 +973,7 @@ public class Tutorial2Scene : MonoBehaviour
 				if( wait >= STEP4_WAIT ){
 					// ステップ終了
 					action_cnt = 0 ;
+					return ;
 				}
 				else {
 					GameStateManager.DeactivateChildren( this.objctTouchScreen, ( wait > ( STEP4_WAIT / 2 ) ) ) ;
@@ -1131,8 +1133,7 @@ public class Tutorial2Scene : MonoBehaviour
 					// チャレンジステータスの更新
 					UserData userData = GameStateManager.UserData.Value ;
 					if( userData != null ){
-						userData.tutorial2.effect_status |= ( 1 << ( ( clear_no - 1 ) & 31 ) ) ;
-						userData.tutorial2.effect_status |= ( 1 << ( ( clear_no - 1 ) & 31 ) ) ;
+						userData.tutorial2.effect_status |= ( 1 << ( ( clear_no - 1 + ( level == LEVEL.YOUNG ? 9 : 0 ) ) & 31 ) ) ;
 						if( clearBits != 0 ){
 							userData.tutorial2.effect_status |= clearBits ;
 							clearBits = 0 ;
