@@ -56,7 +56,9 @@ public class GuideTourDialog : MonoBehaviour {
 				}
 				else {
 					if(callback != null) {
-						callback(this);
+						Callback finishedCallback = callback;
+						callback = null;
+						finishedCallback(this);
 					}
 				}
 			}
