@@ -109,6 +109,7 @@ public class ImageScreenMask : MonoBehaviour {
 		}
 		GameStateManager.DeactivateChildren(objImage, false);
 		objImage.SetActiveRecursively (false);
+		step = 0;
 		timer = 0.0f;
 		isDraw = true;
 		callback = _callback;
