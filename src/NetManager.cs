@@ -198,7 +198,7 @@ public class NetManager
 				{
 				case KeyValue.VALUE_TYPE_STRING:
 					strJson += "\"";
-					strJson += pWWWParam.pList[i].strValue;
+					strJson += escapeJsonString(pWWWParam.pList[i].strValue);
 					strJson += "\"";
 					break;
 				case KeyValue.VALUE_TYPE_INT:
@@ -218,6 +218,16 @@ public class NetManager
 		strJson += "}";
 
 		return strJson;
+	}
+
+	// JSON文字列用のエスケープ
+	private static string escapeJsonString(string str)
+	{
+		if (str == null)
+		{
+			return str;
+		}
+		return str.Replace("\\", "\\\\").Replace("\"", "\\\"");
 	}
 
 	// 通信完了待ち状態
