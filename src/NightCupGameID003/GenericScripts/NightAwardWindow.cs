@@ -41,9 +41,6 @@ public class NightAwardWindow : MonoBehaviour {
 				    	count |= 0x01;
 				  	}
 		        }
-				if((count & 0x01) == 0){
-					setupAward(0, 0);
-				}
 		    }
 			if((count & 0x01) == 0){
 				NightCupBaseAwardData[] baseAwards = NightCupBaseAwardDataManager.GetAwards( cupSchedule.night_cup_base_award_group_id, 1 );
