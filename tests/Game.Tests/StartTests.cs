@@ -117,16 +117,16 @@ namespace Game.Tests
                 {
                     TapStart,
                     "tap SystemDialog OnButtonClickOk\ntap SystemDialog OnButtonClickOk\n" + TapStart + TapStart,
-                    "wait 3700\ntap SystemDialog OnButtonClickOk\n" + AcceptTerms,
+                    "wait 3700\n" + AcceptTerms,
                 },
                 i => { if (i == 1) run.Server.Start(port); });
 
             string down = output.Substring(0, output.IndexOf("scene: ", StringComparison.Ordinal));
             Assert.Contains("通信に失敗しました。", down);
             Assert.DoesNotContain("== scene Top", down);
-            // the tutorial download begun at Initial failed while the server was down: after the game's download timeout
-            // (60 s at 0%) its error dialog shows, and OK downloads again
-            Assert.Contains("データのダウンロードに失敗しました。", output);
+            // the tutorial download begun at Initial failed while the server was down: the failure comes back at once and
+            // the game downloads again, so once the server is back it completes, with no download error at its timeout (60 s)
+            Assert.DoesNotContain("データのダウンロードに失敗しました。", output);
             Assert.Contains("== scene Top", output);
             Assert.Equal(1, run.Server.State.Players.Single().User.use_agreement);
         }

@@ -347,6 +347,15 @@ public class AssetBundleLoader : MonoBehaviour
 		else if( www.error != null )
 		{
 			error = www.error;
+			
+			isDownload = false;
+			www.Dispose();
+			www = null;
+			
+			if( dcallback != null )
+			{
+				dcallback( result, error );
+			}
 		}
 		else
 		{
@@ -426,6 +435,10 @@ public class AssetBundleLoader : MonoBehaviour
 			else
 			{
 				// 結合
+				if( splitBytes == null )
+				{
+					splitBytes = new List<byte>();
+				}
 				splitBytes.AddRange( www.bytes );
 
 				// 終了チェック
