@@ -1815,12 +1815,6 @@ public class TradeScene : MonoBehaviour
 			target_club_name = target_UserData.club_name;
 		}
 
-		// 送信項目を消しておく
-		List<TradeItemListData> newDatas = new List<TradeItemListData>();
-		newDatas.Clear();
-		var scrollItem = itemList.GetComponent<TradeItemListGenerator>();
-		scrollItem.SetList(newDatas.ToArray());
-		
 		switch(currentConfirmType)
 		{
 		case CONFIRM_TYPE.REPLY:
@@ -1836,6 +1830,11 @@ public class TradeScene : MonoBehaviour
                 {
                     if (result == (int)Dialog.Result.YES)
                     {
+                        // 送信項目を消しておく
+                        List<TradeItemListData> newDatas = new List<TradeItemListData>();
+                        newDatas.Clear();
+                        var scrollItem = itemList.GetComponent<TradeItemListGenerator>();
+                        scrollItem.SetList(newDatas.ToArray());
                         ShowDialogStr = show;
                         SendCancelTrade();
                     }
@@ -1847,7 +1846,14 @@ public class TradeScene : MonoBehaviour
             }
 			break;
 		default:
-			gotoTradeFriend();
+			{
+				// 送信項目を消しておく
+				List<TradeItemListData> newDatas = new List<TradeItemListData>();
+				newDatas.Clear();
+				var scrollItem = itemList.GetComponent<TradeItemListGenerator>();
+				scrollItem.SetList(newDatas.ToArray());
+				gotoTradeFriend();
+			}
 			break;
 		}
 	}
