@@ -236,10 +236,12 @@ public class PlayerDragAndDrop : MonoBehaviour
                 if (nextPlayer != null)
                 {
                     nextPlayer.StopScaling();
+                    nextPlayer = null;
                 }
                 if (nextKeeper != null)
                 {
                     nextKeeper.StopScaling();
+                    nextKeeper = null;
                 }
 
                 if (whoToChange.tag == "Field Player")
