@@ -103,9 +103,8 @@ public class PlayerNameListItem : MonoBehaviour
                 m_ReserveType.SetActiveRecursively(false);
             
                 UIListItem item = (UIListItem)m_ListScript.SelectItem;
-                if(item != null)
+                PlayerNameListItem pItem = (item != null) ? item.gameObject.GetComponent<PlayerNameListItem>() : null;
                 {
-                    PlayerNameListItem pItem = item.gameObject.GetComponent<PlayerNameListItem>();
                     if(pItem == this)
                     {
                         m_SelectFrame.active = true;
