@@ -58,7 +58,10 @@ public abstract class ItemTabPanel : MonoBehaviour
 		}
 		else {
 			if (mItemName != null) {
-				mItemName.Text = mItemDesc.Text = null;
+				mItemName.Text = null;
+			}
+			if (mItemDesc != null) {
+				mItemDesc.Text = null;
 			}
 			if (mItemCount != null) {
 				mItemCount.Text = null;
