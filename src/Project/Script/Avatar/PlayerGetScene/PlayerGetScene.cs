@@ -248,7 +248,7 @@ public class PlayerGetScene : MonoBehaviour
 		{
 			for ( int n=0; n<this.starObject.Length; n++ )
 			{
-				GameObject.Destroy( this.starObject[n] );
+				GameObject.Destroy( this.starObject[n].gameObject );
 				this.starObject[n] = null;
 			}
 			this.starObject = null;
