@@ -33,7 +33,10 @@ public class CoverFlowListItem : MonoBehaviour
 		index = itemIndex;
 		data = itemData;
 		itemTexture = LoadTexture();
-		renderer.material.mainTexture = itemTexture;
+		if (renderer != null)
+		{
+			renderer.material.mainTexture = itemTexture;
+		}
 	}
 
 	/// <summary>
