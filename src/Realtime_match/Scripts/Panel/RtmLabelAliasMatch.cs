@@ -190,7 +190,7 @@ public class RtmLabelAliasMatch : MonoBehaviour
 	{
 		get
 		{
-			return int.Parse(this.mNeededGameCost.Text);
+			return int.Parse(this.mNeededGameCost.Text.Replace("- ", string.Empty));
 		}
 		set
 		{
