@@ -64,7 +64,7 @@ public class RtmPanelRoomBrowser : MonoBehaviour
 
 	void Update()
 	{
-		if (isCountVisibleDialog)
+		if (isCountVisibleDialog && !isMessaging)
 		{
 			pastTime = DateTime.Now - reloadTime;
 			if (pastTime > allowTime)
@@ -243,6 +243,10 @@ public class RtmPanelRoomBrowser : MonoBehaviour
 	/*-------------------------------------------------------*/
 	public void reloadListItems(int tergetTypeId)
 	{
+		if (!isCountVisibleDialog)
+		{
+			DialogManager.Instance.AddNetworkAccess();
+		}
 		isCountVisibleDialog = true;
 		reloadTime = DateTime.Now;
 
@@ -261,7 +265,6 @@ public class RtmPanelRoomBrowser : MonoBehaviour
 		{
 			if (msg.ResultCode == MessageBrowseRealtimeMatchRooms.Result.Success)
 			{
-				DialogManager.Instance.AddNetworkAccess();
 			}
 		}
 	}
@@ -296,6 +299,7 @@ public class RtmPanelRoomBrowser : MonoBehaviour
 					else
 					{
 						// エラー
+						isMessaging = false;
 					}
 
 					// コールバック来たので
