@@ -298,7 +298,7 @@ public class LocalNotificationManager
                 //通常リーグ
                 if( cupNormalPhaseEndNotificationMessage != string.Empty )
                 {
-                    cupNormalPhaseEndNotificationMessage = string.Format( cupNormalPhaseEndNotificationMessage, infoData.current_cup_phase_number );
+                    cupNormalPhaseEndNotificationMessage = string.Format( TextDataManager.Change( "C_NOTIFICATION_CUP_NORMAL_PHASE_END_MESSAGE" ), infoData.current_cup_phase_number );
                 }
                 
                 if( infoData.current_cup_phase_number == 1 )
@@ -339,7 +339,7 @@ public class LocalNotificationManager
                 //通常リーグ
                 if( cupNormalPhaseEndNotificationMessage != string.Empty )
                 {
-                    cupNormalPhaseEndNotificationMessage = string.Format( cupNormalPhaseEndNotificationMessage, infoData.next_cup_phase_number );
+                    cupNormalPhaseEndNotificationMessage = string.Format( TextDataManager.Change( "C_NOTIFICATION_CUP_NORMAL_PHASE_END_MESSAGE" ), infoData.next_cup_phase_number );
                 }
                 
                 if( infoData.next_cup_phase_number == 1 )
