@@ -429,7 +429,7 @@ public class StatsScene : MonoBehaviour
 							data, 
 							teamData,
 						    index, 
-						    keeperData.dynamicData.defense );
+						    keeperData != null ? keeperData.dynamicData.defense : 0 );
 					}
 					
 					++tmp;
