@@ -287,6 +287,9 @@ public class UserData : System.ICloneable, IDataAfterSetup {
 		this.notified_cup_schedule_id = src.notified_cup_schedule_id;
 		this.notified_cup_schedule_phase_number = src.notified_cup_schedule_phase_number;
 		this.played_at = src.played_at;
+		this.use_agreement = src.use_agreement;
+		this.nickname = src.nickname;
+		this.user_nickname_id = src.user_nickname_id;
 		this.clubLevelData = src.clubLevelData;
 		this.field_uniform = (UniformAvatarInfomation)src.field_uniform.Clone();
 		this.keeper_uniform = (UniformAvatarInfomation)src.keeper_uniform.Clone();
