@@ -106,6 +106,8 @@ public class OP_FitnessView : MonoBehaviour
 					isPushButton = false;
 				}));
 			}
+		} else {
+			isPushButton = false;
 		}
 	}
 
