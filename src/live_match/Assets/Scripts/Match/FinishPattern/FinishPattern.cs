@@ -282,6 +282,11 @@ public partial class FinishPattern : MonoBehaviour
 		yield return StartCoroutine( SelectShooterOpponent( 11, 9));
 		yield return StartCoroutine( SelectItitiator( 20, 8 ) );
 		didSuccess = InitiateAttack( 2, Player.SkillID.Regista, Player.SkillID.Chasing );
+		if( !didSuccess ) {
+			LevelOfSuccess = Result.InitiateFailed;
+			yield return true;
+			yield break;
+		}
 		// LastPass
 		lastPassBonus += PostPlayPower();
 	    degreesOfSuccess[3] = lastPassBonus;
@@ -321,6 +326,11 @@ public partial class FinishPattern : MonoBehaviour
 		yield return StartCoroutine( SelectShooterOpponent( 10, 9));
 		yield return StartCoroutine( SelectItitiator( 20, 8 ) );
 		didSuccess = InitiateAttack( 2, Player.SkillID.Regista, Player.SkillID.Chasing );
+		if( !didSuccess ) {
+			LevelOfSuccess = Result.InitiateFailed;
+			yield return true;
+			yield break;
+		}
 		// LastPass
 		lastPassBonus += PostPlayPower();
 	    degreesOfSuccess[3] = lastPassBonus;
