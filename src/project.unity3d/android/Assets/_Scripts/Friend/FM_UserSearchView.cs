@@ -281,7 +281,8 @@ public class FM_UserSearchView : MonoBehaviour {
 			int	levelMax	=DataBase.ManagerBase<ClubLevelDataManager, ClubLevelData>.GetInstance().LevelMax;
 			
 			double dLevel = 0.0;
-			if(double.TryParse(InputSearchField.Text, System.Globalization.NumberStyles.Any, null, out dLevel) == false){
+			int nLevel = 0;
+			if(double.TryParse(InputSearchField.Text, System.Globalization.NumberStyles.Any, null, out dLevel) == false || int.TryParse(InputSearchField.Text, out nLevel) == false){
 				searchStr = GameStateManager.UserData.Value.level.ToString();
 				InputSearchField.Text = searchStr;
 				InputSearchField.Update();
