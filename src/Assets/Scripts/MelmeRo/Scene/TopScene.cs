@@ -501,7 +501,7 @@ public class TopScene : MonoBehaviour {
 		LegendInfo defaultInfo = GameStateManager.LegendInfo.Value;
 		LegendScheduleData scheduleData = LegendScheduleDataManager.GetData(defaultInfo.legend_schedule_id);
 
-		if (defaultInfo.legend_schedule_id != 0)
+		if (defaultInfo.legend_schedule_id != 0 && scheduleData != null)
 		{
 			if (scheduleData.GetTimeSpanFromEnd(GameStateManager.GetCurrentTime()).TotalSeconds < 0)
 			{ 
@@ -1018,7 +1018,7 @@ public class TopScene : MonoBehaviour {
 					//ボーナス取得
 					if( BonusFlg )
 					{
-						result = result + FieldPlayer.GetBonusTotalPoint( ownerData, teamData, playerIndex, KeeperData.dynamicData.defense );
+						result = result + FieldPlayer.GetBonusTotalPoint( ownerData, teamData, playerIndex, KeeperData != null ? KeeperData.dynamicData.defense : 0 );
 					}
 					BonusCheck = BonusCheck + 1;
 				}
