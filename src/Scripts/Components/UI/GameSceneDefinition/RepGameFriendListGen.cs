@@ -104,7 +104,7 @@ public class RepGameFriendListGen : ListGenerator
 
                 int nationalityID = 0;
 
-                if (dat.footballer_type == OwnedFootballerType.Pc)
+                if (dat.footballer_type == OwnedFootballerType.Pc && dat.user_footballer != null)
                 {
                     nationalityID = dat.user_footballer.pcData.nationality_id;
                 }
