@@ -123,6 +123,10 @@ public class TP_ChangeCommentView : MonoBehaviour {
 		phrases_id1 = _id1;
 		phrases_id2 = _id2;
 		phrases_id3 = _id3;
+		isPushButton = false;
+		phraseChoice1.GetComponent<UIButton>().controlIsEnabled = true;
+		phraseChoice2.GetComponent<UIButton>().controlIsEnabled = true;
+		phraseChoice3.GetComponent<UIButton>().controlIsEnabled = true;
 		
 		objectScreenMask = Instantiate( prefabScreenMask) as GameObject;
 		objectScreenMask.transform.parent = transform;
