@@ -363,6 +363,34 @@ namespace Game.Tests
 			Assert.DoesNotContain("エラーが発生しました", notEntered);
 		}
 
+		// A night cup with no prizes of its own (schedule 2): the user signs up on its screen, plays its match, and once it is over
+		// the screen shows the user's rank with the base awards' first-place prize, not an error.
+		[Fact]
+		public void NightCupWithoutItsOwnPrizesShowsTheRankOnceOver()
+		{
+			var run = NewRun(new DateTime(2023, 6, 17, 12, 0, 0), (r, player) =>
+			{
+				Rivals(r, player);
+				foreach (GameServer.Player club in r.Server.State.Players.Where(p => p != player))
+				{
+					club.NightCup.Registered.Add(2);
+				}
+			});
+			Play(run, ToTop + "tap menuList TapItem 5\nwait 60\ntap NightRepresentationGameScene OnClickTeamSignUpButton\nwait 100\n"
+				+ "tap ScoutButton ScoutOpponent\nwait 60\ntap SystemDialog OnButtonClickOk\ntap ReturnButton OnButtonClick\nwait 60\n");
+			Assert.Contains(2, Me(run).NightCup.Registered);
+
+			now = new DateTime(2023, 6, 17, 20, 30, 0);
+			Play(run, PlayerRun.NextStart + "tap SystemDialog OnButtonClickOk\ntap SystemDialog OnButtonClickNo\ntap menuList TapItem 5\nwait 60\n"
+				+ "tap NightRepresentationGameScene OnClickMatchButton\nwait 60\n" + Match.Substring(Match.IndexOf("tap GameStartButton")));
+			Assert.Equal(1, Me(run).NightCup.Entries[2].Games);
+
+			now = new DateTime(2023, 6, 17, 23, 0, 0);
+			string result = Play(run, PlayerRun.NextStart + "tap SystemDialog OnButtonClickNo\ntap menuList TapItem 5\nwait 60\nlook\n");
+			Assert.DoesNotContain("Exception", result);
+			Assert.Contains("LabelResultRank: ", result);
+		}
+
 		// The opponent check: a team alone in its group has no one to play; get_cup_match_opponent answers USER_PASSED_BY_DEFAULT
 		// and the game says there is no opponent instead of opening the match panel. The young challenge's cup mission (its
 		// challenge button leads to the cup screen) is cleared by taking part so: its award shows once the message is closed.
