@@ -342,6 +342,24 @@ namespace Game.Tests
 			Assert.Equal(1000 - difference, a.User.game_point);
 		}
 
+		// User b answers a's proposal with its player and two drinks, taps the confirmation's cancel but answers no to calling
+		// the trade off, then confirms: the answer goes with the drinks shown, which leave b's items.
+		[Fact]
+		public void AnswerKeptAfterANoToCancelGoesWithItsItems()
+		{
+			var run = new PlayerRun();
+			var (a, b, deviceB) = TradeFriends(run);
+			b.AddItem(5002, 3);
+			Play(run, ToTrade + Propose + Pick(run, a, DrawnOf(a)) + "tap TradeScene onClickPlayerDeci\nwait 5\ntap TradeScene OnClickItemDecide\nwait 5\n" + OkYes);
+
+			string answered = Play(run, ToTrade + "tap SystemDialog OnButtonClickOk\nwait 5\n" + Propose + "tap TradeScene OnClickConfirmOk\nwait 30\n"
+				+ Pick(run, b, DrawnOf(b)) + "tap TradeScene onClickPlayerDeci\nwait 5\ntype inputField 2\ntap TradeScene OnClickItemDecide\nwait 5\n"
+				+ "tap TradeScene OnClickConfirmCancel\ntap SystemDialog OnButtonClickNo\nwait 5\n" + OkYes, deviceB);
+
+			Assert.Contains("labelMessage: Alpha FCさんに返事をしました。", answered);
+			Assert.Equal(1, b.Items[5002]);
+		}
+
 		static string NameOf(PlayerRun run, OwnedFootballer footballer)
 		{
 			Masters.Table pcs = run.Server.Masters["pc_footballers"];
