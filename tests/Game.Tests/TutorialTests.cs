@@ -144,6 +144,22 @@ namespace Game.Tests
             Assert.Equal(1, player.Items[2001]);
         }
 
+        // A new user who waits on the challenge tutorial's start screen (its touch prompt blinking) and then touches the
+        // screen still goes on: the touch saves progress 1 and the team-established dialog follows.
+        [Fact]
+        public void ChallengeTutorialStartScreenTouchedAfterAWaitGoesOn()
+        {
+            var run = new PlayerRun();
+            Start(run, FirstStart, "t2-wait-first");
+            GameServer.Player player = run.Server.State.Players.Single();
+            player.User.tutorial = -1;
+
+            string output = Start(run, NextStart + "wait 600\n" + string.Concat(Enumerable.Repeat("tap objctTouchScreen2 Tap\nwait 15\n", 6)) +
+                "wait 60\nlook\n", "t2-wait");
+            Assert.Equal(1, player.User.tutorial2.progress);
+            Assert.Contains("labelMessage: クラブを結成しました！", output);
+        }
+
         // Job 3: challenge missions. The menu's challenge item opens the panels; a panel shows its mission and award; its
         // challenge button jumps to the scene the mission needs (the Team screen); another formation saved there clears the
         // mission: the clear animation, then (a tap) its award dialog; the server gives the award and keeps the clear. The gacha
