@@ -74,6 +74,22 @@ namespace Game.Tests
             Assert.Equal("== scene Login", output.Split('\n').Last(l => l.StartsWith("== scene")).TrimEnd());
         }
 
+        // The club phrases window closed with Cancel and opened again from the Option screen still takes a phrase: picked
+        // and confirmed with OK, it is saved.
+        [Fact]
+        public void ClubPhraseWindowOpenedAgainAfterCancelSavesThePhrase()
+        {
+            var run = new PlayerRun();
+            run.Start(FirstStart
+                + "tap TopScene OnClickButtonCommunity\ntap changeCommentView OnClickButtonCancel\n"
+                + "tap OptionScene OnButtonClickComment\n"
+                + "tap phraseChoice1 OnButtonClick\ntap phraseList1 TapItem 2\n"
+                + "tap changeCommentView OnClickButtonOK\nwait 10\nlook\n");
+
+            GameServer.Player player = run.Server.State.Players.Single();
+            Assert.Equal(3, player.User.club_phrases_id1);
+        }
+
         // Job 3: a take-over password breaking the rule is refused; a good one is saved; a second device takes the club over
         // at the title with the invitation id and password (a wrong password is refused) and plays it.
         [Fact]
