@@ -327,6 +327,33 @@ namespace Game.Tests
 			Assert.Contains("== scene Login", output.Substring(output.IndexOf("エラーが発生しました(450)")));
 		}
 
+		// A miss (the slot's 0-count row) still spends the medal: with the last one spent, playing again shows the
+		// shortfall and sends nothing, so no error from the server sends the user back to the login.
+		[Fact]
+		public void ItemSlotMissSpendsTheLastMedalSoPlayingAgainShowsTheShortfall()
+		{
+			var run = NewRun(p => p.AddItem(2101, 1));
+			var slots = run.Server.Masters["master_gacha_slots"];
+			foreach (string[] row in slots.Rows.Where(r => slots.Get(r, "id") != "4"))
+			{
+				row[Array.IndexOf(slots.Columns, "weight")] = "0";
+			}
+			var sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
+			Action<string> log = run.Server.Log;
+			run.Server.Log = line =>
+			{
+				sent.Enqueue(line);
+				log(line);
+			};
+			string output = Play(run, "tap SystemDialog OnButtonClickOk\ntap GachaScene onClick_Category 10\nwait 10\ntap GachaScene OnClick_PlaySlot\nwait 10\n"
+				+ "tap LeverButton Drag 0,-5\nwait 300\ntap TouchToExitButton(Clone) Tap\nwait 10\ntap GachaScene OnClick_PlaySlot\nwait 10\n"
+				+ "tap LeverButton Drag 0,-5\nwait 300\nlook\ntap SystemDialog OnButtonClickOk\nwait 60\n");
+
+			Assert.Contains("labelMessage: スロットメダルが足りません。", output);
+			Assert.Single(sent, line => line.Contains("/play_slot_gacha"));
+			Assert.DoesNotContain("== scene Login", output.Substring(output.IndexOf("== scene Gachapon")));
+		}
+
 		// Job 6: the draw history shows the newest draws first, a page at a time: the advance button turns to the next page,
 		// the back button returns; neither goes past the first or the last page.
 		[Fact]
