@@ -77,6 +77,19 @@ namespace Game.Tests
             Assert.DoesNotContain("条件に合うクラブが見つかりませんでした", output);
         }
 
+        // The level search with "1." typed (a number, but not a whole one) warns that the level is a number from 1; nothing is asked.
+        [Fact]
+        public void SearchByLevelWarnsOfALevelWithADecimalPoint()
+        {
+            var run = new PlayerRun();
+            NewUser(run, run.Device, "Alpha FC");
+            string output = run.Start(CloseNews + TapStart + GoFriends + SearchTab
+                + "tap FriendScene ClickSearchButtonLevel\nwait 5\ntype InputSearchField 1.\nwait 5\nlook\n");
+
+            Assert.Contains("labelMessage: レベルは1から", output);
+            Assert.DoesNotContain("FormatException", output);
+        }
+
         // Job 3: greeting a friend from the Friends list raises both users' friend points (none held, the new club's waiting in the
         // inbox); when the friend was already greeted today (from elsewhere) the greeting window says so. The friend rows show on the
         // friend tab only.
