@@ -102,7 +102,7 @@ namespace Game.Tests
 			return run.Server.State.Players.OrderBy(p => p.Id).First();
 		}
 
-		// Job 1: the menu's cup entry opens the cup screen; with phase 1 of cup 1 open and the team registered, get_cup_info
+		// The menu's cup entry opens the cup screen; with phase 1 of cup 1 open and the team registered, get_cup_info
 		// answers the open cup and phase and puts the registered clubs in a group; the awards window shows the top prize
 		// (the first-place footballer of the phase's base awards). Next shows my page: the group's ranking (get_cup_rank_users)
 		// and my record in the phase; the record button lists my cups (get_user_cup_results) and a cup's phases match by match.
@@ -125,7 +125,7 @@ namespace Game.Tests
 			Assert.Equal(1, Me(run).Cup.Entries[1].group[0]);
 		}
 
-		// Job 2: before cup 1 opens the team is signed up, two players swapped (the team screen saves it with the cup number, and its return button
+		// Before cup 1 opens the team is signed up, two players swapped (the team screen saves it with the cup number, and its return button
 		// leads back to Top); once phase 1 is open the server picks a group rival as the opponent and the match is played and
 		// saved, with a footballer of the tutorial's draws in the team (none is a cup prize); after phase 1 ends, a rival ahead,
 		// the cup screen shows the result dialog with the rank and the result is marked viewed.
@@ -182,7 +182,7 @@ namespace Game.Tests
 			Assert.Equal(1, me.Items[2101]);
 		}
 
-		// Job 2, the winner: a club first in its group when phase 1 ends sees the winner's scene (LeaguePromotion) before its
+		// The winner: a club first in its group when phase 1 ends sees the winner's scene (LeaguePromotion) before its
 		// result; tapping it leads back to the cup screen, which then shows the rank and saves the result viewed.
 		[Fact]
 		public void PhaseWinnerSeesTheWinnersSceneThenItsRank()
@@ -200,7 +200,7 @@ namespace Game.Tests
 			Assert.True(entry.result_viewed[0]);
 		}
 
-		// Job 2 and the phase's time checks: with under ten minutes of phase 1 left the game asks before the match; phase 1 ends
+		// The phase's time checks: with under ten minutes of phase 1 left the game asks before the match; phase 1 ends
 		// while the team is in the locker room, so start_cup_match answers CUP_NOT_OPEN and the game says the match cannot start.
 		[Fact]
 		public void MatchAfterThePhaseClosedIsRefused()
@@ -230,7 +230,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { 1, 0 }, Me(run).AccessHistory.Single());
 		}
 
-		// Job 4: the friends' status tab lists the cup standing of the user's friends, thirty a page (get_friend_cup_info with
+		// The friends' status tab lists the cup standing of the user's friends, thirty a page (get_friend_cup_info with
 		// limit and offset); the page button shows the next page.
 		[Fact]
 		public void FriendsCupStatusPageByPage()
@@ -262,7 +262,7 @@ namespace Game.Tests
 			Assert.Contains("labelClubName: 友達31", looks[2]);
 		}
 
-		// Job 3: the friend tab of the cup screen opens the helper selection with the friends' helper footballers
+		// The friend tab of the cup screen opens the helper selection with the friends' helper footballers
 		// (get_cup_helper_candidates, RepGameFriendListGen); checking one saves that friend as a cup helper; the dispatch tab lists
 		// the user's footballers and one is sent as the user's helper.
 		[Fact]
@@ -304,7 +304,7 @@ namespace Game.Tests
 			Assert.Contains("TeamSignUpButton: 登録できません", closed);
 		}
 
-		// Job 5: before the night cup, its screen's sign-up opens the team screen, whose sign-up registers the team for the next
+		// Before the night cup, its screen's sign-up opens the team screen, whose sign-up registers the team for the next
 		// night cup (save_night_cup_user_team). Once it is open, the menu's night-cup entry shows its name (get_night_cup_info) and the ranking of the user's group
 		// (get_night_cup_rank_users); the match button plays the next group rival (get_night_cup_match_opponent) and the result is
 		// saved (save_night_cup_match): the result screen, then the ranking with the result counted. Once the night cup is over,

@@ -25,7 +25,7 @@ namespace Game.Tests
 
         const string SearchTab = "tap FriendScene ClickSearchTab\nwait 5\n";
 
-        // Job 1 and 2 from the game: on the Friends scene's search tab the club is found by name, hometown, level and invite code,
+        // On the Friends scene's search tab the club is found by name, hometown, level and invite code,
         // and the proposal made from the search result waits in the other user's Friends list, who accepts it there: the two are
         // friends on both sides.
         [Fact]
@@ -90,7 +90,7 @@ namespace Game.Tests
             Assert.DoesNotContain("FormatException", output);
         }
 
-        // Job 3: greeting a friend from the Friends list raises both users' friend points (none held, the new club's waiting in the
+        // Greeting a friend from the Friends list raises both users' friend points (none held, the new club's waiting in the
         // inbox); when the friend was already greeted today (from elsewhere) the greeting window says so. The friend rows show on the
         // friend tab only.
         [Fact]
@@ -155,7 +155,7 @@ namespace Game.Tests
             Assert.Equal(1, b.Items[2001]);
         }
 
-        // Job 4: the history tab lists what the user was told of: the proposal and the greeting that came, newest first.
+        // The history tab lists what the user was told of: the proposal and the greeting that came, newest first.
         // From Friends the menu's cup and its team sign-up lead back (ReturnButton) to Friends, whose menu bar shows and leads on.
         [Fact]
         public void HistoryTabListsTheProposalAndTheGreetingThatCame()
@@ -178,7 +178,7 @@ namespace Game.Tests
             Assert.Contains("labelMessage: Alpha FCからフレンド申請が届きました", history);
             Assert.Matches("== scene Team\n== scene Friends\n(?:.*\n)*== scene RepresentationGame\n", history);
         }
-            // Job 5: from the Friends scene's match button the friend is picked, the match is played through TheGame (its cut scenes
+            // From the Friends scene's match button the friend is picked, the match is played through TheGame (its cut scenes
         // skipped), the result screen shows the score back in the friend match scene, and the server keeps that score against the friend.
         [Fact]
         public void FriendMatchIsPlayedToTheResultScreenAndSaved()

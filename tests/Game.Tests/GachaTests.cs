@@ -32,7 +32,7 @@ namespace Game.Tests
 			return output;
 		}
 
-		// Jobs 1-2 (so far): the menu's Gachapon item opens the gacha list through PurchaseRecoveryScene; the friend gacha shows its
+		// The menu's Gachapon item opens the gacha list through PurchaseRecoveryScene; the friend gacha shows its
 		// price and the daily free draw; its banner opens the candidates (the 3D model made) and Start asks for the free draw.
 		[Fact]
 		public void FriendGachaShowsItsPriceAndTheDailyFreeDraw()
@@ -66,7 +66,7 @@ namespace Game.Tests
 			return table.Get(table.Find("id", pcFootballerId.ToString()), "name");
 		}
 
-		// Job 2: with today's free draw used, the friend gacha takes 200 friend points; the player drawn shows on the result
+		// With today's free draw used, the friend gacha takes 200 friend points; the player drawn shows on the result
 		// panel and joins the team.
 		[Fact]
 		public void FriendGachaTakesItsPriceAndThePlayerJoinsTheTeam()
@@ -112,7 +112,7 @@ namespace Game.Tests
 			Assert.Contains("mPlayerNames[1]: " + NameOf(run, draw.PcFootballerId), output);
 		}
 
-		// Job 2: the bronze gacha takes one bronze ticket; the player drawn joins the team.
+		// The bronze gacha takes one bronze ticket; the player drawn joins the team.
 		[Fact]
 		public void TicketGachaTakesATicketAndThePlayerJoinsTheTeam()
 		{
@@ -128,7 +128,7 @@ namespace Game.Tests
 			Assert.Contains("labelMessage: チームに加入しました。", output);
 		}
 
-		// Job 2 / payment rules: with the free draw used and fewer friend points than the price, Start shows the shortfall and
+		// Payment rules: with the free draw used and fewer friend points than the price, Start shows the shortfall and
 		// sends nothing.
 		[Fact]
 		public void FriendGachaWithTooFewPointsShowsTheShortfallAndSendsNothing()
@@ -148,7 +148,7 @@ namespace Game.Tests
 			Assert.Equal(150, run.Server.State.Players.Single().User.greeting_point);
 		}
 
-		// Job 3: the eleven gacha takes its price once and draws eleven players; the result shows them one after another: after the
+		// The eleven gacha takes its price once and draws eleven players; the result shows them one after another: after the
 		// first, "Next" (its button, onClick_GachaRestart) shows the second without a new request.
 		[Fact]
 		public void ElevenGachaDrawsElevenShownOneAfterAnother()
@@ -179,7 +179,7 @@ namespace Game.Tests
 			Assert.Contains("name: キック", output);
 		}
 
-		// Job 2b: with the team full, the player drawn goes to the inbox: the result says so, and the inbox lists them.
+		// With the team full, the player drawn goes to the inbox: the result says so, and the inbox lists them.
 		[Fact]
 		public void DrawWithTheTeamFullSendsThePlayerToTheInbox()
 		{
@@ -236,7 +236,7 @@ namespace Game.Tests
 			Assert.Equal(100, run.Server.State.Players.Single().User.money);
 		}
 
-		// Job 4: the mixer's rarity window opens the mixer (2 players); the empty cost list opens the player list (inbox tab);
+		// The mixer's rarity window opens the mixer (2 players); the empty cost list opens the player list (inbox tab);
 		// Start with one player picked warns of the count; with the second picked (the third masked), the confirm's yes gives both up
 		// and the one player mixed joins the team and shows on the mixer's result.
 		[Fact]
@@ -267,7 +267,7 @@ namespace Game.Tests
 			Assert.Contains("mPlayerNames[1]: " + NameOf(run, draw.PcFootballerId), output);
 		}
 
-		// Job 5: the item slot takes a medal: the lever dragged down spins the slot, which stops on the row the server drew
+		// The item slot takes a medal: the lever dragged down spins the slot, which stops on the row the server drew
 		// (slot_id, here the slot's only row left to draw: 50 friend points); the machine's touch-to-exit button shows the item
 		// won, which the server gave: back at the friend gacha the points won pay for a draw.
 		[Fact]
@@ -299,7 +299,7 @@ namespace Game.Tests
 			Assert.Contains("mPlayerNames[1]: " + NameOf(run, player.Gacha.Draws.Single().PcFootballerId), output);
 		}
 
-		// Job 5: with the medal spent elsewhere (the server has none left), the pull's SLOT_MEDAL_NOT_ENOUGH answer resets the
+		// With the medal spent elsewhere (the server has none left), the pull's SLOT_MEDAL_NOT_ENOUGH answer resets the
 		// machine; the panel's callback then reports the failure, so the network error dialog shows the code and its OK returns
 		// to the login, as the game does for an answer its callback does not take.
 		[Fact]
@@ -354,7 +354,7 @@ namespace Game.Tests
 			Assert.DoesNotContain("== scene Login", output.Substring(output.IndexOf("== scene Gachapon")));
 		}
 
-		// Job 6: the draw history shows the newest draws first, a page at a time: the advance button turns to the next page,
+		// The draw history shows the newest draws first, a page at a time: the advance button turns to the next page,
 		// the back button returns; neither goes past the first or the last page.
 		[Fact]
 		public void DrawHistoryShowsTheDrawsPageByPage()
@@ -387,7 +387,7 @@ namespace Game.Tests
 				.Select(l => l.Substring(l.IndexOf("&page="), 7)));
 		}
 
-		// Job 6: a gacha with a bonus period shows its bonus window on the candidates; its info button lists the bonus steps
+		// A gacha with a bonus period shows its bonus window on the candidates; its info button lists the bonus steps
 		// (master_gacha_award_item_groups), and the bonus button shows the step's description. Three draws later the count is 3
 		// and the third draw's result says the bonus was given.
 		[Fact]

@@ -42,7 +42,7 @@ namespace Game.Tests
 			return new BoxEntry { Id = id, ReasonId = 4, TargetType = 1, TargetId = itemId, Cnt = cnt, StoredAt = DateTime.Now, UpdatedAt = DateTime.Now };
 		}
 
-		// Job 1: the inbox lists a drawn player and an item (above the new club's first login bonus); the player is received and
+		// The inbox lists a drawn player and an item (above the new club's first login bonus); the player is received and
 		// joins the club, then the item: its stack rises.
 		[Fact]
 		public void ReceivingFromTheInboxAddsThePlayerToTheClubAndTheItemToItsStack()
@@ -58,7 +58,7 @@ namespace Game.Tests
 			Assert.All(player.Box.Entries, e => Assert.Equal(3, e.ReasonId));
 		}
 
-		// Job 1: a drawn player sold from the inbox: the club money rises by its sell_price; the received tab lists it as sold. Each
+		// A drawn player sold from the inbox: the club money rises by its sell_price; the received tab lists it as sold. Each
 		// tab shows its own list only: the received tab not what waits (the new club's friend points), the sent tab neither (nothing
 		// sent), the inbox tab again what waits.
 		[Fact]
@@ -98,7 +98,7 @@ namespace Game.Tests
 			Assert.Contains(player.Box.Entries, e => e.Id == 9002);
 		}
 
-		// Job 1 / challenge mission 2: the next day's login bonus (day 2: a bronze ticket), told of on Top, waits in the inbox marked
+		// Challenge mission 2: the next day's login bonus (day 2: a bronze ticket), told of on Top, waits in the inbox marked
 		// as a login bonus, above a drawn player the club already holds and the new club's first bonus. The held player received
 		// from the menu's inbox raises his level and clears nothing; the mission's button opens the inbox, where the bonus received
 		// shows the mission's clear and its award.
@@ -207,7 +207,7 @@ namespace Game.Tests
 			return "tap buttonPresent Tap\nwait 30\ntap PresentPlayerListPanel#" + (Listed(run, player, DrawnOf(player)) + 1) + " OnClickInfoButton\nwait 5\n";
 		}
 
-		// Job 2: a draws a player and meets its friend b in the league; from b's detail view (the club info's history) a sends b a
+		// User a draws a player and meets its friend b in the league; from b's detail view (the club info's history) a sends b a
 		// bronze ticket (no fee) and the drawn player (its send_cost taken). b, holding 999 tickets, receives both from the inbox;
 		// then from a's detail view b ends the friendship, and the view opened again offers a proposal. Both start again.
 		[Fact]
@@ -306,7 +306,7 @@ namespace Game.Tests
 			return "tap playerList TapItem " + Listed(run, player, footballer) + "\nwait 2\n";
 		}
 
-		// Job 3: from the Friends scene's trade button a proposes a trade to b (its drawn player and two drinks); b is told, sees
+		// From the Friends scene's trade button a proposes a trade to b (its drawn player and two drinks); b is told, sees
 		// the offer and answers with its own drawn player; a is told and confirms: each player goes to the other's inbox with the
 		// drinks, and a, who gets the costlier player, pays the difference of the send costs.
 		[Fact]
@@ -393,7 +393,7 @@ namespace Game.Tests
 			Assert.DoesNotContain("playerNoneButton", looks[4]);
 		}
 	
-		// Job 3: a proposal cancelled by its proposer: back in the trade scene the offer waits for the answer and can be called off;
+		// A proposal cancelled by its proposer: back in the trade scene the offer waits for the answer and can be called off;
 		// the trade ends, the player is free again and the drinks come back.
 		[Fact]
 		public void ProposerCancelsTheProposal()

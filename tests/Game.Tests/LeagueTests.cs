@@ -43,7 +43,7 @@ namespace Game.Tests
 			return player;
 		}
 
-		// Job 5: the league screen shows the standing (3 games: 2 won, 1 lost), the points (6 of the 30 for promotion, 8 wins
+		// The league screen shows the standing (3 games: 2 won, 1 lost), the points (6 of the 30 for promotion, 8 wins
 		// still needed) and, the game not being an NPC turn, another user of the league as the opponent with that user's record;
 		// a match is played against it, and back on the league the standing counts it and the 4th game brings the NPC turn
 		// (every user_match_cnt + 1 = 4 games; league_npc_matches' second NPC for games 4 to 7).
@@ -115,7 +115,7 @@ namespace Game.Tests
 			Assert.Contains("labelPlayerRecord: 0試合 0勝 0敗 0分", league);
 		}
 
-		// Job 5, the NPC turn: on a user's turn with no other user in the league, the league meets one of its NPCs instead.
+		// The NPC turn: on a user's turn with no other user in the league, the league meets one of its NPCs instead.
 		[Fact]
 		public void UserTurnWithNoOtherUserMeetsAnNpc()
 		{

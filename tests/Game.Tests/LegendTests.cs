@@ -32,7 +32,7 @@ namespace Game.Tests
 			return output;
 		}
 
-		// Job 1: the menu's Legend item opens the legend mission screen; get_legend_info enters the user in the open schedule's
+		// The menu's Legend item opens the legend mission screen; get_legend_info enters the user in the open schedule's
 		// first circle and mission; before the entry is seen the legend stays locked and the screen waits for the next one.
 		[Fact]
 		public void LegendMenuOpensTheMissionScreenAndEntersTheOpenSchedule()
@@ -47,7 +47,7 @@ namespace Game.Tests
 			Assert.Equal(1, legend.Missions.Single().mission_number);
 		}
 
-		// Job 1: a user past the tutorials logging in on a new day gets the login bonus, then the legend's entry dialog
+		// A user past the tutorials logging in on a new day gets the login bonus, then the legend's entry dialog
 		// (Top's login chain: StartLoginBonusDialog -> StartBlackListDialog -> getCallLegendDialog); its OK saves the entry
 		// as seen, and the legend screen then shows the circle.
 		[Fact]
@@ -70,7 +70,7 @@ namespace Game.Tests
 			Assert.Contains("pSkills[0]: ドリブル突破", output);
 		}
 
-		// Job 1, from the league: a club whose league match takes it to the legend's club level (LEGEND_LIMIT_CLUB_LEVEL 5: level 4
+		// From the league: a club whose league match takes it to the legend's club level (LEGEND_LIMIT_CLUB_LEVEL 5: level 4
 		// with 380 of the 400 supporters) gets, once the level-up reports are closed, the legend's appearance from the result
 		// (GameResultScreen.checkLegendState); a tap closes it and leads to the entry dialog, whose OK saves the entry as seen.
 		[Fact]
@@ -90,7 +90,7 @@ namespace Game.Tests
 			Assert.Contains(1, player.LegendEntriesViewed);
 		}
 
-		// Job 2: once the entry was seen (save_legend_entry_viewed), the hub shows the circle's three skills, the captain and the
+		// Once the entry was seen (save_legend_entry_viewed), the hub shows the circle's three skills, the captain and the
 		// first mission's four texts; its team sign-up opens the team screen for the legend team; its sign-up saves the team as
 		// the legend team (two players swapped), and its return button leads back to Top; the mission's locker room fields that team.
 		[Fact]
@@ -116,7 +116,7 @@ namespace Game.Tests
 			Assert.Contains("Field Player Label 1: ソウタ", output.Substring(output.LastIndexOf("scene: Team", System.StringComparison.Ordinal)));
 		}
 
-		// Job 1: the hub's friend tab opens the legend helper selection with the user's friends; tapping a friend saves that
+		// The hub's friend tab opens the legend helper selection with the user's friends; tapping a friend saves that
 		// friend as the legend helper; back at the hub, the dispatch tab lists the user's footballers and one is sent as the
 		// user's legend helper.
 		[Fact]
@@ -163,7 +163,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 2: hub -> mission progress -> match page -> locker room; a team whose ten field players are the legend カズ (rarity 5
+		// Hub -> mission progress -> match page -> locker room; a team whose ten field players are the legend カズ (rarity 5
 		// each, 51 in all) breaks the first mission's rarity cap (code 1130: 30), and the start shows that mission's warning.
 		[Fact]
 		public void TeamOverTheRarityCapGetsTheMissionWarningAtTheStart()
@@ -185,7 +185,7 @@ namespace Game.Tests
 			Assert.Contains("labelText: ミッションの条件を満たしていません。 ・レアリティ合計30以下で挑む", output);
 		}
 
-		// Job 2, the team rules: the second mission asks for 4-4-2 (code 1001, formation id + 1000); a team in 4-3-3F gets the
+		// The team rules: the second mission asks for 4-4-2 (code 1001, formation id + 1000); a team in 4-3-3F gets the
 		// formation mission's warning, and the rarity cap of the first mission no longer applies.
 		[Fact]
 		public void TeamInAnotherFormationGetsTheFormationMissionWarning()
@@ -204,7 +204,7 @@ namespace Game.Tests
 			Assert.DoesNotContain("レアリティ合計30以下で挑む", output);
 		}
 
-		// Job 2, the team rules: at the second mission (no rarity cap, 4-4-2 kept) a team with six legend players (カズ, the master's
+		// The team rules: at the second mission (no rarity cap, 4-4-2 kept) a team with six legend players (カズ, the master's
 		// legend flag carried onto each player) is over the legend limit (MAX_LEGEND_FOOTBALLER 5) and gets that warning.
 		[Fact]
 		public void TeamOverTheLegendPlayerLimitGetsTheLegendWarning()
@@ -237,7 +237,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 3: hub -> locker room -> both halves -> result -> hub. The first mission's team within the rarity cap (eleven
+		// Hub -> locker room -> both halves -> result -> hub. The first mission's team within the rarity cap (eleven
 		// rarity-1 players, 11 of 30) and in 4-4-2 passes the team checks: no warning, and the start goes on to the server. The
 		// match is won by a wide margin, which meets the first mission's four conditions (win, a goal, none conceded, rarity 11
 		// of 30): the save's hash names the mission, the server counts the third success of three, gives the mission's item and
@@ -269,7 +269,7 @@ namespace Game.Tests
 			Assert.Equal(player.User.max_legend_point - 1, player.User.legend_point);
 		}
 
-		// Job 3: with no legend points left, the match page's start stops before anything is sent and offers the owned legend drink;
+		// With no legend points left, the match page's start stops before anything is sent and offers the owned legend drink;
 		// using it refills the points on the server, and the next start goes to the team screen.
 		[Fact]
 		public void NoLegendPointsLeftOffersTheRefill()
@@ -294,7 +294,7 @@ namespace Game.Tests
 			Assert.False(player.Items.ContainsKey(5003));
 		}
 
-		// Job 4: the circle's last mission cleared (its skill slot pending, slot_flg 1): the hub offers the skill slot, the slot scene
+		// The circle's last mission cleared (its skill slot pending, slot_flg 1): the hub offers the skill slot, the slot scene
 		// spins over the circle's three skills and stops on the one the server drew, the title it gave is shown and kept, and the
 		// circle is done, so the hub then shows the legend's end.
 		[Fact]
@@ -322,7 +322,7 @@ namespace Game.Tests
 			Assert.Contains("labelText: カズのレジェンドミッションが終了しました", output.Substring(output.LastIndexOf("== scene Legend", StringComparison.Ordinal)));
 		}
 
-		// Job 3, the mission checks by code range: the third mission asks for a win (3001), 3 goals (3103), a 2-goal margin (3302) and
+		// The mission checks by code range: the third mission asks for a win (3001), 3 goals (3103), a 2-goal margin (3302) and
 		// the skill ドリブル突破 fired (2101, skill range 2101-2999: skill id + 2100 among the skills fired). The same wide win that
 		// clears the first mission meets the three score codes but fires no such skill, so the save names no mission and the
 		// server counts a challenge without a success.

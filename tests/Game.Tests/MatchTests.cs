@@ -31,7 +31,7 @@ namespace Game.Tests
             return player;
         }
 
-        // Job 1, played twice in one run: league (its NPC opponent) -> team -> first half (its cut scenes skipped) -> team -> second
+        // Played twice in one run: league (its NPC opponent) -> team -> first half (its cut scenes skipped) -> team -> second
         // half -> the result scene -> back to the league, where GameResultScreen shows the score its own simulation decided, which its
         // save carried, each scorer with the minute and each player's rating; closing it, the second match is played through TheGame
         // again; no cut scene of either match fails on the way (the cut-in shot finds its defenders). The first match's first half
@@ -83,7 +83,7 @@ namespace Game.Tests
             Assert.All(player.Footballers, f => Assert.Equal(f.experience, 100 * (f.level - 1) * f.level / 2 + f.level_experience));
         }
 
-        // Job 3: with fewer match points than the league's cost, GoToLockerRoom stops before TheGame is made or anything is sent and
+        // With fewer match points than the league's cost, GoToLockerRoom stops before TheGame is made or anything is sent and
         // offers the owned heal item; using it restores the points on the server, and the match then starts and takes its cost.
         [Fact]
         public void NotEnoughMatchPointsOffersTheHealItemAndUsingItLetsTheMatchStart()
@@ -124,7 +124,7 @@ namespace Game.Tests
             Assert.True(GameServer.Commands.Match.LeagueMatches(player).Single().Started);
         }
 
-        // Job 2: the match's scenes skipped all at once end on the result scene with the score the simulation decided; its replay
+        // The match's scenes skipped all at once end on the result scene with the score the simulation decided; its replay
         // button plays them again from the first half's first scene (that one skipped alone, the rest all at once) to the same result.
         [Fact]
         public void SkippingAllScenesAndReplayingThemEndOnTheSameResult()
@@ -153,7 +153,7 @@ namespace Game.Tests
             Assert.Contains("== scene League", results[2]);
         }
 
-        // Job 4: a league match whose supporters take the club past its level: the save's answer carries the new level; after the
+        // A league match whose supporters take the club past its level: the save's answer carries the new level; after the
         // result screen GameResult.ReportLevelUp plays the level-up screen and, once it is tapped, the report of the club's new level.
         [Fact]
         public void AMatchThatRaisesTheClubsLevelIsReportedAfterTheResultScreen()

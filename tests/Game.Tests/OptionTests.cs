@@ -11,7 +11,7 @@ namespace Game.Tests
         const string FirstStart = PlayerRun.FirstStart;
         const string CloseNews = "tap newsView OnButtonClickClose\n";
 
-        // Job 1: from the title's option button: help and credits on a new device before its first login (the master
+        // From the title's option button: help and credits on a new device before its first login (the master
         // tables' local copies); BGM, SE and 30/60 fps, the notification quiet hours; the next start shows the saved settings again.
         [Fact]
         public void OptionsKeepSoundFrameRateAndQuietHoursForTheNextStart()
@@ -48,7 +48,7 @@ namespace Game.Tests
             Assert.Contains("choiceEndHour: 07", next);
         }
 
-        // Job 2: Top's community button opens the club phrases, then the hometown; the status bar's division button
+        // Top's community button opens the club phrases, then the hometown; the status bar's division button
         // opens the domain list; switching the domain saves it and goes back to the title to log in there.
         [Fact]
         public void HometownClubPhraseAndActiveDomainAreChanged()
@@ -90,7 +90,7 @@ namespace Game.Tests
             Assert.Equal(3, player.User.club_phrases_id1);
         }
 
-        // Job 3: a take-over password breaking the rule is refused; a good one is saved; a second device takes the club over
+        // A take-over password breaking the rule is refused; a good one is saved; a second device takes the club over
         // at the title with the invitation id and password (a wrong password is refused) and plays it.
         [Fact]
         public void DeviceChangeMovesTheClubToASecondDevice()
@@ -155,7 +155,7 @@ namespace Game.Tests
             Assert.Same(clubs[0], run.Server.State.FindSession(clubs[0].SessionId));
         }
 
-        // Job 4: the title's news button opens the news page; the strategy guide asks first, then opens the guide's store page.
+        // The title's news button opens the news page; the strategy guide asks first, then opens the guide's store page.
         [Fact]
         public void TitleNewsAndStrategyGuide()
         {
@@ -168,7 +168,7 @@ namespace Game.Tests
             Assert.Contains("== open url market://details?id=com.example.krkguide", output);
         }
 
-        // Job 5: for a club past the tutorials the lobby shows its banners (they turn by themselves; a swipe turns them too):
+        // For a club past the tutorials the lobby shows its banners (they turn by themselves; a swipe turns them too):
         // the one in front opens its page, its scene or the shop. On the day's first login the campaign notice follows the
         // login bonus; a touch closes it.
         [Fact]
@@ -205,7 +205,7 @@ namespace Game.Tests
             Assert.Contains("scene: Shop", output);
         }
 
-        // Job 6: for a club past the tutorials, leaving the game schedules the comeback notifications (1, 3 and 7 days on, moved
+        // For a club past the tutorials, leaving the game schedules the comeback notifications (1, 3 and 7 days on, moved
         // into the hours notifications may come); coming back cancels them; closing the game schedules them again.
         [Fact]
         public void LeavingTheGameSchedulesTheComebackNotificationsAndComingBackCancelsThem()
@@ -231,7 +231,7 @@ namespace Game.Tests
             return string.Concat(bytes.Select(b => b.ToString("x2")));
         }
 
-        // Job 4: the debug menu (booted before Initial) lists the servers of NetworkDefine.SERVER_ENVS, the BFB_SERVER_URL setting,
+        // The debug menu (booted before Initial) lists the servers of NetworkDefine.SERVER_ENVS, the BFB_SERVER_URL setting,
         // and launches Initial with the one chosen; a new device then gets the tutorial bundle and signs up at the title.
         [Fact]
         public void DebugMenuChoosesTheServerAndGoesOnToInitialAndLogin()
@@ -249,7 +249,7 @@ namespace Game.Tests
             Assert.True(scenes.Length > 3, string.Join(" | ", scenes));
         }
 
-        // Job 5: the character maker (CharaMake, a tool scene booted by name) on a device that has started once (the player bundle
+        // The character maker (CharaMake, a tool scene booted by name) on a device that has started once (the player bundle
         // and the masters kept there): it starts on the barcode parts, the first of each; a part stepped on shows the next; in the
         // other mode the typed part fields make the avatar.
         [Fact]

@@ -50,7 +50,7 @@ namespace Game.Tests
 
 		const int Coin = 4004;
 
-		// Job 1: the menu bar's realtime match opens the lobby (RtmPanelTop) with the user's realtime team and the
+		// The menu bar's realtime match opens the lobby (RtmPanelTop) with the user's realtime team and the
 		// RT coins the server keeps (get_realtime_match_user_team's rtcoin_cnt, shown a second after the panel wakes); once its
 		// opening effects have played, the realtime campaign in progress with the user's progress (campaign_id). The lobby's
 		// team sign-up opens the Team screen for the realtime team; another formation registered there (save_realtime_match_user_team)
@@ -73,7 +73,7 @@ namespace Game.Tests
 			Assert.Equal(3, player.RealtimeTeam.formation_id);
 			Assert.NotEqual(3, player.Team.formation_id);
 		}
-		// Job 2: the lobby's create button opens the regulation panel; an empty name and an NG word (ng_words) warn; a name and the create button ask
+		// The lobby's create button opens the regulation panel; an empty name and an NG word (ng_words) warn; a name and the create button ask
 		// whether the owner plays, then the room is made (create_realtime_match_room) and its waiting room shows its key.
 		[Fact]
 		public void CreateRoomWarnsOnAnEmptyNameAndShowsTheKey()
@@ -93,7 +93,7 @@ namespace Game.Tests
 		const string CreateCup = ToLobby + "tap RtmPanelTop OnClickCreateTournament\nwait 10\ntype inputFieldTournamentName Cup\n"
 			+ "tap RtmPanelRegulation OnClickCreate\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\n";
 
-		// Job 3: a second user (another device) types the key: one with letters warns; the first user's key enters the room
+		// A second user (another device) types the key: one with letters warns; the first user's key enters the room
 		// (confirm_realtime_match_room_entrance, enter_realtime_match_room) and its waiting room shows the room's name.
 		[Fact]
 		public void SecondUserJoinsByKey()
@@ -110,7 +110,7 @@ namespace Game.Tests
 			Assert.Contains("mLabelRoomName: Cup", output.Substring(output.LastIndexOf("scene: RealtimeMatch", StringComparison.Ordinal)));
 		}
 
-		// Job 3: the room browser (key input's room browser button) lists the public rooms (browse_realtime_match_rooms, shown
+		// The room browser (key input's room browser button) lists the public rooms (browse_realtime_match_rooms, shown
 		// once REALTIME_MATCH_ROOMBROWSER_PUSH_BUTTON_LIMIT_TIME seconds have passed); the list's enter button enters the room.
 		[Fact]
 		public void SecondUserEntersFromTheRoomBrowser()
@@ -151,7 +151,7 @@ namespace Game.Tests
 			return player;
 		}
 
-		// Job 4: the waiting room (RtmPanelRoom, polling get_realtime_match_room_info) lists the teams; a joined user leaves
+		// The waiting room (RtmPanelRoom, polling get_realtime_match_room_info) lists the teams; a joined user leaves
 		// (leave_realtime_match_room); the owner, on the next start, kicks a team (its plate, kick_user_from_realtime_match_room)
 		// and with two teams ready starts the tournament (start_realtime_match_tournament), which brings in the bracket.
 		[Fact]
@@ -213,7 +213,7 @@ namespace Game.Tests
 			+ "tap RtmPanelRegulation onRButtonClickClubs2P\ntap RtmPanelRegulation OnClickNext\nwait 10\ntap RtmPanelBetItem OnClickBet2\n"
 			+ "tap RtmPanelBetItem OnClickNext\nwait 10\ntap SystemDialog OnButtonClickYes\nwait 60\ntap SystemDialog OnButtonClickOk\nwait 60\n";
 
-		// Job 5: the bracket (RtmPanelTournament, get_realtime_match_tournament_info) shows both teams; the owner plays the
+		// The bracket (RtmPanelTournament, get_realtime_match_tournament_info) shows both teams; the owner plays the
 		// realtime match against the other user's team (start_realtime_match, save_realtime_match) with the team registered
 		// for realtime (two players swapped at the lobby's sign-up, whose return button leads back to the screen the lobby was
 		// opened from, here the club's Team screen: it shows the club's own line-up, as it does when opened before the match),
@@ -268,7 +268,7 @@ namespace Game.Tests
 
 		const string QuickMatch = ToLobby + "tap RtmPanelTop OnClickQuickMatch\nwait 200\nlook\n";
 
-		// Job 6: quick match (get_realtime_quick_match_info): with no quick-match room the first user makes one (its waiting
+		// Quick match (get_realtime_quick_match_info): with no quick-match room the first user makes one (its waiting
 		// room opens, with the RT coins its teams win: master_realtime_bet_items); the second user finds it and enters; full, its
 		// tournament starts and both see the bracket.
 		[Fact]

@@ -37,7 +37,7 @@ namespace Game.Tests
 			return output;
 		}
 
-		// Job 1: the status bar's shop button, the item tab, a drink bought with club money: the money goes down and the stack up.
+		// The status bar's shop button, the item tab, a drink bought with club money: the money goes down and the stack up.
 		[Fact]
 		public void BuyingAnItemWithClubMoneyTakesTheMoneyAndStacksTheItem()
 		{
@@ -52,7 +52,7 @@ namespace Game.Tests
 			Assert.Contains("購入しました", output);
 		}
 
-		// Job 1: a stack that would pass MAX_ITEM_STACK: the shop says C_SHOP_TEXT_OVER_LIMIT and sends nothing.
+		// A stack that would pass MAX_ITEM_STACK: the shop says C_SHOP_TEXT_OVER_LIMIT and sends nothing.
 		[Fact]
 		public void BuyingPastTheStackLimitWarnsAndSendsNothing()
 		{
@@ -70,7 +70,7 @@ namespace Game.Tests
 			Assert.Equal(999, player.Items[5002]);
 		}
 
-		// Job 2: BFB points from the store: the store answers unpaid, nothing is granted and the shop's result says so.
+		// BFB points from the store: the store answers unpaid, nothing is granted and the shop's result says so.
 		[Fact]
 		public void BuyingBfbPointsUnpaidGrantsNothingAndSaysSo()
 		{
@@ -84,7 +84,7 @@ namespace Game.Tests
 			Assert.Contains("m_labelResult: 購入できませんでした。", output);
 		}
 
-		// Job 3: the shop's "use item" opens the inventory on the drink just bought; using it fills the match points. Back in the
+		// The shop's "use item" opens the inventory on the drink just bought; using it fills the match points. Back in the
 		// shop, a training drink bought the same way is sold from the inventory for its price in club money.
 		[Fact]
 		public void InventoryUsesAnItemAndSellsAnother()
@@ -126,7 +126,7 @@ namespace Game.Tests
 		const string ToInventory = "tap menuList TapItem 8\nwait 30\n";
 		const string ToLockerRoom = "wait 10\ntap menuList TapItem 1\nwait 30\ntap SystemDialog OnButtonClickOk\nwait 5\ntap LeagueManager GoToLockerRoom\nwait 30\nlook\n";
 
-		// Job 2b: a move from the menu bar passes through the purchase recovery scene; with no purchase left unfinished it finds
+		// A move from the menu bar passes through the purchase recovery scene; with no purchase left unfinished it finds
 		// nothing, sends nothing about payments and goes on to the scene chosen.
 		[Fact]
 		public void MenuMovePassesThroughPurchaseRecoveryAndGoesOn()
@@ -143,7 +143,7 @@ namespace Game.Tests
 			Assert.Equal(0, run.Server.State.Players.Single().User.money);
 		}
 
-		// Job 3b: the inventory's avatar tab lists the goalkeeper kit; the shirt chosen is worn (save_user_uniform). The emblem
+		// The inventory's avatar tab lists the goalkeeper kit; the shirt chosen is worn (save_user_uniform). The emblem
 		// tab's second emblem is chosen and becomes the club's emblem.
 		[Fact]
 		public void InventoryEquipsAGoalkeeperShirtAndAnEmblem()
@@ -164,7 +164,7 @@ namespace Game.Tests
 			Assert.Equal(2, player.User.emblem_id);
 		}
 
-		// Job 6: no match points left and no drink: the prompt offers the shop; yes opens it (with a drink owned: MatchTests).
+		// No match points left and no drink: the prompt offers the shop; yes opens it (with a drink owned: MatchTests).
 		[Fact]
 		public void OutOfMatchPointsWithoutADrinkTheShopIsOffered()
 		{
@@ -179,7 +179,7 @@ namespace Game.Tests
 			Assert.Equal(0, run.Server.State.Players.Single().User.match_point);
 		}
 
-		// Job 5: the inventory's level-up ball: a player at the top level gets the warning (the list hides that row's select
+		// The inventory's level-up ball: a player at the top level gets the warning (the list hides that row's select
 		// button, so the row's select is sent to the panel itself), the next player goes up a level; a coach is tried first
 		// (the dry run's forecast), then used; a reset ball gives a player's points back.
 		[Fact]
@@ -212,7 +212,7 @@ namespace Game.Tests
 			Assert.Empty(player.Items.Keys);	// the new club's first login bonus waits in the inbox
 		}
 
-		// Job 4: a keeper's skill ball given to the keeper (the slot chosen on the ball's panel), another player's ball skill erased,
+		// A keeper's skill ball given to the keeper (the slot chosen on the ball's panel), another player's ball skill erased,
 		// the keeper's extracted back into its ball.
 		[Fact]
 		public void SkillBallGivenErasedAndExtracted()
@@ -246,7 +246,7 @@ namespace Game.Tests
 			Assert.Equal(1, player.Items[90002]);
 		}
 
-		// Job 7: the realtime lobby's exchange: the RT coin tab's rates and the coins held; too few coins for one warns; the
+		// The realtime lobby's exchange: the RT coin tab's rates and the coins held; too few coins for one warns; the
 		// level-up ball (once only) is exchanged for 30 coins and goes to the inbox; the skill-ball tab; the history, page by page.
 		[Fact]
 		public void ExchangeGivesThePrizeToTheInboxAndKeepsTheHistory()

@@ -17,7 +17,7 @@ namespace Game.Tests
 			this.log = log;
 		}
 
-		// Job 6: after a league match, the menu's club info (Home, the 11th entry for a user past the tutorials at the legend's
+		// After a league match, the menu's club info (Home, the 11th entry for a user past the tutorials at the legend's
 		// level) shows the record (games, wins, win %, points) and the match in the history; tapping it shows the opponent's
 		// details; the title window lists the user's titles, and choosing one and OK saves it on the server and shows it. Its
 		// dispatched player is asked for without an exception (none dispatched). On the next start, Top and the club info show the

@@ -34,7 +34,7 @@ namespace Game.Tests
 			return GameServer.Commands.Training.States(run.Server.Masters, run.Server.State.Players.Single())[id];
 		}
 
-		// Job 1: the menu bar's training opens the tactical training on the club's menu (4-4-2F: cost 3, supporters 20..30 of a
+		// The menu bar's training opens the tactical training on the club's menu (4-4-2F: cost 3, supporters 20..30 of a
 		// target of 100); a training takes the menu's training_point, fills its supporter meter and gives the club game points.
 		// Three trainings in a row from a full meter: after each the meter shows the points the server keeps (each answer tells
 		// the recovery time of the points it answers, so the game adds none back).
@@ -60,7 +60,7 @@ namespace Game.Tests
 			Assert.InRange(player.User.game_point, 300, 600);
 		}
 
-		// Job 1, the cost check: with fewer training points than the menu's cost the game does not train; it offers the
+		// The cost check: with fewer training points than the menu's cost the game does not train; it offers the
 		// training-point recovery instead, and the server's state is left as it was.
 		[Fact]
 		public void TacticalTrainingWithTooFewPointsShowsTheOutOfPointsPrompt()
@@ -77,7 +77,7 @@ namespace Game.Tests
 			Assert.Equal(0, Menu(run, 1).supporter_cnt);
 		}
 
-		// Job 2: a full menu's training match against the menu's NPC club is played through (its cut scenes skipped); the result
+		// A full menu's training match against the menu's NPC club is played through (its cut scenes skipped); the result
 		// screen shows in Training and closing it returns to the menus. The win masters 4-4-2F and unlocks the next rank's menu
 		// (4-3-3F), which the list, dragged to it, now trains. (The footballers are made strong, so that the match is won.)
 		[Fact]
@@ -111,7 +111,7 @@ namespace Game.Tests
 			Assert.Equal(player.User.max_training_point - 3 - 4, player.User.training_point);
 		}
 
-		// Job 3: a player picked for self-training plays the minigame (its training points taken); a ball touched as it comes in,
+		// A player picked for self-training plays the minigame (its training points taken); a ball touched as it comes in,
 		// far from the target, is a Miss (nothing); touching the target marker (in the goal's touch area) every 11 frames, each
 		// ball that comes is touched as it nears the target: within the good distance a Good (SELF_TRANING_GOOD_POINT 2), still
 		// farther a Miss, never yet within the excellent one; when the time is up the experience is the score times the menu's

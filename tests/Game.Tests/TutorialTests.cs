@@ -59,7 +59,7 @@ namespace Game.Tests
             }
         }
 
-        // Job 1: a new club's short tutorial. First start: the purpose screen, the tutorial match (its second half) and its
+        // A new club's short tutorial. First start: the purpose screen, the tutorial match (its second half) and its
         // result on the league screen, the tutorial's gacha (the DF draw, group 300); the user stops there. The next start goes on
         // from the saved step: the gacha again for the MF (301) and FW (302) draws, club creation by taps and typing (its checks
         // of an empty name, no town and an NG word on the way; the terms of use having changed meanwhile), the summary; its OK
@@ -120,7 +120,7 @@ namespace Game.Tests
             Assert.Equal(0, player.User.tutorial & 0xffff);
         }
 
-        // Job 2: the challenge tutorial after the short one. Top opens it: the start screen; a tap saves progress 1; the team being
+        // The challenge tutorial after the short one. Top opens it: the start screen; a tap saves progress 1; the team being
         // full, the first mission is cleared (team established), its dialog, the clear animation, a tap, its award dialog; the
         // award's save keeps effect_status. The next start shows no start screen again (the step saved).
         [Fact]
@@ -160,7 +160,7 @@ namespace Game.Tests
             Assert.Contains("labelMessage: クラブを結成しました！", output);
         }
 
-        // Job 3: challenge missions. The menu's challenge item opens the panels; a panel shows its mission and award; its
+        // Challenge missions. The menu's challenge item opens the panels; a panel shows its mission and award; its
         // challenge button jumps to the scene the mission needs (the Team screen); another formation saved there clears the
         // mission: the clear animation, then (a tap) its award dialog; the server gives the award and keeps the clear. The gacha
         // mission's jump from the gacha itself goes through the relay scene (ChallengeBlank) back to the gacha, where the day's free
@@ -200,7 +200,7 @@ namespace Game.Tests
             Assert.Equal(1, player.Items[5001]);
         }
 
-        // Job 4: guidance. The first visit to the gacha shows its guidance dialog; its OK saves the help flag (HelpFlag.Gachapon);
+        // Guidance. The first visit to the gacha shows its guidance dialog; its OK saves the help flag (HelpFlag.Gachapon);
         // the next visit, and the next start, show it no more.
         [Fact]
         public void GuidanceShowsOnTheFirstVisitOnly()
