@@ -516,7 +516,7 @@ namespace GameServer.Commands
 			Player other = others[(mine.win[index] + mine.lose[index] + mine.draw[index]) % others.Count];
 			CupEntry theirs = other.Cup.Entries[open.CupNumber];
 			var barcodes = new JsonArray();
-			foreach (OwnedFootballer owned in other.Footballers.Where(f => f.footballer_type == 2))
+			foreach (OwnedFootballer owned in other.Footballers.Where(f => f.footballer_type == Messages.BarcodeFootballerType))
 			{
 				JsonObject barcode;
 				if (call.State.BarcodeFootballers.TryGetValue(owned.footballer_id, out barcode))

@@ -193,7 +193,7 @@ namespace GameServer.Commands
 		static void RestoreSlot(Call call, OwnedFootballer footballer)
 		{
 			Masters.Table pcs = call.Masters["pc_footballers"];
-			string[] pc = footballer.footballer_type == 1 ? pcs?.Find("id", footballer.footballer_id.ToString()) : null;
+			string[] pc = footballer.footballer_type == Messages.PcFootballerType ? pcs?.Find("id", footballer.footballer_id.ToString()) : null;
 			int slot = footballer.skill_slot_number;
 			SetSkill(footballer, slot, pc != null ? pcs.GetInt(pc, "skill_id" + slot) : 0);
 		}
@@ -242,7 +242,7 @@ namespace GameServer.Commands
 		{
 			Masters.Table levels = call.Masters["footballer_levels"];
 			Masters.Table pcs = call.Masters["pc_footballers"];
-			string[] pc = footballer.footballer_type == 1 ? pcs?.Find("id", footballer.footballer_id.ToString()) : null;
+			string[] pc = footballer.footballer_type == Messages.PcFootballerType ? pcs?.Find("id", footballer.footballer_id.ToString()) : null;
 			string group = pc != null ? pcs.Get(pc, "rarity_id") : "1";
 			return levels?.Rows.FirstOrDefault(r => levels.Get(r, "group_id") == group && levels.GetInt(r, "level") == level);
 		}

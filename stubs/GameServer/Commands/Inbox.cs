@@ -332,7 +332,7 @@ namespace GameServer.Commands
 			}
 			else
 			{
-				int footballerType = type == "pc_footballer" ? PcFootballerType : 2;
+				int footballerType = type == "pc_footballer" ? PcFootballerType : Messages.BarcodeFootballerType;
 				footballer = player.Footballers.FirstOrDefault(f => f.footballer_type == footballerType && f.footballer_id == id)
 					?? throw new ApiError(StatusCode.INVALID_REQUEST_PARAMETER);
 				if (footballer.can_gift == 0 || Trade.InTeam(player.Team, footballer.id) || Trade.Offered(player, footballer.id))

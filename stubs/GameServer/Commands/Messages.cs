@@ -33,8 +33,8 @@ namespace GameServer.Commands
 		const int LEGEND_RESULT_VIEWED = 2008;
 
 		/// <summary>OwnedFootballerType.</summary>
-		const int PcFootballerType = 1;
-		const int BarcodeFootballerType = 2;
+		internal const int PcFootballerType = 1;
+		internal const int BarcodeFootballerType = 2;
 
 		/// <summary>FootballerPositionType.GK.</summary>
 		const int KeeperPosition = 1;

@@ -228,7 +228,7 @@ namespace GameServer.Commands
 			}
 			Player other = others[mine.Games % others.Count];
 			var barcodes = new JsonArray();
-			foreach (OwnedFootballer owned in other.Footballers.Where(f => f.footballer_type == 2))
+			foreach (OwnedFootballer owned in other.Footballers.Where(f => f.footballer_type == Messages.BarcodeFootballerType))
 			{
 				JsonObject barcode;
 				if (call.State.BarcodeFootballers.TryGetValue(owned.footballer_id, out barcode))

@@ -258,7 +258,7 @@ namespace GameServer.Commands
 			foreach (OwnedFootballer owned in eleven.Select(id => player.Footballers.FirstOrDefault(f => f.id == id)).Where(f => f != null))
 			{
 				JsonObject barcode;
-				if (owned.footballer_type == 2 && call.State.BarcodeFootballers.TryGetValue(owned.footballer_id, out barcode))
+				if (owned.footballer_type == Messages.BarcodeFootballerType && call.State.BarcodeFootballers.TryGetValue(owned.footballer_id, out barcode))
 				{
 					barcodes++;
 					rarities.Add((int)barcode["rarity_id"]);
@@ -843,7 +843,7 @@ namespace GameServer.Commands
 		static JsonObject Opponent(Call call, Player other)
 		{
 			var barcodes = new JsonArray();
-			foreach (OwnedFootballer owned in other.Footballers.Where(f => f.footballer_type == 2))
+			foreach (OwnedFootballer owned in other.Footballers.Where(f => f.footballer_type == Messages.BarcodeFootballerType))
 			{
 				JsonObject barcode;
 				if (call.State.BarcodeFootballers.TryGetValue(owned.footballer_id, out barcode))

@@ -67,7 +67,7 @@ namespace GameServer.Commands
 				list.Add(new JsonObject
 				{
 					["id"] = footballer.footballer_id,
-					["type"] = footballer.footballer_type == 1 ? "pc_footballer" : "barcode_footballer",
+					["type"] = footballer.footballer_type == Messages.PcFootballerType ? "pc_footballer" : "barcode_footballer",
 					["state"] = state,
 				});
 			}
@@ -404,7 +404,7 @@ namespace GameServer.Commands
 		static int Cost(Call call, Player player, TradeOffer offer)
 		{
 			IEnumerable<OwnedFootballer> players = player.Footballers.Where(f => offer.Footballers.Contains(f.id)).Concat(offer.BoxEntries.Select(e => e.Footballer));
-			return players.Sum(f => f.footballer_type == 1 ? Inbox.PresentCost(call, 1, Inbox.Rarity(call, f.footballer_id), "send_cost") : Inbox.PresentCost(call, 2, 1, "send_cost"));
+			return players.Sum(f => f.footballer_type == Messages.PcFootballerType ? Inbox.PresentCost(call, 1, Inbox.Rarity(call, f.footballer_id), "send_cost") : Inbox.PresentCost(call, 2, 1, "send_cost"));
 		}
 
 		/// <summary>Sends the offer's players and items from one user to the other's inbox.</summary>
@@ -414,7 +414,7 @@ namespace GameServer.Commands
 			{
 				from.Footballers.Remove(footballer);
 				footballer.trade = 0;
-				Inbox.Put(call, to, 0, from, footballer.footballer_type == 1 ? Inbox.PC_FOOTBALLER : Inbox.BC_FOOTBALLER, footballer.footballer_id, 1, footballer);
+				Inbox.Put(call, to, 0, from, footballer.footballer_type == Messages.PcFootballerType ? Inbox.PC_FOOTBALLER : Inbox.BC_FOOTBALLER, footballer.footballer_id, 1, footballer);
 			}
 			foreach (BoxEntry entry in offer.BoxEntries)
 			{

@@ -201,7 +201,7 @@ namespace GameServer.Commands
 			}
 			string group = "1";
 			Masters.Table pcs = masters["pc_footballers"];
-			string[] pc = owned.footballer_type == 1 ? pcs?.Find("id", owned.footballer_id.ToString()) : null;
+			string[] pc = owned.footballer_type == Messages.PcFootballerType ? pcs?.Find("id", owned.footballer_id.ToString()) : null;
 			if (pc != null)
 			{
 				group = pcs.Get(pc, "rarity_id");
