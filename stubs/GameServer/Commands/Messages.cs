@@ -37,7 +37,7 @@ namespace GameServer.Commands
 		internal const int BarcodeFootballerType = 2;
 
 		/// <summary>FootballerPositionType.GK.</summary>
-		const int KeeperPosition = 1;
+		const int KeeperPosition = 4;
 
 		static readonly string[] Abilities =
 		{
