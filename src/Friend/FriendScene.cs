@@ -144,7 +144,7 @@ public class FriendScene : MonoBehaviour
 		if (manager == null) return;
 
 		int userId;
-		if (_data != null) userId = (int)_data.UserData.id;
+		if (_data != null) userId = _data.UserData.id;
 		else if (_adata != null) userId = _adata.from_user_id;
 		else return;	// IDを持たないデータ
 		switch (_stype)

@@ -137,9 +137,9 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 4;
         public const int AllLayers = -1;
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-        public static bool Raycast(Ray ray) { return Raycast(ray, out RaycastHit hit, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, float distance) { return Raycast(ray, out RaycastHit hit, distance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, float distance, int layerMask) { return Raycast(ray, out RaycastHit hit, distance, layerMask); }
+        public static bool Raycast(Ray ray) { return Raycast(ray, out _, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, float distance) { return Raycast(ray, out _, distance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, float distance, int layerMask) { return Raycast(ray, out _, distance, layerMask); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)

@@ -399,7 +399,7 @@ namespace Game.Tests
 		public void ProposerCancelsTheProposal()
 		{
 			var run = new PlayerRun();
-			var (a, b, deviceB) = TradeFriends(run);
+			var (a, _, _) = TradeFriends(run);
 			a.AddItem(5002, 3);
 
 			string output = Play(run, ToTrade + Propose + Pick(run, a, DrawnOf(a)) + "tap TradeScene onClickPlayerDeci\nwait 5\n"

@@ -567,8 +567,7 @@ namespace GameServer.Commands
 		{
 			call.Player.Cup.Matches.CheckStart(call);
 			Schedule open;
-			int phase;
-			Joined(call, out open, out phase);
+			Joined(call, out open, out _);
 			call.Player.Cup.Matches.Start(call, Regulation(call, open, "match_point_cost"));
 			return new JsonObject();
 		}

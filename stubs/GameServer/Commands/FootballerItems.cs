@@ -46,7 +46,7 @@ namespace GameServer.Commands
 			{
 				throw new ApiError(USE_ITEM_FOOTBALLER_MAX_LEVEL);
 			}
-			Training.GainExperience(call.Masters, footballer, (int)(call.Masters["footballer_levels"].GetInt(LevelRow(call, footballer, footballer.level), "experience") - footballer.level_experience));
+			Training.GainExperience(call.Masters, footballer, call.Masters["footballer_levels"].GetInt(LevelRow(call, footballer, footballer.level), "experience") - footballer.level_experience);
 			call.Player.AddItem(itemId, -1);
 			return Team(call.Player);
 		}

@@ -166,7 +166,7 @@ public partial class FinishPattern : MonoBehaviour
         defenseParam = (int)d;
         if (advanceRate != null)
         {
-            offenseParam = (int)((float)offenseParam * DataBase.ManagerBase<MatchConstantDataManager, MatchConstantData>.Get(advanceRate).floatValue);
+            offenseParam = (int)(offenseParam * DataBase.ManagerBase<MatchConstantDataManager, MatchConstantData>.Get(advanceRate).floatValue);
         }
         return true;
     }

@@ -66,7 +66,7 @@ public class FD_UserDetailedInfoView : MonoBehaviour {
 		if(labelLevel != null) labelLevel.Text = "Lv." + user.level.ToString();
 		if(imageEmblem != null && user.emblem_id > 0)
 		{
-			EmblemData emblem = DataBase.ManagerBase<EmblemDataManager, EmblemData>.Get((int)user.emblem_id);
+			EmblemData emblem = DataBase.ManagerBase<EmblemDataManager, EmblemData>.Get(user.emblem_id);
 			if(emblem != null) imageEmblem.renderer.material.mainTexture = emblem.LoadIcon();
 		}
 		if(domainIcon != null) domainIcon.SetIcon(user.domain_id);
@@ -121,7 +121,7 @@ public class FD_UserDetailedInfoView : MonoBehaviour {
 		FD_FriendDataManager manager = FD_FriendDataManager.GetInstance();
 		if(isPushButton || manager == null || friendData == null) return;
 		isPushButton = true;
-		int userId = (int)friendData.UserData.id;
+		int userId = friendData.UserData.id;
 		FD_FriendDataManager.Callback cb = (_r) => CloseWindow(_r == FD_FriendDataManager.RESULT.SUCCESS ? _result : RESULT.CLOSE);
 		switch(_result)
 		{
@@ -147,7 +147,7 @@ public class FD_UserDetailedInfoView : MonoBehaviour {
 		presentObj.transform.parent = mPanelManager.transform;
 		PresentScene presentScene = presentObj.GetComponent<PresentScene>();
 		presentScene.presentStart(
-			(int)friendData.UserData.id,
+			friendData.UserData.id,
 			friendData.UserData.club_name,
 			mPanelManager,
 			mUiCamera,
