@@ -1,5 +1,5 @@
 // Game server stand-in: training, match and legend points come back on the server's clock, one point every game_constants
-// RECOVERY_TIME_TRAINING_POINT / RECOVERY_TIME_MATCH_POINT seconds (legend points at the match points' rate, as the lobby counts them).
+// RECOVERY_TIME_TRAINING_POINT / RECOVERY_TIME_MATCH_POINT / RECOVERY_TIME_LEGEND_POINT seconds, as the lobby counts them.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -18,9 +18,10 @@ namespace GameServer.Commands
 			UserData user = player.User;
 			int training = Shop.Constant(call, "RECOVERY_TIME_TRAINING_POINT", 0);
 			int match = Shop.Constant(call, "RECOVERY_TIME_MATCH_POINT", 0);
+			int legend = Shop.Constant(call, "RECOVERY_TIME_LEGEND_POINT", 0);
 			Recover(call.Now, training, user.max_training_point, ref user.training_point, ref user.seconds_to_recover_training_point, ref player.TrainingRecoverySince);
 			Recover(call.Now, match, user.max_match_point, ref user.match_point, ref user.seconds_to_recover_match_point, ref player.MatchRecoverySince);
-			Recover(call.Now, match, user.max_legend_point, ref user.legend_point, ref user.seconds_to_recover_legend_point, ref player.LegendRecoverySince);
+			Recover(call.Now, legend, user.max_legend_point, ref user.legend_point, ref user.seconds_to_recover_legend_point, ref player.LegendRecoverySince);
 		}
 
 		/// <summary>
