@@ -954,7 +954,7 @@ public class MinigameMain : MonoBehaviour
 	private int GetMiniGameExp()
 	{
 		int getExp = 0;
-		float exp = TrainingData.exp_per_save * CoefficientExp;
+		float exp = (TrainingData != null ? TrainingData.exp_per_save : 0f) * CoefficientExp;
 	
 		if(m_nHitBallCount > 0)
 		{
