@@ -83,7 +83,7 @@ public class CutSceneManager : MonoBehaviour
 	private string SelectCutScene(int i)
 	{
 		// デバッグ用
-		i = 6;
+		//i = 6;
 
 		switch (i)
 		{
