@@ -285,9 +285,9 @@ public class RtmTemaPlateGrid : MonoBehaviour
 		RtmTemaPlate	ret = GetTeamPlate(userId, teamType);
 		if (ret != null)
 		{
-			ret.Erase();
-
 			SetActivePlateFrame(ret, false);
+
+			ret.Erase();
 
 			--mValidTeamPlateCount;
 
@@ -307,9 +307,9 @@ public class RtmTemaPlateGrid : MonoBehaviour
 		{
 			var	teamBoard = mTeamPlates[i];
 
-			teamBoard.Erase();
-
 			SetActivePlateFrame(teamBoard, false);
+
+			teamBoard.Erase();
 		}
 
 		mValidTeamPlateCount = 0;
