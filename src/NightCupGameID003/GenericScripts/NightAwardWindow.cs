@@ -26,7 +26,7 @@ public class NightAwardWindow : MonoBehaviour {
 	}
 
 	public void setData(int in_cupNumber) {
-	    if(in_cupNumber == 0){ return; }
+	    if(in_cupNumber == 0){ setupAward(0, 0); return; }
 	    
 		int count = 0;
 		NightCupScheduleData cupSchedule = NightCupScheduleDataManager.GetData( in_cupNumber );// マスターで一致する大会日程データを引っ張ってくる
