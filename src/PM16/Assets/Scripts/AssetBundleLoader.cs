@@ -471,6 +471,7 @@ public class AssetBundleLoader : MonoBehaviour
 		if( end )
 		{
 			splitBytes = null;	
+			split_offset = 0;
 			
 			if( dcallback != null )
 			{
